@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LookAtCamera : MonoBehaviour {
+
+    public Transform cameraToLookAt;
+	
+	void Update ()
+    {
+        transform.LookAt(cameraToLookAt.position);
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using BradaNo.Tools;
+using BradaNo.Tools.Presentation;
+
+public class KillEnemiesWithEnvironmentBeforeTimeMission : KillEnemiesBeforeTimeMission {
+    public override TypeOfMission MissionType { get { return TypeOfMission.TakeDownWithEnvironment; } }
+
+
+    protected override bool EnemyKilledInAppropriateMannerForMissionCredit(RRParticipant enemyThatWasKilled) {
+        if (enemyThatWasKilled is RRActor) {
+            var healthTracker = enemyThatWasKilled.HealthTracker as ActorHealthTracker;
+            return healthTracker.DidPlayerActorHaveCreditForOurDeath() && healthTracker.WereWeKilledByEnvironment;
+        }
+
+        return false;
+    }
+}

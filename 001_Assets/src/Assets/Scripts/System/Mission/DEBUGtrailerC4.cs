@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DEBUGtrailerC4 : MonoBehaviour {
+
+	public StickyBombLight stickyBomb;
+
+
+	void Start () {
+		StartCoroutine(stickyBomb.MakeLightBlink());
+	}
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using BradaNo.Tools;
+
+public class LODTogglerTag : MonoBehaviour
+{
+    private LODGroup lodGroup;
+
+    public LODGroup LODGoup
+    {
+        get
+        {
+            if (lodGroup == null)
+            {
+                lodGroup = GetComponent<LODGroup>();
+            }
+
+            return lodGroup;
+        }
+    }
+
+    private void OnValidate()
+    {
+        if (LODGoup == null)
+        {
+            PDLogger.LogWarning(this, "Setup-" + GetType() + " present on an object with no LODGroup. This serves no purpose.");
+        }
+    }
+
+    private void Reset()
+    {
+        OnValidate();
+    }
+}

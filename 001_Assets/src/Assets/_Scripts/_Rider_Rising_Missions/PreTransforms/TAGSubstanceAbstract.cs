@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public abstract class TAGSubstance : MonoBehaviour { }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DEBUGKickColliderDrawer : MonoBehaviour
+{
+	public CapsuleCollider kickCollider;
+}

@@ -1,0 +1,22 @@
+using BradaNo.Tools;
+using UnityEngine;
+
+public class MaxHealthUpEnhancement : EnhancementBase
+{
+    public override string Description
+    {
+        get
+        {
+            return string.Format(base.Description, AmountToAddToStat.ToString("0."));
+        }
+    }
+
+    /// <summary>
+    /// Here we apply the enhancement to the player, each enhancement will have its own logic here for how to apply that enhancement to the player.
+    /// </summary>
+    protected override void ApplyEnhancementToPlayer(RRPlayer player)
+    {
+        player.stats.currentMaxHealth += AmountToAddToStat;
+        player.health.AddToCurrentHealth(AmountToAddToStat);
+    }
+}

@@ -1,0 +1,24 @@
+using BradaNo.Tools;
+using UnityEngine;
+
+
+public class XPGainUpEnhancement : EnhancementBase
+{
+
+    public override string Description
+    {
+        get
+        {
+            return string.Format(base.Description, AmountToAddToStat.ToString("P0"));
+        }
+    }
+
+    /// <summary>
+    /// Here we apply the enhancement to the player, each enhancement will have its own logic here for how to apply that enhancement to the player.
+    /// </summary>
+    protected override void ApplyEnhancementToPlayer(RRPlayer player)
+    {
+        var player1 = RRGameMode.Current.Players[0];
+        player1.stats.ExperienceMultiplier += AmountToAddToStat;
+    }
+}

@@ -1,0 +1,7 @@
+using BradaNo.Tools;
+using UnityEngine;
+
+
+public class ReviveAllPlayersInstantUse : InstantUseBase
+{
+}

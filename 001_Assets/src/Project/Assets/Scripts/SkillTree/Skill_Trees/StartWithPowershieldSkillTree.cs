@@ -1,0 +1,6 @@
+using BradaNo.Tools;
+using UnityEngine;
+
+public class StartWithPowershieldSkillTree : SkillTreeBase
+{
+}

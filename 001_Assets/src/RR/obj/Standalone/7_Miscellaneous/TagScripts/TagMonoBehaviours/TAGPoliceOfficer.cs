@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks police officers.
+/// </summary>
+public class TAGPoliceOfficer : MonoBehaviour
+{
+}

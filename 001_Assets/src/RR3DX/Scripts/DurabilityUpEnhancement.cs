@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class DurabilityUpEnhancement : EnhancementBase
+{
+    public override string Description
+    {
+        get
+        {
+            return string.Format(base.Description, AmountToAddToStat.ToString("P0"));
+        }
+    }
+
+    protected override void ApplyEnhancementToPlayer(RRPlayer player)
+    {
+        player.stats.WeaponDurabilityMultiplier += AmountToAddToStat;
+    }
+}

@@ -1,0 +1,11 @@
+#region
+
+using BradaNo.Tools;
+using UnityEngine;
+
+#endregion
+
+public class RiderGUIDAttribute : PropertyAttribute
+{
+   
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ParticleSystemLightScript : MonoBehaviour {
+
+	public Light associatedLight;
+}

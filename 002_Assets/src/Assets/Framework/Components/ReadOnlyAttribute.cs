@@ -1,0 +1,4 @@
+using UnityEngine;
+
+[System.AttributeUsage (System.AttributeTargets.Field, Inherited = true)]
+public class ReadOnlyAttribute : PropertyAttribute {}

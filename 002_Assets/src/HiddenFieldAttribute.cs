@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+
+namespace BradaNo.Tools.Presentation {
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
+    public class HiddenFieldAttribute : PropertyAttribute {
+    }
+}
