@@ -201,7 +201,7 @@ namespace BradaNo.Tools.Input {
         /* If this key is bound to be double tapped */
         public bool isDoubleTap;
 
-        public BindingDisplayInfo(string backgroundSpriteName, string overlaySpriteName, string overlayText, bool isDoubleTap = false) {
+        public BindingDisplayInfo(string backgroundSpriteName = null, string overlaySpriteName = null, string overlayText = null, bool isDoubleTap = false) {
             this.backgroundSpriteName = backgroundSpriteName;
             this.overlaySpriteName = overlaySpriteName;
             this.overlayText = overlayText;

@@ -85,7 +85,7 @@ namespace BradaNo.Tools.Input
         {
             Axis.Type axis = Axis.Type.AxisX;
 
-            return EnumParseUtils<Enum>.TryParse(axisName, ref axis) ? axis : (Axis.Type?) null;
+            return EnumParseUtils<Enum>.TryParse(axisName, out axis) ? axis : (Axis.Type?) null;
         }
 
         /// <summary>
@@ -364,14 +364,14 @@ namespace BradaNo.Tools.Input
                 object key;
                 bool invert;
                 StandardJoystick btn = StandardJoystick.A;
-                if (EnumParseUtils<Enum>.TryParse(bindings[i].input, ref btn))
+                if (EnumParseUtils<Enum>.TryParse(bindings[i].input, out btn))
                 {
                     keyConverter(btn, out key, out invert);
                     bindings[i].input = key.ToString();
                     if (invert)
                         bindings[i].invert = !bindings[i].invert;
                 }
-                if (EnumParseUtils<Enum>.TryParse(bindings[i].negativeInput, ref btn))
+                if (EnumParseUtils<Enum>.TryParse(bindings[i].negativeInput, out btn))
                 {
                     keyConverter(btn, out key, out invert);
                     bindings[i].negativeInput = key.ToString();

@@ -30,5 +30,9 @@ namespace BradaNo.Tools.Input {
             LastValue = 0;
             LastNonZeroValue = 0;
         }
+    
+        public InputBinding ToBinding() {
+            return new InputBinding();
+        }
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using BradaNo.Tools.Logging;
 
 namespace BradaNo.Tools.Input {
     public class ButtonDoubleTap : IButton {

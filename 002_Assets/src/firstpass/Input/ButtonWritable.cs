@@ -48,5 +48,9 @@ namespace BradaNo.Tools.Input {
             queuedState.released = true;
             queuedState.isDown = false;
         }
+    
+        public InputBinding ToBinding() {
+            return new InputBinding();
+        }
     }
 }

@@ -82,5 +82,9 @@ namespace BradaNo.Tools.Input {
         private float MaxMagnitude(float a, float b) {
             return Mathf.Abs(b) > Mathf.Abs(a) ? b : a;
         }
+    
+        public InputBinding ToBinding() {
+            return axes[0].ToBinding();
+        }
     }
 }

@@ -75,5 +75,9 @@ namespace BradaNo.Tools.Input {
                 buttons[i].Reset();
             }
         }
+    
+        public InputBinding ToBinding() {
+            return buttons[0].ToBinding();
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using BradaNo.Tools.Logging;
 
 namespace BradaNo.Tools.Input.XInput
 {
@@ -117,7 +118,7 @@ namespace BradaNo.Tools.Input.XInput
 
 		public InputBinding ToBinding ()
 		{
-			return new InputBinding (input: axisType, invert: Invert);	
+			return new InputBinding (null, input: axisType, invert: Invert);	
 		}
 			
 		private void ApplyDeadZone()

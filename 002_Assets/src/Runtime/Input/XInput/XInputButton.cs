@@ -110,7 +110,7 @@ namespace BradaNo.Tools.Input.XInput
 
 		public InputBinding ToBinding()
 		{
-			return new InputBinding(input: buttonType);
+			return new InputBinding(null, input: buttonType);
 		}
 
 		public enum Type 

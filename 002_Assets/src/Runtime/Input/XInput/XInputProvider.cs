@@ -109,7 +109,7 @@ namespace BradaNo.Tools.Input.XInput
 			IButton button = null;
 			XInputButton.Type type;
 
-			if (EnumParseUtils.TryParse(binding.input, out type))
+			if (EnumParseUtils<Enum>.TryParse(binding.input, out type))
 			{
 				button = new XInputButton(type, (int)playerIndex);
 			}
@@ -139,17 +139,18 @@ namespace BradaNo.Tools.Input.XInput
 				deadZone = 0.5f;
 
 			XInputAxis.Type type;
-			if (EnumParseUtils.TryParse(binding.input, out type))
+			if (EnumParseUtils<Enum>.TryParse(binding.input, out type))
 			{
 				return new XInputAxis(type, (int)playerIndex, deadZone: deadZone, invert: binding.invert);
 			}
 
-			IButton negativeButton = CreateButtonWithBinding(binding, description);
+			XInputButton.Type buttonType;
+			IButton negativeButton = EnumParseUtils<Enum>.TryParse(binding.input, out buttonType) ? CreateButtonWithBinding(binding, description) : null;
 			if (negativeButton != null)
 			{
 				IButton positiveButton = CreateButtonWithBinding(new InputBinding(action: binding.action, input: binding.negativeInput), description);
 				float? noSmoothing = description.noSmoothing ? 0f : (float?)null;
-				return new AxisFromButton(negativeButton, positiveButton, smoothing: noSmoothing);
+				return new AxisFromButton(negativeButton, positiveButton, smoothingTime: noSmoothing);
 			}
 
 			return null;

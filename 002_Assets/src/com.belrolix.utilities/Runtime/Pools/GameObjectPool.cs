@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using BradaNo.Tools.Logging;
 using Object = UnityEngine.Object;
 
 namespace BradaNo.Tools

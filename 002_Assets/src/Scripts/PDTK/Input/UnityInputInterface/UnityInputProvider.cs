@@ -93,14 +93,14 @@ namespace BradaNo.Tools.Input.Unity
 			IButton newButton = null;
 
 			KeyCode keyCode = KeyCode.None;
-			if( EnumParseUtils<System.Enum>.TryParse( binding.input, ref keyCode ) )
+			if( EnumParseUtils<System.Enum>.TryParse( binding.input, out keyCode ) )
 			{
 				newButton = new Button( keyCode, joystickNumber );
 			}
 			else
 			{
 				Axis.Type axisType = Axis.Type.AxisX;
-				if( EnumParseUtils<System.Enum>.TryParse( binding.input, ref axisType ) )
+				if( EnumParseUtils<System.Enum>.TryParse( binding.input, out axisType ) )
 				{
 					if( axisType == Axis.Type.MouseScrollwheel )
 					{
@@ -135,7 +135,7 @@ namespace BradaNo.Tools.Input.Unity
 			}
 
 			KeyCode key = KeyCode.None;
-			if( EnumParseUtils<System.Enum>.TryParse( binding.input, ref key ) )
+			if( EnumParseUtils<System.Enum>.TryParse( binding.input, out key ) )
 			{
 				var newButton = CreateButtonWithBinding( binding, description );
 				if( newButton != null )
@@ -157,7 +157,7 @@ namespace BradaNo.Tools.Input.Unity
 						ifSmoothingResetOnRelease = true;
 					}
 
-					return new AxisFromButton( newButton, negativeButton, noSmoothing:noSmoothing, ifSmoothingResetOnRelease:ifSmoothingResetOnRelease );
+					return new AxisFromButton( newButton, negativeButton, smoothingTime:noSmoothing, ifSmoothingNoSmoothingOnRelease:ifSmoothingResetOnRelease );
 				}
 			}
 			else
@@ -171,7 +171,7 @@ namespace BradaNo.Tools.Input.Unity
 				}
 
                 Axis.Type type = Axis.Type.AxisX;
-                if( EnumParseUtils<System.Enum>.TryParse( binding.input, ref type ) )
+                if( EnumParseUtils<System.Enum>.TryParse( binding.input, out type ) )
                 {
                     bool isControllerTriggerType = false;
                     InputUtility.StandardJoystickKeyToPlatformKey keyMappingFunction = InputUtility.GetStandardKeyToPlatformKeyFunction();
@@ -217,12 +217,12 @@ namespace BradaNo.Tools.Input.Unity
 			BindingDisplayInfo info;
 			KeyCode keyCode = KeyCode.None;
 			Axis.Type axisType = Axis.Type.AxisX;
-			if( EnumParseUtils<System.Enum>.TryParse( binding.input, ref keyCode ) )
+			if( EnumParseUtils<System.Enum>.TryParse( binding.input, out keyCode ) )
 			{
 				switch( keyCode )
 				{
 					case KeyCode.None:
-						info = new BindingDisplayInfo( spriteNameBackground: "icon_input_keyboard_background_square", overlayText: ScriptLocalization.Input.Unassigned );
+						info = new BindingDisplayInfo( backgroundSpriteName: "icon_input_keyboard_background_square", overlayText: ScriptLocalization.Input.Unassigned );
 						break;
 					case KeyCode.Backspace:
 						info = new BindingDisplayInfo( "icon_input_keyboard_background_rectangle", "icon_input_keyboard_backspace" );
@@ -566,7 +566,7 @@ namespace BradaNo.Tools.Input.Unity
 						break;
 				}
 			}
-			else if( EnumParseUtils<System.Enum>.TryParse( binding.input, ref axisType ) )
+			else if( EnumParseUtils<System.Enum>.TryParse( binding.input, out axisType ) )
 			{
 				switch( axisType )
 				{

@@ -1,0 +1,5 @@
+namespace BradaNo.Tools.Presentation {
+    public interface IRefreshable {
+        void Refresh();
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for Unity's UnityEngine.Color: an RGBA colour of floats.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Color : IEquatable<Color>
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+        public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+        public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
+        public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
+        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
+
+        public static bool operator ==(Color x, Color y) { return x.Equals(y); }
+        public static bool operator !=(Color x, Color y) { return !x.Equals(y); }
+
+        public bool Equals(Color other) { return r == other.r && g == other.g && b == other.b && a == other.a; }
+        public override bool Equals(object other) { return other is Color && Equals((Color)other); }
+        public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
+        public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
+    }
+}

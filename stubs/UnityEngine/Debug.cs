@@ -1,0 +1,29 @@
+// Stand-in for Unity's UnityEngine.Debug: writes the log to the console.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) { Write("Log", message, null); }
+        public static void Log(object message, Object context) { Write("Log", message, context); }
+        public static void LogWarning(object message) { Write("Warning", message, null); }
+        public static void LogWarning(object message, Object context) { Write("Warning", message, context); }
+        public static void LogError(object message) { Write("Error", message, null); }
+        public static void LogError(object message, Object context) { Write("Error", message, context); }
+        public static void LogFormat(string format, params object[] args) { Write("Log", string.Format(format, args), null); }
+        public static void LogFormat(Object context, string format, params object[] args) { Write("Log", string.Format(format, args), context); }
+        public static void LogWarningFormat(string format, params object[] args) { Write("Warning", string.Format(format, args), null); }
+        public static void LogWarningFormat(Object context, string format, params object[] args) { Write("Warning", string.Format(format, args), context); }
+        public static void LogErrorFormat(string format, params object[] args) { Write("Error", string.Format(format, args), null); }
+        public static void LogErrorFormat(Object context, string format, params object[] args) { Write("Error", string.Format(format, args), context); }
+        public static void LogException(Exception exception) { Write("Exception", exception, null); }
+        public static void LogException(Exception exception, Object context) { Write("Exception", exception, context); }
+
+        private static void Write(string level, object message, Object context)
+        {
+            string where = ReferenceEquals(context, null) ? string.Empty : " [" + context.name + "]";
+            Console.WriteLine("{0}: {1}{2}", level, message, where);
+        }
+    }
+}

@@ -1,0 +1,206 @@
+// Stand-in for Unity's UnityEngine.Object: names, hide flags, destruction (a destroyed object
+// compares equal to null, as in Unity) and Instantiate, which copies a GameObject tree.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        private static int nextInstanceID = 1;
+        private readonly int instanceID = nextInstanceID++;
+        private string objectName = string.Empty;
+
+        internal bool isDestroyed;
+
+        public HideFlags hideFlags;
+
+        public string name
+        {
+            get { return GetObjectName(); }
+            set { SetObjectName(value); }
+        }
+
+        internal virtual string GetObjectName() { return objectName; }
+        internal virtual void SetObjectName(string value) { objectName = value; }
+
+        public int GetInstanceID() { return instanceID; }
+
+        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+        public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && isDestroyed); }
+        public override int GetHashCode() { return instanceID; }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool aNull = ReferenceEquals(a, null) || a.isDestroyed;
+            bool bNull = ReferenceEquals(b, null) || b.isDestroyed;
+            if (aNull || bNull)
+            {
+                return aNull && bNull;
+            }
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+        public static implicit operator bool(Object obj) { return !(obj == null); }
+
+        /* Destruction happens at the end of the current frame, as in Unity. */
+        public static void Destroy(Object obj, float t = 0f)
+        {
+            if (obj == null)
+            {
+                return;
+            }
+            EngineLoop.QueueDestroy(obj, t);
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            if (obj == null)
+            {
+                return;
+            }
+            obj.DestroyNow();
+        }
+
+        internal virtual void DestroyNow()
+        {
+            isDestroyed = true;
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Instantiate((Object)original);
+        }
+
+        public static Object Instantiate(Object original)
+        {
+            if (original == null)
+            {
+                throw new ArgumentException("The Object you want to instantiate is null.");
+            }
+            Component component = original as Component;
+            GameObject source = component != null ? component.gameObject : original as GameObject;
+            if (source == null)
+            {
+                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
+                CopyFields(original, copy, new Dictionary<Object, Object>());
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+            GameObject clone = CloneTree(source, null, map);
+            foreach (KeyValuePair<Object, Object> pair in new List<KeyValuePair<Object, Object>>(map))
+            {
+                if (pair.Key is Component && !(pair.Key is Transform))
+                {
+                    CopyFields(pair.Key, pair.Value, map);
+                }
+            }
+            clone.name = source.name + "(Clone)";
+            clone.transform.position = source.transform.position;
+            clone.transform.rotation = source.transform.rotation;
+            clone.AwakeTree();
+            return component != null ? map[component] : clone;
+        }
+
+        private static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
+        {
+            GameObject clone = new GameObject(source.name, source.activeSelf, parent);
+            clone.layer = source.layer;
+            clone.tag = source.tag;
+            map[source] = clone;
+            map[source.transform] = clone.transform;
+            clone.transform.localPosition = source.transform.localPosition;
+            clone.transform.localRotation = source.transform.localRotation;
+            clone.transform.localScale = source.transform.localScale;
+            foreach (Component c in source.components)
+            {
+                if (c is Transform)
+                {
+                    continue;
+                }
+                map[c] = clone.AddComponentWithoutMessages(c.GetType());
+            }
+            for (int i = 0; i < source.transform.childCount; i++)
+            {
+                CloneTree(source.transform.GetChild(i).gameObject, clone.transform, map);
+            }
+            return clone;
+        }
+
+        /* Copies each field declared below the engine's own classes; references inside the copied tree are remapped. */
+        private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+        {
+            for (Type t = from.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    f.SetValue(to, CopyValue(f.GetValue(from), map));
+                }
+            }
+        }
+
+        private static object CopyValue(object value, Dictionary<Object, Object> map)
+        {
+            Object obj = value as Object;
+            if (!ReferenceEquals(obj, null))
+            {
+                Object mapped;
+                return map.TryGetValue(obj, out mapped) ? mapped : obj;
+            }
+            Array array = value as Array;
+            if (array != null)
+            {
+                Array copy = (Array)array.Clone();
+                for (int i = 0; i < copy.Length; i++)
+                {
+                    copy.SetValue(CopyValue(copy.GetValue(i), map), i);
+                }
+                return copy;
+            }
+            IList list = value as IList;
+            if (list != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (object item in list)
+                {
+                    copy.Add(CopyValue(item, map));
+                }
+                return copy;
+            }
+            return value;
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            Component component = target as Component;
+            GameObject go = component != null ? component.gameObject : target as GameObject;
+            if (go != null)
+            {
+                go.transform.root.gameObject.keptOnLoad = true;
+            }
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (GameObject go in EngineLoop.AllGameObjects())
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                T found = go.GetComponent<T>();
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+    }
+}
