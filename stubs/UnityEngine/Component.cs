@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.Component: a part attached to a GameObject.
 namespace UnityEngine
 {
-    public class Component : Object
+    public partial class Component : Object
     {
         private GameObject owner;
 

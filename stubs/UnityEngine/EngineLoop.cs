@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public static class EngineLoop
+    public static partial class EngineLoop
     {
         private static readonly List<GameObject> gameObjects = new List<GameObject>();
         private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -41,11 +41,23 @@ namespace UnityEngine
             {
                 Time.fixedTime += Time.fixedDeltaTime;
                 Send(current, "FixedUpdate");
+                PhysicsStep(Time.fixedDeltaTime);
             }
+            NetworkStep();
             Send(current, "Update");
+            SceneStep();
+            AnimationAndAudioStep();
             Send(current, "LateUpdate");
+            GuiStep();
             EndOfFrame();
         }
+
+        /* Each part of the engine that runs every frame implements its own step. */
+        static partial void PhysicsStep(float deltaTime);
+        static partial void NetworkStep();
+        static partial void SceneStep();
+        static partial void AnimationAndAudioStep();
+        static partial void GuiStep();
 
         private static void Send(MonoBehaviour[] targets, string message)
         {

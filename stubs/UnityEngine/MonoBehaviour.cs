@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class Behaviour : Component
+    public partial class Behaviour : Component
     {
         private bool isEnabled = true;
         private bool hasAwoken;
@@ -67,7 +67,7 @@ namespace UnityEngine
         internal virtual void BecameDisabled() { }
     }
 
-    public class MonoBehaviour : Behaviour
+    public partial class MonoBehaviour : Behaviour
     {
         private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> messageCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 

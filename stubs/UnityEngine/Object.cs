@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class Object
+    public partial class Object
     {
         private static int nextInstanceID = 1;
         private readonly int instanceID = nextInstanceID++;
