@@ -19,6 +19,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
+        public void GetComponentsInChildren<T>(bool includeInactive, System.Collections.Generic.List<T> result) { owner.GetComponentsInChildren(includeInactive, result); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
 
         internal override void DestroyNow()

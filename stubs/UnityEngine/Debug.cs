@@ -20,10 +20,34 @@ namespace UnityEngine
         public static void LogException(Exception exception) { Write("Exception", exception, null); }
         public static void LogException(Exception exception, Object context) { Write("Exception", exception, context); }
 
+        public static bool isDebugBuild { get { return false; } }
+        public static bool developerConsoleVisible { get; set; }
+
+        public static void ClearDeveloperConsole() { }
+
+        /* Debug lines are drawn only in the editor's scene view: nothing to do. */
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
+
+        /* Pauses the editor, or breaks into an attached debugger. */
+        public static void Break() { DebugBreak(); }
+
+        public static void DebugBreak()
+        {
+            if (System.Diagnostics.Debugger.IsAttached)
+            {
+                System.Diagnostics.Debugger.Break();
+            }
+        }
+
         private static void Write(string level, object message, Object context)
         {
             string where = ReferenceEquals(context, null) ? string.Empty : " [" + context.name + "]";
             Console.WriteLine("{0}: {1}{2}", level, message, where);
+            LogType type = level == "Log" ? LogType.Log : level == "Warning" ? LogType.Warning : level == "Error" ? LogType.Error : LogType.Exception;
+            Application.RaiseLog(Convert.ToString(message), Environment.StackTrace, type);
         }
     }
 }

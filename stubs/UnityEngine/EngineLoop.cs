@@ -42,13 +42,20 @@ namespace UnityEngine
                 Time.fixedTime += Time.fixedDeltaTime;
                 Send(current, "FixedUpdate");
                 PhysicsStep(Time.fixedDeltaTime);
+                MonoBehaviour.StepCoroutines(CoroutinePhase.FixedUpdate);
             }
             NetworkStep();
             Send(current, "Update");
+            foreach (MonoBehaviour mb in current)
+            {
+                mb.RunDueInvokes();
+            }
+            MonoBehaviour.StepCoroutines(CoroutinePhase.Update);
             SceneStep();
             AnimationAndAudioStep();
             Send(current, "LateUpdate");
             GuiStep();
+            MonoBehaviour.StepCoroutines(CoroutinePhase.EndOfFrame);
             EndOfFrame();
         }
 

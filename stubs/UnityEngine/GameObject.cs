@@ -112,6 +112,13 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                if (GetComponent(required.m_Type0) == null)
+                {
+                    AddComponent(required.m_Type0);
+                }
+            }
             Component component = AddComponentWithoutMessages(componentType);
             if (activeInHierarchy)
             {
@@ -168,6 +175,12 @@ namespace UnityEngine
             return result.ToArray();
         }
 
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
+        {
+            result.Clear();
+            CollectInChildren(result, includeInactive);
+        }
+
         private void CollectInChildren<T>(List<T> result, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy)
@@ -213,9 +226,13 @@ namespace UnityEngine
             }
             foreach (Component c in components.ToArray())
             {
-                c.DestroyNow();
+                if (!(c is Transform))
+                {
+                    c.DestroyNow();
+                }
             }
             transform.SetParent(null, false);
+            transform.isDestroyed = true;
             isDestroyed = true;
             EngineLoop.Unregister(this);
         }

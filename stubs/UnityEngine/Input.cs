@@ -31,6 +31,40 @@ namespace UnityEngine
 
         public static void SetJoystickNames(params string[] names) { joystickNames = names; }
 
+        /* The mouse: set by the host. No touch screen. */
+        public static Vector3 mousePosition;
+        public static bool mousePresent = true;
+        public static string inputString = string.Empty;
+        public static int touchCount { get { return 0; } }
+
+        public static bool anyKey { get { return heldThisFrame.Count > 0; } }
+
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+
+        /* A key by its name, as Unity names keys: "t", "u", "[" ... */
+        public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
+
+        private static KeyCode KeyFromName(string name)
+        {
+            if (name.Length == 1 && char.IsLetter(name[0]))
+            {
+                return KeyCode.A + (char.ToLowerInvariant(name[0]) - 'a');
+            }
+            if (name.Length == 1 && char.IsDigit(name[0]))
+            {
+                return KeyCode.Alpha0 + (name[0] - '0');
+            }
+            switch (name)
+            {
+                case "[": return KeyCode.LeftBracket;
+                case "]": return KeyCode.RightBracket;
+                case "space": return KeyCode.Space;
+                default: throw new System.ArgumentException("Input Key named: " + name + " is unknown");
+            }
+        }
+
         internal static void NextFrame()
         {
             heldLastFrame.Clear();
@@ -46,6 +80,8 @@ namespace UnityEngine
             heldThisFrame.Clear();
             axes.Clear();
             joystickNames = new string[0];
+            mousePosition = Vector3.zero;
+            inputString = string.Empty;
         }
 
         /* An 'any joystick' button is down when that button is down on any joystick. */

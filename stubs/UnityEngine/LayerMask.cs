@@ -19,6 +19,8 @@ namespace UnityEngine
         /* The layer's index, or -1 where no layer has that name. */
         public static int NameToLayer(string layerName) { return layerNames.IndexOf(layerName); }
 
+        public static string LayerToName(int layer) { return layer >= 0 && layer < layerNames.Count ? layerNames[layer] : string.Empty; }
+
         public static int GetMask(params string[] names)
         {
             int result = 0;

@@ -24,6 +24,23 @@ namespace UnityEngine
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Acos(float f) { return (float)Math.Acos(f); }
+        public static float Asin(float f) { return (float)Math.Asin(f); }
+        public static float Tan(float f) { return (float)Math.Tan(f); }
+        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+
+        /* Lerps the shortest way round, for angles in degrees. */
+        public static float LerpAngle(float a, float b, float t)
+        {
+            float delta = Repeat(b - a, 360f);
+            if (delta > 180f)
+            {
+                delta -= 360f;
+            }
+            return a + delta * Clamp01(t);
+        }
+
+        public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
+
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }

@@ -9,6 +9,7 @@ namespace UnityEngine
 {
     public partial class Object
     {
+        private static readonly List<WeakReference<Object>> assets = new List<WeakReference<Object>>();
         private static int nextInstanceID = 1;
         private readonly int instanceID = nextInstanceID++;
         private string objectName = string.Empty;
@@ -21,6 +22,35 @@ namespace UnityEngine
         {
             get { return GetObjectName(); }
             set { SetObjectName(value); }
+        }
+
+        public Object()
+        {
+            if (!(this is Component) && !(this is GameObject))
+            {
+                lock (assets)
+                {
+                    assets.Add(new WeakReference<Object>(this));
+                }
+            }
+        }
+
+        internal static List<Object> LiveAssets()
+        {
+            List<Object> live = new List<Object>();
+            lock (assets)
+            {
+                assets.RemoveAll(w => { Object o; return !w.TryGetTarget(out o) || o.isDestroyed; });
+                foreach (WeakReference<Object> w in assets)
+                {
+                    Object o;
+                    if (w.TryGetTarget(out o))
+                    {
+                        live.Add(o);
+                    }
+                }
+            }
+            return live;
         }
 
         internal virtual string GetObjectName() { return objectName; }
@@ -74,6 +104,50 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return Instantiate(original, position, rotation, null);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            T copy = Instantiate(original);
+            Transform t = TransformOf(copy);
+            if (t != null)
+            {
+                t.SetParent(parent, false);
+                t.position = position;
+                t.rotation = rotation;
+            }
+            return copy;
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            T copy = Instantiate(original);
+            Transform t = TransformOf(copy);
+            if (t != null)
+            {
+                Vector3 localPosition = t.position;
+                Quaternion localRotation = t.rotation;
+                t.SetParent(parent, false);
+                t.localPosition = localPosition;
+                t.localRotation = localRotation;
+            }
+            return copy;
+        }
+
+        private static Transform TransformOf(Object obj)
+        {
+            Component c = obj as Component;
+            return c != null ? c.transform : (obj as GameObject)?.transform;
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return Instantiate<Object>(original, position, rotation);
         }
 
         public static Object Instantiate(Object original)
@@ -133,10 +207,10 @@ namespace UnityEngine
             return clone;
         }
 
-        /* Copies each field declared below the engine's own classes; references inside the copied tree are remapped. */
+        /* Copies each field declared below the engine's core classes; references inside the copied tree are remapped. */
         private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
-            for (Type t = from.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {

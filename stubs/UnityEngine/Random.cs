@@ -26,6 +26,21 @@ namespace UnityEngine
             return min + (float)generator.NextDouble() * (max - min);
         }
 
+        /* A random point on the unit sphere's surface. */
+        public static Vector3 onUnitSphere
+        {
+            get
+            {
+                float z = Range(-1f, 1f), angle = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(1f - z * z);
+                return new Vector3(r * Mathf.Cos(angle), r * Mathf.Sin(angle), z);
+            }
+        }
+
+        public static Quaternion rotation
+        {
+            get { return Quaternion.AngleAxis(Range(0f, 360f), onUnitSphere); }
+        }
+
         public static float value { get { return (float)generator.NextDouble(); } }
     }
 }

@@ -12,6 +12,8 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static float fixedTime { get; internal set; }
+        internal static float levelLoadTime;
+        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 
         internal static void Advance(float realDelta)
         {

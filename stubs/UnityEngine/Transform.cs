@@ -78,7 +78,66 @@ namespace UnityEngine
             get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
         }
 
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
+        public Vector3 forward
+        {
+            get { return rotation * Vector3.forward; }
+            set { rotation = Quaternion.LookRotation(value); }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return localRotation.eulerAngles; }
+            set { localRotation = Quaternion.Euler(value); }
+        }
+
+        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+        {
+            Quaternion turn = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self)
+            {
+                localRotation = localRotation * turn;
+            }
+            else
+            {
+                rotation = turn * rotation;
+            }
+        }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
+
+        public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
+
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion turn = Quaternion.AngleAxis(angle, axis);
+            position = point + turn * (position - point);
+            rotation = turn * rotation;
+        }
+
+        /* Moves in this transform's own space. */
+        public void Translate(Vector3 translation) { position += TransformDirection(translation); }
+
+        public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up); }
+
+        public bool IsChildOf(Transform ancestor)
+        {
+            for (Transform t = this; t != null; t = t.parent)
+            {
+                if (t == ancestor)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
 
@@ -96,6 +155,14 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
+        public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
+        public Vector3 TransformVector(Vector3 vector) { return rotation * Vector3.Scale(lossyScale, vector); }
+
+        public Vector3 InverseTransformVector(Vector3 vector)
+        {
+            Vector3 v = Quaternion.Inverse(rotation) * vector, s = lossyScale;
+            return new Vector3(SafeDivide(v.x, s.x), SafeDivide(v.y, s.y), SafeDivide(v.z, s.z));
+        }
         public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
         private static float SafeDivide(float value, float divisor) { return divisor != 0f ? value / divisor : 0f; }

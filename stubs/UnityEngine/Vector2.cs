@@ -14,6 +14,26 @@ namespace UnityEngine
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
         public static Vector2 one { get { return new Vector2(1f, 1f); } }
 
+        public static Vector2 up { get { return new Vector2(0f, 1f); } }
+        public static Vector2 right { get { return new Vector2(1f, 0f); } }
+
+        public float this[int index]
+        {
+            get { return index == 0 ? x : index == 1 ? y : throw new IndexOutOfRangeException("Invalid Vector2 index!"); }
+            set { if (index == 0) { x = value; } else if (index == 1) { y = value; } else { throw new IndexOutOfRangeException("Invalid Vector2 index!"); } }
+        }
+
+        public Vector2 normalized
+        {
+            get
+            {
+                float m = magnitude;
+                return m > 1e-5f ? this / m : zero;
+            }
+        }
+
+        public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
+
         public float magnitude { get { return Mathf.Sqrt(x * x + y * y); } }
         public float sqrMagnitude { get { return x * x + y * y; } }
 

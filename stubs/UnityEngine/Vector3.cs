@@ -26,6 +26,53 @@ namespace UnityEngine
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public Vector3 normalized { get { return Normalize(this); } }
 
+        public void Normalize() { this = Normalize(this); }
+
+        public static float Magnitude(Vector3 v) { return v.magnitude; }
+        public static float SqrMagnitude(Vector3 v) { return v.sqrMagnitude; }
+
+        /* The angle in degrees between the two directions. */
+        public static float Angle(Vector3 from, Vector3 to)
+        {
+            float d = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+            return d < 1e-15f ? 0f : Mathf.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
+        }
+
+        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
+        {
+            float sqr = onNormal.sqrMagnitude;
+            return sqr < Mathf.Epsilon ? zero : onNormal * (Dot(vector, onNormal) / sqr);
+        }
+
+        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+        {
+            Vector3 to = target - current;
+            float dist = to.magnitude;
+            return dist <= maxDistanceDelta || dist == 0f ? target : current + to / dist * maxDistanceDelta;
+        }
+
+        /* Turns current towards target by at most maxRadiansDelta, and changes its length by at most maxMagnitudeDelta. */
+        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
+        {
+            float currentLength = current.magnitude, targetLength = target.magnitude;
+            float length = Mathf.MoveTowards(currentLength, targetLength, maxMagnitudeDelta);
+            if (currentLength < 1e-6f || targetLength < 1e-6f)
+            {
+                return MoveTowards(current, target, maxMagnitudeDelta);
+            }
+            float angle = Angle(current, target) * Mathf.Deg2Rad;
+            if (angle <= maxRadiansDelta)
+            {
+                return target / targetLength * length;
+            }
+            Vector3 axis = Cross(current, target);
+            if (axis.sqrMagnitude < 1e-12f)
+            {
+                axis = Cross(current, Mathf.Abs(current.x) < 0.9f ? right : up);
+            }
+            return Quaternion.AngleAxis(maxRadiansDelta * Mathf.Rad2Deg, axis) * (current / currentLength) * length;
+        }
+
         public static Vector3 Normalize(Vector3 v)
         {
             float m = v.magnitude;

@@ -1,0 +1,46 @@
+// Stand-in for Unity's UnityEngine.Rect and RectOffset: a 2D rectangle, and the padding of a GUI style.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Rect
+    {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+
+        public float xMin { get { return x; } set { width += x - value; x = value; } }
+        public float yMin { get { return y; } set { height += y - value; y = value; } }
+        public float xMax { get { return x + width; } set { width = value - x; } }
+        public float yMax { get { return y + height; } set { height = value - y; } }
+        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
+        public Vector2 size { get { return new Vector2(width, height); } }
+
+        public bool Contains(Vector2 point)
+        {
+            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+        }
+
+        public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
+    }
+
+    [Serializable]
+    public class RectOffset
+    {
+        public int left;
+        public int right;
+        public int top;
+        public int bottom;
+
+        public RectOffset() { }
+
+        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+
+        public int horizontal { get { return left + right; } }
+        public int vertical { get { return top + bottom; } }
+    }
+}
