@@ -74,9 +74,18 @@ namespace UnityEngine
         {
             Vector3 size = Vector3.one * (2f * radius);
             float length = Mathf.Max(height, 2f * radius);
-            if (direction == 0) { size.x = length; }
-            else if (direction == 1) { size.y = length; }
-            else { size.z = length; }
+            if (direction == 0)
+            {
+                size.x = length;
+            }
+            else if (direction == 1)
+            {
+                size.y = length;
+            }
+            else
+            {
+                size.z = length;
+            }
             return PhysicsShape.Box(transform, center, size);
         }
     }

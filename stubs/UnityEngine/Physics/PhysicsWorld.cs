@@ -132,7 +132,10 @@ namespace UnityEngine
                     }
                     bool isTrigger = a.isTrigger || b.isTrigger;
                     bool isWheel = a is WheelCollider || b is WheelCollider;
-                    if (isTrigger ? isWheel : !(IsDynamic(ra) || IsDynamic(rb)))
+                    // The project's layer collision settings aren't code; in their place solid parts of one tree
+                    // (a bike and its rider) don't collide with each other.
+                    bool skip = isTrigger ? isWheel : !(IsDynamic(ra) || IsDynamic(rb)) || a.transform.root == b.transform.root;
+                    if (skip)
                     {
                         continue;
                     }
@@ -181,12 +184,24 @@ namespace UnityEngine
             if (approach < 0f)
             {
                 float impulse = -approach / total;
-                if (ia > 0f) { ra.velocity += normal * (impulse * ia); }
-                if (ib > 0f) { rb.velocity -= normal * (impulse * ib); }
+                if (ia > 0f)
+                {
+                    ra.velocity += normal * (impulse * ia);
+                }
+                if (ib > 0f)
+                {
+                    rb.velocity -= normal * (impulse * ib);
+                }
             }
             float separation = Mathf.Max(depth - 0.01f, 0f) / total;
-            if (ia > 0f) { ra.transform.position += normal * (separation * ia); }
-            if (ib > 0f) { rb.transform.position -= normal * (separation * ib); }
+            if (ia > 0f)
+            {
+                ra.transform.position += normal * (separation * ia);
+            }
+            if (ib > 0f)
+            {
+                rb.transform.position -= normal * (separation * ib);
+            }
         }
 
         private static void Send(Touch touch, string phase)

@@ -169,9 +169,18 @@ namespace UnityEngine
             pendingAcceleration = Vector3.zero;
             pendingAngularAcceleration = Vector3.zero;
             Vector3 spin = Quaternion.Inverse(transform.rotation) * angularVelocity;
-            if ((constraints & RigidbodyConstraints.FreezeRotationX) != 0) { spin.x = 0f; }
-            if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0) { spin.y = 0f; }
-            if ((constraints & RigidbodyConstraints.FreezeRotationZ) != 0) { spin.z = 0f; }
+            if ((constraints & RigidbodyConstraints.FreezeRotationX) != 0)
+            {
+                spin.x = 0f;
+            }
+            if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0)
+            {
+                spin.y = 0f;
+            }
+            if ((constraints & RigidbodyConstraints.FreezeRotationZ) != 0)
+            {
+                spin.z = 0f;
+            }
             spin = transform.rotation * spin;
             if (spin.magnitude > maxAngularVelocity)
             {
