@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public static long usedHeapSize { get { return GC.GetTotalMemory(false); } }
 
-        public static long GetMonoHeapSize() { return GC.GetGCMemoryInfo().HeapSizeBytes; }
+        public static long GetMonoHeapSize() { return Math.Max(GC.GetGCMemoryInfo().HeapSizeBytes, GC.GetTotalMemory(false)); }
         public static long GetMonoUsedSize() { return GC.GetTotalMemory(false); }
         public static long GetTotalAllocatedMemory() { return GC.GetTotalMemory(false); }
         public static long GetTotalReservedMemory() { return Environment.WorkingSet; }

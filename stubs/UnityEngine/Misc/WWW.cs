@@ -15,6 +15,7 @@ namespace UnityEngine
     {
         private static readonly HttpClient client = new HttpClient();
 
+        private readonly string url;
         private byte[] received = new byte[0];
         private string failure;
         private volatile bool done;
@@ -27,7 +28,6 @@ namespace UnityEngine
             Task.Run(() => Fetch(form));
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return done; } }
 
         /* null when the request succeeded, else the reason. */
