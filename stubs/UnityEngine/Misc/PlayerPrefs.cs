@@ -19,7 +19,7 @@ namespace UnityEngine
 
         static PlayerPrefs()
         {
-            AppDomain.CurrentDomain.ProcessExit += (sender, args) => { if (dirty) { Save(); } };
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => SaveOnExit();
         }
 
         public static string filePath
@@ -78,6 +78,25 @@ namespace UnityEngine
             }
             File.WriteAllText(filePath, text.ToString());
             dirty = false;
+        }
+
+        private static void SaveOnExit()
+        {
+            try
+            {
+                if (dirty)
+                {
+                    Save();
+                }
+            }
+            catch (IOException e)
+            {
+                Console.WriteLine("PlayerPrefs not saved: " + e.Message);
+            }
+            catch (UnauthorizedAccessException e)
+            {
+                Console.WriteLine("PlayerPrefs not saved: " + e.Message);
+            }
         }
 
         /* A key holding a value of another type answers the default, as in Unity. */
