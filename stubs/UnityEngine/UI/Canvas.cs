@@ -22,7 +22,7 @@ namespace UnityEngine
     {
         private float groupAlpha = 1f;
 
-        internal float alpha
+        public float alpha
         {
             get { return groupAlpha; }
             set { groupAlpha = Mathf.Clamp01(value); }
