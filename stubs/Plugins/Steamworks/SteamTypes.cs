@@ -4,7 +4,7 @@ namespace Steamworks
 {
     public struct CSteamID
     {
-        public ulong m_SteamID;
+        internal ulong m_SteamID;
 
         public CSteamID(ulong ulSteamID)
         {
@@ -52,7 +52,7 @@ namespace Steamworks
     {
         public static readonly AppId_t Invalid = new AppId_t(0);
 
-        public uint m_AppId;
+        internal uint m_AppId;
 
         public AppId_t(uint value)
         {
@@ -69,7 +69,7 @@ namespace Steamworks
     {
         public static readonly HAuthTicket Invalid = new HAuthTicket(0);
 
-        public uint m_HAuthTicket;
+        internal uint m_HAuthTicket;
 
         public HAuthTicket(uint value)
         {
