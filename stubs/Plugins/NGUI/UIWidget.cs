@@ -47,8 +47,8 @@ public class UIWidget : UIRect
 
     public bool isVisible { get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; } }
 
-    /* Bottom-left, top-left, top-right, bottom-right, in world space. */
-    public Vector3[] worldCorners
+    /* Bottom-left, top-left, top-right, bottom-right, in the widget's own space. */
+    public Vector3[] localCorners
     {
         get
         {
@@ -57,13 +57,21 @@ public class UIWidget : UIRect
             float y0 = -offset.y * height;
             float x1 = x0 + width;
             float y1 = y0 + height;
-            return new Vector3[]
+            return new Vector3[] { new Vector3(x0, y0, 0f), new Vector3(x0, y1, 0f), new Vector3(x1, y1, 0f), new Vector3(x1, y0, 0f) };
+        }
+    }
+
+    /* The same corners in world space. */
+    public Vector3[] worldCorners
+    {
+        get
+        {
+            Vector3[] corners = localCorners;
+            for (int i = 0; i < corners.Length; i++)
             {
-                transform.TransformPoint(new Vector3(x0, y0, 0f)),
-                transform.TransformPoint(new Vector3(x0, y1, 0f)),
-                transform.TransformPoint(new Vector3(x1, y1, 0f)),
-                transform.TransformPoint(new Vector3(x1, y0, 0f)),
-            };
+                corners[i] = transform.TransformPoint(corners[i]);
+            }
+            return corners;
         }
     }
 
