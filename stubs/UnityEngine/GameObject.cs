@@ -104,6 +104,10 @@ namespace UnityEngine
 
         internal Component AddComponentWithoutMessages(Type componentType)
         {
+            if (componentType == typeof(RectTransform))
+            {
+                return EnsureRectTransform();
+            }
             Component component = (Component)Activator.CreateInstance(componentType, true);
             component.Attach(this);
             components.Add(component);

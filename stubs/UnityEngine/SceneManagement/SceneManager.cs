@@ -129,6 +129,7 @@ namespace UnityEngine.SceneManagement
             Scene previous = GetActiveScene();
             activeScene = new Scene(sceneName, scenesInBuild.IndexOf(sceneName));
             hasLoaded = true;
+            Time.levelLoadTime = Time.time;
             if (sceneBuilder != null)
             {
                 sceneBuilder(sceneName);
