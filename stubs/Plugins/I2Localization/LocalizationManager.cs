@@ -1,6 +1,6 @@
 // Stand-in for the I2 Localization runtime's LocalizationManager: reads the game's language source, the CSV
-// text asset "I2Languages" (first column the term, one column a language, the first row their names), and
-// answers translations in the current language.
+// text asset "I2Languages" (first column the term, one column a language, the first row their names, the second
+// row their codes), and answers translations, terms and languages in the current language.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -12,6 +12,7 @@ namespace I2.Loc
         public const string SourceAssetName = "I2Languages";
 
         private static List<string> languages;
+        private static List<string> codes;
         private static Dictionary<string, string[]> terms;
         private static string currentLanguage;
 
@@ -29,6 +30,57 @@ namespace I2.Loc
                 {
                     currentLanguage = value;
                 }
+            }
+        }
+
+        public static string CurrentLanguageCode
+        {
+            get
+            {
+                LoadSource();
+                int column = languages.IndexOf(currentLanguage);
+                return column >= 0 ? codes[column] : null;
+            }
+        }
+
+        public static List<string> GetAllLanguages()
+        {
+            LoadSource();
+            return new List<string>(languages);
+        }
+
+        public static bool HasLanguage(string language)
+        {
+            LoadSource();
+            return languages.Contains(language);
+        }
+
+        /* The term with its translations, one a language in the order of GetAllLanguages; null if the source has none. */
+        public static TermData GetTermData(string term)
+        {
+            LoadSource();
+            string[] row;
+            if (term == null || !terms.TryGetValue(term, out row))
+            {
+                return null;
+            }
+            string[] translations = new string[languages.Count];
+            for (int i = 0; i < translations.Length; i++)
+            {
+                translations[i] = i < row.Length ? row[i] : string.Empty;
+            }
+            return new TermData(term, translations);
+        }
+
+        /* Reads the language source again; the current language stays if the source still has it. */
+        public static void UpdateSources()
+        {
+            string previous = currentLanguage;
+            terms = null;
+            LoadSource();
+            if (previous != null && languages.Contains(previous))
+            {
+                currentLanguage = previous;
             }
         }
 
@@ -52,6 +104,7 @@ namespace I2.Loc
                 return;
             }
             languages = new List<string>();
+            codes = new List<string>();
             terms = new Dictionary<string, string[]>();
             TextAsset source = Resources.Load<TextAsset>(SourceAssetName);
             if (source == null)
@@ -63,8 +116,9 @@ namespace I2.Loc
             for (int i = 1; i < rows[0].Count; i++)
             {
                 languages.Add(rows[0][i]);
+                codes.Add(rows.Count > 1 && i < rows[1].Count ? rows[1][i] : string.Empty);
             }
-            for (int r = 1; r < rows.Count; r++)
+            for (int r = 2; r < rows.Count; r++)
             {
                 if (rows[r].Count > 1)
                 {
