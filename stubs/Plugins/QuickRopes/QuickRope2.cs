@@ -1,6 +1,7 @@
 // Stand-in for the QuickRopes asset's QuickRope2 (with BasicRopeTypes and RopeColliderType): a rope of rigidbody
 // joints laid from a start point to an end point. Each fixed step it keeps neighbouring joints no farther apart
-// than the joint spacing, holds its ends at the two points and carries the objects attached to its joints.
+// than the joint spacing (a link whose pull exceeds the break force breaks for good), holds its ends at the two
+// points and carries the objects attached to its joints.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -41,6 +42,7 @@ public class QuickRope2 : MonoBehaviour
 
     private readonly List<Attachment> attachments = new List<Attachment>();
     private readonly List<Vector3> lastPositions = new List<Vector3>();
+    private readonly HashSet<int> brokenLinks = new HashSet<int>();
 
     public static QuickRope2 CreateNewRope(GameObject startPoint, GameObject endPoint, BasicRopeTypes ropeType, float jointSpacing,
         RopeColliderType colliderType, float ropeWidth, float jointMass, float jointDrag, int constraintIterations, bool constrainEnds,
@@ -121,8 +123,13 @@ public class QuickRope2 : MonoBehaviour
             {
                 Vector3 link = positions[i + 1] - positions[i];
                 float length = link.magnitude;
-                if (length <= jointSpacing || length < 1e-6f || (pinned[i] && pinned[i + 1]))
+                if (length <= jointSpacing || length < 1e-6f || (pinned[i] && pinned[i + 1]) || brokenLinks.Contains(i))
                 {
+                    continue;
+                }
+                if (pass == 0 && IsOverBreakForce(i, length - jointSpacing))
+                {
+                    brokenLinks.Add(i);
                     continue;
                 }
                 Vector3 correction = link * ((length - jointSpacing) / length);
@@ -160,6 +167,20 @@ public class QuickRope2 : MonoBehaviour
             }
             attachments[a].go.transform.position = positions[attachments[a].jointIndex] + attachments[a].offset;
         }
+    }
+
+    /* The force that pulls the link's joints back together, taken as the lighter joint's mass times the
+       acceleration that closes the stretch within one fixed step. */
+    private bool IsOverBreakForce(int link, float stretch)
+    {
+        if (jointBreakForce <= 0f || Time.fixedDeltaTime <= 0f)
+        {
+            return false;
+        }
+        Rigidbody first = Joints[link].GetComponent<Rigidbody>();
+        Rigidbody second = Joints[link + 1].GetComponent<Rigidbody>();
+        float mass = Mathf.Min(first != null ? first.mass : 0f, second != null ? second.mass : 0f);
+        return mass * stretch / (Time.fixedDeltaTime * Time.fixedDeltaTime) > jointBreakForce;
     }
 
     private static void Pin(GameObject point, int index, Vector3[] positions, bool[] pinned)
