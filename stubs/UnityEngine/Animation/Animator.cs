@@ -2,6 +2,7 @@
 // and no clip: the rule kept is that Play names the state to enter and a trigger enters the state of the same name
 // (at the animator's next update, as Unity evaluates transitions there); each state lasts one second, its tag is its
 // own name. Entering and leaving states runs the StateMachineBehaviours the controller attaches to them.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -36,15 +37,16 @@ namespace UnityEngine
             public float time;
         }
 
-        private readonly Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
-        private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
-        private readonly List<int> triggers = new List<int>();
         private RuntimeAnimatorController controller;
+        // The state of a running animator: not copied with it.
+        [NonSerialized] private readonly Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
+        [NonSerialized] private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        [NonSerialized] private readonly List<int> triggers = new List<int>();
         // This animator's own copies of the controller's behaviours, by state hash (Unity gives each animator its own).
-        private Dictionary<int, List<StateMachineBehaviour>> behaviours;
-        private bool inPlayback;
-        private float lookAtWeight;
-        private Vector3 lookAtPosition;
+        [NonSerialized] private Dictionary<int, List<StateMachineBehaviour>> behaviours;
+        [NonSerialized] private bool inPlayback;
+        [NonSerialized] private float lookAtWeight;
+        [NonSerialized] private Vector3 lookAtPosition;
 
         public RuntimeAnimatorController runtimeAnimatorController
         {

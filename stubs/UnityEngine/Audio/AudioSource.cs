@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.AudioSource, AudioClip, AudioDataLoadState and AudioListener: a source keeps its
 // settings and plays its clip in time (real time, as audio runs on when the game's time is scaled): it stops when the
 // clip's length has passed unless it loops. No sound is made.
+using System;
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
@@ -48,12 +49,13 @@ namespace UnityEngine
     {
         internal static readonly List<AudioSource> enabledSources = new List<AudioSource>();
 
-        private bool playing;
-        private bool paused;
-        private float playTime;
         private float sourceVolume = 1f;
+        // The playing state: not copied with the source.
+        [NonSerialized] private bool playing;
+        [NonSerialized] private bool paused;
+        [NonSerialized] private float playTime;
         // Seconds left of each PlayOneShot sound still sounding.
-        private readonly List<float> oneShotsLeft = new List<float>();
+        [NonSerialized] private readonly List<float> oneShotsLeft = new List<float>();
 
         public AudioClip clip { get; set; }
         public float pitch { get; set; } = 1f;

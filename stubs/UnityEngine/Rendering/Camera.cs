@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Camera and CameraClearFlags: keeps the camera's settings and does the
 // projection maths (a plain perspective, or orthographic, projection from the transform); it draws nothing.
+using System;
 using System.Collections.Generic;
 using UnityEngine.Rendering;
 
@@ -19,7 +20,7 @@ namespace UnityEngine
         // Enabled cameras, in the order they were enabled.
         internal static readonly List<Camera> enabledCameras = new List<Camera>();
 
-        private readonly Dictionary<CameraEvent, List<CommandBuffer>> commandBuffers = new Dictionary<CameraEvent, List<CommandBuffer>>();
+        [NonSerialized] private readonly Dictionary<CameraEvent, List<CommandBuffer>> commandBuffers = new Dictionary<CameraEvent, List<CommandBuffer>>();
 
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;

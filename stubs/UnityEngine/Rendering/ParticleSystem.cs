@@ -1,5 +1,7 @@
 // Stand-in for Unity's UnityEngine.ParticleSystem: playing state and the emission and start values the game
 // sets, kept; no particle is simulated or drawn.
+using System;
+
 namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
@@ -7,7 +9,7 @@ namespace UnityEngine
         private bool emissionEnabled = true;
         private MinMaxCurve emissionRate = new MinMaxCurve(10f);
 
-        public bool isPlaying { get; private set; }
+        [field: NonSerialized] public bool isPlaying { get; private set; }
         public int maxParticles { get; set; } = 1000;
         public float startSize { get; set; } = 1f;
         public float startSpeed { get; set; } = 5f;

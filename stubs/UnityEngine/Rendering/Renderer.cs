@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         private Material[] shared = new Material[0];
         // The materials this renderer copied for itself (Unity's per-renderer instances) or was given through .material(s).
-        private readonly HashSet<Material> ownMaterials = new HashSet<Material>();
+        [NonSerialized] private readonly HashSet<Material> ownMaterials = new HashSet<Material>();
 
         public bool enabled { get; set; } = true;
         public bool receiveShadows { get; set; } = true;
