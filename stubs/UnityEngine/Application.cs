@@ -88,6 +88,7 @@ namespace UnityEngine
         public static int graphicsShaderLevel;
         public static int maxTextureSize;
         public static int supportedRenderTargetCount;
+        public static bool supports3DTextures;
         public static bool supportsComputeShaders;
         public static bool supportsImageEffects;
         public static bool supportsInstancing;

@@ -25,6 +25,7 @@ namespace UnityEngine
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Acos(float f) { return (float)Math.Acos(f); }
         public static float Asin(float f) { return (float)Math.Asin(f); }
+        public static float Log10(float f) { return (float)Math.Log10(f); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
         public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -214,7 +215,10 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    f.SetValue(to, CopyValue(f.GetValue(from), map));
+                    if (!f.IsNotSerialized)
+                    {
+                        f.SetValue(to, CopyValue(f.GetValue(from), map));
+                    }
                 }
             }
         }
@@ -238,13 +242,19 @@ namespace UnityEngine
                 return copy;
             }
             IList list = value as IList;
-            if (list != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            if (list != null && value.GetType().GetConstructor(Type.EmptyTypes) != null)
             {
                 IList copy = (IList)Activator.CreateInstance(value.GetType());
                 foreach (object item in list)
                 {
                     copy.Add(CopyValue(item, map));
                 }
+                return copy;
+            }
+            if (value != null && value.GetType().IsClass && value.GetType().IsSerializable && !(value is string) && !(value is Delegate))
+            {
+                object copy = RuntimeHelpers.GetUninitializedObject(value.GetType());
+                CopyFields(value, copy, map);
                 return copy;
             }
             return value;

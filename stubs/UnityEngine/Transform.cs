@@ -137,6 +137,17 @@ namespace UnityEngine
             return false;
         }
 
+        public void SetSiblingIndex(int index)
+        {
+            if (parentTransform != null)
+            {
+                parentTransform.children.Remove(this);
+                parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
+            }
+        }
+
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+
         public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }

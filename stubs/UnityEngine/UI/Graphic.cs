@@ -1,15 +1,6 @@
-// Stand-in for Unity's UnityEngine.UI.Graphic, Image, RawImage and Text (and UnityEngine.FontStyle):
+// Stand-in for Unity's UnityEngine.UI.Graphic, Image, RawImage and Text:
 // they keep colour, sprite, texture, fill amount, text and font; CrossFadeAlpha fades the CanvasRenderer's
 // alpha over time. Nothing is drawn.
-namespace UnityEngine
-{
-    public enum FontStyle
-    {
-        Normal = 0,
-        Bold = 1
-    }
-}
-
 namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
