@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using BradaNo.Tools.Presentation;
 public class GUIManager : RRSessionManagerBase<GUIManager> {
   public enum GUIMode {

@@ -1,5 +1,6 @@
 using System.Collections;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using BradaNo.Tools.Presentation;
 using UnityEngine;
 

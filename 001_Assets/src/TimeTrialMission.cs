@@ -79,7 +79,7 @@ public class TimeTrialMission : TimedMission
     {
         if (finishLine == null)
         {
-            BradaNo.Tools.PDLogger.LogWarningFormat(this, "Mission '{0}' doesn't have a finish line assigned. {1}s require finish lines.", name, GetType());
+            BradaNo.Tools.Logging.PDLogger.LogWarningFormat(this, "Mission '{0}' doesn't have a finish line assigned. {1}s require finish lines.", name, GetType());
             RRUtility.ErrorPause();
             return false;
         }
@@ -87,7 +87,7 @@ public class TimeTrialMission : TimedMission
         var endZone = finishLine.endZone;
         if (endZone == null)
         {
-            BradaNo.Tools.PDLogger.LogWarningFormat(this, "The finish line on mission '{0}' doesn't have a {1} assigned. {2}s require end zones.", name, typeof(MissionEndZone), GetType());
+            BradaNo.Tools.Logging.PDLogger.LogWarningFormat(this, "The finish line on mission '{0}' doesn't have a {1} assigned. {2}s require end zones.", name, typeof(MissionEndZone), GetType());
             RRUtility.ErrorPause();
             return false;
         }

@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using BradaNo.Tools.Input;
 using I2.Loc;
 

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using UnityEngine;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 //Game camera manager. Keeps track of the scene cameras and scene lighting and makes sure only one camera is active.
 

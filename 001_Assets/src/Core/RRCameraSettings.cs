@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 [ExecuteInEditMode]
 public class RRCameraSettings : MonoBehaviour

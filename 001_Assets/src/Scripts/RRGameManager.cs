@@ -5,6 +5,7 @@ using System;
 using System.Linq;
 using System.Text;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using UnityEngine;
 
 public abstract class RRGameMode : RRPlaythroughInitializableBase
@@ -263,7 +264,7 @@ public abstract class RRGameMode : RRPlaythroughInitializableBase
 	{
 		if(Current != null && Current.IsGameModeRRInitializedForPlaythrough)
 		{
-			BradaNo.Tools.PDLogger.LogErrorFormat
+			BradaNo.Tools.Logging.PDLogger.LogErrorFormat
 			(
 				"Unable to intialize new game type '{0}' because '{1}' is already active.",
 				gameType,
@@ -552,7 +553,7 @@ public abstract class RRGameMode : RRPlaythroughInitializableBase
 
 	protected void FallbackToDebugGameMode()
 	{
-		BradaNo.Tools.PDLogger.LogWarning("Falling back to debug game type.");
+		BradaNo.Tools.Logging.PDLogger.LogWarning("Falling back to debug game type.");
 		
 		EndInternal(null);
 		Current = null;

@@ -19,7 +19,7 @@ public static class TrophyUtility
 				return int.MaxValue;
 
 			default:
-				BradaNo.Tools.PDLogger.LogErrorFormat("Unimplemented {0}: {1}", trophy.GetType(), trophy);
+				BradaNo.Tools.Logging.PDLogger.LogErrorFormat("Unimplemented {0}: {1}", trophy.GetType(), trophy);
 				return -1;
 		}
 	}

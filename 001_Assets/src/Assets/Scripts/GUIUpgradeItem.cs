@@ -78,7 +78,7 @@ public class GUIUpgradeItem : GUIInteractable
 				costLabel.gameObject.SetActive(true);
 				break;
 		default:
-				BradaNo.Tools.PDLogger.LogErrorFormat(this, "Unimplemented {0}: {1}", currentState.GetType(), currentState);
+				BradaNo.Tools.Logging.PDLogger.LogErrorFormat(this, "Unimplemented {0}: {1}", currentState.GetType(), currentState);
 				break;
 		}
 
@@ -125,7 +125,7 @@ public class GUIUpgradeItem : GUIInteractable
 				rankIndicatorSprite.enabled = false;
 				break;
 		default:
-				BradaNo.Tools.PDLogger.LogErrorFormat(this, "Unimplemented {0}: {1}", currentState.GetType(), currentState);
+				BradaNo.Tools.Logging.PDLogger.LogErrorFormat(this, "Unimplemented {0}: {1}", currentState.GetType(), currentState);
 				break;
 		}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 public class JumpJetsScript : MonoBehaviour {
 	public bool IsRRActuated { get; private set; }

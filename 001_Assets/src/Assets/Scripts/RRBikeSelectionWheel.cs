@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using UnityEngine;
 
 

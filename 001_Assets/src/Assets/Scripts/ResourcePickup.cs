@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Text;
 using CodeStage.AntiCheat.ObscuredTypes;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using BradaNo.Tools.Presentation;
 
 public class ResourcePickup : PickupBase {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 

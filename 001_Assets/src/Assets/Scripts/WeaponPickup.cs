@@ -1,5 +1,6 @@
 using UnityEngine;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using BradaNo.Tools.Presentation;
 
 public class WeaponPickup : PickupBase {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using UnityEngine;
 
 public class WeaponSelector : MonoBehaviour

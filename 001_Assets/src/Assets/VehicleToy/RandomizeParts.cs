@@ -2,6 +2,7 @@ using UnityEngine;
 
 using System.Collections.Generic;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 public class RandomizeParts : MonoBehaviour {
 

@@ -6,6 +6,7 @@ using System.Text;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using BradaNo.Tools.Presentation;
 
 public class AIBikeController : MonoBehaviour {

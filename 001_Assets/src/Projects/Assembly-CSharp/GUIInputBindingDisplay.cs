@@ -60,7 +60,7 @@ public class GUIInputBindingDisplay : MonoBehaviour, IResetable
                 newPivot = UIWidget.Pivot.Right;
                 break;
             default:
-                BradaNo.Tools.PDLogger.LogErrorFormat(this, "Unimplemented {0}: {1}", alignment.GetType(), alignment);
+                BradaNo.Tools.Logging.PDLogger.LogErrorFormat(this, "Unimplemented {0}: {1}", alignment.GetType(), alignment);
                 return;
         }
 

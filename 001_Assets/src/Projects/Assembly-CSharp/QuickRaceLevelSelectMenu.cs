@@ -131,7 +131,7 @@ public class QuickRaceLevelSelectMenu : GUIMenu
         }
         else
         {
-            BradaNo.Tools.PDLogger.LogError(this, "The Quick Race Menu is attempting to quit, but the current game mode is not QuickRace. Something bad happened.");
+            BradaNo.Tools.Logging.PDLogger.LogError(this, "The Quick Race Menu is attempting to quit, but the current game mode is not QuickRace. Something bad happened.");
             RRUtility.ErrorPause();
             RRGameMode.Current.PlayerQuit();
         }

@@ -37,7 +37,7 @@ public class QuickRaceResultsMenu : GUIMenu
         RaceMission race = RRGameMode.Current.CurrentMission as RaceMission;
         if(race == null)
         {
-            BradaNo.Tools.PDLogger.LogErrorFormat(this, "The current mission is not a {0}. {1} will not function", typeof(RaceMission), GetType());
+            BradaNo.Tools.Logging.PDLogger.LogErrorFormat(this, "The current mission is not a {0}. {1} will not function", typeof(RaceMission), GetType());
             return;
         }
 
@@ -100,7 +100,7 @@ public class QuickRaceResultsMenu : GUIMenu
     {
         if (RRGameMode.Current.GameType != RRGameMode.Type.QuickRace)
         {
-            BradaNo.Tools.PDLogger.LogWarning("Retry button on Quick Race Results menu clicked without it being in Quick Race. What did you do?");
+            BradaNo.Tools.Logging.PDLogger.LogWarning("Retry button on Quick Race Results menu clicked without it being in Quick Race. What did you do?");
         }
 
         onHideCallback = null;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using RUL;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 // script used to create little "+5 Health!" or "200$!" popups that appear when you eat chubs or kill a person
 public class PopupNumber : MonoBehaviour {

@@ -1,4 +1,5 @@
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
@@ -1048,7 +1049,7 @@ public static class RRDebug
 				case LogType.Assert:
 					if (message.Length > 0 && !char.IsDigit(message[0]))
 					{
-						BradaNo.Tools.PDLogger.Log("Error occurred on frame: " + Time.frameCount);
+						BradaNo.Tools.Logging.PDLogger.Log("Error occurred on frame: " + Time.frameCount);
 					}
 					break;
 			}
@@ -1545,10 +1546,10 @@ public static class RRDebug
 				catch (ReflectionTypeLoadException e)
 				{
 					assemblyTypes = e.Types;
-					BradaNo.Tools.PDLogger.LogWarning("Failed to load types:");
+					BradaNo.Tools.Logging.PDLogger.LogWarning("Failed to load types:");
 					for (int d = 0; d < e.LoaderExceptions.Length; d++)
 					{
-						BradaNo.Tools.PDLogger.LogWarning(e.LoaderExceptions[d].Message);
+						BradaNo.Tools.Logging.PDLogger.LogWarning(e.LoaderExceptions[d].Message);
 					}
 				}
 

@@ -129,7 +129,7 @@ public class RRPlaythroughInitializableBase
 
 		if(IsGameModeRRInitializedForGameplay)
 		{
-			BradaNo.Tools.PDLogger.LogWarningFormat("Init-{0} Attempting Teardown Scene for {0} but it is still Initialized for Gameplay. Attempting Gameplay Teardown for {0}.", GetType());
+			BradaNo.Tools.Logging.PDLogger.LogWarningFormat("Init-{0} Attempting Teardown Scene for {0} but it is still Initialized for Gameplay. Attempting Gameplay Teardown for {0}.", GetType());
 			if(!RRTeardownGameModeForGameplay())
 			{
 				return false;
@@ -156,7 +156,7 @@ public class RRPlaythroughInitializableBase
 
 		if(!IsGameModeRRInitializedForScene)
 		{
-			BradaNo.Tools.PDLogger.LogWarningFormat("Init-{0} Attempting initialize gameplay but scene is not initialized. Attempting implicit scene initialization.", GetType());
+			BradaNo.Tools.Logging.PDLogger.LogWarningFormat("Init-{0} Attempting initialize gameplay but scene is not initialized. Attempting implicit scene initialization.", GetType());
 			if(!RRInitializeForScene_GameMode())
 			{
 				return false;
@@ -182,7 +182,7 @@ public class RRPlaythroughInitializableBase
 
 		if(IsGameModeRRActuatedForGameplay)
 		{
-			BradaNo.Tools.PDLogger.LogWarningFormat("Init-{0} Attempting teardown gameplay but gameplay is actuated. Attempting implicit gameplay deactivation.", GetType());
+			BradaNo.Tools.Logging.PDLogger.LogWarningFormat("Init-{0} Attempting teardown gameplay but gameplay is actuated. Attempting implicit gameplay deactivation.", GetType());
 			if(!RRDeactuateGameModeForGameplay())
 			{
 				return false;
@@ -207,7 +207,7 @@ public class RRPlaythroughInitializableBase
 
 		if(!IsGameModeRRInitializedForGameplay)
 		{
-			BradaNo.Tools.PDLogger.LogWarningFormat("Init-{0} Attempting actuate gameplay but gameplay is not initialized. Attempting implicit gameplay initialization.", GetType());
+			BradaNo.Tools.Logging.PDLogger.LogWarningFormat("Init-{0} Attempting actuate gameplay but gameplay is not initialized. Attempting implicit gameplay initialization.", GetType());
 			if(!RRInitializeGameModeForGameplay())
 			{
 				return false;
@@ -247,7 +247,7 @@ public class RRPlaythroughInitializableBase
 	{
 		if(LogActivationMethods)
 		{
-			BradaNo.Tools.PDLogger.LogFormat("Init-{0} {1} {2}", GetType(), eventName, isBegin ? "Begin" : "End");
+			BradaNo.Tools.Logging.PDLogger.LogFormat("Init-{0} {1} {2}", GetType(), eventName, isBegin ? "Begin" : "End");
 		}
 	}
 

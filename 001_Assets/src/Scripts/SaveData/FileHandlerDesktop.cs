@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Security;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 public class FileHandlerDesktop : FileHandler
 {

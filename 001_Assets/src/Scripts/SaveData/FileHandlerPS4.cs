@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using Sony.PS4.SavedGame;
 
 public class FileHandlerPS4 : FileHandlerAsync

@@ -1,5 +1,6 @@
 using UnityEngine;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using UnityEngine.UI;
 
 public class PopupNumberCanvas : MonoBehaviour, IResetable

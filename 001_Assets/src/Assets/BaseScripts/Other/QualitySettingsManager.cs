@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using UnityEngine;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 public class QualitySettingsManager : RRSessionManagerBase<QualitySettingsManager> {
 	[SerializeField] QualityLevel[] qualityLevels;

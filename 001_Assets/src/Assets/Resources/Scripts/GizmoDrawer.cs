@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 public class GizmoDrawer : MonoBehaviour
 {

@@ -1,5 +1,6 @@
 using Steamworks;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using System;
 using System.Collections.Generic;
 

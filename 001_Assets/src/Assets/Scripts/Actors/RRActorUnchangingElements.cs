@@ -76,7 +76,7 @@ using UnityEngine;
 		{
 			if(transform.parent == null)
 			{
-				BradaNo.Tools.PDLogger.LogWarning("Setup-Your unchangingElements object called " + name + " is free standing in the scene. It's only meant to be used as a prefab. Destroying now!");
+				BradaNo.Tools.Logging.PDLogger.LogWarning("Setup-Your unchangingElements object called " + name + " is free standing in the scene. It's only meant to be used as a prefab. Destroying now!");
 				Destroy(gameObject);
 			}
 		}

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using UnityStandardAssets.CinematicEffects;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using BradaNo.Tools.Presentation;
 using DepthOfField = UnityStandardAssets.ImageEffects.DepthOfField;
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 [RequireComponent(typeof(AudioSource))]
 public class SceneSpecificMusicPlayer : RRSceneManagerBase<SceneSpecificMusicPlayer>

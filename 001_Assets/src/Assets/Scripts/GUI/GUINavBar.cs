@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using BradaNo.Tools.Input;
 using UnityEngine;
 

@@ -1,5 +1,6 @@
 using System;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using UnityEngine;
 
 public class GUITooltip : MonoBehaviour, IResetable

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using UnityEngine;
 
 public class TransitionIntoView : MonoBehaviour

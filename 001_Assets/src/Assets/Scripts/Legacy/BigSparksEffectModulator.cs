@@ -1,4 +1,5 @@
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using UnityEngine;
 
 public class BigSparksEffectModulator : EffectModulator

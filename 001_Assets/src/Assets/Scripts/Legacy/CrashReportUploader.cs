@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using I2.Loc;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using UnityEngine;
 using UnityEngine.Serialization;
 using System.Linq.Expressions;

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 /// <summary>
 /// Handles music and sound effects.

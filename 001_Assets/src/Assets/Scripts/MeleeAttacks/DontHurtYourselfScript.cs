@@ -23,7 +23,7 @@ public class DontHurtYourselfScript : MonoBehaviour
 
         if (!success)
         {
-            BradaNo.Tools.PDLogger.LogWarning(this, "There was no place to add collider " + newCollider.name + " to the array of self colliders in " + this.name);
+            BradaNo.Tools.Logging.PDLogger.LogWarning(this, "There was no place to add collider " + newCollider.name + " to the array of self colliders in " + this.name);
             RRUtility.ErrorPause();
         }
     }
@@ -42,7 +42,7 @@ public class DontHurtYourselfScript : MonoBehaviour
 
         if (startingIndex < newColliders.Length)
         {
-            BradaNo.Tools.PDLogger.LogWarning(this, "There weren't enough empty self collider slots in " + this.name);
+            BradaNo.Tools.Logging.PDLogger.LogWarning(this, "There weren't enough empty self collider slots in " + this.name);
         }
     }
 

@@ -44,7 +44,7 @@ public class SpinningLightScript : MonoBehaviour {
 	{
 		if(PerformanceTracker.AverageFramerate < MinFrameRateBeforeTurnLightsOff)
 		{
-			BradaNo.Tools.PDLogger.Log("Turning off police lights because of low framerate");
+			BradaNo.Tools.Logging.PDLogger.Log("Turning off police lights because of low framerate");
 			FadeOutLightsDueToLowFramerate();
 		}
 	}

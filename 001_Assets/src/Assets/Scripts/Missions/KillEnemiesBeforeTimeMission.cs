@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using BradaNo.Tools.Presentation;
 using Sony.PS4.SavedGame;
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using System.Collections.ObjectModel;
 using System;
 using XInputDotNetPure;
@@ -449,12 +450,12 @@ public class RRCar : MonoBehaviour {
 		{
 			if (advancedCar != null && engineAudioSource.clip == null)
 			{
-				BradaNo.Tools.PDLogger.LogWarning(this, "Asset-No engine audio ckip setup for this car: " + name);
+				BradaNo.Tools.Logging.PDLogger.LogWarning(this, "Asset-No engine audio ckip setup for this car: " + name);
 			}
 		}
 		else
 		{
-			BradaNo.Tools.PDLogger.LogWarning(this, "Asset-No engine audio source setup for this car: " + name);
+			BradaNo.Tools.Logging.PDLogger.LogWarning(this, "Asset-No engine audio source setup for this car: " + name);
 		}
 
 		ConfigureHeadlights();
@@ -542,12 +543,12 @@ public class RRCar : MonoBehaviour {
 		{
 			if (GetComponent<RRAdvancedCar>() != null && engineAudioSource.clip == null)
 			{
-				BradaNo.Tools.PDLogger.LogWarning(this, "Asset-No engine audio ckip setup for this car: " + this.NullSafeName());
+				BradaNo.Tools.Logging.PDLogger.LogWarning(this, "Asset-No engine audio ckip setup for this car: " + this.NullSafeName());
 			}
 		}
 		else
 		{
-			BradaNo.Tools.PDLogger.LogWarning(this, "Asset-No engine audio source setup for this car: " + this.NullSafeName());
+			BradaNo.Tools.Logging.PDLogger.LogWarning(this, "Asset-No engine audio source setup for this car: " + this.NullSafeName());
 		}
 
 		if (OnlineMultiplayerController.Instance.thisComputerIsServer && !OnlineMultiplayerController.Instance.serverComputerIsHost)
@@ -1679,7 +1680,7 @@ public class RRCar : MonoBehaviour {
 	{
 		if (carAIPrefab == null)
 		{
-			BradaNo.Tools.PDLogger.LogWarning(this, "The CarAIPrefab variable is unnassigned in the CarScript for car " + name);
+			BradaNo.Tools.Logging.PDLogger.LogWarning(this, "The CarAIPrefab variable is unnassigned in the CarScript for car " + name);
 			return;
 		}
 		GameObject newAI = Instantiate(carAIPrefab, transform.position, transform.rotation) as GameObject;
@@ -1698,7 +1699,7 @@ public class RRCar : MonoBehaviour {
 			}
 			else
 			{
-				BradaNo.Tools.PDLogger.LogWarning(this, "You've assigned an AdvancedUnityCarAI prefab to a car that isn't setup to be an RRAdvancedCar");
+				BradaNo.Tools.Logging.PDLogger.LogWarning(this, "You've assigned an AdvancedUnityCarAI prefab to a car that isn't setup to be an RRAdvancedCar");
 			}
 		}
 	}

@@ -32,18 +32,18 @@ public class PlayerC4CombatController : PlayerExpendablesCombatController	{
 		}
 		else
 		{
-			BradaNo.Tools.PDLogger.LogWarning(this,"We have a droppable weapon combat script assigned to a weapon that isn't a Droppable Weapon (doesn't have the DroppableWeapon script assigned to it)");
+			BradaNo.Tools.Logging.PDLogger.LogWarning(this,"We have a droppable weapon combat script assigned to a weapon that isn't a Droppable Weapon (doesn't have the DroppableWeapon script assigned to it)");
 			RRUtility.ErrorPause();
 		}
 		
 		if(stickyCollider_RightSide)
 			stickyCollider_RightSide.enabled = false;
 		else
-			BradaNo.Tools.PDLogger.LogWarning(this,"No right side collider on your weapon "+name);
+			BradaNo.Tools.Logging.PDLogger.LogWarning(this,"No right side collider on your weapon "+name);
 		if(stickyCollider_LeftSide)
 			stickyCollider_LeftSide.enabled = false;		
 		else
-			BradaNo.Tools.PDLogger.LogWarning(this,"No left side collider on your weapon "+name);
+			BradaNo.Tools.Logging.PDLogger.LogWarning(this,"No left side collider on your weapon "+name);
 	}
 	
 	void Update()
@@ -138,7 +138,7 @@ public class PlayerC4CombatController : PlayerExpendablesCombatController	{
 				
 			if((currentCopyOfPhysicalWeaponInHand == null)||(currentCopyOfPhysicalWeaponInHand.GetComponent<StickyBombLight>()==null))
 			{
-				BradaNo.Tools.PDLogger.Log(this, "C4 doesn't have its light script setup properly");
+				BradaNo.Tools.Logging.PDLogger.Log(this, "C4 doesn't have its light script setup properly");
 				return;
 			}
 			StartCoroutine(currentCopyOfPhysicalWeaponInHand.GetComponent<StickyBombLight>().MakeLightBlink());

@@ -1,3 +1,4 @@
+using BradaNo.Tools.Logging;
 namespace BradaNo.Tools.NGUI {
 	using UnityEngine;
 

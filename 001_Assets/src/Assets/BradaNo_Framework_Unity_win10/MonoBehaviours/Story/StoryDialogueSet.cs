@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using UnityEngine;
 
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 /// <summary>
 /// Represents a dialogue set consisting of story segments along with other dialogue sets it draws from.

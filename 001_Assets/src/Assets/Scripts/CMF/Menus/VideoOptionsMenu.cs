@@ -1,5 +1,6 @@
 using I2.Loc;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using BradaNo.Tools.Presentation;
 using System;
 using System.Collections;

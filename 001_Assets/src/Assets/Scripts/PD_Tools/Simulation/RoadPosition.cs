@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using UnityEngine;
 
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 public class RoadPosition : IComparable<RoadPosition>
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Networking;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 public class PlayerPipeBombCombatController : PlayerExpendablesCombatController
 {

@@ -1,4 +1,5 @@
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 /// <summary>
 /// This script should be attached to the parts of the player that can take damage.

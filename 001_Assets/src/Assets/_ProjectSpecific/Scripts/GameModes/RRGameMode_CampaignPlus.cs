@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

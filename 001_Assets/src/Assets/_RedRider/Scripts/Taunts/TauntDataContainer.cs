@@ -321,7 +321,7 @@ public class TauntDataContainer : ScriptableObject
 		{
 			return true;
 		}
-		BradaNo.Tools.PDLogger.LogWarningFormat( actor, "Actor '{0}' has invalid voiceID {1}.", actor.name, actor.RiderAttributes.VoiceID );
+		BradaNo.Tools.Logging.PDLogger.LogWarningFormat( actor, "Actor '{0}' has invalid voiceID {1}.", actor.name, actor.RiderAttributes.VoiceID );
 		return false;
 	}
 	
@@ -518,7 +518,7 @@ public class TauntDataContainer : ScriptableObject
 		{
 			return true;
 		}
-		BradaNo.Tools.PDLogger.LogWarningFormat( car, "Car '{0}' has invalid voiceID {1}.", car.name, car.VoiceID );
+		BradaNo.Tools.Logging.PDLogger.LogWarningFormat( car, "Car '{0}' has invalid voiceID {1}.", car.name, car.VoiceID );
 		return false;
 	}
 
@@ -605,7 +605,7 @@ public class TauntDataContainer : ScriptableObject
 		AudioSource tauntSystemSource = actor.UnchangingElements.TauntSystemAudioSource;
 		if( tauntSystemSource == null )
 		{
-			BradaNo.Tools.PDLogger.LogWarningFormat( actor, "Actor '{0}' does not have taunt audio source.", actor.name );
+			BradaNo.Tools.Logging.PDLogger.LogWarningFormat( actor, "Actor '{0}' does not have taunt audio source.", actor.name );
 			return;
 		}
 		if( tauntSystemSource.isPlaying )
@@ -668,7 +668,7 @@ public class TauntDataContainer : ScriptableObject
 		AudioSource carHornAudioSource = car.carHornAudioSource;
 		if( carHornAudioSource == null )
 		{
-			BradaNo.Tools.PDLogger.LogWarningFormat( car, "Car '{0}' does not have horn audio source.", car.name );
+			BradaNo.Tools.Logging.PDLogger.LogWarningFormat( car, "Car '{0}' does not have horn audio source.", car.name );
 			return;
 		}
 		if( carHornAudioSource.isPlaying )

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 public static class RRSceneExtensions
 {

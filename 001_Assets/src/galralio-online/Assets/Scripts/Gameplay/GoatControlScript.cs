@@ -40,7 +40,7 @@ public class GoatControlScript : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		BradaNo.Tools.PDLogger.Log("collided with goat");
+		BradaNo.Tools.Logging.PDLogger.Log("collided with goat");
 	}
 
 	void KillRagdoll()

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using BradaNo.Tools.Presentation;
 using BradaNo.Tools.Input;
 

@@ -133,7 +133,7 @@ public class StoryMissionHelper : MonoBehaviour
                 if(showSubtitleIndex >= subtitles.Count)
                 {
                     showSubtitleIndex = subtitles.Count - 1;
-                    BradaNo.Tools.PDLogger.LogErrorFormat("Unable to load character portrait.  CurrentSubtitleIndex: {0}, subtitles size: {1}, segment guid: {2}, segment name: {3}",
+                    BradaNo.Tools.Logging.PDLogger.LogErrorFormat("Unable to load character portrait.  CurrentSubtitleIndex: {0}, subtitles size: {1}, segment guid: {2}, segment name: {3}",
                         currentSubtitleIndex, subtitles.Count, currentSegment.GUID, currentSegment.DisplayName);
                 }
                 players[i].rrHUD.ShowCharacterPortrait(
@@ -144,8 +144,8 @@ public class StoryMissionHelper : MonoBehaviour
             }
             catch(ArgumentOutOfRangeException e)
             {
-                BradaNo.Tools.PDLogger.LogException(e);
-                BradaNo.Tools.PDLogger.LogErrorFormat("Unable to load character portrait.  CurrentSubtitleIndex: {0}, subtitles size: {1}, segment guid: {2}, segment name: {3}",
+                BradaNo.Tools.Logging.PDLogger.LogException(e);
+                BradaNo.Tools.Logging.PDLogger.LogErrorFormat("Unable to load character portrait.  CurrentSubtitleIndex: {0}, subtitles size: {1}, segment guid: {2}, segment name: {3}",
                     currentSubtitleIndex, subtitles.Count, currentSegment.GUID, currentSegment.DisplayName);
             }
         }

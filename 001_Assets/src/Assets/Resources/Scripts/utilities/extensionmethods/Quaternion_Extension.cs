@@ -10,13 +10,13 @@ public static class QuaternionExtensions
 
 		if (containsNaN)
 		{
-			BradaNo.Tools.PDLogger.LogErrorFormat ("Found NaN value in Quaternion - {0}: {1}", quaternion, quaternionName);
+			BradaNo.Tools.Logging.PDLogger.LogErrorFormat ("Found NaN value in Quaternion - {0}: {1}", quaternion, quaternionName);
 			RRDebug.DumpGameState();
 		}
 
 		if (containsInfinite)
 		{
-			BradaNo.Tools.PDLogger.LogErrorFormat ("Found infinite value in Quaternion - {0}: {1}", quaternion, quaternionName);
+			BradaNo.Tools.Logging.PDLogger.LogErrorFormat ("Found infinite value in Quaternion - {0}: {1}", quaternion, quaternionName);
 			RRDebug.DumpGameState();
 		}
 		return containsNaN || containsInfinite;

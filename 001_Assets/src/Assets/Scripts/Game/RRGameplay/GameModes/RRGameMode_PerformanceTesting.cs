@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using System.Collections.ObjectModel;
 using System.Text;
 using UnityEngine;

@@ -3,6 +3,7 @@ using System;
 using System.Collections.ObjectModel;
 
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using I2.Loc;
 
 public class GUIMissionStatListItem : MonoBehaviour

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using BradaNo.Tools.Input;
 using UnityEngine;
 using XInputDotNetPure;

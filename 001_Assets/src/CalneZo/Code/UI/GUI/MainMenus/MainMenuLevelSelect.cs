@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 public class MainMenuLevelSelect : GUIPopup
 {

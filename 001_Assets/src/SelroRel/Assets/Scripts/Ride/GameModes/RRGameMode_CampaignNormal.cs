@@ -1,4 +1,5 @@
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

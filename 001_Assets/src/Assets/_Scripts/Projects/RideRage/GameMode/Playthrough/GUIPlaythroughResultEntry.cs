@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using I2.Loc;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using UnityEngine;
 
 public class GUIPlaythroughResultEntry : MonoBehaviour {

@@ -1,6 +1,7 @@
 using System;
 using I2.Loc;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using UnityEngine;
 
 public class GUIQuickRaceResultsEntry : MonoBehaviour, IResetable {

@@ -4,6 +4,7 @@ using System.IO;
 using UnityEngine;
 
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 public abstract class FileHandler {
 

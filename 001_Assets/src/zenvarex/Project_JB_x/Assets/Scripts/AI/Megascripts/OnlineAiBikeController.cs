@@ -6,6 +6,7 @@ using System.Text;
 using BradaNo.Infrastructure;
 using BradaNo.InputDa.GameInput;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using Pathfinding;
 using BradaNo.Tools.Presentation;
 using SpeedyUI;

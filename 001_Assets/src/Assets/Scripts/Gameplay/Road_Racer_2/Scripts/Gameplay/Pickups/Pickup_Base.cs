@@ -1,4 +1,5 @@
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 using BradaNo.Tools.Presentation;
 using System.Collections;
 using UnityEngine;

@@ -51,7 +51,7 @@ public class SwingableMeleeWeapon : MeleeWeaponBase
         if (RRGameMode.Current == null && !OnlineMultiplayerController.onlineModeOn)
         {
 
-            BradaNo.Tools.PDLogger.LogWarning(this, "Setup-Our weapon was left in our scene as a standalone! Don't do this! Destroying now");
+            BradaNo.Tools.Logging.PDLogger.LogWarning(this, "Setup-Our weapon was left in our scene as a standalone! Don't do this! Destroying now");
             enabled = false;
             return;
         }
@@ -80,7 +80,7 @@ public class SwingableMeleeWeapon : MeleeWeaponBase
                 }
                 else
                 {
-                    BradaNo.Tools.PDLogger.LogWarning(this, "No critical attack particle effect prefab setup for this weapon.");
+                    BradaNo.Tools.Logging.PDLogger.LogWarning(this, "No critical attack particle effect prefab setup for this weapon.");
                     RRUtility.ErrorPause();
                 }
             }

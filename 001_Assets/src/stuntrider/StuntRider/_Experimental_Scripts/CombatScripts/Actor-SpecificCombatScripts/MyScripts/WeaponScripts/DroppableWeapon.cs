@@ -22,7 +22,7 @@ public class DroppableWeapon : WeaponBase {
 	{
         if ( RRGameMode.Current == null )
         {
-            BradaNo.Tools.PDLogger.LogWarning ( this, "Setup-Our weapon was left in our scene as a standalone! Don't do this! Disabling now" );
+            BradaNo.Tools.Logging.PDLogger.LogWarning ( this, "Setup-Our weapon was left in our scene as a standalone! Don't do this! Disabling now" );
             this.enabled = false;
             return;
         }

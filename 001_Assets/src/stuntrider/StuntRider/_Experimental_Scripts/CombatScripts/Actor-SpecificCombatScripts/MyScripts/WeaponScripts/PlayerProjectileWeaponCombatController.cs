@@ -47,7 +47,7 @@ public class PlayerProjectileWeaponCombatController : PlayerCombatController {
 		// Just to cover various contingencies
 		if ( !IsWeaponStartedUp )
 		{
-			BradaNo.Tools.PDLogger.LogWarning ( this, "A weapon script is doing its Update() but somehow hasn't been started up. Disabling this script now." );
+			BradaNo.Tools.Logging.PDLogger.LogWarning ( this, "A weapon script is doing its Update() but somehow hasn't been started up. Disabling this script now." );
 			this.enabled = false;
 			return;
 		}
@@ -80,7 +80,7 @@ public class PlayerProjectileWeaponCombatController : PlayerCombatController {
 
         if ( associatedPlayer.actor.IsPlayer == false )
 		{
-			BradaNo.Tools.PDLogger.LogWarning ( this, "An AI-controlled actor is attempting to use a projectile weapon! This isn't supported yet! Disabling script" );
+			BradaNo.Tools.Logging.PDLogger.LogWarning ( this, "An AI-controlled actor is attempting to use a projectile weapon! This isn't supported yet! Disabling script" );
 			this.enabled = false;
 			return;
 		}

@@ -47,7 +47,7 @@ public class PlayerRayTraceProjectileWeaponCombatController : PlayerProjectileWe
 		else
 		{
 			if ( rayTraceHitData.collider != null )
-				BradaNo.Tools.PDLogger.Log ( "Self collider hit: " + rayTraceHitData.collider.name );
+				BradaNo.Tools.Logging.PDLogger.Log ( "Self collider hit: " + rayTraceHitData.collider.name );
 		}
 		return false;
 	}

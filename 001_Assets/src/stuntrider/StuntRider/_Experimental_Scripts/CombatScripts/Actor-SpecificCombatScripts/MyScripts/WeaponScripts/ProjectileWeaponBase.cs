@@ -57,7 +57,7 @@ public abstract class ProjectileWeaponBase : WeaponBase {
 	{
 		if ( RRGameMode.Current == null && OnlineMultiplayerController.onlineModeOn == false )
 		{
-			BradaNo.Tools.PDLogger.LogWarning ( this, "Our weapon was left in our scene as a standalone! Don't do this! Destroying now" );
+			BradaNo.Tools.Logging.PDLogger.LogWarning ( this, "Our weapon was left in our scene as a standalone! Don't do this! Destroying now" );
 			this.enabled = false;
 			return;
 		}
@@ -86,7 +86,7 @@ public abstract class ProjectileWeaponBase : WeaponBase {
         }
         else
         {
-            BradaNo.Tools.PDLogger.LogWarning(this, "Your projectile weapon " + this.name + " has no weapon tip point defined. This screws up a lot of the projectile weapon algorithms!");
+            BradaNo.Tools.Logging.PDLogger.LogWarning(this, "Your projectile weapon " + this.name + " has no weapon tip point defined. This screws up a lot of the projectile weapon algorithms!");
         }
     }
 
@@ -99,7 +99,7 @@ public abstract class ProjectileWeaponBase : WeaponBase {
 			expendedShellInstance.AddForce ( ExpendedShellEjectLocation.forward * ExpendedShellEjectForce, ForceMode.VelocityChange );
 		}
 		else
-			BradaNo.Tools.PDLogger.LogWarning ( this, "Your weapon " + this.name + " is trying to eject an expended shell, but either the shell prefab or location isn't setup in the Weapon script." );
+			BradaNo.Tools.Logging.PDLogger.LogWarning ( this, "Your weapon " + this.name + " is trying to eject an expended shell, but either the shell prefab or location isn't setup in the Weapon script." );
 	}
 
 	#endregion

@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 public class AIStunBatonCombatController : AICombatControllerBase {
 	MeleeCombatScript.AttackSide currentAttackSide;

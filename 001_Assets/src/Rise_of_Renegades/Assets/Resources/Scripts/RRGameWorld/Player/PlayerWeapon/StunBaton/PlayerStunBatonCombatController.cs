@@ -1,5 +1,6 @@
 using UnityEngine;
 using BradaNo.Tools;
+using BradaNo.Tools.Logging;
 
 public class PlayerStunBatonCombatController : PlayerCombatController {
 	const float CritAttackPointsEarnedForStun = 35f;
