@@ -138,7 +138,7 @@ public class RRGameMode_Debug : RRGameMode
             return false;
         }
 
-        MonoBehaviourProxy.ExecuteActionAfterFrames(3, EnterMissionSelection);
+        MonoBehaviourProxy.ExecuteAfterFrames(3, EnterMissionSelection);
 
         return true;
     }

@@ -383,7 +383,7 @@ public abstract class RRGameMode : RRPlaythroughInitializableBase
 			Manager<RROverseer>.Instance.GoToSceneSync(RRScene.MainMenu,
 				                              LoadingScreen.HintType.Random,
 				                              showArena: false,
-				                              action: delegate
+				                              onLoadCompleted: delegate
 			                                  {
 				                                  Manager<RROverseer>.Instance.SetPauseState(false, null, 0.25f);
 			                                  });

@@ -417,7 +417,7 @@ public class RRGameMode_CampaignPlus : RRGameMode_CampaignCommon
             if (IsPlayingFromRandomScene)
             {
                 IsPlayingFromRandomScene = false;
-                MonoBehaviourProxy.ExecuteActionAfterFrames(3, () =>
+                MonoBehaviourProxy.ExecuteAfterFrames(3, () =>
                 {
                     GoToFlowEntry(GameFlow.Store);
                 });

@@ -194,7 +194,7 @@ public class RRGameMode_PerformanceTesting : RRGameMode {
                 return false;
             }
 
-            MonoBehaviourProxy.ExecuteActionAfterFrames(3, EnterMissionSelection);
+            MonoBehaviourProxy.ExecuteAfterFrames(3, EnterMissionSelection);
         }
 
         return true;

@@ -498,7 +498,7 @@ public class RRGameMode_CampaignNormal : RRGameMode_CampaignCommon
             if(IsPlayingFromRandomScene)
             {
                 IsPlayingFromRandomScene = false;
-                MonoBehaviourProxy.ExecuteActionAfterFrames(3, () =>
+                MonoBehaviourProxy.ExecuteAfterFrames(3, () =>
                 {
                     GoToFlowEntry(GameFlow.Store);
                 });

@@ -436,9 +436,9 @@ public class RRGameMode_QuickRace : RRGameMode {
             if (IsPlayingFromRandomScene) {
                 IsPlayingFromRandomScene = false;
                 if (missionSequence.Length == 0) {
-                    MonoBehaviourProxy.ExecuteActionAfterFrames(3, () => GoToFlowEntry(GameFlow.MissionSelect));
+                    MonoBehaviourProxy.ExecuteAfterFrames(3, () => GoToFlowEntry(GameFlow.MissionSelect));
                 } else {
-                    MonoBehaviourProxy.ExecuteActionAfterFrames(3, () => GoToFlowEntry(GameFlow.MissionCountdown));
+                    MonoBehaviourProxy.ExecuteAfterFrames(3, () => GoToFlowEntry(GameFlow.MissionCountdown));
                 }
             }
         }
