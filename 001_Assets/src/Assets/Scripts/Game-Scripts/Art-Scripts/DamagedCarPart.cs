@@ -1,4 +1,5 @@
 using UnityEngine;
+using BradaNo.Tools;
 
 public class DamagedCarPart : MonoBehaviour
 {

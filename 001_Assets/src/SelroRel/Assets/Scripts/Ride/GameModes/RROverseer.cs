@@ -227,38 +227,49 @@ public class RROverseer : Manager<RROverseer>
             return true;
         }
 
-        if (RRGameMode.Current == null)
+        RRGameMode gameMode = RRGameMode.Current;
+        if (gameMode == null)
         {
             PDLogger.LogError(this, "Unable to initialize a playthrough without a current game mode.");
             return false;
         }
 
-        if (qualitySettingsManager != null) qualitySettingsManager.RRInitializeForPlaythrough();
-        if (audioManager != null) audioManager.RRInitializeForPlaythrough();
-        if (guiInputManager != null) guiInputManager.RRInitializeForPlaythrough();
-        if (guiManager != null) guiManager.RRInitializeForPlaythrough();
+        InitializeSessionManagersForPlaythrough();
 
-        IsRRInitializedForPlaythrough = true;
-
-        RRGameMode gameMode = RRGameMode.Current;
+        bool isGameModeInitialized;
         try
         {
-            if (!gameMode.RRInitializeForPlaythrough_GameMode())
-            {
-                PDLogger.LogErrorFormat(this, "Failed to initialize the game mode {0} for the playthrough.", gameMode.GameType);
-                return false;
-            }
-
-            // The game mode may have left the scene already; otherwise it joins the current one.
-            if (IsRRInitializedForScene && RRGameMode.Current == gameMode)
-            {
-                gameMode.RRInitializeForScene_GameMode();
-            }
+            isGameModeInitialized = gameMode.RRInitializeForPlaythrough_GameMode();
         }
         catch (ActivationException e)
         {
             PDLogger.LogException(e);
+            isGameModeInitialized = false;
+        }
+
+        if (RRGameMode.Current != gameMode)
+        {
+            // The game mode fell back to another game mode, which took over the playthrough.
+            if (!RRGameMode.IsCurrentPlaythroughInitialized)
+            {
+                return false;
+            }
+            InitializeSessionManagersForPlaythrough();
+        }
+        else if (!isGameModeInitialized)
+        {
+            PDLogger.LogErrorFormat(this, "Failed to initialize the game mode {0} for the playthrough.", gameMode.GameType);
             return false;
+        }
+
+        // Unless the game mode has left the scene already, it joins the current one.
+        if (IsRRInitializedForScene)
+        {
+            InitializeGameModeForScene();
+        }
+        else if (!IsSceneEnding)
+        {
+            RRInitializeForScene();
         }
         return true;
     }
@@ -426,6 +437,8 @@ public class RROverseer : Manager<RROverseer>
         }
 
         isRRInitializedForGameplay = false;
+        // A pause taken during this gameplay does not resume gameplay mode after it.
+        switchedToGUIModeForPause = false;
         return true;
     }
 
@@ -663,14 +676,7 @@ public class RROverseer : Manager<RROverseer>
 
         if (RRGameMode.IsCurrentPlaythroughInitialized)
         {
-            try
-            {
-                RRGameMode.Current.RRInitializeForScene_GameMode();
-            }
-            catch (ActivationException e)
-            {
-                PDLogger.LogException(e);
-            }
+            InitializeGameModeForScene();
         }
 
         if (InitializingScene != null)
@@ -678,6 +684,28 @@ public class RROverseer : Manager<RROverseer>
             InitializingScene();
         }
         return true;
+    }
+
+    private void InitializeSessionManagersForPlaythrough()
+    {
+        if (qualitySettingsManager != null) qualitySettingsManager.RRInitializeForPlaythrough();
+        if (audioManager != null) audioManager.RRInitializeForPlaythrough();
+        if (guiInputManager != null) guiInputManager.RRInitializeForPlaythrough();
+        if (guiManager != null) guiManager.RRInitializeForPlaythrough();
+
+        IsRRInitializedForPlaythrough = true;
+    }
+
+    private void InitializeGameModeForScene()
+    {
+        try
+        {
+            RRGameMode.Current.RRInitializeForScene_GameMode();
+        }
+        catch (ActivationException e)
+        {
+            PDLogger.LogException(e);
+        }
     }
 
     private void SceneLoadedHandler(Scene scene, LoadSceneMode mode)
