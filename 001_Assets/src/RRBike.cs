@@ -80,7 +80,7 @@ public partial class RRBike : MonoBehaviour{
 			if (Time.time > momentWhenBikeLastLeftGround + 0.2f){
 				InAirForAwhile = true;
 			}
-			if ( Time.time > momentWhenBikeLastLeftGround + TimeOffGroundUntilRiderStandup && AssociatedActor.currentCapabilityState == RRActor.CapabilityState.FULL){
+			if ( Time.time > momentWhenBikeLastLeftGround + TimeOffGroundUntilRiderStandup && AssociatedActor.currentCapabilityState == RRActor.CapabilityState.NORMAL){
 				AssociatedActor.RiderAnim.ToggleStandOnBike(true);
 			}
 			else {
@@ -126,7 +126,7 @@ public partial class RRBike : MonoBehaviour{
 			if (fallingTime > 0.2f){
 				if ( (AssociatedActor.IsPlayer && OnlineMultiplayerController.onlineModeOn == false) ||
 					//MULTIPLAYER STUFF
-					(OnlineMultiplayerController.onlineModeOn && AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_PLAYER && AssociatedActor.IsOnlineAI == false) ){
+					(OnlineMultiplayerController.onlineModeOn && AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER && AssociatedActor.IsOnlineAI == false) ){
 
 					CameraShakeScriptNoCoroutines cameraShake = AssociatedActor.AssociatedPlayer.rrCamera.CameraShake;
 					if (cameraShake != null){
@@ -482,7 +482,7 @@ public partial class RRBike : MonoBehaviour{
                 motorForce = 0f;
             else{
                 float rubberBand = 1.0f;
-                if (OnlineMultiplayerController.onlineModeOn && AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_PLAYER){
+                if (OnlineMultiplayerController.onlineModeOn && AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER){
                     rubberBand = CalculateRubberbanding_online(true);
                 }
                 motorForce = (BasePlayerMotorForce + PlayerAccelerationBoostOfCurrentBike) * NitroMotorMultiplier * rubberBand;
@@ -531,7 +531,7 @@ public partial class RRBike : MonoBehaviour{
 				motorForce = 0f;
             else{
                 float rubberBand = 1.0f;
-                if (OnlineMultiplayerController.onlineModeOn && AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_PLAYER){
+                if (OnlineMultiplayerController.onlineModeOn && AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER){
                     rubberBand = CalculateRubberbanding_online(false);
                 }
 				motorForce = (BasePlayerMotorForce + PlayerAccelerationBoostOfCurrentBike) * ActorController.Gas.Value * rubberBand;
@@ -690,7 +690,7 @@ public partial class RRBike : MonoBehaviour{
         float currentNitro = AssociatedActor.AssociatedPlayer.stats.CurrentNitro;
 		if (ActorController.Nitro != null && ActorController.Nitro.Pressed && !IsNitroOn)
 		{
-            if (AssociatedActor.currentCapabilityState == RRActor.CapabilityState.FULL || AssociatedActor.currentCapabilityState == RRActor.CapabilityState.STUNNED_CANT_ATTACK_AND_AI_CANT_DEFLECT){
+            if (AssociatedActor.currentCapabilityState == RRActor.CapabilityState.NORMAL || AssociatedActor.currentCapabilityState == RRActor.CapabilityState.STUNNED_CANT_ATTACK_AND_AI_CANT_DEFLECT){
                 if (currentNitro > 0 || RRDebug.InfiniteNitro || bikeHasInfiniteNitro){
 				    SetNitro(true);
                     if (OnlineMultiplayerController.onlineModeOn)

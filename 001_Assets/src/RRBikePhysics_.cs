@@ -274,7 +274,7 @@ public partial class RRBike : MonoBehaviour
 		}
 		if (OnlineMultiplayerController.onlineModeOn)
 		{
-			if (AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_FRIEND_PLAYER)
+			if (AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER)
 			{
 				ActorHealthTracker actorHealthTracker = AssociatedActor.HealthTracker as ActorHealthTracker;
 				actorHealthTracker.howWasIKilled = MeleeCombatScript.KillType.None;

@@ -364,7 +364,7 @@ public class RRCarAIController : MonoBehaviour
                 continue;
             }
 
-            if (actor.allegiance != RRParticipant.Allegiance.PlayerTeam && actor.allegiance != RRParticipant.Allegiance.PlayerTeamSecondary)
+            if (actor.allegiance != RRParticipant.Allegiance.PlayerTeamPrimary && actor.allegiance != RRParticipant.Allegiance.PlayerTeamSecondary)
                 continue;
 
             if (actor.IsPlayer)
@@ -405,7 +405,7 @@ public class RRCarAIController : MonoBehaviour
             if (actor.allegiance == RRParticipant.Allegiance.DoNotAttackThisTeam)
                 continue;
             
-            if (actor.allegiance == RRParticipant.Allegiance.PlayerTeam || actor.allegiance == RRParticipant.Allegiance.PlayerTeamSecondary)
+            if (actor.allegiance == RRParticipant.Allegiance.PlayerTeamPrimary || actor.allegiance == RRParticipant.Allegiance.PlayerTeamSecondary)
                 continue;
 
             bool isOutOfDistanceRange = (actor.Bike.bikePosition - currentPosition).sqrMagnitude >= 28900f; // 170 units

@@ -114,7 +114,7 @@ public class JumpJetsScript : MonoBehaviour {
 		if (associatedActor.IsPlayer) {
 			FuelPercentageRemaining = 1f;
 			if (OnlineMultiplayerController.onlineModeOn) {
-				if (associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_LOCALLY) {
+				if (associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER) {
 					associatedActor.AssociatedPlayer.rrHUD.ToggleJumpJetDisplay(true);
 				}
 			}
@@ -328,7 +328,7 @@ public class JumpJetsScript : MonoBehaviour {
 
 	public void ResetJumpJetFuel(float newFuelAmount) {
 		FuelPercentageRemaining = 0f;
-		if (associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_LOCALLY) {
+		if (associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER) {
 			FuelPercentageRemaining = newFuelAmount;
 			associatedActor.AssociatedPlayer.rrHUD.UpdateJumpJetFuelDisplay(FuelPercentageRemaining);
 		}

@@ -48,7 +48,7 @@ public class OnlinePositionIndicator : MonoBehaviour
  
         transform.localScale *= initialScaleMultiplier;
  
-        if (player != null && (player.actor.multiplayerActorControl == RRColor.NetworkPlayerColor.none))
+        if (player != null && (player.actor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER))
         {
             indicatorRenderer.gameObject.SetActive(false);
         }

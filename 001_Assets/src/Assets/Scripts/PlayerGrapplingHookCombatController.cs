@@ -517,7 +517,7 @@ public class PlayerGrapplingHookCombatController : PlayerRayTraceProjectileWeapo
 
         if (riderAnimScript != null)
         {
-            if (OnlineMultiplayerController.onlineModeOn == false || associatedPlayer.actor.multiplayerActorControl == RRActor.MultiplayerActorControl.LOCAL_INPUT)
+            if (OnlineMultiplayerController.onlineModeOn == false || associatedPlayer.actor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER)
             {
                 //Set normal crosshair
                 SetCurrentGUICrosshair(GUICrosshairStandard);

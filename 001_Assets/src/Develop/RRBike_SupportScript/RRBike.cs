@@ -80,7 +80,7 @@ public partial class RRBike : MonoBehaviour {
             
             if (!aiPhysicsOverride) {
                 if (OnlineMultiplayerController.onlineModeOn) {
-                    if (OnlineMultiplayerController.Instance.multiplayerBikeTransforms.Count > 1 && AssociatedActor.multiplayerActorControl==RRActor.MultiplayerActorControl.CONTROLLED_LOCALLY && !shouldNotMagnetForOnlineMultiplayer) {
+                    if (OnlineMultiplayerController.Instance.multiplayerBikeTransforms.Count > 1 && AssociatedActor.multiplayerActorControl==RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER && !shouldNotMagnetForOnlineMultiplayer) {
                         MagnetingPlayerAttraction();
                     }
                 } else {
@@ -94,7 +94,7 @@ public partial class RRBike : MonoBehaviour {
         #region Local wall art collision
         if (!IsKnockedOffBike) {
             if (OnlineMultiplayerController.onlineModeOn) {
-                if (AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_LOCALLY) {
+                if (AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER) {
                     CheckInFrontForImpendingCrash();
                 } else if (AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_OVER_NETWORK &&
                            AssociatedActor.myMultiplayerActorControllerScript.myPlayer_SyncPositionScript.bikeWasKickedRecently) {

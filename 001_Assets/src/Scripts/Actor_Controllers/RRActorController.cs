@@ -42,7 +42,7 @@ public class RRActorController : MonoBehaviour
                 //Disconnect client if they do not send an input for a while
                 if (OnlineMultiplayerController.onlineModeOn && 
 
-                    AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_LOCALLY && !AssociatedActor.IsOnlineAI && validToEnforceDisconnectionOnIdling &&
+                    AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER && !AssociatedActor.IsOnlineAI && validToEnforceDisconnectionOnIdling &&
                     OnlineMultiplayerController.Instance.currentMode != OnlineMultiplayerController.CurrentConnectionAttribute.notInMultiplayermode && 
                     OnlineMultiplayerController.Instance.dictionaryOfPlayersAndTheirNetworkInstanceIDs.Count > 1 && !OnlineMultiplayerController.Instance.thisComputerIsServer)
                 {

@@ -72,7 +72,7 @@ public partial class RRBike : MonoBehaviour
     {
 
         // Enemy Vehicles can only magnet if they have a melee weapon
-        if (this.AIBikeController.aiTeam != RRParticipant.Allegiance.Neutral && this.AIBikeController.aiTeam != RRParticipant.Allegiance.PlayerTeamSecondary)
+        if (this.AIBikeController.aiTeam != RRParticipant.Allegiance.DoNotAttackThisTeam && this.AIBikeController.aiTeam != RRParticipant.Allegiance.PlayerTeamSecondary)
         {
             if (this.AIBikeController.bestMeleeWeapon == null)
             {
@@ -355,7 +355,7 @@ public partial class RRBike : MonoBehaviour
     private void AdjustStandardRoadContactEffects()
     {
         //Basic engine smoke on wheel contact
-        if (this.IsKnockedOffBike == false && ((this.frontWheelState != RRBike.WheelStates.NO_WHEEL_CONTACT) || (this.rearWheelState != RRBike.WheelStates.NO_WHEEL_CONTACT && this.rearWheelState != RRBike.WheelStates.DISABLED)))
+        if (this.IsKnockedOffBike == false && ((this.frontWheelState != RRBike.WheelStates.IN_AIR) || (this.rearWheelState != RRBike.WheelStates.IN_AIR && this.rearWheelState != RRBike.WheelStates.DISABLED)))
         {
             if (this.isInViewOfCamera)
             {
@@ -391,7 +391,7 @@ public partial class RRBike : MonoBehaviour
 
     private void AdjustHeavySkidMarksAndTireSkidSmokeEffects()
     {
-        if (IsKnockedOffBike == false && (this.rearWheelState != RRBike.WheelStates.NO_WHEEL_CONTACT && this.rearWheelState != RRBike.WheelStates.DISABLED) && this.isInReverseGear == false)
+        if (IsKnockedOffBike == false && (this.rearWheelState != RRBike.WheelStates.IN_AIR && this.rearWheelState != RRBike.WheelStates.DISABLED) && this.isInReverseGear == false)
         {
             //Harsh horiztonal tire skid
             if (Mathf.Abs(localVelocity.x) >= HorizontalSpeedForSkidmarksAndSmoke)

@@ -100,7 +100,7 @@ public class MeleeAndHeadturnRangeDetectionScript : MonoBehaviour
             }
 
             //Don't attack allies
-            if (associatedActor.Gang != Gang.None && associatedActor.Gang == unchangingRefsOfBikeThatEnteredTrigger.actor.Gang)
+            if (associatedActor.Gang != RRGang.None && associatedActor.Gang == unchangingRefsOfBikeThatEnteredTrigger.actor.Gang)
             {
                 return;
             }
@@ -120,7 +120,7 @@ public class MeleeAndHeadturnRangeDetectionScript : MonoBehaviour
             //AI shouldn't attack allies, so don't go for it if we're an ally of the player and this other guy is affiliated with the player
             if (associatedActor.IsAllyOfPlayer)
             {
-                if (unchangingRefsOfBikeThatEnteredTrigger.actor.allegiance == RRParticipant.Allegiance.Player ||
+                if (unchangingRefsOfBikeThatEnteredTrigger.actor.allegiance == RRParticipant.Allegiance.PlayerTeamPrimary ||
                     unchangingRefsOfBikeThatEnteredTrigger.actor.allegiance == RRParticipant.Allegiance.PlayerTeamSecondary)
                 {
                     return;
@@ -367,7 +367,7 @@ public class MeleeAndHeadturnRangeDetectionScript : MonoBehaviour
                 return;
             }
             
-            if (!meleeCombatScript.currentlyPerformingMeleeWeaponAttack && !meleeCombatScript.currentlyKicking && !meleeCombatScript.CurrentlyDeflecting && associatedActor.currentCapabilityState == RRCapability.State.DEFAULT)
+            if (!meleeCombatScript.currentlyPerformingMeleeWeaponAttack && !meleeCombatScript.currentlyKicking && !meleeCombatScript.CurrentlyDeflecting && associatedActor.currentCapabilityState == RRActor.CapabilityState.NORMAL)
             {
                 momentOfMostRecentAttack = Time.time;
                 nextAttackShouldBeInstant = false;

@@ -66,7 +66,7 @@ public partial class RRBike : MonoBehaviour
 			AssociatedActor.StunRiderAttackAndDeflectAbility(1);
 			AssociatedActor.AIBikeController.IsAIInFloatingZone = false;
 		}
-		else if(AssociatedActor.multiplayerActorControl == MultiplayerActorControlType.HOST_PLAYER)
+		else if(AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER)
 		{
 			AssociatedActor.AssociatedPlayer.rrCamera.CameraShake.DoShakeSimple(5, 1.5f * Vector3.one, 0.1f, 76.3f, TimeOffGroundUntilRiderStandup);
 		}

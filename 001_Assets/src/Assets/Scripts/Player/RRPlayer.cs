@@ -523,7 +523,7 @@ public class RRPlayer{
 		}
 		else {
 			playerCount = OnlineMultiplayerController.Instance.dictionaryOfPlayersAndTheirNetworkInstanceIDs.Count;
-			if(actor.multiplayerActorControl == RRActor.MultiplayerActorControl.KEYBOARD_AND_MOUSE) {
+			if(actor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER) {
 				rrCamera = Object.Instantiate(rrCameraPrefab);
 				rrCamera.RRInitializeCamera(this, playerIndex, playerCount);
 				cameraPivot.RRActuateCamPivot(this);
@@ -533,7 +533,7 @@ public class RRPlayer{
 		/// Ensure the player starts the mission with a weapon selection
 		actor.UnchangingElements.myWeaponSelectScript.SelectWeaponToStartMissionWith();
 
-		if(!OnlineMultiplayerController.onlineModeOn || actor.multiplayerActorControl == RRActor.MultiplayerActorControl.KEYBOARD_AND_MOUSE) {
+		if(!OnlineMultiplayerController.onlineModeOn || actor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER) {
 			// set hud
 			hudCamera.rect = rrCamera.Camera.rect;
 			rrHUD.RRInitializeHUDForScene();

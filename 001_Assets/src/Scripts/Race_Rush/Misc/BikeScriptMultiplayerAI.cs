@@ -127,7 +127,7 @@ public class BikeScriptMultiplayerAI : MonoBehaviour
 		thisBikeForwardSpeed = associatedBike.ForwardSpeed;
 		ApplyHorizontalLinearDragForce();
 		ApplyAngularDragAroundYAxis();
-		if (associatedBike.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.ENABLED || associatedBike.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.STUNNED_CANT_ATTACK_AND_AI_CANT_DEFLECT)
+		if (associatedBike.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.NORMAL || associatedBike.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.STUNNED_CANT_ATTACK_AND_AI_CANT_DEFLECT)
 		{
 			AIActorDrivingTurningAndStrafing();
 			AreWeCollidingWithAPlayer();

@@ -190,7 +190,7 @@ public class BikeScriptAI : MonoBehaviour {
 			
 			
 			#region MovementForces
-            if (associatedBike.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.ALL || associatedBike.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.STUNNED_CANT_ATTACK_AND_AI_CANT_DEFLECT)
+            if (associatedBike.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.NORMAL || associatedBike.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.STUNNED_CANT_ATTACK_AND_AI_CANT_DEFLECT)
             {
                 AIActorDrivingTurningAndStrafing();
                 AreWeCollidingWithAPlayer();

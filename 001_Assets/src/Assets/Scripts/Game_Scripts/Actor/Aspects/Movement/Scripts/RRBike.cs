@@ -887,7 +887,7 @@ public partial class RRBike : MonoBehaviour
 
                 
             }
-            else if (AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_SERVER &&
+            else if (AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER &&
                 !SuspendVerticalDragForceBecauseOfJumpJets && !Manager<RRSceneManager>.Instance.NoExtraVerticalDragOnBikes)
             {
                 ApplyVerticalLinearDragForceToBikeInAir();
@@ -923,10 +923,10 @@ public partial class RRBike : MonoBehaviour
 
         if (!highBrakeTorqueBecauseMovingSlowly)
         {
-            if (AssociatedActor.currentCapabilityState == RRActor.CapabilityState.FREE ||
+            if (AssociatedActor.currentCapabilityState == RRActor.CapabilityState.NORMAL ||
                 AssociatedActor.currentCapabilityState == RRActor.CapabilityState.STUNNED_CANT_ATTACK_AND_AI_CANT_DEFLECT)
             {
-                if (frontWheelState != WheelStates.Air || rearWheelState != WheelStates.Air)
+                if (frontWheelState != WheelStates.IN_AIR || rearWheelState != WheelStates.IN_AIR)
                 {
                     CheckForReverseGearToggle();
                 }
@@ -952,7 +952,7 @@ public partial class RRBike : MonoBehaviour
 
             if (!IsBeingKicked)
             {
-                if (AssociatedActor.currentCapabilityState == RRActor.CapabilityState.FREE ||
+                if (AssociatedActor.currentCapabilityState == RRActor.CapabilityState.NORMAL ||
                     AssociatedActor.currentCapabilityState == RRActor.CapabilityState.STUNNED_CANT_ATTACK_AND_AI_CANT_DEFLECT)
                 {
                     //We're not running backwards, are we?
