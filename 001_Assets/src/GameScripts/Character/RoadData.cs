@@ -36,6 +36,11 @@ public class RoadData
     [NonSerialized]
     protected Vector3[] markerPositions = new Vector3[0];
 
+    [NonSerialized]
+    private float[] leftExtendedLaneOffsets;
+    [NonSerialized]
+    private float[] rightExtendedLaneOffsets;
+
     public int NumberOfLanes { get { return leftLaneOffsets.Length + rightLaneOffsets.Length; } }
 
     #region Node generation
@@ -157,9 +162,19 @@ public class RoadData
     /// </summary>
     public Vector3 GetWorldPosition(int nodeIndex, int laneIndex, UnityEngine.Object context = null, bool useExtendedLanes = false)
     {
-        float offset = useExtendedLanes
-            ? SignedOffset(Extend(leftLaneOffsets), Extend(rightLaneOffsets), laneIndex, context)
-            : SignedOffset(leftLaneOffsets, rightLaneOffsets, laneIndex, context);
+        float offset;
+        if (useExtendedLanes)
+        {
+            if (leftExtendedLaneOffsets == null || leftExtendedLaneOffsets.Length != leftLaneOffsets.Length * 4)
+                leftExtendedLaneOffsets = Extend(leftLaneOffsets);
+            if (rightExtendedLaneOffsets == null || rightExtendedLaneOffsets.Length != rightLaneOffsets.Length * 4)
+                rightExtendedLaneOffsets = Extend(rightLaneOffsets);
+            offset = SignedOffset(leftExtendedLaneOffsets, rightExtendedLaneOffsets, laneIndex, context);
+        }
+        else
+        {
+            offset = SignedOffset(leftLaneOffsets, rightLaneOffsets, laneIndex, context);
+        }
         RoadNode node = nodes[Mathf.Clamp(nodeIndex, 0, nodes.Length - 1)];
         return node.position + RightOf(node.direction) * offset;
     }
