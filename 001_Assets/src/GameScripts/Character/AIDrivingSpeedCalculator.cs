@@ -16,7 +16,6 @@ public class AIDrivingSpeedCalculator
     private readonly AIDataContainer aiData;
 
     private float currentForwardSpeed;
-    private float lastGasPedal;
     private float secondsStuck;
 
     public AIDrivingSpeedCalculator(RRActor actor, float missionParticipantSpeedAdjustmentModifier, AIBikeController aiBikeController)
@@ -44,8 +43,7 @@ public class AIDrivingSpeedCalculator
             targetSpeed = aiData.MinimumSpeed;
         }
 
-        lastGasPedal = Mathf.Clamp(AdjustGasPedalAsWeApproachTargetSpeed(targetSpeed, 1f), aiData.MinimumGasPedalAmount, aiData.MaximumGasPedalAmount);
-        return lastGasPedal;
+        return Mathf.Clamp(AdjustGasPedalAsWeApproachTargetSpeed(targetSpeed, 1f), aiData.MinimumGasPedalAmount, aiData.MaximumGasPedalAmount);
     }
 
     /// <summary>
@@ -53,7 +51,7 @@ public class AIDrivingSpeedCalculator
     /// </summary>
     public float GetReverseGasPedalIfStuck()
     {
-        if (lastGasPedal > 0f && Mathf.Abs(currentForwardSpeed) < StuckSpeed)
+        if (aiBikeController.InputWriter.Gas.Value > 0f && Mathf.Abs(aiBikeController.currentForwardSpeed) < StuckSpeed)
         {
             secondsStuck += Time.deltaTime;
         }
@@ -72,7 +70,6 @@ public class AIDrivingSpeedCalculator
     public void RRDeactuate()
     {
         secondsStuck = 0f;
-        lastGasPedal = 0f;
         currentForwardSpeed = 0f;
     }
 

@@ -203,8 +203,10 @@ public class RoadData
             position = node.position + RightOf(node.direction) * (toRightOfRoad ? distanceFromCenterOfRoad : -distanceFromCenterOfRoad);
         }
 
+        // Only the ground counts, not the vehicles driving on it.
         RaycastHit groundHit;
-        if (Physics.Raycast(position + node.normal * 10f, -node.normal, out groundHit, 30f))
+        if (Physics.Raycast(position + node.normal * 10f, -node.normal, out groundHit, 30f)
+            && groundHit.rigidbody == null && !groundHit.collider.isTrigger)
         {
             position = groundHit.point;
         }

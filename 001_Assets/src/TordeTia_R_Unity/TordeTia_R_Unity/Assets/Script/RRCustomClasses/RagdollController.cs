@@ -98,6 +98,11 @@ public class RagdollController : MonoBehaviour {
 		associatedActor = null;
 	}
 
+	// A pooled ragdoll goes back to the pool switched off.
+	void OnDisable() {
+		RRDeactuateRagdollController();
+	}
+
 	void FixedUpdate() {
 		if (!IsAnimating || !IsRagdollOn || ragdollRootBone == null) {
 			return;
