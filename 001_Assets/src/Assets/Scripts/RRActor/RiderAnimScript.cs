@@ -209,6 +209,11 @@ public class RiderAnimScript : MonoBehaviour
 	public void PlayGetReleasedFromGrabByOtherRider() { Fire("GetReleasedFromGrab"); }
 	public void PlayGetElectrocuted() { Fire("GetElectrocuted"); }
 
+	public void PlayGetShotFromFront() { Fire("GetShot", "InFront"); }
+	public void PlayGetShotFromBack() { Fire("GetShot", "InBack"); }
+	public void PlayGetShotFromLeft() { Fire("GetShot", false); }
+	public void PlayGetShotFromRight() { Fire("GetShot", true); }
+
 	/// <summary>
 	/// Play the kicked reaction, on the side facing the kicker; a rider held in a grab or off his bike doesn't react.
 	/// </summary>
@@ -280,7 +285,12 @@ public class RiderAnimScript : MonoBehaviour
 
 	private void Fire(string trigger, bool rightSide)
 	{
+		Fire(trigger, rightSide ? "RightSide" : "LeftSide");
+	}
+
+	private void Fire(string trigger, string direction)
+	{
 		Animator.SetTrigger(trigger);
-		Animator.SetTrigger(rightSide ? "RightSide" : "LeftSide");
+		Animator.SetTrigger(direction);
 	}
 }
