@@ -974,7 +974,7 @@ public class RRActor : RRParticipant {
 					}
 				}
 				if (myNode < smallestPlayerRoadNode){
-					int minRoadNodesBehindPlayerToAutocull = summonedPositionRelativeToPlayers == SummonedPositionRelativeToPlayers.BEHIND ? 40 : 15;
+					int minRoadNodesBehindPlayerToAutocull = summonedPositionRelativeToPlayers == RRSummonerMaster.RelativeSummonPosEnum.BEHIND ? 40 : 15;
 					if (smallestPlayerRoadNode - myNode > minRoadNodesBehindPlayerToAutocull && HealthTracker.playerWhoWillGetCreditForKill == null && currentCapabilityState != global::RRActor.CapabilityState.GRABBED_BY_OTHER_RIDER){
                         (HealthTracker as ActorHealthTracker).AutoCullBecauseTooFarBehindPlayers();
 					}
