@@ -259,23 +259,29 @@ public class RRAdvancedCarAIController : RRCarAIController
     {
         laneShiftToPassTraffic = Mathf.MoveTowards(laneShiftToPassTraffic, 0, Time.fixedDeltaTime);
 
-        RaycastHit hit;
-        if (!Physics.SphereCast(currentPosition, 2.0f, forwardDirection, out hit, DistanceToLookForTrafficInFront, vehicleDetectionLayer))
+        RRCar carInFront = null;
+        float distanceToCarInFront = float.MaxValue;
+        RaycastHit[] hits = Physics.SphereCastAll(currentPosition, 2.0f, forwardDirection, DistanceToLookForTrafficInFront, vehicleDetectionLayer);
+        for (int i = 0; i < hits.Length; i++)
         {
-            return;
+            RRCar car = hits[i].transform.GetComponentInParent<RRCar>();
+            float distance = Vector3.Distance(currentPosition, hits[i].point);
+            if (car != null && car != AssociatedCar && car.ForwardSpeed < forwardSpeed && distance < distanceToCarInFront)
+            {
+                carInFront = car;
+                distanceToCarInFront = distance;
+            }
         }
-        RRCar carInFront = hit.transform.GetComponentInParent<RRCar>();
-        if (carInFront == null || carInFront == AssociatedCar || carInFront.ForwardSpeed >= forwardSpeed)
+        if (carInFront == null)
         {
             return;
         }
 
-        // Pass it on whichever side has more room
+        // Pass it on the side it isn't on, and don't run up its back while we're still behind it
         float carInFrontToOurLeft = Vector3.Dot(carInFront.Transform.position - currentPosition, leftVectorRelativeToNextRoadNode);
         laneShiftToPassTraffic = carInFrontToOurLeft > 0 ? -LaneShiftToPassTraffic : LaneShiftToPassTraffic;
-        if (hit.distance < DistanceToLookForTrafficInFront * 0.3f)
+        if (distanceToCarInFront < DistanceToLookForTrafficInFront * 0.3f)
         {
-            AssociatedCar.throttle = 0;
             maxCurrentSpeed = Mathf.Min(maxCurrentSpeed, carInFront.ForwardSpeed);
         }
     }
