@@ -35,6 +35,10 @@ public class HeadlightFlareBrightnessScaler : FlareBrightnessScaler
 
 	private void UpdateFlareBrightness()
 	{
+		if (headlightFlares == null)
+		{
+			return;
+		}
 		if (playerOneCameraTransform == null)
 		{
 			SetFlareBrightness(0f);

@@ -33,6 +33,10 @@ public class BikeHeadlightScript : FlareBrightnessScaler
 			headlights[i].enabled = lightsOn;
 		}
 
+		if (headlightFlares == null)
+		{
+			return;
+		}
 		if (playerOneCameraTransform == null)
 		{
 			playerOneCameraTransform = FindPlayerOneCameraTransform();
