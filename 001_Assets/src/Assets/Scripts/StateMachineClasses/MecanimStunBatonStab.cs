@@ -35,13 +35,13 @@ public class MecanimStunBatonStab : MecanimAttack {
 			return;
 		}
 		if (associatedActor.IsPlayer) {
-			if (sideOfBody == RiderDamageModel.PlayerSidesOfBody.BODY_LEFT_SIDE) {
+			if (sideOfBody == SideOfBody.LEFT) {
 				playerStunBatonCombatController.DisableAttackCollider_Left ();
 			} else {
 				playerStunBatonCombatController.DisableAttackCollider_Right ();
 			}
 		} else {
-			if (sideOfBody == RiderDamageModel.PlayerSidesOfBody.BODY_LEFT_SIDE) {
+			if (sideOfBody == SideOfBody.LEFT) {
 				aiStunBatonCombatController.DisableAIAttackCollider_Left ();
 			} else {
 				aiStunBatonCombatController.DisableAIAttackCollider_Right ();

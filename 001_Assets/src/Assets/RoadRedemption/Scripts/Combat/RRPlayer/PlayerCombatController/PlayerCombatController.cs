@@ -76,7 +76,7 @@ public class PlayerCombatController : MonoBehaviour
         if (actorController.AssociatedActor.RiderAttributes.DEBUG_IsOptimized)
         {
             RRRiderAttributes.Location template =
-                (newAttackSide == MeleeCombatScript.AttackSide.Right)
+                (newAttackSide == MeleeCombatScript.AttackSide.RIGHT)
                     ? weaponSelector.riderAttributes.WeaponAttachR
                     : weaponSelector.riderAttributes.WeaponAttachL;
             currentWeaponTransform.parent = template.locationParent;
@@ -85,7 +85,7 @@ public class PlayerCombatController : MonoBehaviour
         }
         else
         {
-            Transform attachTo = (newAttackSide == MeleeCombatScript.AttackSide.Right)
+            Transform attachTo = (newAttackSide == MeleeCombatScript.AttackSide.RIGHT)
             ? weaponSelector.rightHandWeaponTransform
             : weaponSelector.leftHandWeaponTransform;
 

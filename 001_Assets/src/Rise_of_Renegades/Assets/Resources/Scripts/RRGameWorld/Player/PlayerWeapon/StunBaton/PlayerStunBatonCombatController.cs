@@ -31,7 +31,7 @@ public class PlayerStunBatonCombatController : PlayerCombatController {
 		if (actorController.AttackLeft.Pressed) {
 			//make sure the player isn't knocked off the bike and that we aren't already in a grab move
 			if (!associatedPlayer.actor.Bike.IsKnockedOffBike && 
-			    meleeCombatScript.CurrentGrabMoveState == MeleeCombatScript.GrabMoveState.NOT_INVOLVED_IN_A_GRAB &&
+			    meleeCombatScript.CurrentGrabMoveState == MeleeCombatScript.GrabMoveState.NONE &&
 			    associatedPlayer.actor.currentCapabilityState == RRActor.CurrentCapabilityState.NORMAL &&
 			    !IsWeaponEmpty) {
 				if (Time.time > momentOfMostRecentAttack + MinTimeBetweenAttacks ||
@@ -50,7 +50,7 @@ public class PlayerStunBatonCombatController : PlayerCombatController {
 		} else if (actorController.AttackRight.Pressed) {
 			//make sure the player isn't already in a grab move
 			if (!associatedPlayer.actor.Bike.IsKnockedOffBike && 
-			    meleeCombatScript.CurrentGrabMoveState == MeleeCombatScript.GrabMoveState.NOT_INVOLVED_IN_A_GRAB &&
+			    meleeCombatScript.CurrentGrabMoveState == MeleeCombatScript.GrabMoveState.NONE &&
 			    associatedPlayer.actor.currentCapabilityState == RRActor.CurrentCapabilityState.NORMAL &&
 			    !IsWeaponEmpty) {			
 				if (Time.time > momentOfMostRecentAttack + MinTimeBetweenAttacks ||
