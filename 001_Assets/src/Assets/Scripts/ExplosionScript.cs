@@ -115,7 +115,7 @@ public class ExplosionScript : MonoBehaviour
 								{
 									continue;
 								}
-								else if (associatedWeapon.associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.NOT_CONTROLLED_BY_RACER)
+								else if (associatedWeapon.associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER)
 								{
 									continue;
 								}
@@ -181,7 +181,7 @@ public class ExplosionScript : MonoBehaviour
 
 						if (OnlineMultiplayerController.onlineModeOn)
 						{
-							if (associatedWeapon.associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.NOT_CONTROLLED_BY_RACER)
+							if (associatedWeapon.associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER)
 							{
 								GiveOnlineGrenadeHitPlayerFeedback();
 							}

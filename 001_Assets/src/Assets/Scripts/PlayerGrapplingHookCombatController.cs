@@ -375,7 +375,7 @@ public class PlayerGrapplingHookCombatController : PlayerRayTraceProjectileWeapo
             actorHpTracker = hpCol.HealthTracker as ActorHealthTracker;
             if (actorHpTracker != null && actorHpTracker.isAlive == false && actorHpTracker.AssociatedActor.RiderAttributes.DEBUG_IsOptimized)      // We hit a dead animation-only actor, so we are sure to grab the correct tether point target.
             {
-                RagdollController actorRagdoll = actorHpTracker.AssociatedActor.GetRagdoll();
+                RagdollController actorRagdoll = actorHpTracker.AssociatedActor.GetRagdoll(false);
                 if (actorRagdoll != null)
                     thingToTetherTo = actorRagdoll.ragdollRootBone.transform;
             }
@@ -517,7 +517,7 @@ public class PlayerGrapplingHookCombatController : PlayerRayTraceProjectileWeapo
 
         if (riderAnimScript != null)
         {
-            if (OnlineMultiplayerController.onlineModeOn == false || associatedPlayer.actor.multiplayerActorControl == RRActor.MultiplayerActorControl.LOCAL_INPUT)
+            if (OnlineMultiplayerController.onlineModeOn == false || associatedPlayer.actor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER)
             {
                 //Set normal crosshair
                 SetCurrentGUICrosshair(GUICrosshairStandard);

@@ -362,7 +362,7 @@ public class WeaponSelector : MonoBehaviour
 
 
             if ((OnlineMultiplayerController.onlineModeOn == false) ||
-                (OnlineMultiplayerController.onlineModeOn && associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.THIS_COMPUTER_CONTROLLED))
+                (OnlineMultiplayerController.onlineModeOn && associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER))
             {
                 if (tempWeaponListHolder.Count >= MaxWeaponsInAnyOneHUDPosition)
                 {
@@ -377,7 +377,7 @@ public class WeaponSelector : MonoBehaviour
             //finally
             tempWeaponListHolder.Add(newWeaponInstance);
 
-            if (OnlineMultiplayerController.onlineModeOn && associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.THIS_COMPUTER_CONTROLLED && associatedActor.IsOnlineAI == false && guiMessage == true) {
+            if (OnlineMultiplayerController.onlineModeOn && associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER && associatedActor.IsOnlineAI == false && guiMessage == true) {
                 associatedActor.AssociatedPlayer.rrHUD.DisplayNewGotWeaponAcquiredMessage(newWeaponPrefabAcquired.HUDIconSelected);
             } else if (OnlineMultiplayerController.onlineModeOn == false && associatedActor.IsPlayer == true && guiMessage == true) {
                 associatedActor.AssociatedPlayer.rrHUD.DisplayNewGotWeaponAcquiredMessage(newWeaponPrefabAcquired.HUDIconSelected);
@@ -438,7 +438,7 @@ public class WeaponSelector : MonoBehaviour
 
             // Update the HUD GUI for multiplayer
             if (OnlineMultiplayerController.onlineModeOn == true) {
-                if (associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.THIS_COMPUTER_CONTROLLED && associatedActor.IsOnlineAI == false) {
+                if (associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER && associatedActor.IsOnlineAI == false) {
                     associatedActor.AssociatedPlayer.rrHUD.UpdateWeaponsInventoryDisplay(IDofWeaponListCurrentlySelected);
                     associatedActor.AssociatedPlayer.NotifyPlayerWeaponWasAcquired(newWeaponInstance);
                 }
@@ -895,7 +895,7 @@ public class WeaponSelector : MonoBehaviour
 
     public void ChangeCurrentWeaponSelected(int listOfWeaponWereSwitchingTo, WeaponBase weaponWereSwitchingTo)
     {
-        if (OnlineMultiplayerController.onlineModeOn && associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.THIS_COMPUTER_CONTROLLED && associatedActor.IsOnlineAI == false) {
+        if (OnlineMultiplayerController.onlineModeOn && associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER && associatedActor.IsOnlineAI == false) {
             int indexOfWeaponOnServerSideArray = GetIndexOfWeaponForOnline(weaponWereSwitchingTo);
             associatedActor.myMultiplayerActorControllerScript.myMACAllCostDeliveryScript.CallCmdTellServerToChangeMyWeaponOnClientComputers(indexOfWeaponOnServerSideArray);
         }
@@ -981,7 +981,7 @@ public class WeaponSelector : MonoBehaviour
         // That all actors will have a weapon selected that comes from the player's inventory, so we don't need to 
         // make a distinction between online and offline games here C:
         if(associatedActor.IsPlayer == true && OnlineMultiplayerController.onlineModeOn == false || 
-            (OnlineMultiplayerController.onlineModeOn && associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.THIS_COMPUTER_CONTROLLED && associatedActor.IsOnlineAI == false))
+            (OnlineMultiplayerController.onlineModeOn && associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER && associatedActor.IsOnlineAI == false))
         {
             //turn off all the non-player stuff
             AICombatControllerBase tempAICombatScript = currentWeaponSelected.GetComponent<AICombatControllerBase>();
@@ -1594,7 +1594,7 @@ public class WeaponSelector : MonoBehaviour
             return;
         }
 
-        if(OnlineMultiplayerController.onlineModeOn && associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.THIS_COMPUTER_CONTROLLED)
+        if(OnlineMultiplayerController.onlineModeOn && associatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER)
         {
             GiveOnlinePlayerStartingWeapons();
             return;
@@ -1703,7 +1703,7 @@ public class WeaponSelector : MonoBehaviour
                         AttemptToAcquireNewWeapon(RROverseer.Instance.SkillTreeData.StartingWeaponPrefabs.Wrench, false);
                         return;
                     }
-                } else if(RRGameMode.Current.GameType == RRGameMode.Type.Campaign || RRGameMode.Current.GameType == RRGameMode.Type.Campaign_Plus || RRGameMode.Current.GameType == RRGameMode.Type.QuickRace) {
+                } else if(RRGameMode.Current.GameType == RRGameMode.Type.Campaign_Normal || RRGameMode.Current.GameType == RRGameMode.Type.Campaign_Plus || RRGameMode.Current.GameType == RRGameMode.Type.QuickRace) {
                     foreach (RRPlayer player in RRGameMode.Current.Players) {
                         if (player.riderPrefab.playerProfile == RRRiderAttributes.PlayerProfile.NO_GUNS ||
                             player.riderPrefab.playerProfile == RRRiderAttributes.PlayerProfile.STUN_MAN ||

@@ -86,7 +86,7 @@ public class AIPipeBombCombatController : AICombatControllerBase
     
     public void AttemptToDropPipe(RRBike target)
     {
-        if (associatedActor.currentCapabilityState != RRActor.EnumCurrentCapabilityState.NORMAL)
+        if (associatedActor.currentCapabilityState != RRActor.CapabilityState.NORMAL)
         {
             return;
         }

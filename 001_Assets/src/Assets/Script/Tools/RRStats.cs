@@ -93,7 +93,6 @@ public class RRStats : Manager<RRStats>
         if (!base.Awake())
             return false;
 
-        DontDestroyOnLoad(gameObject);
         RRMission.MissionStartingAction += MissionStartingHandler;
         RRGameMode.GameModeBeginningAction += GameModeBeginningHandler;
         RRGameMode.GameModeWonAction += GameModeWonHandler;

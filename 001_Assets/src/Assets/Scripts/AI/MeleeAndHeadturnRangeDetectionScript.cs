@@ -120,7 +120,7 @@ public class MeleeAndHeadturnRangeDetectionScript : MonoBehaviour
             //AI shouldn't attack allies, so don't go for it if we're an ally of the player and this other guy is affiliated with the player
             if (associatedActor.IsAllyOfPlayer)
             {
-                if (unchangingRefsOfBikeThatEnteredTrigger.actor.allegiance == RRParticipant.Allegiance.Player ||
+                if (unchangingRefsOfBikeThatEnteredTrigger.actor.allegiance == RRParticipant.Allegiance.PlayerTeamPrimary ||
                     unchangingRefsOfBikeThatEnteredTrigger.actor.allegiance == RRParticipant.Allegiance.PlayerTeamSecondary)
                 {
                     return;

@@ -227,7 +227,7 @@ public class MeleeCombatScript : MonoBehaviour {
 
     void AttemptToExecuteMeleeAttack(AttackSide newAttackSide) {
         if (AssociatedActor.Bike.IsKnockedOffBike) return;
-        if (AssociatedActor.currentCapabilityState != RRActor.CapabilityState.FREE) return;
+        if (AssociatedActor.currentCapabilityState != RRActor.CapabilityState.NORMAL) return;
 
         if (!(!currentlyPerformingMeleeWeaponAttack || newAttackSide != currentAttackSide && newAttackSide != AttackSide.NONE && Time.time - lastMeleeWeaponAttackTime > maximumTimeBetweenAttacks))
             return;
@@ -422,7 +422,7 @@ public class MeleeCombatScript : MonoBehaviour {
 
     void AttemptToExecuteKick(AttackSide newAttackSide) {
         if (AssociatedActor.Bike.IsKnockedOffBike) return; // If we're already knocked off then we shouldn't be able to kick. If we wanna reactivate kicking while knocked off the bike, then just delete this if statement.
-        if (AssociatedActor.currentCapabilityState != RRActor.CapabilityState.FREE) return;
+        if (AssociatedActor.currentCapabilityState != RRActor.CapabilityState.NORMAL) return;
         
         if (!(!currentlyKicking || newAttackSide != currentAttackSide && newAttackSide != AttackSide.NONE)) return;
 
@@ -567,7 +567,7 @@ public class MeleeCombatScript : MonoBehaviour {
     #region Checking For Deflect and Crouch
     void CheckForDeflectInputs(bool hasMeleeWeapon) {
         if (AssociatedActor.ActorController.Deflect.Pressed) {
-            if (AssociatedActor.currentCapabilityState == RRActor.CapabilityState.FREE ||
+            if (AssociatedActor.currentCapabilityState == RRActor.CapabilityState.NORMAL ||
 				(AssociatedActor.IsPlayer && AssociatedActor.currentCapabilityState == RRActor.CapabilityState.STUNNED_CANT_ATTACK_AND_AI_CANT_DEFLECT)) {
                 if (hasMeleeWeapon) {
                     if (AssociatedActor.IsPlayer == true && (Time.time < momentOfMostRecentDeflectOrCrouch + PlayerDeflectDuration + DeflectCoolDownDuration))
@@ -734,7 +734,7 @@ public class MeleeCombatScript : MonoBehaviour {
 
     void CheckForGrabAttemptInput() {
         if (AssociatedActor.IsPlayerControlled && AssociatedActor.ActorController.Grab.Pressed && 
-            CurrentWeaponAllowsGrabMoves() && AssociatedActor.currentCapabilityState == RRActor.CapabilityState.FREE &&
+            CurrentWeaponAllowsGrabMoves() && AssociatedActor.currentCapabilityState == RRActor.CapabilityState.NORMAL &&
            Time.time > momentOfMostRecentGrabAttempt + GrabMoveDuration) {
             momentOfMostRecentGrabAttempt = Time.time;
             GeneralCombatController.CancelCurrentCombatAction();
@@ -898,8 +898,8 @@ public class MeleeCombatScript : MonoBehaviour {
         // ReSharper disable once JoinNullCheckWithUsage
         Collider headColliderToDamage = actorWeHeadSlammed.helmet != null ? actorWeHeadSlammed.helmet.GetComponent<Collider>() : actorWeHeadSlammed.RiderAttributes.mainHeadCollider;
         actorWeHeadSlammed.HealthTracker.DamageDealtAttempt(
-            nonInterruptableAmountOfDamage: damageToDeal1, gameObjectWeHit: AssociatedActor.gameObject, colliderWeHit: headColliderToDamage, impactPoint: null,
-            isCritAttackDamage: false, isStabAttackDamage: false);
+            damageWeWantToTakeOff: damageToDeal1, attacker: AssociatedActor.gameObject, colliderThatWasHit: headColliderToDamage,
+            isCritAttack: false);
         
         weaponSelector.useHandsAsWeapon = false;
     }
@@ -978,7 +978,7 @@ public class MeleeCombatScript : MonoBehaviour {
                 healthTrackerScriptsAlreadyOnCurrentWeaponSwing.Add(otherColliderHPCollisionScript.HealthTracker);
 
                 if ((AssociatedActor.IsPlayer && !OnlineMultiplayerController.onlineModeOn) || 
-                    (OnlineMultiplayerController.onlineModeOn && AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.PLAYER_CONTROLLED && !AssociatedActor.IsOnlineAI)) {
+                    (OnlineMultiplayerController.onlineModeOn && AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER && !AssociatedActor.IsOnlineAI)) {
 
                     // Huge damage (when appropriate).
                     if (currentMeleeWeaponCritAttackState == CriticalAttackState.CRIT_ATTACK_ACTIVE) {
@@ -1034,7 +1034,7 @@ public class MeleeCombatScript : MonoBehaviour {
         // don't deflect attacks while using the razorBlade! 
         if (currentMeleeWeaponCritAttackState != CriticalAttackState.CRIT_ATTACK_ACTIVE &&
             !AssociatedActor.actorStats.HurtSelfAndDo110PercentDmgToEnemy &&
-            GeneralCombatController.MeleeCollisionOnBodyPartOfDeflectingOpponent(ourPotentialSelf: otherColliderThatWasHit, otherColliderHPCollisionScript: otherColliderHPCollisionScript)) {
+            GeneralCombatController.MeleeCollisionOnBodyPartOfDeflectingOpponent(colliderThatOurMeleeAttackHit: otherColliderThatWasHit, hpCollideScriptOfThingWeHit: otherColliderHPCollisionScript)) {
             return true;
         }
 
@@ -1101,7 +1101,7 @@ public class MeleeCombatScript : MonoBehaviour {
         if (AssociatedActor.IsPlayer) {
             if(!OnlineMultiplayerController.onlineModeOn) {
                 DoSpecialVisualReactionToWeaponDeflect();
-            } else if(AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.PLAYER_CONTROLLED) {
+            } else if(AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER) {
                 DoSpecialVisualReactionToWeaponDeflect();
             }
 
@@ -1115,7 +1115,7 @@ public class MeleeCombatScript : MonoBehaviour {
                 if (!OnlineMultiplayerController.onlineModeOn) {
                     if (deflectedMeleeWeaponCollider.myParentWeaponScript.CanBeDeflected())
                         DoSpecialVisualReactionToWeaponDeflect();
-                } else if (AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.PLAYER_CONTROLLED) {
+                } else if (AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER) {
                     DoSpecialVisualReactionToWeaponDeflect();
                 }
 
@@ -1164,12 +1164,12 @@ public class MeleeCombatScript : MonoBehaviour {
                         potentialKickedBike.AssociatedActor.RiderAnim.AttemptToPlayKickedAnimation(ToOurRight(potentialKickedBike.bikeTransform));
                         if (OutgoingAttackLanded_Event != null) OutgoingAttackLanded_Event(AssociatedActor);
                         
-                        if (OnlineMultiplayerController.onlineModeOn && AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.PLAYER_CONTROLLED) {
+                        if (OnlineMultiplayerController.onlineModeOn && AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER) {
                             potentialKickedBike.AssociatedActor.myMultiplayerActorControllerScript.myPlayer_SyncPositionScript.BikeWasKicked();
                         }
 
                         if (AssociatedActor.IsPlayer) {
-                            if (!OnlineMultiplayerController.onlineModeOn || AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.PLAYER_CONTROLLED) {
+                            if (!OnlineMultiplayerController.onlineModeOn || AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER) {
                                 AssociatedActor.AssociatedPlayer.rrCamera.StartCameraDynamicZoomoutBecauseWeKickedSomeone(potentialKickedBike.transform);
                                 CameraShakeScriptNoCoroutines camShake = AssociatedActor.AssociatedPlayer.rrCamera.CameraShake;
                                 if (camShake != null) {

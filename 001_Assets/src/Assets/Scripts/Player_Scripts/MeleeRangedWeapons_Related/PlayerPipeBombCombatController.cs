@@ -55,7 +55,7 @@ public class PlayerPipeBombCombatController : PlayerExpendablesCombatController
 		
 		if (currentCopyOfPhysicalWeaponInHand!= null)
 		{
-			if ((!OnlineMultiplayerController.onlineModeOn) || (OnlineMultiplayerController.onlineModeOn && associatedPlayer.actor.multiplayerActorControl== RRActor.MultiplayerActorControl.CONTROLLER_ON_THIS_COMPUTER))
+			if ((!OnlineMultiplayerController.onlineModeOn) || (OnlineMultiplayerController.onlineModeOn && associatedPlayer.actor.multiplayerActorControl== RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER))
 			{
 				this.DecrementRoundsRemaining();
 			}
@@ -89,7 +89,7 @@ public class PlayerPipeBombCombatController : PlayerExpendablesCombatController
 		{
 			currentDroppableWeaponState = EnumFuseDroppableWeaponState.WAITING_AFTER_DROP;
 			momentOfDropOfPreviousPipeBomb = Time.time;
-			if ((!OnlineMultiplayerController.onlineModeOn) || (OnlineMultiplayerController.onlineModeOn && (associatedPlayer.actor.multiplayerActorControl== RRActor.MultiplayerActorControl.CONTROLLER_ON_THIS_COMPUTER)))
+			if ((!OnlineMultiplayerController.onlineModeOn) || (OnlineMultiplayerController.onlineModeOn && (associatedPlayer.actor.multiplayerActorControl== RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER)))
 			{
 				this.DecrementRoundsRemaining();
 			}

@@ -156,7 +156,7 @@ public class PlayerHealthTracker : ActorHealthTracker
                         var tempRRActor = attacker.GetComponent<RRActor>();
                         if (tempRRActor != null)
                         {
-                            if (tempRRActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CLIENT_CONTROLLED
+                            if (tempRRActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_OVER_NETWORK
                             ) // i am the host and this is a client and I just hit him locally
                             {
                                 if (!tempRRActor.IsOnlineAI)
@@ -363,7 +363,7 @@ public class PlayerHealthTracker : ActorHealthTracker
             if (!AssociatedActor.IsOnlineAI)
             {
                 if (AssociatedActor.multiplayerActorControl ==
-                    RRActor.MultiplayerActorControl.LOCAL_CONTROL)
+                    RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER)
                 {
                     float tempNewHP = Mathf.Clamp(CurrentHealth + hpToSubtract, 0,
                         Player.stats.currentMaxHealth);
@@ -435,7 +435,7 @@ public class PlayerHealthTracker : ActorHealthTracker
                                     return; // client doesn't get to do anything after death, until he respawns
                                 CurrentHealth = tempNewHP;
                             }
-                            else if (howWasIKilled == MeleeCombatScript.KillType.Obstacle)
+                            else if (howWasIKilled == MeleeCombatScript.KillType.OnlineDeathZone)
                             {
                                 CurrentHealth = tempNewHP;
                                 if (tempNewHP <= 0)
@@ -490,7 +490,7 @@ public class PlayerHealthTracker : ActorHealthTracker
         UpdateHPOnHUD();
         if ((!OnlineMultiplayerController.onlineModeOn) ||
             (OnlineMultiplayerController.onlineModeOn && Player != null &&
-             Player.actor.multiplayerActorControl == RRActor.MultiplayerActorControl.LOCAL_CONTROL))
+             Player.actor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER))
         {
             if (Player.rrCamera.BleedBehavior != null)
             {
@@ -672,7 +672,7 @@ public class PlayerHealthTracker : ActorHealthTracker
         StartCoroutine(AssociatedActor.Bike.FallOffBikeFromBeatDown());
 
         if (AssociatedActor.multiplayerActorControl ==
-            RRActor.MultiplayerActorControl.LOCAL_CONTROL)
+            RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER)
         {
             UpdateHPOnHUD();
             if (OnlineMultiplayerController.Instance.currentMode ==
@@ -716,7 +716,7 @@ public class PlayerHealthTracker : ActorHealthTracker
                 OnlineMultiplayerController.CurrentMode.START_OF_RACE)
             {
                 if (AssociatedActor.multiplayerActorControl ==
-                    RRActor.MultiplayerActorControl.LOCAL_CONTROL)
+                    RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER)
                     if (newPopupMessage.gameObject != null)
                         Destroy(newPopupMessage.gameObject);
 
@@ -784,7 +784,7 @@ public class PlayerHealthTracker : ActorHealthTracker
         AddToCurrentHealth(mpStartMaxHP);
 
         if (AssociatedActor.multiplayerActorControl ==
-            RRActor.MultiplayerActorControl.LOCAL_CONTROL)
+            RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER)
             AssociatedActor.Bike.AttemptRespawnAfterKnockedOffBike(raceRestarted);
     }
 }

@@ -336,7 +336,7 @@ public class GeneralCombatController : MonoBehaviour
             {
                 if (actorTargetHealth != null)
                 {
-                    if (actorTargetHealth.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.NEUTRAL || actorTargetHealth.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.GRABBED_BY_OTHER_RIDER)
+                    if (actorTargetHealth.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.NORMAL || actorTargetHealth.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.GRABBED_BY_OTHER_RIDER)
                     {
                         attackMultiplier = 0;
                     }
@@ -431,7 +431,7 @@ public class GeneralCombatController : MonoBehaviour
                     if(associatedActor.AssociatedPlayer.riderPrefab.playerProfile == RRRiderAttributes.PlayerProfile.STUN_MAN && (actorTargetHealth2 != null) &&
                        (targetHealth.GetComponent<CarHealthTracker>() == null) && (targetHealth.GetComponent<CarPartHealthTracker>() == null))
                     {
-                        if (actorTargetHealth2.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.NEUTRAL || 
+                        if (actorTargetHealth2.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.NORMAL || 
                             actorTargetHealth2.AssociatedActor.currentCapabilityState == RRActor.CapabilityState.GRABBED_BY_OTHER_RIDER)
                         {
                             return 0;
@@ -678,7 +678,7 @@ public class GeneralCombatController : MonoBehaviour
             }
             else if (!(actorTargetHealth.AssociatedActor.IsPlayer))
             {
-                if(actorTargetHealth.AssociatedActor.currentCapabilityState != RRActor.CapabilityState.NEUTRAL)
+                if(actorTargetHealth.AssociatedActor.currentCapabilityState != RRActor.CapabilityState.NORMAL)
                 {
                     return false;
                 }

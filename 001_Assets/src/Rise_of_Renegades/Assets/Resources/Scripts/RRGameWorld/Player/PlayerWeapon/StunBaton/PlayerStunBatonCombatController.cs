@@ -32,7 +32,7 @@ public class PlayerStunBatonCombatController : PlayerCombatController {
 			//make sure the player isn't knocked off the bike and that we aren't already in a grab move
 			if (!associatedPlayer.actor.Bike.IsKnockedOffBike && 
 			    meleeCombatScript.CurrentGrabMoveState == MeleeCombatScript.GrabMoveState.NONE &&
-			    associatedPlayer.actor.currentCapabilityState == RRActor.CurrentCapabilityState.NORMAL &&
+			    associatedPlayer.actor.currentCapabilityState == RRActor.CapabilityState.NORMAL &&
 			    !IsWeaponEmpty) {
 				if (Time.time > momentOfMostRecentAttack + MinTimeBetweenAttacks ||
 					currentAttackSide == MeleeCombatScript.AttackSide.RIGHT) {
@@ -51,7 +51,7 @@ public class PlayerStunBatonCombatController : PlayerCombatController {
 			//make sure the player isn't already in a grab move
 			if (!associatedPlayer.actor.Bike.IsKnockedOffBike && 
 			    meleeCombatScript.CurrentGrabMoveState == MeleeCombatScript.GrabMoveState.NONE &&
-			    associatedPlayer.actor.currentCapabilityState == RRActor.CurrentCapabilityState.NORMAL &&
+			    associatedPlayer.actor.currentCapabilityState == RRActor.CapabilityState.NORMAL &&
 			    !IsWeaponEmpty) {			
 				if (Time.time > momentOfMostRecentAttack + MinTimeBetweenAttacks ||
 				    currentAttackSide == MeleeCombatScript.AttackSide.LEFT) {
