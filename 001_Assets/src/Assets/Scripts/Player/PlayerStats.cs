@@ -90,7 +90,9 @@ public class PlayerStats : ActorStats {
 
     public void AddToNitro(float nitroToAdd)
     {
-        float maxNitro = OnlineMultiplayerController.onlineModeOn ? onlineMaxNitro : actualMaxNitro;
+        float maxNitro = actualMaxNitro;
+        if (OnlineMultiplayerController.onlineModeOn)
+            maxNitro = player != null ? onlineMaxNitro * player.actor.RiderAttributes.onlineClassBonuses.maxNitro : onlineMaxNitro;
         CurrentNitro = Mathf.Clamp(CurrentNitro + nitroToAdd, 0f, maxNitro);
         if (player != null && player.rrHUD != null)
             player.rrHUD.UpdateNitroDisplay();

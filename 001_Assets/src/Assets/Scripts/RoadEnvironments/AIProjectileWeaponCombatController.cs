@@ -50,7 +50,7 @@ public class AIProjectileWeaponCombatController : AICombatControllerBase
     /// </summary>
     public void CheckForTargets()
     {
-        if (!isWeaponStartedUp || projectileWeapon == null || projectileWeapon.WeaponTip == null || associatedActor == null)
+        if (!isWeaponStartedUp || !enabled || projectileWeapon == null || projectileWeapon.WeaponTip == null || associatedActor == null)
             return;
         if (!associatedActor.HealthTracker.isAlive || associatedActor.Bike.IsKnockedOffBike || associatedActor.currentCapabilityState != RRActor.CapabilityState.NORMAL)
             return;

@@ -100,7 +100,7 @@ public class PlayerGrenadeLauncherCombatController : PlayerProjectileWeaponComba
 		Vector3 worldInitForce = grenadeTransform.right * grenadePhysProjectileInitForce.x  +  grenadeTransform.up * grenadePhysProjectileInitForce.y  +  grenadeTransform.forward * grenadePhysProjectileInitForce.z;
 		
 		
-		if(associatedPlayer.actor.Bike.FrontWheelState == Actor.WheelState.GROUNDED  &&  associatedPlayer.actor.Bike.RearWheelState == Actor.WheelState.GROUNDED)
+		if(associatedPlayer.actor.Bike.FrontWheelState != RRBike.WheelStates.IN_AIR  &&  associatedPlayer.actor.Bike.RearWheelState != RRBike.WheelStates.IN_AIR)
 		{	
 			Vector3 bikeUpVector = grenadeTransform.up * Vector3.Dot(bikeRigidbody.velocity, grenadeTransform.up);
 
