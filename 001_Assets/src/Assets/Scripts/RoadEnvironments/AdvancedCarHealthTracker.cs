@@ -4,28 +4,28 @@ public class AdvancedCarHealthTracker : CarHealthTracker
 {
     public static event System.Action<RRAdvancedCar, RRActor> AdvancedCarDied_Event;
 
-    public RRAdvancedCar AssociatedAdvancedCar { get; private set; }
+    RRAdvancedCar associatedAdvancedCar;
 
     protected override bool AttemptRRInitializeHealthTracker(RRParticipant participant)
     {
         base.AttemptRRInitializeHealthTracker(participant);
-        AssociatedAdvancedCar = participant as RRAdvancedCar;
+        associatedAdvancedCar = participant as RRAdvancedCar;
         return true;
     }
 
     protected override void Die()
     {
-        if (AssociatedAdvancedCar == null)
+        if (associatedAdvancedCar == null)
             return;
-        AssociatedAdvancedCar.NotifiyParticipantThatHeDied();
+        associatedAdvancedCar.NotifiyParticipantThatHeDied();
 
-        if (ActorWhoKilledUs != null && ActorWhoKilledUs.IsPlayer && AssociatedAdvancedCar.ItemDropPrefab != null)
+        if (ActorWhoKilledUs != null && ActorWhoKilledUs.IsPlayer && associatedAdvancedCar.ItemDropPrefab != null)
         {
-            ItemDropScript itemDrop = Instantiate(AssociatedAdvancedCar.ItemDropPrefab, transform.position, transform.rotation);
+            ItemDropScript itemDrop = Instantiate(associatedAdvancedCar.ItemDropPrefab, transform.position, transform.rotation);
             itemDrop.StartCoroutine(itemDrop.TransferDropsToRecipient(ActorWhoKilledUs.gameObject));
         }
 
         if (AdvancedCarDied_Event != null)
-            AdvancedCarDied_Event(AssociatedAdvancedCar, ActorWhoKilledUs);
+            AdvancedCarDied_Event(associatedAdvancedCar, ActorWhoKilledUs);
     }
 }

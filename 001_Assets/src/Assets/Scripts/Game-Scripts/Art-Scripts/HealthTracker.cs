@@ -14,9 +14,9 @@ public abstract class HealthTracker : MonoBehaviour
     protected RRActor actorWithKillCredit;
     float momentKillCreditRunsOut;
 
-    public RRParticipant AssociatedParticipant { get; private set; }
-    public bool IsHealthTrackerRRInitialized { get; private set; }
-    public bool IsHealthTrackerRRActuated { get; private set; }
+    protected RRParticipant AssociatedParticipant { get; private set; }
+    protected bool IsHealthTrackerRRInitialized { get; private set; }
+    protected bool IsHealthTrackerRRActuated { get; private set; }
 
     #region Lifecycle
 

@@ -14,12 +14,12 @@ public class ActorHealthTracker : HealthTracker
     protected float startingPowershieldHP = 100f;
 
     [SerializeField]
-    [Tooltip("How long an AI actor that isn't holding a gun is stunned when he takes damage. Also the share of damage that the crown of thorns gives back to an attacker.")]
+    [Tooltip("How long an AI actor that isn't holding a gun is stunned (can't attack nor deflect) when an attack lands on him.")]
     protected float StunTimeOnTakeDamage_AIAndNotUsingGun = 0.3f;
 
     public RRActor AssociatedActor { get; private set; }
     public float CurrentPowershieldHP { get; private set; }
-    public MethodOfActorDeath methodOfDeath { get; protected set; }
+    protected MethodOfActorDeath methodOfDeath;
 
     public bool WereWeKilledByEnvironment
     {
@@ -52,8 +52,12 @@ public class ActorHealthTracker : HealthTracker
         if (attacker != null && attacker.GetComponent<DeathZone>() != null)
             methodOfDeath = MethodOfActorDeath.KILLED_BY_DEATHZONE;
         else if (weaponDoingDamage != null)
-            methodOfDeath = isCritAttack && (weaponDoingDamage.weaponDamageType == WeaponBase.WeaponDamageType.Sharp || weaponDoingDamage.weaponDamageType == WeaponBase.WeaponDamageType.Axe)
-                ? MethodOfActorDeath.KILLED_BY_ACTOR_DECAPITATION : MethodOfActorDeath.UNDEFINED;
+        {
+            // A blade that lands as a crit, or on the head, takes the head off if the blow kills
+            bool isBlade = weaponDoingDamage.weaponDamageType == WeaponBase.WeaponDamageType.Sharp || weaponDoingDamage.weaponDamageType == WeaponBase.WeaponDamageType.Axe;
+            bool hitTheHead = colliderThatWasHit != null && colliderThatWasHit == AssociatedActor.RiderAttributes.mainHeadCollider;
+            methodOfDeath = isBlade && (isCritAttack || hitTheHead) ? MethodOfActorDeath.KILLED_BY_ACTOR_DECAPITATION : MethodOfActorDeath.UNDEFINED;
+        }
 
         if (weaponDoingDamage != null && IncomingAttackLanded_Event != null)
             IncomingAttackLanded_Event(AssociatedActor);
@@ -64,7 +68,11 @@ public class ActorHealthTracker : HealthTracker
             SubtractFromPowershieldHP(-damageWeWantToTakeOff);
         }
         else
+        {
             SubtractFromCurrentHealth(-damageWeWantToTakeOff);
+            if (isAlive && weaponDoingDamage != null && !AssociatedActor.IsPlayer && !(AssociatedActor.UnchangingElements.myWeaponSelectScript.currentWeaponSelected is ProjectileWeaponBase))
+                AssociatedActor.StunRiderAttackAndDeflectAbility(StunTimeOnTakeDamage_AIAndNotUsingGun);
+        }
 
         AssociatedActor.UpdateOnscreenHealthAndPowershieldBarOnAttackersHUD(CurrentHealth, CurrentPowershieldHP, AssociatedActor.actorStats.currentMaxHealth, startingPowershieldHP, attackingActor);
         return true;

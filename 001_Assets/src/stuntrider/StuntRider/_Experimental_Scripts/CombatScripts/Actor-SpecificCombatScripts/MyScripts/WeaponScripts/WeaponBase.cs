@@ -45,7 +45,7 @@ public abstract class WeaponBase : MonoBehaviour {
 
 	Material[][] originalPhysicalWeaponMaterials; // Kept while our powershield materials are on
 
-	public bool IsWeaponRRActuated { get; private set; }
+	protected bool IsWeaponRRActuated { get; private set; }
 
 	#endregion
 
