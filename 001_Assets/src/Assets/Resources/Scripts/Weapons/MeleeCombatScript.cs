@@ -898,8 +898,8 @@ public class MeleeCombatScript : MonoBehaviour {
         // ReSharper disable once JoinNullCheckWithUsage
         Collider headColliderToDamage = actorWeHeadSlammed.helmet != null ? actorWeHeadSlammed.helmet.GetComponent<Collider>() : actorWeHeadSlammed.RiderAttributes.mainHeadCollider;
         actorWeHeadSlammed.HealthTracker.DamageDealtAttempt(
-            nonInterruptableAmountOfDamage: damageToDeal1, gameObjectWeHit: AssociatedActor.gameObject, colliderWeHit: headColliderToDamage, impactPoint: null,
-            isCritAttackDamage: false, isStabAttackDamage: false);
+            damageWeWantToTakeOff: damageToDeal1, attacker: AssociatedActor.gameObject, colliderThatWasHit: headColliderToDamage,
+            isCritAttack: false);
         
         weaponSelector.useHandsAsWeapon = false;
     }
@@ -1034,7 +1034,7 @@ public class MeleeCombatScript : MonoBehaviour {
         // don't deflect attacks while using the razorBlade! 
         if (currentMeleeWeaponCritAttackState != CriticalAttackState.CRIT_ATTACK_ACTIVE &&
             !AssociatedActor.actorStats.HurtSelfAndDo110PercentDmgToEnemy &&
-            GeneralCombatController.MeleeCollisionOnBodyPartOfDeflectingOpponent(ourPotentialSelf: otherColliderThatWasHit, otherColliderHPCollisionScript: otherColliderHPCollisionScript)) {
+            GeneralCombatController.MeleeCollisionOnBodyPartOfDeflectingOpponent(colliderThatOurMeleeAttackHit: otherColliderThatWasHit, hpCollideScriptOfThingWeHit: otherColliderHPCollisionScript)) {
             return true;
         }
 

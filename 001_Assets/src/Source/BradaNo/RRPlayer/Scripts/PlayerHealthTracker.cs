@@ -435,7 +435,7 @@ public class PlayerHealthTracker : ActorHealthTracker
                                     return; // client doesn't get to do anything after death, until he respawns
                                 CurrentHealth = tempNewHP;
                             }
-                            else if (howWasIKilled == MeleeCombatScript.KillType.Obstacle)
+                            else if (howWasIKilled == MeleeCombatScript.KillType.OnlineDeathZone)
                             {
                                 CurrentHealth = tempNewHP;
                                 if (tempNewHP <= 0)
