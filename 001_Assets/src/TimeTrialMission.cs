@@ -60,7 +60,7 @@ public class TimeTrialMission : TimedMission
 
     public override void EndZoneReached(RRParticipant participantThatReachedEndzone)
     {
-        if (currentMissionStatus == RRMission.MissionStatus.OnGoing && participantThatReachedEndzone.IsPlayer)
+        if (currentMissionStatus == RRMission.MissionStatus.InProgress && participantThatReachedEndzone.IsPlayer)
         {
             MissionCompletedText = WinText.Value;
 
@@ -101,7 +101,7 @@ public class TimeTrialMission : TimedMission
     {
         base.OutOfTime();
 
-        if (currentMissionStatus == RRMission.MissionStatus.OnGoing) { MissionOver_Fail(); }
+        if (currentMissionStatus == RRMission.MissionStatus.InProgress) { MissionOver_Fail(); }
     }
 
     protected override List<RRParticipant> GetParticipants()

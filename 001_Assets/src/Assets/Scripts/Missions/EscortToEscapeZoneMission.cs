@@ -137,7 +137,7 @@ public class EscortToEscapeZoneMission : RRMission {
 
 
     IEnumerator CheckForFriendlyDeaths() {
-        while (currentMissionStatus == MissionStatus.INACTIVE) {
+        while (currentMissionStatus == MissionStatus.InProgress) {
             TakeFriendliesDeathCount();
 
             if ((numberOfActualFriendliesInFriendliesListAtMissionStart - FriendliesKilledSoFar.Count) < MinNumberToKeepAlive) {

@@ -201,7 +201,7 @@ public class KillEnemiesBeforeTheyEscapeMission : RRMission {
 
     public override void EndZoneReached(RRParticipant participantThatReachedEndzone) {
 
-		if(currentMissionStatus == MissionStatus.INACTIVE) {
+		if(currentMissionStatus == MissionStatus.InProgress) {
 			if (participantThatReachedEndzone.IsPlayer) {
                 StartCoroutine(CountDownToWinAfterPlayerCrossedFinishLine());
             }
@@ -239,7 +239,7 @@ public class KillEnemiesBeforeTheyEscapeMission : RRMission {
     void TakeDownTargetDiedEvent() {
         targetsKilledSoFar++;
 
-        if (currentMissionStatus == MissionStatus.INACTIVE) {
+        if (currentMissionStatus == MissionStatus.InProgress) {
 
             UpdatePlayerHUDsForTargetsKilled(Mathf.Max(0, initialKillsToWin - targetsKilledSoFar), true);
 
@@ -306,7 +306,7 @@ public class KillEnemiesBeforeTheyEscapeMission : RRMission {
 
 	IEnumerator CountDownToWinAfterPlayerCrossedFinishLine() {
 		yield return new WaitForSeconds(15);
-		if (currentMissionStatus == MissionStatus.INACTIVE) {
+		if (currentMissionStatus == MissionStatus.InProgress) {
 			RestoreDefaultOverheadIndicators(RRParticipantsToKill);
 
 			MissionCompletedText = WinText.Value;

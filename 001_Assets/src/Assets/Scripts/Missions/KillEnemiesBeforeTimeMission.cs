@@ -125,7 +125,7 @@ public class KillEnemiesBeforeTimeMission : TimedMission {
     }
 
     IEnumerator CheckForEnemyDeaths() {
-        while (currentMissionStatus == MissionStatus.INACTIVE) {
+        while (currentMissionStatus == MissionStatus.InProgress) {
 
             var targetsKilled = TakeTargetEnemiesKilledCount();
             if (targetsKilled >= RequiredKillsToWin) {
@@ -163,7 +163,7 @@ public class KillEnemiesBeforeTimeMission : TimedMission {
     protected override void OutOfTime() {
         base.OutOfTime();
 
-        if (currentMissionStatus == MissionStatus.INACTIVE) {
+        if (currentMissionStatus == MissionStatus.InProgress) {
             RestoreDefaultOverheadIndicators(RRParticipantsToKill);
 
             MissionOver_Fail();

@@ -3,7 +3,7 @@ using BradaNo.Tools;
 using BradaNo.Tools.Presentation;
 
 public class KillEnemiesWithEnvironmentBeforeTimeMission : KillEnemiesBeforeTimeMission {
-    public override TypeOfMission MissionType { get { return TypeOfMission.TakeDownWithEnvironment; } }
+    public override TypeOfMission MissionType { get { return TypeOfMission.TakedownWithEnvironment; } }
 
 
     protected override bool EnemyKilledInAppropriateMannerForMissionCredit(RRParticipant enemyThatWasKilled) {

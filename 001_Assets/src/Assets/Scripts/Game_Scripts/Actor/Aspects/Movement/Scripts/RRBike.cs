@@ -657,7 +657,7 @@ public partial class RRBike : MonoBehaviour
         AIBikeController.roadNodeInFrontOfBikeIndexRouteRiderWillTake = nextNode.index;
         if (!OnlineMultiplayerController.onlineModeOn)
         {
-            if (RRGameMode.Current.CurrentMission.AlternateRouteUse != RRMission.AlternateRouteUseOption.NoAlternate)
+            if (RRGameMode.Current.CurrentMission.AlternateRouteUse != RRMission.AltRouteUseType.AlwaysUseMainRoute)
             {
                 AIBikeController.DetermineRoadNodesInFrontAndBehindActor(AIBikeController.SearchRadius.All);
             }

@@ -1,0 +1,527 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using BradaNo.Tools;
+using BradaNo.Tools.Logging;
+using BradaNo.Tools.Presentation;
+using UnityEngine;
+
+public abstract class RRMission : MonoBehaviour
+{
+    #region Nested Types
+
+    public enum Group
+    {
+        NULL,
+        A,
+        B
+    }
+
+    public enum TypeOfMission
+    {
+        Race,
+        Survival,
+        TimeTrial,
+        Takedown,
+        TimedTakedown,
+        TakedownWithEnvironment,
+        AttractPolice,
+        EscortToEscapePoint,
+        EndingCutscene
+    }
+
+    public enum MissionStatus
+    {
+        NotStarted,
+        InProgress,
+        Won,
+        Failed
+    }
+
+    public enum AltRouteUseType
+    {
+        AlwaysUseMainRoute,
+        AlwaysUseAltRoute,
+        UseAltRouteHalfTheTime
+    }
+
+    public enum AIHorizontalEngagementAggression
+    {
+        VeryEasy,
+        Easy,
+        Hard,
+        VeryHard
+    }
+
+    #endregion
+
+    #region Inspector Data
+
+    [PDHeader("Mission")]
+    [Tooltip("The unique ID of this mission. Quick race results are saved under it.")]
+    public int ID = -1;
+    public LocalizedString Name;
+    public LocalizedString DescriptionShort;
+    public LocalizedString DescriptionLong;
+    [Tooltip("The cash every player earns when the mission is won.")]
+    public int MoneyReward;
+    [Tooltip("Boss missions are kept for riders (like Santa) that skip takedown missions.")]
+    public bool isThisABossMission;
+
+    [PDHeader("Road")]
+    public RoadPlacement startPoint;
+    public RoadPlacement endPoint;
+    [Tooltip("The finish line (with its end zone) of this mission. Optional for missions that don't end at a zone.")]
+    public MissionFinishLine finishLine;
+    [Tooltip("Is the mission played against the direction of the road?")]
+    public bool IsMissionReversed;
+    public AltRouteUseType AlternateRouteUse = AltRouteUseType.UseAltRouteHalfTheTime;
+
+    [PDHeader("Players")]
+    [Tooltip("The speed the players start the mission at. 0 keeps the default.")]
+    public float PlayersStartingSpeed;
+
+    [PDHeader("AI")]
+    public AIBikeController.AIMeleeDifficulty AIBikeMeleeDifficulty = AIBikeController.AIMeleeDifficulty.VeryHard;
+    public AIHorizontalEngagementAggression AIBikeHorizontalEngagementAggression = AIHorizontalEngagementAggression.Easy;
+    public int MaxNumberOfMagnetingAIPerPlayer = 2;
+    [Tooltip("Traffic starts after the mission has run this many seconds.")]
+    public float DelayBeforeStartingTraffic;
+
+    [PDHeader("Story")]
+    [StoryDialogueSetSelector]
+    [SerializeField]
+    private string dialogueSetID;
+    [Tooltip("Leaves the assassin's lines out of this mission's dialogue.")]
+    public bool excludeAssassinFromDialogue;
+
+    #endregion
+
+    #region Events
+
+    public static event Action MissionStartingAction;
+    public static event Action<bool> MissionEndingAction;
+
+    #endregion
+
+    #region Fields
+
+    [NonSerialized]
+    public MissionStatus currentMissionStatus = MissionStatus.NotStarted;
+    [NonSerialized]
+    public string MissionCompletedText;
+    [NonSerialized]
+    public string MissionCompletedTextSecondary;
+
+    protected string missionObjectiveText;
+
+    private List<RRParticipant> allParticipants = new List<RRParticipant>();
+    private ReadOnlyCollection<RRParticipant> allParticipantsRO;
+    private StoryMissionDialogueManager dialogueManager;
+    private float actuatedTime;
+    private float endedTime;
+
+    #endregion
+
+    #region Properties
+
+    public static bool IsMissionActuated { get; private set; }
+
+    public abstract TypeOfMission MissionType { get; }
+
+    public bool IsMissionRRInitialized { get; private set; }
+    public bool IsMissionRRActuated { get; private set; }
+
+    public bool HasMissionBeenCompleted { get { return currentMissionStatus == MissionStatus.Won || currentMissionStatus == MissionStatus.Failed; } }
+
+    /// <summary>Seconds of play since the mission was actuated, frozen once it ends.</summary>
+    public float MissionTime
+    {
+        get
+        {
+            if (currentMissionStatus == MissionStatus.NotStarted)
+                return 0f;
+
+            return (HasMissionBeenCompleted ? endedTime : Time.time) - actuatedTime;
+        }
+    }
+
+    /// <summary>Real time (Time.realtimeSinceStartup) at which the mission was actuated.</summary>
+    public float StartTime { get; private set; }
+
+    public int MissionRewardNumber { get { return currentMissionStatus == MissionStatus.Won ? MoneyReward : 0; } }
+    public string MissionRewardUnformatted { get { return I2.Loc.ScriptLocalization.Misc.CashAmountFormat; } }
+
+    /// <summary>Every participant of the mission: its own and the players.</summary>
+    public ReadOnlyCollection<RRParticipant> AllParticipants
+    {
+        get
+        {
+            if (allParticipantsRO == null)
+                allParticipantsRO = allParticipants.AsReadOnly();
+            return allParticipantsRO;
+        }
+    }
+
+    public virtual int NumParticipants { get { return GetParticipants().Count; } }
+
+    #endregion
+
+    #region Lifecycle
+
+    public bool RRInitializeMission()
+    {
+        if (IsMissionRRInitialized)
+            return true;
+
+        currentMissionStatus = MissionStatus.NotStarted;
+        MissionCompletedText = string.Empty;
+        MissionCompletedTextSecondary = string.Empty;
+
+        IsMissionRRInitialized = AttemptRRInitializeMission();
+        return IsMissionRRInitialized;
+    }
+
+    public bool RRActuateMission()
+    {
+        if (!IsMissionRRInitialized)
+        {
+            PDLogger.LogWarningFormat(this, "Mission '{0}' must be initialized before it is actuated.", name);
+            return false;
+        }
+
+        if (IsMissionRRActuated)
+            return true;
+
+        IsMissionRRActuated = AttemptRRActuateMission();
+        return IsMissionRRActuated;
+    }
+
+    public bool RRDeactuateMission()
+    {
+        if (!IsMissionRRActuated)
+            return true;
+
+        IsMissionRRActuated = !AttemptRRDeactuateMission();
+        return !IsMissionRRActuated;
+    }
+
+    public void RRTeardownMission()
+    {
+        if (IsMissionRRActuated)
+            RRDeactuateMission();
+
+        if (!IsMissionRRInitialized)
+            return;
+
+        AttemptRRTeardownMission();
+        IsMissionRRInitialized = false;
+    }
+
+    protected virtual bool AttemptRRInitializeMission()
+    {
+        allParticipants.Clear();
+        List<RRParticipant> participants = GetParticipants();
+        if (participants != null)
+        {
+            for (int i = 0; i < participants.Count; i++)
+            {
+                if (participants[i] != null && !allParticipants.Contains(participants[i]))
+                    allParticipants.Add(participants[i]);
+            }
+        }
+
+        if (RRGameMode.Current != null)
+        {
+            ReadOnlyCollection<RRPlayer> players = RRGameMode.Current.Players;
+            for (int i = 0; i < players.Count; i++)
+            {
+                RRParticipant participant = players[i].actor;
+                if (participant != null && !allParticipants.Contains(participant))
+                    allParticipants.Add(participant);
+            }
+        }
+
+        dialogueManager = null;
+        if (!string.IsNullOrEmpty(dialogueSetID) && Manager<RROverseer>.Instance != null)
+        {
+            StoryDialogueSet dialogueSet = Manager<RROverseer>.Instance.StoryData.GetDialogueSet(dialogueSetID);
+            if (dialogueSet != null)
+                dialogueManager = new StoryMissionDialogueManager(dialogueSet, this);
+        }
+
+        return true;
+    }
+
+    protected virtual bool AttemptRRActuateMission()
+    {
+        currentMissionStatus = MissionStatus.InProgress;
+        actuatedTime = Time.time;
+        StartTime = Time.realtimeSinceStartup;
+        IsMissionActuated = true;
+
+        ActorHealthTracker.ActorDied_Event += ActorHealthTracker_ActorDied;
+        AdvancedCarHealthTracker.AdvancedCarDied_Event += AdvancedCarHealthTracker_AdvancedCarDied_Event;
+
+        if (!string.IsNullOrEmpty(missionObjectiveText) && RRGameMode.Current != null)
+        {
+            ReadOnlyCollection<RRPlayer> players = RRGameMode.Current.Players;
+            for (int i = 0; i < players.Count; i++)
+                players[i].rrHUD.DisplayMissionObjective(missionObjectiveText);
+        }
+
+        PlayDialogue(StorySegment.DialogueSetType.MissionBeginning);
+
+        if (MissionStartingAction != null)
+            MissionStartingAction();
+
+        return true;
+    }
+
+    protected virtual bool AttemptRRDeactuateMission()
+    {
+        ActorHealthTracker.ActorDied_Event -= ActorHealthTracker_ActorDied;
+        AdvancedCarHealthTracker.AdvancedCarDied_Event -= AdvancedCarHealthTracker_AdvancedCarDied_Event;
+
+        IsMissionActuated = false;
+        return true;
+    }
+
+    protected virtual void AttemptRRTeardownMission()
+    {
+        if (dialogueManager != null)
+        {
+            dialogueManager.StopAllDialogue();
+            dialogueManager = null;
+        }
+
+        StopAllCoroutines();
+        allParticipants.Clear();
+        currentMissionStatus = MissionStatus.NotStarted;
+    }
+
+    #endregion
+
+    #region Mission End
+
+    protected virtual void MissionOver_Win()
+    {
+        if (!EndMission(MissionStatus.Won))
+            return;
+
+        if (RRGameMode.Current != null)
+        {
+            ReadOnlyCollection<RRPlayer> players = RRGameMode.Current.Players;
+            for (int i = 0; i < players.Count; i++)
+                players[i].stats.currentMoney += MoneyReward;
+        }
+
+        PlayDialogue(StorySegment.DialogueSetType.MissionEndingWin);
+
+        if (MissionEndingAction != null)
+            MissionEndingAction(true);
+    }
+
+    protected virtual void MissionOver_Fail()
+    {
+        if (!EndMission(MissionStatus.Failed))
+            return;
+
+        PlayDialogue(StorySegment.DialogueSetType.MissionEndingFail);
+
+        if (MissionEndingAction != null)
+            MissionEndingAction(false);
+    }
+
+    private bool EndMission(MissionStatus status)
+    {
+        if (currentMissionStatus != MissionStatus.InProgress)
+            return false;
+
+        endedTime = Time.time;
+        currentMissionStatus = status;
+        PDLogger.LogFormat(this, "Mission '{0}' over: {1}", name, status);
+        return true;
+    }
+
+    /// <summary>
+    /// Called by the mission's end zone when a participant reaches it.
+    /// </summary>
+    public virtual void EndZoneReached(RRParticipant participantThatReachedEndzone)
+    {
+    }
+
+    /// <summary>
+    /// Wins the mission when a player gets so close to the end of the road that the mission can't go on.
+    /// </summary>
+    protected IEnumerator WinMissionIfAnyPlayerGetsTooCloseToEndOfTrack()
+    {
+        while (currentMissionStatus != MissionStatus.InProgress && !HasMissionBeenCompleted)
+            yield return null;
+
+        int closeToRoadEndIndex = endPoint.targetRoad.nodes.Length - 50;
+        while (currentMissionStatus == MissionStatus.InProgress)
+        {
+            ReadOnlyCollection<RRPlayer> players = RRGameMode.Current.Players;
+            for (int playerIt = 0; playerIt < players.Count; playerIt++)
+            {
+                if (players[playerIt].actor.RoadPosition.NextNodeIndex > closeToRoadEndIndex)
+                {
+                    PDLogger.LogWarningFormat(players[playerIt].actor, "Player got too close to end of track! Automatically winning the mission!\nPlayer {0}: '{1}'", playerIt, players[playerIt].actor.name);
+                    MissionOver_Win();
+                    yield break;
+                }
+            }
+
+            yield return new WaitForSeconds(0.5f);
+        }
+    }
+
+    public virtual void DEBUG_ForceMissionWin()
+    {
+        if (!RRDebug.IsEditorOrDebugBuild)
+            return;
+
+        MissionCompletedText = "DEBUG: Mission Win Forced";
+        MissionOver_Win();
+    }
+
+    public virtual void DEBUG_ForceMissionFail()
+    {
+        if (!RRDebug.IsEditorOrDebugBuild)
+            return;
+
+        MissionCompletedText = "DEBUG: Mission Fail Forced";
+        MissionOver_Fail();
+    }
+
+    #endregion
+
+    #region Participants
+
+    protected virtual List<RRParticipant> GetParticipants()
+    {
+        return new List<RRParticipant>();
+    }
+
+    public virtual bool IsMissionParticipant(RRParticipant participant)
+    {
+        List<RRParticipant> participants = GetParticipants();
+        return participants != null && participants.Contains(participant);
+    }
+
+    public virtual int FindParticipantPosition(RRParticipant participant)
+    {
+        return -1;
+    }
+
+    public virtual RRParticipant FindParticipantInRear(RRParticipant participant)
+    {
+        return null;
+    }
+
+    public virtual RRParticipant FindFurthestNonPlayerMissionParticipant()
+    {
+        RRParticipant furthestParticipant = null;
+        int furthest = int.MinValue;
+        List<RRParticipant> participants = GetParticipants();
+        for (int i = 0; participants != null && i < participants.Count; i++)
+        {
+            if (participants[i] != null && !participants[i].IsPlayer && participants[i].RoadPosition.PrevNodeIndex > furthest)
+            {
+                furthestParticipant = participants[i];
+                furthest = participants[i].RoadPosition.PrevNodeIndex;
+            }
+        }
+        return furthestParticipant;
+    }
+
+    /// <summary>
+    /// Gives the participants back the overhead indicator they had before the mission set its own.
+    /// </summary>
+    protected void RestoreDefaultOverheadIndicators(List<RRParticipant> participants)
+    {
+        for (int i = 0; i < participants.Count; i++)
+        {
+            if (participants[i] != null)
+                participants[i].AttemptToSetDefaultIndicatorTexture();
+        }
+    }
+
+    #endregion
+
+    #region Dialogue
+
+    protected void PlayDialogue(StorySegment.DialogueSetType dialogueType)
+    {
+        if (dialogueManager != null)
+            dialogueManager.PlayDialogue(dialogueType);
+    }
+
+    protected virtual void ActorHealthTracker_ActorDied(RRActor actorWhoDied, RRActor actorWhoKilledThem)
+    {
+        if (currentMissionStatus == MissionStatus.InProgress && actorWhoKilledThem != null && actorWhoKilledThem.IsPlayer)
+            PlayDialogue(StorySegment.DialogueSetType.KillActor);
+    }
+
+    protected virtual void AdvancedCarHealthTracker_AdvancedCarDied_Event(RRAdvancedCar advancedCar, RRActor actorWhoKilledThem)
+    {
+        if (currentMissionStatus == MissionStatus.InProgress && actorWhoKilledThem != null && actorWhoKilledThem.IsPlayer)
+            PlayDialogue(StorySegment.DialogueSetType.KillAdvancedCar);
+    }
+
+    #endregion
+
+    #region Localization
+
+    public static string GetLocalizedTypeName(TypeOfMission missionType)
+    {
+        switch (missionType)
+        {
+            case TypeOfMission.Race:
+                return I2.Loc.ScriptLocalization.Missions_Type.Race;
+            case TypeOfMission.Survival:
+            case TypeOfMission.EndingCutscene:
+                return I2.Loc.ScriptLocalization.Missions_Type.Survival;
+            case TypeOfMission.TimeTrial:
+                return I2.Loc.ScriptLocalization.Missions_Type.TimedEscort;
+            case TypeOfMission.Takedown:
+                return I2.Loc.ScriptLocalization.Missions_Type.Takedown;
+            case TypeOfMission.TimedTakedown:
+                return I2.Loc.ScriptLocalization.Missions_Type.TimedTakedown;
+            case TypeOfMission.TakedownWithEnvironment:
+                return I2.Loc.ScriptLocalization.Missions_Type.EnvironmentTakedown;
+            case TypeOfMission.AttractPolice:
+                return I2.Loc.ScriptLocalization.Missions_Type.AttractPolice;
+            case TypeOfMission.EscortToEscapePoint:
+                return I2.Loc.ScriptLocalization.Missions_Type.Escort;
+            default:
+                PDLogger.LogErrorFormat("Unimplemented {0}: {1}", missionType.GetType(), missionType);
+                return string.Empty;
+        }
+    }
+
+    #endregion
+
+    #region Editor
+
+    protected virtual void OnValidate()
+    {
+    }
+
+    protected virtual void OnDrawGizmos()
+    {
+        if (RRDebug.HideMissionGizmos)
+            return;
+
+        Gizmos.color = Color.green;
+        if (startPoint != null && startPoint.worldPlacement != null)
+            Gizmos.DrawWireSphere(startPoint.worldPlacement.position, 10f);
+        Gizmos.color = Color.red;
+        if (endPoint != null && endPoint.worldPlacement != null)
+            Gizmos.DrawWireSphere(endPoint.worldPlacement.position, 10f);
+    }
+
+    #endregion
+}

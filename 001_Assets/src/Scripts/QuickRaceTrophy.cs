@@ -1,0 +1,7 @@
+public enum QuickRaceTrophy
+{
+	None,
+	Bronze,
+	Silver,
+	Gold
+}
