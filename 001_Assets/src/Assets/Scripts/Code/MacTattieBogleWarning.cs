@@ -17,10 +17,10 @@ public class MacTattieBogleWarning : MonoBehaviour
 
 		var save = SavedDataManager.CurrentProfileSave;
 
-		if (save.has32bitOSWarningBeenDisplayed)
+		if (save.hasTattieBogleWarningBeenDisplayed)
 			yield break;
 
-		save.has32bitOSWarningBeenDisplayed = true;
+		save.hasTattieBogleWarningBeenDisplayed = true;
 
 		GUIManager.ConfirmationDialog.Show(4, messageText.Value);
 	}

@@ -17,10 +17,10 @@ public class Windows32BitWarning : MonoBehaviour
 
 		var save = SavedDataManager.CurrentProfileSave;
 
-		if (save.hasTattieBogleWarningBeenDisplayed)
+		if (save.has32bitOSWarningBeenDisplayed)
 			yield break;
 
-		save.hasTattieBogleWarningBeenDisplayed = true;
+		save.has32bitOSWarningBeenDisplayed = true;
 
 		string text = string.Format(warningText.Value, "pr@studio.example");
 		GUIManager.ConfirmationDialog.Show(4, text);

@@ -516,11 +516,9 @@ public abstract class RRMission : MonoBehaviour
             return;
 
         Gizmos.color = Color.green;
-        if (startPoint != null && startPoint.worldPlacement != null)
-            Gizmos.DrawWireSphere(startPoint.worldPlacement.position, 10f);
+        Gizmos.DrawWireSphere(startPoint.worldPlacement.position, 10f);
         Gizmos.color = Color.red;
-        if (endPoint != null && endPoint.worldPlacement != null)
-            Gizmos.DrawWireSphere(endPoint.worldPlacement.position, 10f);
+        Gizmos.DrawWireSphere(endPoint.worldPlacement.position, 10f);
     }
 
     #endregion

@@ -53,6 +53,14 @@ public abstract class RRGameMode_CampaignCommon : RRGameMode
         return true;
     }
 
+    public override void AppendLevelInfo(System.Text.StringBuilder stringBuilder)
+    {
+        stringBuilder.AppendLine("Game Mode: " + GameType);
+        stringBuilder.AppendLine("Scene: " + TargetScene.GetName());
+        stringBuilder.AppendLine("Level: " + CurrentLevelIndex);
+        stringBuilder.AppendLine("Mission: " + (CurrentMission != null ? CurrentMission.Name.Value : string.Empty));
+    }
+
     protected int DetermineCurrentLevelIndex()
     {
         if (OnlineMultiplayerController.onlineModeOn)
