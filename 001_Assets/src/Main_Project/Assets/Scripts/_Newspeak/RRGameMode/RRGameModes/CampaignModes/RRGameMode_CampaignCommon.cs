@@ -113,7 +113,7 @@ public abstract class RRGameMode_CampaignCommon : RRGameMode
             return alwaysPlayingExistingLevelIndex;
         }
 
-        $"The current level index cannot be determined. Scene: {currentLevelName}, Mission Group: {currentLevelMissionGroup}".LogWarning();
+        PDLogger.LogWarning($"The current level index cannot be determined. Scene: {currentLevelName}, Mission Group: {currentLevelMissionGroup}");
         return -1;
     }
 
@@ -121,7 +121,7 @@ public abstract class RRGameMode_CampaignCommon : RRGameMode
     {
         if (Manager<RRSceneManager>.Instance == null)
         {
-            "Unable to find RRSceneManager.".LogError();
+            PDLogger.LogError("Unable to find RRSceneManager.");
             RRUtility.ErrorPause();
             return null;
         }
@@ -134,7 +134,7 @@ public abstract class RRGameMode_CampaignCommon : RRGameMode
 
         if (sceneCameraEntries.Count == 0)
         {
-            $"There are no cameras registered with the RRCameraManager in group: {currentGameModeCameraGroup}.".LogError();
+            PDLogger.LogError($"There are no cameras registered with the RRCameraManager in group: {currentGameModeCameraGroup}.");
 
             RRUtility.ErrorPause();
 
@@ -150,14 +150,14 @@ public abstract class RRGameMode_CampaignCommon : RRGameMode
 
         if (forcedNextMission != null)
         {
-            $"Mission-Forcing mission: {forcedNextMission.Name}".Log();
+            PDLogger.Log($"Mission-Forcing mission: {forcedNextMission.Name}");
 
             RRMission forcedMission = Manager<RRSceneManager>.Instance.ReferenceToMission(forcedNextMission);
             forcedNextMission = null;
 
             if (forcedMission == null)
             {
-                "Attempting to force a mission that is not within the available mission groups".LogError();
+                PDLogger.LogError("Attempting to force a mission that is not within the available mission groups");
                 RRUtility.ErrorPause();
 
                 return null;
@@ -183,11 +183,11 @@ public abstract class RRGameMode_CampaignCommon : RRGameMode
             }
             else
             {
-                $"Mission-Choosing mission from group: {CurrentLevel.MissionGroup}".LogAlways();
+                PDLogger.LogAlways($"Mission-Choosing mission from group: {CurrentLevel.MissionGroup}");
                 possibleMissions = Manager<RRSceneManager>.Instance.GetAvailableMissions(CurrentLevel.MissionGroup);
                 if (possibleMissions.Length == 0)
                 {
-                    "No missions available. This is no longer supported.".LogError();
+                    PDLogger.LogError("No missions available. This is no longer supported.");
                     RRUtility.ErrorPause();
                     return null;
                 }
