@@ -1703,7 +1703,7 @@ public class WeaponSelector : MonoBehaviour
                         AttemptToAcquireNewWeapon(RROverseer.Instance.SkillTreeData.StartingWeaponPrefabs.Wrench, false);
                         return;
                     }
-                } else if(RRGameMode.Current.GameType == RRGameMode.Type.Campaign || RRGameMode.Current.GameType == RRGameMode.Type.Campaign_Plus || RRGameMode.Current.GameType == RRGameMode.Type.QuickRace) {
+                } else if(RRGameMode.Current.GameType == RRGameMode.Type.Campaign_Normal || RRGameMode.Current.GameType == RRGameMode.Type.Campaign_Plus || RRGameMode.Current.GameType == RRGameMode.Type.QuickRace) {
                     foreach (RRPlayer player in RRGameMode.Current.Players) {
                         if (player.riderPrefab.playerProfile == RRRiderAttributes.PlayerProfile.NO_GUNS ||
                             player.riderPrefab.playerProfile == RRRiderAttributes.PlayerProfile.STUN_MAN ||

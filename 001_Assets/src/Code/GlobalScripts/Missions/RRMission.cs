@@ -227,8 +227,14 @@ public abstract class RRMission : MonoBehaviour
         {
             for (int i = 0; i < participants.Count; i++)
             {
-                if (participants[i] != null && !allParticipants.Contains(participants[i]))
-                    allParticipants.Add(participants[i]);
+                if (participants[i] == null || allParticipants.Contains(participants[i]))
+                    continue;
+
+                allParticipants.Add(participants[i]);
+
+                //The mission's own (non-player) participants live and die with the mission
+                if (!participants[i].IsPlayer && participants[i].RRInitializeParticipant())
+                    participants[i].RRInitializeParticipantForScene();
             }
         }
 
@@ -261,6 +267,12 @@ public abstract class RRMission : MonoBehaviour
         StartTime = Time.realtimeSinceStartup;
         IsMissionActuated = true;
 
+        for (int i = 0; i < allParticipants.Count; i++)
+        {
+            if (allParticipants[i] != null && !allParticipants[i].IsPlayer && allParticipants[i].gameObject.activeInHierarchy)
+                allParticipants[i].RRActuateParticipant();
+        }
+
         ActorHealthTracker.ActorDied_Event += ActorHealthTracker_ActorDied;
         AdvancedCarHealthTracker.AdvancedCarDied_Event += AdvancedCarHealthTracker_AdvancedCarDied_Event;
 
@@ -284,6 +296,12 @@ public abstract class RRMission : MonoBehaviour
         ActorHealthTracker.ActorDied_Event -= ActorHealthTracker_ActorDied;
         AdvancedCarHealthTracker.AdvancedCarDied_Event -= AdvancedCarHealthTracker_AdvancedCarDied_Event;
 
+        for (int i = 0; i < allParticipants.Count; i++)
+        {
+            if (allParticipants[i] != null && !allParticipants[i].IsPlayer)
+                allParticipants[i].RRDeactuateParticipant();
+        }
+
         IsMissionActuated = false;
         return true;
     }
@@ -294,6 +312,15 @@ public abstract class RRMission : MonoBehaviour
         {
             dialogueManager.StopAllDialogue();
             dialogueManager = null;
+        }
+
+        for (int i = 0; i < allParticipants.Count; i++)
+        {
+            if (allParticipants[i] != null && !allParticipants[i].IsPlayer)
+            {
+                allParticipants[i].RRTeardownParticipantForScene();
+                allParticipants[i].RRTeardownParticipant();
+            }
         }
 
         StopAllCoroutines();
