@@ -21,14 +21,37 @@ public abstract class TimedMission : RRMission
     public float TimeRemaining { get { return Mathf.Max(0f, TimeLimit - MissionTime); } }
     public bool IsOutOfTime { get; private set; }
 
+    private Coroutine countDown;
+
     protected override bool AttemptRRActuateMission()
     {
         if (!base.AttemptRRActuateMission())
             return false;
 
-        IsOutOfTime = false;
-        StartCoroutine(CountDown());
+        if (countDown == null && !IsOutOfTime)
+            countDown = StartCoroutine(CountDown());
         return true;
+    }
+
+    protected override bool AttemptRRDeactuateMission()
+    {
+        if (!base.AttemptRRDeactuateMission())
+            return false;
+
+        if (countDown != null)
+        {
+            StopCoroutine(countDown);
+            countDown = null;
+        }
+        return true;
+    }
+
+    protected override void AttemptRRTeardownMission()
+    {
+        base.AttemptRRTeardownMission();
+
+        countDown = null;
+        IsOutOfTime = false;
     }
 
     private IEnumerator CountDown()
@@ -41,12 +64,15 @@ public abstract class TimedMission : RRMission
             if (timeRemaining <= 0f)
             {
                 IsOutOfTime = true;
+                countDown = null;
                 OutOfTime();
                 yield break;
             }
 
             yield return null;
         }
+
+        countDown = null;
     }
 
     private void UpdateTimerDisplays(float timeRemaining)

@@ -119,6 +119,7 @@ public abstract class RRMission : MonoBehaviour
     private List<RRParticipant> allParticipants = new List<RRParticipant>();
     private ReadOnlyCollection<RRParticipant> allParticipantsRO;
     private StoryMissionDialogueManager dialogueManager;
+    private bool hasBeenActuated;
     private float actuatedTime;
     private float endedTime;
 
@@ -140,7 +141,7 @@ public abstract class RRMission : MonoBehaviour
     {
         get
         {
-            if (currentMissionStatus == MissionStatus.NotStarted)
+            if (!hasBeenActuated)
                 return 0f;
 
             return (HasMissionBeenCompleted ? endedTime : Time.time) - actuatedTime;
@@ -221,6 +222,10 @@ public abstract class RRMission : MonoBehaviour
 
     protected virtual bool AttemptRRInitializeMission()
     {
+        //The mission is in progress from here on: the missions' checking loops start while initializing
+        currentMissionStatus = MissionStatus.InProgress;
+        hasBeenActuated = false;
+
         allParticipants.Clear();
         List<RRParticipant> participants = GetParticipants();
         if (participants != null)
@@ -262,9 +267,6 @@ public abstract class RRMission : MonoBehaviour
 
     protected virtual bool AttemptRRActuateMission()
     {
-        currentMissionStatus = MissionStatus.InProgress;
-        actuatedTime = Time.time;
-        StartTime = Time.realtimeSinceStartup;
         IsMissionActuated = true;
 
         for (int i = 0; i < allParticipants.Count; i++)
@@ -275,6 +277,14 @@ public abstract class RRMission : MonoBehaviour
 
         ActorHealthTracker.ActorDied_Event += ActorHealthTracker_ActorDied;
         AdvancedCarHealthTracker.AdvancedCarDied_Event += AdvancedCarHealthTracker_AdvancedCarDied_Event;
+
+        //The mission starts on its first actuation; later ones only resume it
+        if (hasBeenActuated)
+            return true;
+
+        hasBeenActuated = true;
+        actuatedTime = Time.time;
+        StartTime = Time.realtimeSinceStartup;
 
         if (!string.IsNullOrEmpty(missionObjectiveText) && RRGameMode.Current != null)
         {
@@ -384,12 +394,13 @@ public abstract class RRMission : MonoBehaviour
     /// </summary>
     protected IEnumerator WinMissionIfAnyPlayerGetsTooCloseToEndOfTrack()
     {
-        while (currentMissionStatus != MissionStatus.InProgress && !HasMissionBeenCompleted)
-            yield return null;
-
         int closeToRoadEndIndex = endPoint.targetRoad.nodes.Length - 50;
         while (currentMissionStatus == MissionStatus.InProgress)
         {
+            yield return new WaitForSeconds(0.5f);
+            if (currentMissionStatus != MissionStatus.InProgress)
+                yield break;
+
             ReadOnlyCollection<RRPlayer> players = RRGameMode.Current.Players;
             for (int playerIt = 0; playerIt < players.Count; playerIt++)
             {
@@ -400,8 +411,6 @@ public abstract class RRMission : MonoBehaviour
                     yield break;
                 }
             }
-
-            yield return new WaitForSeconds(0.5f);
         }
     }
 
