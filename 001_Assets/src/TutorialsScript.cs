@@ -316,7 +316,7 @@ public class TutorialsScript : Manager<TutorialsScript>
                 RROverseer.IsGameplayModeActive && !aTutorialIsCurrentlyShowing) //at end of another tutorial already?
             {
                 RRPlayer currentPlayerOne = RRGameMode.Current.Players[0];
-                if (currentPlayerOne.inputSource != InputSource.M_and_K)
+                if (currentPlayerOne.inputSource != InputSource.MouseAndKeyboard)
                 {
                     if (currentPlayerOne.actor.ActorController.Deflect.Pressed)
                     {
@@ -389,7 +389,7 @@ public class TutorialsScript : Manager<TutorialsScript>
         {
             if (SufficientTimeHasPassedSinceMissionStarted())
             {
-                if (RROverseer.IsGameplayModeActive && RRGameMode.Current.Players[0].inputSource != InputSource.M_and_K)
+                if (RROverseer.IsGameplayModeActive && RRGameMode.Current.Players[0].inputSource != InputSource.MouseAndKeyboard)
                 {
                     if (!aTutorialIsCurrentlyShowing)
                     {
@@ -460,7 +460,7 @@ public class TutorialsScript : Manager<TutorialsScript>
             {
                 if (RROverseer.IsGameplayModeActive && !aTutorialIsCurrentlyShowing)
                 {
-                    if (RRGameMode.Current.Players[0].inputSource == InputSource.M_and_K)
+                    if (RRGameMode.Current.Players[0].inputSource == InputSource.MouseAndKeyboard)
                     {
                         RRActorController playerActorController = RRGameMode.Current.Players[0].actor.ActorController;
                         if (playerActorController.SelectWeaponPrevious.Pressed || playerActorController.SelectWeaponNext.Pressed)
@@ -618,7 +618,7 @@ public class TutorialsScript : Manager<TutorialsScript>
     {
         if (!TutorialDeflectSufficientlyViewed && !aTutorialIsCurrentlyShowing && RROverseer.IsGameplayModeActive)
         {
-            if (playerWhoWasAttacked.inputSource == InputSource.M_and_K)
+            if (playerWhoWasAttacked.inputSource == InputSource.MouseAndKeyboard)
             {
                 InputBinding deflectBinding = SavedDataManager.CurrentProfileSettings.GameplayKeybindings_Keyboard.First(inputBinding => inputBinding.action == "Deflect");
                 KeyCode currentDeflectKey = new KeyCode();
@@ -686,7 +686,7 @@ public class TutorialsScript : Manager<TutorialsScript>
         for (int eachPlayer = 0; eachPlayer < currentPlayers.Count; eachPlayer++)
         {
             RRPlayer currentPlayer = currentPlayers[eachPlayer];
-            if (currentPlayer.inputSource == InputSource.M_and_K)
+            if (currentPlayer.inputSource == InputSource.MouseAndKeyboard)
             {
                 if (tutorialSpriteForMouseAndKeyboard != null)
                 {
@@ -720,7 +720,7 @@ public class TutorialsScript : Manager<TutorialsScript>
             {
                 if (action == "SelectWeapons")
                 {
-                    if (currentPlayer.inputSource == InputSource.M_and_K)
+                    if (currentPlayer.inputSource == InputSource.MouseAndKeyboard)
                     {
                         currentPlayer.rrHUD.DisplayNewTutorialBlinkingPopup(string.Format(tutorialMessage, GetAssignedKey(eachPlayer, "SelectWeaponLeft"), GetAssignedKey(eachPlayer, "SelectWeaponUp"), GetAssignedKey(eachPlayer, "SelectWeaponRight"), GetAssignedKey(eachPlayer, "SelectWeaponDown")));
                     }
@@ -731,7 +731,7 @@ public class TutorialsScript : Manager<TutorialsScript>
                 }
                 else if (action == "Fire")
                 {
-                    if (currentPlayer.inputSource != InputSource.M_and_K)
+                    if (currentPlayer.inputSource != InputSource.MouseAndKeyboard)
                     {
                         currentPlayer.rrHUD.DisplayNewTutorialBlinkingPopup(string.Format(tutorialMessage, GetAssignedKey(eachPlayer, action)));
                     }
@@ -814,7 +814,7 @@ public class TutorialsScript : Manager<TutorialsScript>
     {
         RRPlayer targetPlayer = RRGameMode.Current.Players[playerNum];
         InputBinding assignedKey = new InputBinding();
-        InputBinding[] arrayKeybindings = (targetPlayer.inputSource == InputSource.M_and_K) ? SavedDataManager.CurrentProfileSettings.GameplayKeybindings_Keyboard : DallaLia.GameplayInputActions.DefaultJoystickBindings();
+        InputBinding[] arrayKeybindings = (targetPlayer.inputSource == InputSource.MouseAndKeyboard) ? SavedDataManager.CurrentProfileSettings.GameplayKeybindings_Keyboard : DallaLia.GameplayInputActions.DefaultJoystickBindings();
         for (int eachBinding = 0; eachBinding < arrayKeybindings.Length; eachBinding++)
         {
             if (action == arrayKeybindings[eachBinding].action)

@@ -65,7 +65,7 @@ public class RRActorController : MonoBehaviour
 
             KeyCode code = KeyCode.A;
             bool parsed = false;
-            if (inputSource != InputSource.PlayerJoystick)
+            if (inputSource == InputSource.MouseAndKeyboard)
             {
                 var binding = SavedDataManager.CurrentProfileSettings.GameplayKeybindings_Keyboard.First(b => b.action == "Pause");
                 parsed = EnumParseUtils<Enum>.TryParse(binding.input, out code);
@@ -279,16 +279,16 @@ public class RRActorController : MonoBehaviour
                 AIInputWriter = inputProvider as DallaLia.GameplayWritableProvider;
                 return; // The AI does not require verification of valid input bindings
 
-            case InputSource.PlayerKeyboard:
+            case InputSource.MouseAndKeyboard:
                 var bindings = SavedDataManager.CurrentProfileSettings.GameplayKeybindings_Keyboard;
                 inputProvider = InputUtility.GetProvider(inputSource, bindings, inputActions);
                 return;
 
-            case InputSource.PlayerJoystick:
-            case InputSource.PlayerJoystick01:
-            case InputSource.PlayerJoystick02:
-            case InputSource.PlayerJoystick03:
-            case InputSource.PlayerJoystick04:
+            case InputSource.AllJoysticks:
+            case InputSource.Joystick1:
+            case InputSource.Joystick2:
+            case InputSource.Joystick3:
+            case InputSource.Joystick4:
                 inputProvider = InputUtility.GetProvider(inputSource, DallaLia.GameplayInputActions.DefaultJoystickBindings(), inputActions);
                 return;
 
@@ -354,7 +354,7 @@ public class RRActorController : MonoBehaviour
     }
     private void KeyboardMapChangedHandler(InputBinding[] bindings)
     {
-        if (inputSource == InputSource.PlayerKeyboard)
+        if (inputSource == InputSource.MouseAndKeyboard)
         {
             inputProvider.Remap(bindings);
         }

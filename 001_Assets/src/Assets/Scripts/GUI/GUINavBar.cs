@@ -45,7 +45,7 @@ public class GUINavBar : MonoBehaviour
 			this.inputAction = inputAction;
 			this.onClick = onClick;
 
-			inputSource = InputSource.InputSource_Keyboard;
+			inputSource = InputSource.MouseAndKeyboard;
 			bindingDisplayInfo = new BindingDisplayInfo();
 			isPressable = false;
 			isClickable = false;
@@ -261,9 +261,9 @@ public class GUINavBar : MonoBehaviour
 				for (int j = 0; j < allowInputForPlayerIndices.Length - 1; j++)
 				{
 					if (allowInputForPlayerIndices[j]
-						&& RRGameMode.Current.Players[j].inputSource == InputSource.InputSource_Keyboard)
+						&& RRGameMode.Current.Players[j].inputSource == InputSource.MouseAndKeyboard)
 					{
-						data.inputSource = InputSource.InputSource_Keyboard;
+						data.inputSource = InputSource.MouseAndKeyboard;
 						inputFound = true;
 					}
 				}
@@ -294,7 +294,7 @@ public class GUINavBar : MonoBehaviour
 				PDLogger.LogError(this, "Unable to choose which bindings to show in the nav bar");
 			}
 
-			data.isPressable = data.isPressable && data.inputSource == InputSource.InputSource_Keyboard;
+			data.isPressable = data.isPressable && data.inputSource == InputSource.MouseAndKeyboard;
 
 			GUINavButton navButton;
 

@@ -25,7 +25,7 @@ public class RRPlayer{
 	public RRBikeAttributes bikePrefab;
 	public RRRiderAttributes riderPrefab;
 	public Helmet helmetPrefab;
-	public InputSource inputSource = InputSource.KeyboardAndMouse;
+	public InputSource inputSource = InputSource.MouseAndKeyboard;
 
 	public RRJetBike jetBike;
 
@@ -677,7 +677,7 @@ public class RRPlayer{
 	public void SetControlMethod(ControlMethod controlMethod) {
 		switch(controlMethod) {
 			case ControlMethod.MouseAndKeyboard:
-				SetInputSource(InputSource.KeyboardAndMouse);
+				SetInputSource(InputSource.MouseAndKeyboard);
 				return;
 			case ControlMethod.Joystick:
 				if(OnlineMultiplayerController.onlineModeOn) {
@@ -687,7 +687,7 @@ public class RRPlayer{
 							bool isThisOurSceneLocalActorControlOption = (OnlineMultiplayerController.Instance.localActorOnThisComputer.AssociatedPlayer.inputSource == GUIInputManager.AllInput[i].source);
 
 							// Use this input if it is the local actor's own source, or if the local actor is on keyboard and mouse
-							if(isThisOurSceneLocalActorControlOption || OnlineMultiplayerController.Instance.localActorOnThisComputer.AssociatedPlayer.inputSource == InputSource.KeyboardAndMouse) {
+							if(isThisOurSceneLocalActorControlOption || OnlineMultiplayerController.Instance.localActorOnThisComputer.AssociatedPlayer.inputSource == InputSource.MouseAndKeyboard) {
 								SetInputSource(GUIInputManager.AllInput[i].source);
 							}
 						}

@@ -41,7 +41,7 @@ public class KickPlayerVotePopup : MonoBehaviour {
     }
 
     void UpdateButtonDisplay() {
-        bool keyboardInUse = Manager<RROverseer>.Instance.persistentOnlineData.playerInputSource == BradaNo.Tools.Input.InputSource.KeyboardAndMouse;
+        bool keyboardInUse = Manager<RROverseer>.Instance.persistentOnlineData.playerInputSource == BradaNo.Tools.Input.InputSource.MouseAndKeyboard;
         if (keyboardInUse) {
             keyboardIconsParent.SetActive(true);
             gamepadIconsParent.SetActive(false);

@@ -69,16 +69,16 @@ public class GUIInputManager : RRSessionManagerBase<GUIInputManager>
                 PDLogger.LogErrorFormat(Instance, "No input provider for {0}: {1} available", inputSource.GetType(), inputSource);
                 return default(InputData);
 
-            case InputSource.Keyboard:
+            case InputSource.MouseAndKeyboard:
                 return KeyboardInput;
 
-            case InputSource.Controller1:
+            case InputSource.Joystick1:
                 return Joystick1Input;
-            case InputSource.Controller2:
+            case InputSource.Joystick2:
                 return Joystick2Input;
-            case InputSource.Controller3:
+            case InputSource.Joystick3:
                 return Joystick3Input;
-            case InputSource.Controller4:
+            case InputSource.Joystick4:
                 return Joystick4Input;
             default:
                 PDLogger.LogErrorFormat(Instance, "Unimplemented {0}: {1}", inputSource.GetType(), inputSource);
@@ -209,20 +209,20 @@ public class GUIInputManager : RRSessionManagerBase<GUIInputManager>
 
         var bindings = SavedDataManager.CurrentProfileSettings.GUIKeybindings_Keyboard;
         var actions = new DallaLia.GUIInputActions();
-        KeyboardInput = new InputData(InputUtility.GetKeyboardProvider(bindings, actions), actions, InputSource.Keyboard);
+        KeyboardInput = new InputData(InputUtility.GetKeyboardProvider(bindings, actions), actions, InputSource.MouseAndKeyboard);
 
         bindings = DallaLia.GUIInputActions.DefaultJoystickBindings();
         actions = new DallaLia.GUIInputActions();
-        Joystick1Input = new InputData(InputUtility.GetJoystickProvider(bindings, actions, index: 0), actions, InputSource.Controller1);
+        Joystick1Input = new InputData(InputUtility.GetJoystickProvider(bindings, actions, joystickNumber: 0), actions, InputSource.Joystick1);
 
         actions = new DallaLia.GUIInputActions();
-        Joystick2Input = new InputData(InputUtility.GetJoystickProvider(bindings, actions, index: 1), actions, InputSource.Controller2);
+        Joystick2Input = new InputData(InputUtility.GetJoystickProvider(bindings, actions, joystickNumber: 1), actions, InputSource.Joystick2);
 
         actions = new DallaLia.GUIInputActions();
-        Joystick3Input = new InputData(InputUtility.GetJoystickProvider(bindings, actions, index: 2), actions, InputSource.Controller3);
+        Joystick3Input = new InputData(InputUtility.GetJoystickProvider(bindings, actions, joystickNumber: 2), actions, InputSource.Joystick3);
 
         actions = new DallaLia.GUIInputActions();
-        Joystick4Input = new InputData(InputUtility.GetJoystickProvider(bindings, actions, index: 3), actions, InputSource.Controller4);
+        Joystick4Input = new InputData(InputUtility.GetJoystickProvider(bindings, actions, joystickNumber: 3), actions, InputSource.Joystick4);
                 
         AllInput = Array.AsReadOnly(new InputData[] { KeyboardInput, Joystick1Input, Joystick2Input, Joystick3Input, Joystick4Input });
 
@@ -509,7 +509,7 @@ public class GUIInputManager : RRSessionManagerBase<GUIInputManager>
                             playerIndex = i,
                             interactables = popup.Interactables,
                             input = InputFromSource(players[i].inputSource),
-                            mouseState = ((players[i].inputSource == InputSource.Keyboard) || GUIManager.PauseMenu.GameIsInPauseMenu ? new MouseState() : null),
+                            mouseState = ((players[i].inputSource == InputSource.MouseAndKeyboard) || GUIManager.PauseMenu.GameIsInPauseMenu ? new MouseState() : null),
                         };
 
                         // We want anything like a pause menu GUI to respond to mouse no matter what.                 
@@ -528,7 +528,7 @@ public class GUIInputManager : RRSessionManagerBase<GUIInputManager>
                 playerIndex = 0,
                 interactables = popup.Interactables,
                 input = InputFromSource(mySource),
-                mouseState = ((mySource == InputSource.Keyboard) || GUIManager.PauseMenu.GameIsInPauseMenu ? new MouseState() : null),
+                mouseState = ((mySource == InputSource.MouseAndKeyboard) || GUIManager.PauseMenu.GameIsInPauseMenu ? new MouseState() : null),
             };
         }
         

@@ -83,7 +83,7 @@ public class RebindingMenu : GUIMenu
 				{
 					var selectionStates = GUIInputManager.CurrentSelectionLayer.playerStates;
 					var inputSource = selectionStates[playerIndex].input.source;
-					bool shouldBeVisible = inputSource == InputSource.Keyboard;
+					bool shouldBeVisible = inputSource == InputSource.MouseAndKeyboard;
 					navButtonData[i].shouldBeVisible = shouldBeVisible;
 				} break;
 				default:

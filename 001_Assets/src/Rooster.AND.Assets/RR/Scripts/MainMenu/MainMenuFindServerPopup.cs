@@ -76,7 +76,7 @@ public class MainMenuFindServerPopup : GUIPopup
         if (allowInput)
         {
             //Increment amount of seats needed using controller
-            if (GUIInputManager.CurrentInput.source == BradaNo.Tools.Input.InputSource.Controller)
+            if (GUIInputManager.CurrentInput.source != BradaNo.Tools.Input.InputSource.MouseAndKeyboard)
             {
                 if (GUIInputManager.CurrentInput.actions.Up.Pressed)
                 {
@@ -147,7 +147,7 @@ public class MainMenuFindServerPopup : GUIPopup
         errorLabel.gameObject.SetActive(false);
         findingServersLabel.gameObject.SetActive(false);
 
-        if (GUIInputManager.CurrentInput.source != BradaNo.Tools.Input.InputSource.Controller)
+        if (GUIInputManager.CurrentInput.source == BradaNo.Tools.Input.InputSource.MouseAndKeyboard)
         {
             var value = int.Parse(inputFieldNumberOfSeats.value);
             if (value > 1)

@@ -181,7 +181,7 @@ public class PlayerCameraPivot : MonoBehaviour
 
     public void RefreshInputSettings()
     {
-        bool invertY = player.inputSource == InputSource.MOUSE
+        bool invertY = player.inputSource == InputSource.MouseAndKeyboard
                     ? SavedDataManager.CurrentProfileSettings.mouseInvertYAxis
                     : SavedDataManager.CurrentProfileSettings.controllerInvertYAxis;
         invertVerticalCameraMultiplier = invertY ? -1.0f : 1.0f;
@@ -210,7 +210,7 @@ public class PlayerCameraPivot : MonoBehaviour
             positionBeforeCrash = transform.position;
             rotationBeforeCrash = transform.rotation;
 
-            if (player.inputSource != InputSource.MOUSE)
+            if (player.inputSource != InputSource.MouseAndKeyboard)
                 JoystickAimAssistSensitivityAdjust();
         }
 
@@ -232,7 +232,7 @@ public class PlayerCameraPivot : MonoBehaviour
 			{
 				SetPosition_BikeRespawned_Update();
 			}
-			else if (player.inputSource == InputSource.MOUSE) 
+			else if (player.inputSource == InputSource.MouseAndKeyboard) 
             {
 			    var wpn = player.actor.UnchangingElements.myWeaponSelectScript.currentWeaponSelected;
 			    if (wpn is ProjectileWeaponBase) 

@@ -1407,7 +1407,7 @@ public class RRHUD : MonoBehaviour {
 		//first get references to the weapon inventory UI gameobjects in the heirarchy, so we can determine which images are supposed to be under the weapon inventory and which are supposed to be on top of it
 		transformWithHeirarchyPositionAboveWeaponsIcons = UI_weaponLevelImageToCopy.transform;
 		//NOTE:  This implies that Weapon Icons must render above the Weapon Inventory.
-        if (player.inputSource == InputSource.Keyboard) {
+        if (player.inputSource == InputSource.MouseAndKeyboard) {
 			transformWithHeirarchyPositionBelowWeaponsInventory = UI_weaponInventoryKeyboard.transform;
 
 		} else {
@@ -1448,7 +1448,7 @@ public class RRHUD : MonoBehaviour {
     /// </summary>
     private void RefreshPositionsAndScaleOfOurWeaponInventoryUIImages() {
 		
-        if (player.inputSource == InputSource.Keyboard) {
+        if (player.inputSource == InputSource.MouseAndKeyboard) {
 
 			for (int i = 0; i < UI_weaponSlotZeroWeaponImages.Length; i++) {
 				PositionAndScaleWeaponSlotImage(UI_weaponSlotZeroWeaponImages[i], WeaponPosition_Keyboard_Slot0 + new Vector3(0f, -20f * i, 0f), 1f);
@@ -1553,7 +1553,7 @@ public class RRHUD : MonoBehaviour {
 
 		currentWeaponListSelected = weaponListSelected;
 		WeaponSelector weaponSelectScript = player.actor.UnchangingElements.myWeaponSelectScript;
-		if (player.inputSource == InputSource.Keyboard) {
+		if (player.inputSource == InputSource.MouseAndKeyboard) {
 			UI_weaponInventoryKeyboard.enabled = true;
 			UI_weaponInventoryNumbersOverlayKeyboard.enabled = true;
 			UI_weaponInventoryGamepad.enabled = false;
@@ -1664,7 +1664,7 @@ public class RRHUD : MonoBehaviour {
 		UI_overflowWeapontext.enabled = true;
         UI_weaponLvlOverflow.enabled = true;
 
-        if (player.inputSource == InputSource.Keyboard)
+        if (player.inputSource == InputSource.MouseAndKeyboard)
         {
             UI_overflowWeapontext.text = I2.Loc.ScriptLocalization.HUD.ReplaceWeaponPromptM_K;
 

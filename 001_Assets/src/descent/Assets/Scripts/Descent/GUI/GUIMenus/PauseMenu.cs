@@ -183,7 +183,7 @@ public class PauseMenu : GUIMenu
 			playerCurrencyDisplay.gameObject.SetActive(false);
 			multiplayerInformationObject.SetActive(true);
 			controllerSelectSlider.gameObject.SetActive(true);
-			if (RROverseer.Instance.persistentOnlineData.playerInputSource == BradaNo.Tools.Input.InputSource.KeyboardMouse)
+			if (RROverseer.Instance.persistentOnlineData.playerInputSource == BradaNo.Tools.Input.InputSource.MouseAndKeyboard)
 			{
 				controllerSelectSlider.Value = 0;
 			}
@@ -224,7 +224,7 @@ public class PauseMenu : GUIMenu
 		keyWeaponsLabel.text = "NOT YET IMPLEMENTED";
 		missionRewardLabel.text = string.Format(I2.Loc.ScriptLocalization.Misc.CashAmountFormat, curMission.MoneyReward);
 
-		bool isKeyboardInput = player.inputSource == BradaNo.Tools.Input.InputSource.KeyboardMouse;
+		bool isKeyboardInput = player.inputSource == BradaNo.Tools.Input.InputSource.MouseAndKeyboard;
 		keyboardControlDisplay.SetActive(isKeyboardInput);
 		controllerControlDisplay.SetActive(!isKeyboardInput);
 
@@ -371,7 +371,7 @@ public class PauseMenu : GUIMenu
 	{
 		if (controllerSelectSlider.Value == 0) // M_K control selected
 		{
-			RROverseer.Instance.persistentOnlineData.playerInputSource = BradaNo.Tools.Input.InputSource.KeyboardMouse;
+			RROverseer.Instance.persistentOnlineData.playerInputSource = BradaNo.Tools.Input.InputSource.MouseAndKeyboard;
 			controllerSelectLabel.text = I2.Loc.ScriptLocalization.GUI.InputToggleM_K;
 			OnlineMultiplayerController.Instance.localActorOnThisComputer.AssociatedPlayer.SetControlMethod(ControlMethod.MouseAndKeyboard);
 			keyboardControlDisplay.SetActive(true);
