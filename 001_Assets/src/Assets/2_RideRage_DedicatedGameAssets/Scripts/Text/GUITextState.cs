@@ -31,7 +31,7 @@ namespace BradaNo.Tools.NGUI {
 			case GUIState.Normal:
 				if (normalStyle.enabled) ApplyStyle(normalStyle.value);
 				break;
-			case GUIState.Selected:
+			case GUIState.Highlighted:
 				if (selectedStyle.enabled) ApplyStyle(selectedStyle.value);
 				break;
 			case GUIState.Pressed:
