@@ -271,7 +271,7 @@ public class GUIInteractable : MonoBehaviour
 		GUIAnimator animator = playerStates[playerIndex].selectionHighlight;
 		if (animator != null)
 		{
-			animator.GoToState(isSelected ? GUIAnimator.State.Highlighted : GUIAnimator.State.Normal, true, !isActiveAndEnabled);
+			animator.GoToState(isSelected ? GUIAnimator.State.Show : GUIAnimator.State.Hide, true, !isActiveAndEnabled);
 		}
 
 		if (onSelect != null)

@@ -284,14 +284,14 @@ public class MultiplayerJoinMenu : GUIMenu
         //cannot use locked items
         if (BradaNo.Tools.Manager<RROverseer>.Instance.GarageData.MultiplayerRiders[riderSelectionSlider.Value].BlueRider.LockCondition.IsLocked || BradaNo.Tools.Manager<RROverseer>.Instance.GarageData.MultiplayerBikes[bikeSelectionSlider.Value].LockCondition.IsLocked)
         {
-            GUIManager.ConfirmationDialog.Show(ConfirmationDialog.Type.Ok, cannotUseLockedItems.Value);
+            GUIManager.ConfirmationDialog.Show(4, cannotUseLockedItems.Value);
             return;
         }
 
         if ((IsBlueTeam && teamList.BlueTeamCount >= OnlineMultiplayerController.Instance.numberOfPlayersPerTeam)
             || (!IsBlueTeam && teamList.RedTeamCount >= OnlineMultiplayerController.Instance.numberOfPlayersPerTeam))
         {
-            GUIManager.ConfirmationDialog.Show(ConfirmationDialog.Type.Ok, teamFullText.Value);
+            GUIManager.ConfirmationDialog.Show(4, teamFullText.Value);
             return;
         }
 
@@ -569,7 +569,7 @@ public class MultiplayerJoinMenu : GUIMenu
                 quitConfirmationText.Value,
                 response =>
                 {
-                    if (response == ConfirmationDialog.Response.Yes)
+                    if (response == ConfirmationDialog.Response.Affirmative)
                     {
                         HideGUIPopup();
                         OnlineMultiplayerController.playerWasDisconnectedIntentionally = true;

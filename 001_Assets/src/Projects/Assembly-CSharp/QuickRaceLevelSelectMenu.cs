@@ -33,7 +33,7 @@ public class QuickRaceLevelSelectMenu : GUIMenu
         int count = missions.Count;
 
         listItemPool = new BradaNo.Tools.GameObjectPool<GUIQuickRaceListItem>(
-            listItemTemplate, count, capacity: count);
+            listItemTemplate, count, maxPoolSize: count);
 
         for (int i = 0; i < count; ++i)
         {

@@ -418,8 +418,8 @@ public class GUIPlayerJoinRegion : MonoBehaviour
 
     static void OnExitPlayerJoin(PlayerJoinState s, SharedState shared, State newState)
     {
-        s.connectPromptAnimator.GoToState(GUIAnimator.State.Hide, immediate: true, setInvisible: true);
-        s.joinPromptAnimator.GoToState(GUIAnimator.State.Hide, immediate: true, setInvisible: true);
+        s.connectPromptAnimator.GoToState(GUIAnimator.State.Hide, immediate: true);
+        s.joinPromptAnimator.GoToState(GUIAnimator.State.Hide, immediate: true);
     }
 
     static void RefreshDisplay(PlayerJoinState s, SharedState shared)
@@ -439,12 +439,12 @@ public class GUIPlayerJoinRegion : MonoBehaviour
 
             if (s.joinPromptAnimator.CurrentState == GUIAnimator.State.Hide)
             {
-                s.connectPromptAnimator.GoToState(GUIAnimator.State.Show, immediate: true, setInvisible: false);
+                s.connectPromptAnimator.GoToState(GUIAnimator.State.Show, immediate: true);
             }
             else
             {
-                s.connectPromptAnimator.GoToState(GUIAnimator.State.Show, immediate: true, setInvisible: false, delay: 0.2f);
-                s.joinPromptAnimator.GoToState(GUIAnimator.State.Hide, immediate: true, setInvisible: false);
+                s.connectPromptAnimator.GoToState(GUIAnimator.State.Show, immediate: true, delay: 0.2f);
+                s.joinPromptAnimator.GoToState(GUIAnimator.State.Hide, immediate: true);
             }
         }
         else
@@ -453,12 +453,12 @@ public class GUIPlayerJoinRegion : MonoBehaviour
             {
                 if (s.connectPromptAnimator.CurrentState == GUIAnimator.State.Hide)
                 {
-                    s.joinPromptAnimator.GoToState(GUIAnimator.State.Show, immediate: true, setInvisible: false);
+                    s.joinPromptAnimator.GoToState(GUIAnimator.State.Show, immediate: true);
                 }
                 else
                 {
-                    s.connectPromptAnimator.GoToState(GUIAnimator.State.Hide, immediate: true, setInvisible: false);
-                    s.joinPromptAnimator.GoToState(GUIAnimator.State.Show, immediate: true, setInvisible: false, delay: 0.2f);
+                    s.connectPromptAnimator.GoToState(GUIAnimator.State.Hide, immediate: true);
+                    s.joinPromptAnimator.GoToState(GUIAnimator.State.Show, immediate: true, delay: 0.2f);
                 }
             }
             s.wasInJoinState = true;
@@ -554,7 +554,7 @@ public class GUIPlayerJoinRegion : MonoBehaviour
     {
         s.bikeInfoPanel.GUIAnimator.GoToState(GUIAnimator.State.Hide, true, true);
         shared.slider.gameObject.SetActive(false);
-        shared.unlockHintAnimator.GoToState(GUIAnimator.State.Hide, immediate: true, setInvisible: true);
+        shared.unlockHintAnimator.GoToState(GUIAnimator.State.Hide, immediate: true);
         shared.selectionCameraDisplay.enabled = false;
     }
 
@@ -568,17 +568,17 @@ public class GUIPlayerJoinRegion : MonoBehaviour
         LockCondition lockCondition = garageBike.LockCondition;
         if (lockCondition == null)
         {
-            shared.unlockHintAnimator.GoToState(GUIAnimator.State.Hide, immediate: true, setInvisible: false);
+            shared.unlockHintAnimator.GoToState(GUIAnimator.State.Hide, immediate: true);
         }
         else
         {
             if (lockCondition.IsLocked)
             {
-                shared.unlockHintAnimator.GoToState(GUIAnimator.State.Show, immediate: true, setInvisible: false);
+                shared.unlockHintAnimator.GoToState(GUIAnimator.State.Show, immediate: true);
             }
             else
             {
-                shared.unlockHintAnimator.GoToState(GUIAnimator.State.Hide, immediate: true, setInvisible: false);
+                shared.unlockHintAnimator.GoToState(GUIAnimator.State.Hide, immediate: true);
             }
             shared.unlockHintLabel.text = lockCondition.UnlockHint;
         }
@@ -670,7 +670,7 @@ public class GUIPlayerJoinRegion : MonoBehaviour
         {
             s.riderInfoPanel.GUIAnimator.GoToState(GUIAnimator.State.Hide, true, true);
             shared.slider.gameObject.SetActive(false);
-            shared.unlockHintAnimator.GoToState(GUIAnimator.State.Hide, immediate: true, setInvisible: true);
+            shared.unlockHintAnimator.GoToState(GUIAnimator.State.Hide, immediate: true);
             shared.selectionCameraDisplay.enabled = false;
         }
     }
@@ -689,17 +689,17 @@ public class GUIPlayerJoinRegion : MonoBehaviour
         LockCondition lockCondition = garageRider.LockCondition;
         if (garageRider.LockCondition == null)
         {
-            shared.unlockHintAnimator.GoToState(GUIAnimator.State.Hide, immediate: true, setInvisible: false);
+            shared.unlockHintAnimator.GoToState(GUIAnimator.State.Hide, immediate: true);
         }
         else
         {
             if (!Manager<RROverseer>.Instance.isTrailerBuild && lockCondition.IsLocked)
             {
-                shared.unlockHintAnimator.GoToState(GUIAnimator.State.Show, immediate: true, setInvisible: false);
+                shared.unlockHintAnimator.GoToState(GUIAnimator.State.Show, immediate: true);
             }
             else
             {
-                shared.unlockHintAnimator.GoToState(GUIAnimator.State.Hide, immediate: true, setInvisible: false);
+                shared.unlockHintAnimator.GoToState(GUIAnimator.State.Hide, immediate: true);
             }
             shared.unlockHintLabel.text = lockCondition.UnlockHint;
         }
@@ -746,7 +746,7 @@ public class GUIPlayerJoinRegion : MonoBehaviour
     {
         if (newState == State.None)
         {
-            s.readyAnimator.GoToState(GUIAnimator.State.Hide, immediate: true, setInvisible: true);
+            s.readyAnimator.GoToState(GUIAnimator.State.Hide, immediate: true);
 
             //The rider select state panel should not disappear concurrently with the Ready state. Remove the panel before new assets display
             RiderSelectState riderSelectState = shared.region.riderSelectState;
@@ -756,7 +756,7 @@ public class GUIPlayerJoinRegion : MonoBehaviour
         }
         else
         {
-            s.readyAnimator.GoToState(GUIAnimator.State.Hide, immediate: true, setInvisible: false);
+            s.readyAnimator.GoToState(GUIAnimator.State.Hide, immediate: true);
         }
 		shared.instructionLabel.alpha = 1;
         shared.slider.SetInteractive(true);

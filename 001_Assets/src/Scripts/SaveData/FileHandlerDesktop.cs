@@ -41,7 +41,7 @@ public class FileHandlerDesktop : FileHandler
 			if (type == typeof(UnauthorizedAccessException) || type == typeof(SecurityException) || type == typeof(IOException))
 			{
 				PDLogger.LogError("Failed to access file: " + path + "\n\n" + e);
-				GUIManager.ConfirmationDialog.ShowWithChoice(ConfirmationDialog.Type.OK, string.Format(I2.Loc.ScriptLocalization.Misc.UnableToReadWriteFormat, path));
+				GUIManager.ConfirmationDialog.Show(4, string.Format(I2.Loc.ScriptLocalization.Misc.UnableToReadWriteFormat, path));
 			}
 			else
 			{
@@ -99,32 +99,32 @@ public class FileHandlerDesktop : FileHandler
 			if (type == typeof(ArgumentException) || type == typeof(ArgumentNullException) || type == typeof(DirectoryNotFoundException) || type == typeof(IOException) || type == typeof(NotSupportedException) || type == typeof(PathTooLongException) || type == typeof(UnauthorizedAccessException))
 			{
 				PDLogger.LogError("Failed to delete file: " + text + "\n\n" + e);
-				onComplete?.Invoke(obj: false);
+				onComplete?.Invoke(success: false);
 				return;
 			}
 			throw;
 		}
-		onComplete?.Invoke(obj: true);
+		onComplete?.Invoke(success: true);
 	}
 
 	public override void WriteStreamToFile(MemoryStream stream, string relativePath, string fileName, OperationCompleteDelegate onComplete = null)
 	{
 		if (!CreateDirectory(persistentFolderPath + relativePath))
 		{
-			onComplete?.Invoke(obj: false);
+			onComplete?.Invoke(success: false);
 			return;
 		}
 		string path = GetFullPath(relativePath, fileName);
 		if (!CheckFileAccess(path, FileAccess.Write))
 		{
-			onComplete?.Invoke(obj: false);
+			onComplete?.Invoke(success: false);
 			return;
 		}
 		using (FileStream fileStream = GetFileStream(path, FileMode.Create))
 		{
 			if (fileStream == null)
 			{
-				onComplete?.Invoke(obj: false);
+				onComplete?.Invoke(success: false);
 				return;
 			}
 			try
@@ -137,13 +137,13 @@ public class FileHandlerDesktop : FileHandler
 				if (type == typeof(ArgumentNullException) || type == typeof(ArgumentException) || type == typeof(ArgumentOutOfRangeException) || type == typeof(IOException) || type == typeof(ObjectDisposedException) || type == typeof(NotSupportedException))
 				{
 					PDLogger.LogError("Failed to copy MemoryStream to FileStream at path: " + path + "\n\n" + e);
-					onComplete?.Invoke(obj: false);
+					onComplete?.Invoke(success: false);
 					return;
 				}
 				throw;
 			}
 		}
-		onComplete?.Invoke(obj: true);
+		onComplete?.Invoke(success: true);
 	}
 
 	public override void ReadFileToStream(string relativePath, string fileName, Action<MemoryStream> onComplete)

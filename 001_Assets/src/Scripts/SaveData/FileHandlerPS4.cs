@@ -71,12 +71,12 @@ public class FileHandlerPS4 : FileHandlerAsync
 
 	public override void DeleteFile(string relativePath, string fileName, OperationCompleteDelegate onComplete = null)
 	{
-		onComplete?.Invoke(obj: true);
+		onComplete?.Invoke(success: true);
 	}
 
 	public override void WriteStreamToFile(MemoryStream stream, string relativePath, string fileName, OperationCompleteDelegate onComplete = null)
 	{
-		onComplete?.Invoke(obj: true);
+		onComplete?.Invoke(success: true);
 	}
 
 	public override void ReadFileToStream(string relativePath, string fileName, Action<MemoryStream> onComplete)

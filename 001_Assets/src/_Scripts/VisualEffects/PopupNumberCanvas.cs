@@ -133,7 +133,7 @@ public class PopupNumberCanvas : MonoBehaviour, IResetable
         GameObject parentContainer = (Manager<RRSceneManager>.Instance != null) ? Manager<RRSceneManager>.Instance.DynamicObjectContainer.AddNewChild("PopupNumberCanvasPool") : new GameObject("PopupNumberCanvasPool");
         PopupNumberCanvas blueprint = Instantiate(Manager<RROverseer>.Instance.GeneralData.PopupNumberPrefab);
         blueprint.transform.SetParent(parentContainer.transform);
-        objectPool = new GameObjectPool<PopupNumberCanvas>(blueprint);
+        objectPool = new GameObjectPool<PopupNumberCanvas>(blueprint, 1);
     }
 
     /// <summary>

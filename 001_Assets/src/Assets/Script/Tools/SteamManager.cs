@@ -350,7 +350,7 @@ public class SteamManager : Manager<SteamManager>, IAchievementUXHandler
         }
         else if (GUIManager.PlaythroughResultsMenu.isShowing || GUIManager.UpgradesMenu.isShowing)
         {
-            GUIManager.ConfirmationDialog.Show(ConfirmationDialog.Dialogs.OnlineNotification, "You will be brought to the online game after spending your XP.", null, null, () => { });
+            GUIManager.ConfirmationDialog.Show(4, "You will be brought to the online game after spending your XP.", null, null, () => { });
         }
         else if (GUIManager.QuickRaceLevelSelectMenu.isShowing)
         {

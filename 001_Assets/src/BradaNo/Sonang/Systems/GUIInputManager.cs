@@ -418,10 +418,10 @@ public class GUIInputManager : RRSessionManagerBase<GUIInputManager>
             if (pressed)
             {
                 SetSelection(interactable);
-                interactable.Press(pressed: true, playerIndex: playerIndex, allowClick: allowClick);
+                interactable.Press(isPressed: true, playerIndex: playerIndex, doClickOnRelease: allowClick);
             }
             if (released)
-                interactable.Press(pressed: false, playerIndex: playerIndex, allowClick: allowClick);
+                interactable.Press(isPressed: false, playerIndex: playerIndex, doClickOnRelease: allowClick);
         }
     }
 
@@ -469,7 +469,7 @@ public class GUIInputManager : RRSessionManagerBase<GUIInputManager>
         if (selectionStack.Count > 0)
         {
             var highest = selectionStack.Peek();
-            highest.popup.SetInteractive(interactive: false);
+            highest.popup.SetInteractive(isInteractive: false);
 
             // Disable all the focused items on this level.
             for (int i = 0; i < highest.playerStates.Length; ++i)
@@ -545,7 +545,7 @@ public class GUIInputManager : RRSessionManagerBase<GUIInputManager>
             };
         }
 
-        popup.SetInteractive(interactive: true);
+        popup.SetInteractive(isInteractive: true);
         selectionStack.Push(layer);
 
         // Determine if we actually have mouse state.
@@ -567,14 +567,14 @@ public class GUIInputManager : RRSessionManagerBase<GUIInputManager>
         {
             // Remove our current highest.
             var highest = selectionStack.Pop();
-            highest.popup.SetInteractive(interactive: false);
+            highest.popup.SetInteractive(isInteractive: false);
         }
 
         if (selectionStack.Count > 0)
         {
             var newHighest = selectionStack.Peek();
 
-            newHighest.popup.SetInteractive(interactive: true);
+            newHighest.popup.SetInteractive(isInteractive: true);
 
             bool hasMouseInput = false;
             for (int i = 0; i < newHighest.playerStates.Length; ++i)

@@ -737,7 +737,7 @@ public class VideoOptionsMenu : GUIMenu
                 null,
                 delegate (ConfirmationDialog.Response response)
                 {
-                    if (response == ConfirmationDialog.Response.Yes)
+                    if (response == ConfirmationDialog.Response.Affirmative)
                     {
                         base.StartCoroutine(ApplyAllOptions());
                     }

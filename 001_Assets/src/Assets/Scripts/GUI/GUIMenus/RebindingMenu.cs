@@ -546,7 +546,7 @@ public class RebindingMenu : GUIMenu
 		GUIManager.ConfirmationDialog.ShowWithChoice(playerIndex, ScriptLocalization.GUI.RebindingResetDefaultsPrompt,
 			ScriptLocalization.Input_GUI.RestoreDefaults, null, null, (response) =>
 			{
-				if(response == ConfirmationDialog.Response.OK)
+				if(response == ConfirmationDialog.Response.Affirmative)
 					ResetDefaults(playerIndex);
 			});
 	}

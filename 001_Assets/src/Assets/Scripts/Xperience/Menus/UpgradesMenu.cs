@@ -124,7 +124,7 @@ public class UpgradesMenu : GUIMenu
 		{
 			GUIManager.ConfirmationDialog.ShowWithChoice(playerIndex, leaveConfirmationText.Value, null, leaveText.Value, stayText.Value,
 				(ConfirmationDialog.Response response)=>{
-					if (response == ConfirmationDialog.Response.One)
+					if (response == ConfirmationDialog.Response.Affirmative)
 					{
 						SaveAndLeaveMenu();
 					}

@@ -231,7 +231,7 @@ public class MainMenu : GUIMenu
                         reason = "You were kicked from the game.";
                 }
 
-                GUIManager.ConfirmationDialog.Show(ConfirmationDialog.ButtonType.OK, reason, null, null, () => {
+                GUIManager.ConfirmationDialog.Show(4, reason, null, null, () => {
                     Debug.Log("This player was kicked for " + OnlineMultiplayerController.reasonForLastKickFromServer + "and the player was successfully returned to the Main Menu.");
                 });
 
@@ -239,7 +239,7 @@ public class MainMenu : GUIMenu
             else if (OnlineMultiplayerController.justIdledOutOfOnlineGame)
             {
                 OnlineMultiplayerController.justIdledOutOfOnlineGame = false;
-                GUIManager.ConfirmationDialog.Show(ConfirmationDialog.ButtonType.OK, "You idled out of the game.", null, null, () => {
+                GUIManager.ConfirmationDialog.Show(4, "You idled out of the game.", null, null, () => {
                     Debug.Log("This guy idled out out of the game.");
                 });
 
@@ -247,14 +247,14 @@ public class MainMenu : GUIMenu
             else if (OnlineMultiplayerController.justPingedOutOfOnlineGame)
             {
                 OnlineMultiplayerController.justPingedOutOfOnlineGame = false;
-                GUIManager.ConfirmationDialog.Show(ConfirmationDialog.ButtonType.OK, "You were kicked from the game for having too high a ping.", null, null, () => {
+                GUIManager.ConfirmationDialog.Show(4, "You were kicked from the game for having too high a ping.", null, null, () => {
                     Debug.Log("This guy idled out out of the game.");
                  });
 
             }
             else if (!OnlineMultiplayerController.playerWasDisconnectedIntentionally)//This case would be for a goofy crash.
             {
-                GUIManager.ConfirmationDialog.Show(ConfirmationDialog.ButtonType.OK, "Server connection failed.", null, null, () => {
+                GUIManager.ConfirmationDialog.Show(4, "Server connection failed.", null, null, () => {
                     Debug.Log("This player was disconnected from the server/the server was turned off. ");
                 });
             }

@@ -47,7 +47,7 @@ public class KickPlayersMenu : GUIMenu
 	{
 		RRActor playerToKick = possiblePlayersToKick[playerIndexToKick];
 		GUIManager.ConfirmationDialog.ShowWithChoice(playerIndexPressingButton, string.Format(kickPlayerConfirmationText.Value, playerToKick.myMultiplayerActorControllerScript.syncSteamUsername),null, null, null, (response) => {
-			if (response == ConfirmationDialog.Response.First)
+			if (response == ConfirmationDialog.Response.Affirmative)
 			{
 				GUIManager.ConfirmationDialog.Show(4, "Your team will now vote to kick this player.", null, null, () =>
 					{

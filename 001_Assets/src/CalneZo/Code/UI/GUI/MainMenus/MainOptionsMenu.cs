@@ -183,7 +183,7 @@ public class MainOptionsMenu : GUIMenu
         GUIManager.ConfirmationDialog.ShowWithChoice(playerIndex, resetConfirmationText.Value, null, null, null,
             delegate (ConfirmationDialog.Response response)
             {
-                if (response == ConfirmationDialog.Response.Confirm)
+                if (response == ConfirmationDialog.Response.Affirmative)
                 {
                     StartCoroutine(ResetPlayerData());
                 }

@@ -1,19 +1,17 @@
 using UnityEngine;
-using RRDebug;
-using RRDebug.GUI;
 using BradaNo.Tools;
 using BradaNo.Tools.Debug;
 using System.Reflection;
 
-[EntryAttribute]
+[RRDebug.GUI.EntryAttribute]
 public static class GameplayDebugOptions
 {
 	#region Static Functions	
 	
 	static GameplayDebugOptions()
 	{
-		if (!RRDebug.RRDebug.IsEditorOrDebugBuild) return;
-		DebugGUIManager.RegisterOnGUI(DrawGUI, "Debug Options");
+		if (!RRDebug.IsEditorOrDebugBuild) return;
+		RRDebug.GUI.RegisterOnGUI(DrawGUI, "Debug Options");
 	}
 	
 	#endregion
@@ -36,7 +34,7 @@ public static class GameplayDebugOptions
 		}
 		
 		// Flags
-		PropertyInfo[] staticPropInfos = typeof(RRDebug.RRDebug).GetProperties(BindingFlags.Public | BindingFlags.Static);
+		PropertyInfo[] staticPropInfos = typeof(RRDebug).GetProperties(BindingFlags.Public | BindingFlags.Static);
 		foreach (PropertyInfo pi in staticPropInfos)
 		{
 			// If it's a boolean, draw a button to toggle it.

@@ -1,12 +1,10 @@
 using BradaNo.Tools;
 using BradaNo.Tools.Debug;
-using RRDebug;
-using RRDebug.GUI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-[EntryAttribute]
+[RRDebug.GUI.EntryAttribute]
 public static class MemoryTracker 
 {
 	#region Static variables
@@ -90,12 +88,12 @@ public static class MemoryTracker
 
 	static MemoryTracker() 
 	{
-		if ( !RRDebug.RRDebug.IsEditorOrDebugBuild )
+		if ( !RRDebug.IsEditorOrDebugBuild )
 		{
 			return;
 		}
 
-		RRDebug.GUI.DebugGUIManager.RegisterOnGUI( DrawGUI, "Memory" );
+		RRDebug.GUI.RegisterOnGUI( DrawGUI, "Memory" );
 		MonoBehaviourProxy.onLevelWasLoaded += LevelWasLoadedHandler;
 	}
 

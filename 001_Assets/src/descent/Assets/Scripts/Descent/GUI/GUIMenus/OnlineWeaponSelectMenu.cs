@@ -188,7 +188,7 @@ public class OnlineWeaponSelectMenu : GUIPopup
             GUIManager.ConfirmationDialog.ShowWithChoice(playerIndex, choseLockedWeapons.Value, null, null, null, (response) =>
             {
                 donePressed = false;
-                if (response != ConfirmationDialog.Response.Yes)
+                if (response != ConfirmationDialog.Response.Affirmative)
                 {
                     //don't do anything, they've just hit no, go back and select a new weapon set
                     return;

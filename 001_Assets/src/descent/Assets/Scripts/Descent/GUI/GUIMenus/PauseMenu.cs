@@ -299,7 +299,7 @@ public class PauseMenu : GUIMenu
 
 		GUIManager.ConfirmationDialog.ShowWithChoice(playerIndex, switchTeamsConfirmationText.Value, null, null, null, (response) =>
 		{
-			if (response == ConfirmationDialog.Response.Yes)
+			if (response == ConfirmationDialog.Response.Affirmative)
 			{
 				GUIManager.ConfirmationDialog.Show(playerIndex, switchTeamsNotificationText.Value, null, null, () =>
 				{
@@ -327,7 +327,7 @@ public class PauseMenu : GUIMenu
 
 			GUIManager.ConfirmationDialog.ShowWithChoice(playerIndex, quitConfirmationText.Value, null, null, null, (response) =>
 			{
-				if (response == ConfirmationDialog.Response.Yes)
+				if (response == ConfirmationDialog.Response.Affirmative)
 				{
 					RROverseer.Instance.SetPauseState(false, null, 0.25f);
 
@@ -347,7 +347,7 @@ public class PauseMenu : GUIMenu
 			//  Show confirmation menu
 			GUIManager.ConfirmationDialog.ShowWithChoice(playerIndex, quitConfirmationText.Value, null, null, null, (response) =>
 			{
-				if (response == ConfirmationDialog.Response.Yes)
+				if (response == ConfirmationDialog.Response.Affirmative)
 				{
 					StoryMissionDialogueManager.ActiveStoryDialogueManager.StopAllDialogue();
 

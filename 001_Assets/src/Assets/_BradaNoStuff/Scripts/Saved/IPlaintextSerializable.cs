@@ -1,0 +1,8 @@
+/// <summary>
+/// Save data that SavedDataManager writes as plain XML: told before it is written and after it is read back.
+/// </summary>
+public interface IPlaintextSerializable
+{
+    void OnBeforeSerialize();
+    void OnAfterDeserialize();
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Where something sits along a horizontal line.
+/// </summary>
+public enum HorizontalAlignment
+{
+    Left,
+    Center,
+    Right
+}
