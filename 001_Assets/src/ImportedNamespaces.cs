@@ -7,7 +7,6 @@ namespace BradaNo.Shared { }
 namespace BradaNo.Infrastructure { }
 namespace BradaNo.InputDa.GameInput { }
 namespace BradaNo.Tools.Audio { }
-namespace BradaNo.Tools.Debug { }
 namespace BradaNo.Tools.Extensions { }
 namespace BradaNo.Tools.Pickups { }
 namespace BradaNo.Tools.Spawning { }

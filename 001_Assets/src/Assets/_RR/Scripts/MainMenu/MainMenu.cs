@@ -282,7 +282,7 @@ public class MainMenu : GUIMenu
 	{
 		if (RRGameMode.SetCurrentGameMode(RRGameMode.Type.Campaign_Halloween))
 		{
-			GUIManager.LoadingScreen.Show(LoadingScreen.HintType.Random, cover2: ()=> {
+			GUIManager.LoadingScreen.Show(LoadingScreen.HintType.Random, onShowComplete: ()=> {
 				Manager<RROverseer>.Instance.RRInitializeForPlaythrough();
 			});
 		}
@@ -319,7 +319,7 @@ public class MainMenu : GUIMenu
 		if (RRGameMode.SetCurrentGameMode(RRGameMode.Type.Campaign_Plus))
 		{
 			StartCoroutine(FadeOutDLCMenu());
-			GUIManager.LoadingScreen.Show(LoadingScreen.HintType.Random, cover2: ()=> {
+			GUIManager.LoadingScreen.Show(LoadingScreen.HintType.Random, onShowComplete: ()=> {
 				Manager<RROverseer>.Instance.RRInitializeForPlaythrough();
 			});
 		}
@@ -330,7 +330,7 @@ public class MainMenu : GUIMenu
 	    if (RRGameMode.SetCurrentGameMode(RRGameMode.Type.QuickRace))
 	    {
 	        StartCoroutine(FadeOutDLCMenu());
-	        GUIManager.LoadingScreen.Show(LoadingScreen.HintType.Random, cover2: () =>
+	        GUIManager.LoadingScreen.Show(LoadingScreen.HintType.Random, onShowComplete: () =>
 	        {
 	            Manager<RROverseer>.Instance.RRInitializeForPlaythrough();
 	        });

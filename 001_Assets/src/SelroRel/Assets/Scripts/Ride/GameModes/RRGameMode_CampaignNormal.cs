@@ -354,7 +354,7 @@ public class RRGameMode_CampaignNormal : RRGameMode_CampaignCommon
             {
                 GoToFlowEntry(GameFlow.PlaythroughResults);
             },
-            showAvailableForUnlockSection: true);
+            closePreviousWindow: true);
     }
 
     private void EnterPlaythroughResultsForCampaign()

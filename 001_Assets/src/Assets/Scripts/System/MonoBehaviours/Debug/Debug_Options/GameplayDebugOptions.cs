@@ -1,6 +1,5 @@
 using UnityEngine;
 using BradaNo.Tools;
-using BradaNo.Tools.Debug;
 using System.Reflection;
 
 [RRDebug.GUI.EntryAttribute]

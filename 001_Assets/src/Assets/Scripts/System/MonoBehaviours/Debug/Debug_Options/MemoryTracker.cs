@@ -1,5 +1,4 @@
 using BradaNo.Tools;
-using BradaNo.Tools.Debug;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
