@@ -1,8 +1,8 @@
+using UnityEngine;
+
 /// <summary>
 /// Save data that SavedDataManager writes as plain XML: told before it is written and after it is read back.
 /// </summary>
-public interface IPlaintextSerializable
+public interface IPlaintextSerializable : ISerializationCallbackReceiver
 {
-    void OnBeforeSerialize();
-    void OnAfterDeserialize();
 }

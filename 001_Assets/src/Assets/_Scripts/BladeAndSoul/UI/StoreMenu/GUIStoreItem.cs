@@ -228,7 +228,7 @@ public class GUIStoreItem : GUIInteractable {
             GUIManager.PlayGUISound(purchasedSound);
             player.rrHUD.UpdateCashDisplay(false);
 
-            PopupNumber pn = PopupNumber.CreateNewPopup(GUIManager.StoreMenu.PlayerRegions[playerIndex].playerCurrencyDisplay.MoneyLabel.transform.position + animatedCashLabelOffset, "-" + price.ToString(), Color.red, false);
+            PopupNumber.CreateNewPopup(GUIManager.StoreMenu.PlayerRegions[playerIndex].playerCurrencyDisplay.MoneyLabel.transform.position + animatedCashLabelOffset, "-" + price.ToString(), Color.red, false);
         }
         else {
             selectionInfo[playerIndex].animator.PlayAnimation(cantAffordAnimation);

@@ -174,7 +174,7 @@ public class StoreMenu : GUIMenu {
             if (selections[i] != null) {
                 var action = DallaLia.GUIInputActions.SecondaryAffirmativeDesc;
                 var navType = GUINavBar.NavType.Done;
-                GUINavBar.ButtonData navData = new GUINavBar.ButtonData(navType, action.saveKey);
+                GUINavBar.ButtonData navData = new GUINavBar.ButtonData(navType, action.saveKey, null);
                 navData.inputSource = selections[i].input.source;
                 navData.bindingDisplayInfo = selections[i].input.provider.GetDisplayInfo(action.saveKey);
                 navData.isClickable = false;

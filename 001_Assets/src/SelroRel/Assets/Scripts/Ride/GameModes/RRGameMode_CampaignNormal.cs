@@ -213,7 +213,7 @@ public class RRGameMode_CampaignNormal : RRGameMode_CampaignCommon
 
         if (!isCurrentScene || sceneHasSynchroLoadedMission)
         {
-            LoadingScreen.HintType hintType = IsFirstMissionOfPlaythrough || IsRestartedMission ? LoadingScreen.HintType.Random : LoadingScreen.HintType.NoHint;
+            LoadingScreen.HintType hintType = IsFirstMissionOfPlaythrough || IsRestartedMission ? LoadingScreen.HintType.Random : LoadingScreen.HintType.FadeOnly;
             if (IsRestartedMission && CurrentLevelIndex == RROverseer.Instance.GameModeData.CampaignNormalData.AssassinMissionLevelIndexToRepeatWhenFailed
                 || CurrentLevelIndex == RROverseer.Instance.GameModeData.CampaignNormalData.AssassinMissionLevelIndexToRepeatWhenFailed + 1
                 || CurrentLevelIndex == RROverseer.Instance.GameModeData.CampaignNormalData.AssassinMissionLevelIndexToRepeatWhenFailed + 3)
