@@ -83,7 +83,7 @@ public class RebindingMenu : GUIMenu
 				{
 					var selectionStates = GUIInputManager.CurrentSelectionLayer.playerStates;
 					var inputSource = selectionStates[playerIndex].input.source;
-					bool shouldBeVisible = inputSource == InputSource.Keyboard;
+					bool shouldBeVisible = inputSource == InputSource.MouseAndKeyboard;
 					navButtonData[i].shouldBeVisible = shouldBeVisible;
 				} break;
 				default:
@@ -546,7 +546,7 @@ public class RebindingMenu : GUIMenu
 		GUIManager.ConfirmationDialog.ShowWithChoice(playerIndex, ScriptLocalization.GUI.RebindingResetDefaultsPrompt,
 			ScriptLocalization.Input_GUI.RestoreDefaults, null, null, (response) =>
 			{
-				if(response == ConfirmationDialog.Response.OK)
+				if(response == ConfirmationDialog.Response.Affirmative)
 					ResetDefaults(playerIndex);
 			});
 	}

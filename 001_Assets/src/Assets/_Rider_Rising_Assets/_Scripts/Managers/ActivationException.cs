@@ -1,12 +1,14 @@
 using System;
 
-/// <summary>
-/// Thrown when something is initialized or actuated before what it relies on is ready.
-/// </summary>
-public class ActivationException : Exception
+namespace BradaNo.Tools
 {
-    public ActivationException(string message)
-        : base(message)
+    /// <summary>
+    /// Thrown when something is initialized or actuated before what it relies on exists.
+    /// </summary>
+    public class ActivationException : Exception
     {
+        public ActivationException(string message) : base(message)
+        {
+        }
     }
 }

@@ -183,7 +183,7 @@ public class PauseMenu : GUIMenu
 			playerCurrencyDisplay.gameObject.SetActive(false);
 			multiplayerInformationObject.SetActive(true);
 			controllerSelectSlider.gameObject.SetActive(true);
-			if (RROverseer.Instance.persistentOnlineData.playerInputSource == BradaNo.Tools.Input.InputSource.KeyboardMouse)
+			if (RROverseer.Instance.persistentOnlineData.playerInputSource == BradaNo.Tools.Input.InputSource.MouseAndKeyboard)
 			{
 				controllerSelectSlider.Value = 0;
 			}
@@ -224,7 +224,7 @@ public class PauseMenu : GUIMenu
 		keyWeaponsLabel.text = "NOT YET IMPLEMENTED";
 		missionRewardLabel.text = string.Format(I2.Loc.ScriptLocalization.Misc.CashAmountFormat, curMission.MoneyReward);
 
-		bool isKeyboardInput = player.inputSource == BradaNo.Tools.Input.InputSource.KeyboardMouse;
+		bool isKeyboardInput = player.inputSource == BradaNo.Tools.Input.InputSource.MouseAndKeyboard;
 		keyboardControlDisplay.SetActive(isKeyboardInput);
 		controllerControlDisplay.SetActive(!isKeyboardInput);
 
@@ -299,7 +299,7 @@ public class PauseMenu : GUIMenu
 
 		GUIManager.ConfirmationDialog.ShowWithChoice(playerIndex, switchTeamsConfirmationText.Value, null, null, null, (response) =>
 		{
-			if (response == ConfirmationDialog.Response.Yes)
+			if (response == ConfirmationDialog.Response.Affirmative)
 			{
 				GUIManager.ConfirmationDialog.Show(playerIndex, switchTeamsNotificationText.Value, null, null, () =>
 				{
@@ -327,7 +327,7 @@ public class PauseMenu : GUIMenu
 
 			GUIManager.ConfirmationDialog.ShowWithChoice(playerIndex, quitConfirmationText.Value, null, null, null, (response) =>
 			{
-				if (response == ConfirmationDialog.Response.Yes)
+				if (response == ConfirmationDialog.Response.Affirmative)
 				{
 					RROverseer.Instance.SetPauseState(false, null, 0.25f);
 
@@ -347,7 +347,7 @@ public class PauseMenu : GUIMenu
 			//  Show confirmation menu
 			GUIManager.ConfirmationDialog.ShowWithChoice(playerIndex, quitConfirmationText.Value, null, null, null, (response) =>
 			{
-				if (response == ConfirmationDialog.Response.Yes)
+				if (response == ConfirmationDialog.Response.Affirmative)
 				{
 					StoryMissionDialogueManager.ActiveStoryDialogueManager.StopAllDialogue();
 
@@ -371,7 +371,7 @@ public class PauseMenu : GUIMenu
 	{
 		if (controllerSelectSlider.Value == 0) // M_K control selected
 		{
-			RROverseer.Instance.persistentOnlineData.playerInputSource = BradaNo.Tools.Input.InputSource.KeyboardMouse;
+			RROverseer.Instance.persistentOnlineData.playerInputSource = BradaNo.Tools.Input.InputSource.MouseAndKeyboard;
 			controllerSelectLabel.text = I2.Loc.ScriptLocalization.GUI.InputToggleM_K;
 			OnlineMultiplayerController.Instance.localActorOnThisComputer.AssociatedPlayer.SetControlMethod(ControlMethod.MouseAndKeyboard);
 			keyboardControlDisplay.SetActive(true);
