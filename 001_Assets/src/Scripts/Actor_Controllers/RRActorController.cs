@@ -43,7 +43,7 @@ public class RRActorController : MonoBehaviour
                 if (OnlineMultiplayerController.onlineModeOn && 
 
                     AssociatedActor.multiplayerActorControl == RRActor.MultiplayerActorControl.CONTROLLED_LOCALLY && !AssociatedActor.IsOnlineAI && validToEnforceDisconnectionOnIdling &&
-                    OnlineMultiplayerController.Instance.currentMode != OnlineMultiplayerController.CurrentConnectionAttribute.notInMultiplayermode && 
+                    OnlineMultiplayerController.Instance.currentMode != OnlineMultiplayerController.CurrentMode.NOT_IN_MULTIPLAYER_MODE && 
                     OnlineMultiplayerController.Instance.dictionaryOfPlayersAndTheirNetworkInstanceIDs.Count > 1 && !OnlineMultiplayerController.Instance.thisComputerIsServer)
                 {
                     if (inputIsDetected)

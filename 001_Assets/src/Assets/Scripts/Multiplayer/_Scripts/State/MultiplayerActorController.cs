@@ -55,13 +55,13 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 	#region SyncVars
 	[SyncVar]
 	public string syncSteamUsername = "";
-	[SyncVar(hook = "SyncTeam_client")]
+	[SyncVar]
 	public int syncMyTeamInt;
-	[SyncVar(hook = "SyncWeapon_client")]
+	[SyncVar]
 	public int syncMyWeapon;
 	[SyncVar]
 	public bool syncFinishedRace;
-	[SyncVar(hook = "SyncRacePosition_client")]
+	[SyncVar]
 	public int syncRacePosition;
 	[SyncVar]
 	public int syncRacePositionPoints;
@@ -89,7 +89,17 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 	public int NetworksyncNumberOfKills
 	{
 		get { return syncNumberOfKills; }
-		set { SetSyncVar(value, ref syncNumberOfKills, 2048u); }
+		set
+		{
+			int num = value;
+			if (NetworkServer.localClientActive && !syncVarHookGuard)
+			{
+				syncVarHookGuard = true;
+				SyncNumberOfKills(value);
+				syncVarHookGuard = false;
+			}
+			SetSyncVar(num, ref syncNumberOfKills, 2048u);
+		}
 	}
 
 	public int NetworksyncCumulativeSuicides
@@ -245,7 +255,8 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 	[Command]
 	public void CmdTellServerIAmDisconnecting()
 	{
-		OnlineMultiplayerController.playerWasDisconnectedIntentionally = true;
+		PDLogger.Log(syncSteamUsername + " is leaving the server");
+		OnlineMultiplayerController.Instance.listOfPlayersWhoHaveNotEnteredRaceYet.Remove(this);
 		OnlineMultiplayerController.Instance.myMultiplayerNetworkFunctionsScript.CallRpcRemoveClientFromListsOnDisconnect(netId);
 	}
 
