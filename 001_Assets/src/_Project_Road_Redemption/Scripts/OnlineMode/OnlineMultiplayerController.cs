@@ -132,6 +132,7 @@ public class OnlineMultiplayerController : MonoBehaviour
 	public float maxDistanceToHitAnotherPlayer = 60f;
 
 	int numberOfPlayersWhoFinishedThisRace = 0;
+	readonly List<MultiplayerActorController> playersWhoWereTooLateToFinish = new List<MultiplayerActorController>();
 	float timeUntilServerTimerTicks = 1f;
 	KickPlayerVoteInfo redTeamKickPlayerVoteInfo;
 	KickPlayerVoteInfo blueTeamKickPlayerVoteInfo;
@@ -186,9 +187,12 @@ public class OnlineMultiplayerController : MonoBehaviour
 	public AudioClip grenadeHitAudio;
 	#endregion
 
+	// The controller lives in the online scenes: loading one switches online mode on
 	void Awake()
 	{
 		Instance = this;
+		onlineModeOn = true;
+		currentMode = CurrentMode.WAITING_FOR_PLAYERS;
 		if (myCustomNetworkManagerScript == null) { myCustomNetworkManagerScript = GetComponent<NetworkManager_Custom>(); }
 		if (myOnlineChatScript == null) { myOnlineChatScript = GetComponentInChildren<OnlineChat>(); }
 		if (myOnlineExperienceGainScript == null) { myOnlineExperienceGainScript = GetComponent<OnlineExperienceGain>(); }
@@ -204,6 +208,11 @@ public class OnlineMultiplayerController : MonoBehaviour
 		{
 			if (dictionaryOfPlayersAndTheirNetworkInstanceIDs.Count > 0) { RestartRaceCoroutine(); }
 			return;
+		}
+
+		if (currentMode == CurrentMode.DURING_RACE)
+		{
+			UpdateRacePositions_server();
 		}
 
 		timeUntilServerTimerTicks -= Time.deltaTime;
@@ -340,6 +349,7 @@ public class OnlineMultiplayerController : MonoBehaviour
 	{
 		currentMode = CurrentMode.START_OF_RACE;
 		numberOfPlayersWhoFinishedThisRace = 0;
+		playersWhoWereTooLateToFinish.Clear();
 		myMultiplayerNetworkFunctionsScript.NetworksyncMatchTime = 0;
 
 		int redRounds = myMultiplayerNetworkFunctionsScript.syncRedTeamRoundsWon;
@@ -367,6 +377,9 @@ public class OnlineMultiplayerController : MonoBehaviour
 				player.CallRpcChangePlayerTeam(newTeam);
 			}
 
+			int killPoints = player.syncNumberOfKills * pointsPerKill - player.syncNumberOfSuicides * pointsTakenOffPerSuicide;
+			player.NetworksyncCumulativePoints = player.syncCumulativePoints + killPoints + player.syncRacePositionPoints;
+			player.NetworksyncCumulativeRacePositionPoints = player.syncCumulativeRacePositionPoints + player.syncRacePositionPoints;
 			player.NetworksyncFinishedRace = false;
 			player.NetworksyncRacePosition = 0;
 			player.NetworksyncRacePositionPoints = 0;
@@ -377,6 +390,7 @@ public class OnlineMultiplayerController : MonoBehaviour
 				player.NetworksyncCumulativeNumberOfKills = 0;
 				player.NetworksyncCumulativeSuicides = 0;
 				player.NetworksyncCumulativePoints = 0;
+				player.NetworksyncCumulativeRacePositionPoints = 0;
 			}
 
 			List<int> teamPositions = player.myTeam == MultiplayerTeam.BLUE_TEAM ? bluePositions : redPositions;
@@ -414,9 +428,11 @@ public class OnlineMultiplayerController : MonoBehaviour
 		aboutToChangeScene = false;
 		ToggleGUIPoints_client(true);
 		RecreateProgressBarIcons_client();
-		StopCoroutine("StartRaceAfterCountdown_client");
-		StartCoroutine("StartRaceAfterCountdown_client");
+		if (startRaceCountdown != null) { StopCoroutine(startRaceCountdown); }
+		startRaceCountdown = StartCoroutine(StartRaceAfterCountdown_client());
 	}
+
+	Coroutine startRaceCountdown;
 
 	IEnumerator StartRaceAfterCountdown_client()
 	{
@@ -453,27 +469,27 @@ public class OnlineMultiplayerController : MonoBehaviour
 
 	public void PlayerCrossedTheFinishLine_server(MultiplayerActorController player)
 	{
-		if (player.syncFinishedRace) { return; }
+		if (player.syncFinishedRace || playersWhoWereTooLateToFinish.Contains(player)) { return; }
 
 		if (teamsAreOn && TeamAlreadyHasAllItsFinishers(player.myTeam))
 		{
-			player.NetworksyncFinishedRace = true;
+			playersWhoWereTooLateToFinish.Add(player);
 			player.CallRpcTellPlayerHeWasTooLateToFinishBecauseOfUnevenTeams();
 		}
 		else
 		{
-			numberOfPlayersWhoFinishedThisRace++;
+			// Race positions start at 0 for the winner
 			int racePosition = numberOfPlayersWhoFinishedThisRace;
+			numberOfPlayersWhoFinishedThisRace++;
 			player.NetworksyncFinishedRace = true;
 			player.NetworksyncRacePosition = racePosition;
-			player.NetworksyncRacePositionPoints = Mathf.Max(0, dictionaryOfPlayersAndTheirNetworkInstanceIDs.Count - racePosition + 1) * pointsPerRacePosition;
-			player.localPlayerOnlineStats.CmdUpdateListOfRacePositions(racePosition);
+			player.NetworksyncRacePositionPoints = Mathf.Max(0, AllPlayers().Count() - racePosition) * pointsPerRacePosition;
+			player.localPlayerOnlineStats.CmdUpdateListOfRacePositions(racePosition + 1);
 		}
 
 		CalculateTeamScores_server(false);
 
-		bool everyoneFinished = dictionaryOfPlayersAndTheirNetworkInstanceIDs.Values.All(actor => actor == null || actor.IsOnlineAI || actor.myMultiplayerActorControllerScript.syncFinishedRace);
-		if (everyoneFinished)
+		if (AllPlayers().All(p => p.syncFinishedRace || playersWhoWereTooLateToFinish.Contains(p)))
 		{
 			EndRace_server();
 		}
@@ -487,8 +503,21 @@ public class OnlineMultiplayerController : MonoBehaviour
 		int blueCount = allPlayers.Count(p => p.myTeam == MultiplayerTeam.BLUE_TEAM);
 		if (redCount == 0 || blueCount == 0) { return false; }
 
-		int finishersOnTeam = allPlayers.Count(p => p.myTeam == team && p.syncFinishedRace && p.syncRacePosition > 0);
+		int finishersOnTeam = allPlayers.Count(p => p.myTeam == team && p.syncFinishedRace);
 		return finishersOnTeam >= Mathf.Min(redCount, blueCount);
+	}
+
+	// Players still racing are ranked behind the finishers by how far along the road they are
+	void UpdateRacePositions_server()
+	{
+		List<MultiplayerActorController> playersStillRacing = AllPlayers()
+			.Where(p => !p.syncFinishedRace && p.actorHasBeenSetup)
+			.OrderByDescending(p => p.syncCurrentNode)
+			.ToList();
+		for (int i = 0; i < playersStillRacing.Count; i++)
+		{
+			playersStillRacing[i].NetworksyncRacePosition = numberOfPlayersWhoFinishedThisRace + i;
+		}
 	}
 
 	void EndRace_server()
@@ -516,10 +545,6 @@ public class OnlineMultiplayerController : MonoBehaviour
 			{
 				redKillPoints += killPoints;
 				redRacePoints += player.syncRacePositionPoints;
-			}
-			if (raceIsOver)
-			{
-				player.NetworksyncCumulativePoints = player.syncCumulativePoints + killPoints + player.syncRacePositionPoints;
 			}
 		}
 
@@ -581,10 +606,10 @@ public class OnlineMultiplayerController : MonoBehaviour
 	// A hit counts when both the hitter's computer and the hit player's computer report it
 	public void CheckForMatchesFromPlayerHits_server(NetworkInstanceId playerWhoHit, NetworkInstanceId playerWhoWasHit, NetworkInstanceId playerWhosComputerThisHappenedOn, bool didThisHitKill, bool wouldThisHitKnockOffBikeIfMatch, string weaponName)
 	{
-		bool reportedByPlayerWhoWasHit = playerWhosComputerThisHappenedOn == playerWhoWasHit;
+		bool reportedByPlayerWhoWasHit = playerWhosComputerThisHappenedOn.Equals(playerWhoWasHit);
 		unmatchedHitReports.RemoveAll(report => Time.time - report.timeReported > secondsToMatchHitReports);
 
-		ReportedHit match = unmatchedHitReports.FirstOrDefault(report => report.playerWhoHit == playerWhoHit && report.playerWhoWasHit == playerWhoWasHit && report.reportedByPlayerWhoWasHit != reportedByPlayerWhoWasHit);
+		ReportedHit match = unmatchedHitReports.FirstOrDefault(report => report.playerWhoHit.Equals(playerWhoHit) && report.playerWhoWasHit.Equals(playerWhoWasHit) && report.reportedByPlayerWhoWasHit != reportedByPlayerWhoWasHit);
 		if (match == null)
 		{
 			unmatchedHitReports.Add(new ReportedHit

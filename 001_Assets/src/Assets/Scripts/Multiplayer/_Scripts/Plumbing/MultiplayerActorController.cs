@@ -1448,6 +1448,24 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 	#endregion
 
 	#region Rpcs
+	public void CallRpcChangePlayerTeam(int playerTeamInt)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError((object)"RPC Function RpcChangePlayerTeam called on client.");
+		}
+		else
+		{
+			NetworkWriter networkWriter = new NetworkWriter();
+			networkWriter.Write((short)0);
+			networkWriter.Write((short)2);
+			networkWriter.WritePackedUInt32((uint)kRpcRpcChangePlayerTeam);
+			networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+			networkWriter.WritePackedUInt32((uint)playerTeamInt);
+			SendRPCInternal(networkWriter, 0, "RpcChangePlayerTeam");
+		}
+	}
+
 	public void CallRpcClientRespawnAfterKnockedOffBike(Vector3 newPosition, Quaternion newRotation)
 	{
 		if (!NetworkServer.active)
@@ -1482,6 +1500,24 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 			networkWriter.Write(GetComponent<NetworkIdentity>().netId);
 			networkWriter.WritePackedUInt32((uint)reason);
 			SendRPCInternal(networkWriter, 0, "RpcKickPlayer");
+		}
+	}
+
+	public void CallRpcKnockThisPlayerOffBikeAfterHit(NetworkInstanceId playerWhoHitMeNetID)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError((object)"RPC Function RpcKnockThisPlayerOffBikeAfterHit called on client.");
+		}
+		else
+		{
+			NetworkWriter networkWriter = new NetworkWriter();
+			networkWriter.Write((short)0);
+			networkWriter.Write((short)2);
+			networkWriter.WritePackedUInt32((uint)kRpcRpcKnockThisPlayerOffBikeAfterHit);
+			networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+			networkWriter.Write(playerWhoHitMeNetID);
+			SendRPCInternal(networkWriter, 0, "RpcKnockThisPlayerOffBikeAfterHit");
 		}
 	}
 
@@ -1520,6 +1556,24 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 		}
 	}
 
+	public void CallRpcSendPlayerToRaceStartPosition(int position)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError((object)"RPC Function RpcSendPlayerToRaceStartPosition called on client.");
+		}
+		else
+		{
+			NetworkWriter networkWriter = new NetworkWriter();
+			networkWriter.Write((short)0);
+			networkWriter.Write((short)2);
+			networkWriter.WritePackedUInt32((uint)kRpcRpcSendPlayerToRaceStartPosition);
+			networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+			networkWriter.WritePackedUInt32((uint)position);
+			SendRPCInternal(networkWriter, 2, "RpcSendPlayerToRaceStartPosition");
+		}
+	}
+
 	public void CallRpcSendPlayersToFlagWorld()
 	{
 		if (!NetworkServer.active)
@@ -1534,6 +1588,26 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 			networkWriter.WritePackedUInt32((uint)kRpcRpcSendPlayersToFlagWorld);
 			networkWriter.Write(GetComponent<NetworkIdentity>().netId);
 			SendRPCInternal(networkWriter, 0, "RpcSendPlayersToFlagWorld");
+		}
+	}
+
+	public void CallRpcSubtractHealthFromPlayer(float hpToSubtract, int animationToOccur, NetworkInstanceId netIDOfPlayerWhoHit)
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError((object)"RPC Function RpcSubtractHealthFromPlayer called on client.");
+		}
+		else
+		{
+			NetworkWriter networkWriter = new NetworkWriter();
+			networkWriter.Write((short)0);
+			networkWriter.Write((short)2);
+			networkWriter.WritePackedUInt32((uint)kRpcRpcSubtractHealthFromPlayer);
+			networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+			networkWriter.Write(hpToSubtract);
+			networkWriter.WritePackedUInt32((uint)animationToOccur);
+			networkWriter.Write(netIDOfPlayerWhoHit);
+			SendRPCInternal(networkWriter, 0, "RpcSubtractHealthFromPlayer");
 		}
 	}
 
@@ -1644,6 +1718,23 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 			networkWriter.Write(netIDOfKiller);
 			networkWriter.Write(killersWeaponName);
 			SendRPCInternal(networkWriter, 0, "RpcTellClientsThisActorWasMurdered");
+		}
+	}
+
+	public void CallRpcTellPlayerHeWasTooLateToFinishBecauseOfUnevenTeams()
+	{
+		if (!NetworkServer.active)
+		{
+			Debug.LogError((object)"RPC Function RpcTellPlayerHeWasTooLateToFinishBecauseOfUnevenTeams called on client.");
+		}
+		else
+		{
+			NetworkWriter networkWriter = new NetworkWriter();
+			networkWriter.Write((short)0);
+			networkWriter.Write((short)2);
+			networkWriter.WritePackedUInt32((uint)kRpcRpcTellPlayerHeWasTooLateToFinishBecauseOfUnevenTeams);
+			networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+			SendRPCInternal(networkWriter, 0, "RpcTellPlayerHeWasTooLateToFinishBecauseOfUnevenTeams");
 		}
 	}
 

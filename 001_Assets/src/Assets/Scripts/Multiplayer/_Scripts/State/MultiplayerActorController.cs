@@ -79,6 +79,8 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 	public int syncNumberOfKills;
 	[SyncVar]
 	public int syncCumulativeSuicides;
+	[SyncVar]
+	public int syncCumulativeRacePositionPoints;
 
 	public bool NetworksyncIsInvincible
 	{
@@ -107,6 +109,12 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 		get { return syncCumulativeSuicides; }
 		set { SetSyncVar(value, ref syncCumulativeSuicides, 4096u); }
 	}
+
+	public int NetworksyncCumulativeRacePositionPoints
+	{
+		get { return syncCumulativeRacePositionPoints; }
+		set { SetSyncVar(value, ref syncCumulativeRacePositionPoints, 8192u); }
+	}
 	#endregion
 
 	#region Setup
@@ -131,6 +139,19 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 		if (actorHasBeenSetup == false)
 		{
 			SetupActor_both();
+			return;
+		}
+
+		OnlineMultiplayerController.CurrentMode currentMode = OnlineMultiplayerController.Instance.currentMode;
+		if (OnlineMultiplayerController.Instance.roadData == null || (currentMode != OnlineMultiplayerController.CurrentMode.START_OF_RACE && currentMode != OnlineMultiplayerController.CurrentMode.DURING_RACE))
+		{
+			return;
+		}
+
+		DetermineRoadNodesInFrontAndBehindActor_both();
+		if (OnlineMultiplayerController.Instance.thisComputerIsServer)
+		{
+			NetworksyncCurrentNode = associatedActor.RoadPosition.NextNodeIndex;
 		}
 	}
 
@@ -155,7 +176,7 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 		{
 			OnlineMultiplayerController.Instance.localActorOnThisComputer = associatedActor;
 			OnlineMultiplayerController.Instance.localActorOnThisComputerMultiplayerActorControllerScript = this;
-			CallCmdTellServerMySteamUsername(SteamManager.Initialized ? SteamFriends.GetPersonaName() : "Player");
+			CallCmdTellServerMySteamUsername(SteamManager.IsInitialized ? SteamFriends.GetPersonaName() : "Player");
 		}
 		actorHasBeenSetup = true;
 	}
