@@ -96,7 +96,7 @@ public class RiderNames : MonoBehaviour
 			yield break;
 		}
 
-		string entryPointUrl = "https://ridernames.example/roadRedemption/GetRiderNamesFromServer.php?steamID=" + steamUserID + "&authTicket=" + rrOwnershipAuthTicket;
+		string entryPointUrl = (System.Environment.GetEnvironmentVariable("RR_WEB_SERVER") ?? "https://ridernames.example") + "/roadRedemption/GetRiderNamesFromServer.php?steamID=" + steamUserID + "&authTicket=" + rrOwnershipAuthTicket;
 
 		// create WWW object to talk to our server
 		WWW www = new WWW(entryPointUrl);

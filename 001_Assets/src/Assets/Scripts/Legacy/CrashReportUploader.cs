@@ -94,7 +94,7 @@ public class CrashReportUploader : MonoBehaviour {
             postForm.AddField("steamID", SteamManager.UserID.ToString());
             postForm.AddBinaryData("theFile", localFile.bytes, fileName, "text/plain");
 
-            var upload = new WWW("https://crash-uploads.example/roadRedemptionDebugUpload.php", postForm);
+            var upload = new WWW((System.Environment.GetEnvironmentVariable("RR_WEB_SERVER") ?? "https://crash-uploads.example") + "/roadRedemptionDebugUpload.php", postForm);
             yield return upload;
 
             if (upload.error == null) {

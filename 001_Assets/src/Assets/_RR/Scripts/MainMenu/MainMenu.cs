@@ -159,7 +159,7 @@ public class MainMenu : GUIMenu
 
     IEnumerator CheckIfOnlineShouldBeEnabled()
     {
-        var entryPointUrl = "http://203.0.113.10/roadRedemption/multiplayer.php";
+        var entryPointUrl = (System.Environment.GetEnvironmentVariable("RR_WEB_SERVER") ?? "http://203.0.113.10") + "/roadRedemption/multiplayer.php";
         
         var www = new WWW(entryPointUrl);
         yield return www;

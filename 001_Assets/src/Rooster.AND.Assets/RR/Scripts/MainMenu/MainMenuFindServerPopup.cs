@@ -356,7 +356,7 @@ public class MainMenuFindServerPopup : GUIPopup
     IEnumerator LogServerJoinAttemptToDatabaseCoroutine(string dataToAppendToEntryPointURL)
     {
         Debug.LogWarning("Will log server join attempt!  Data to append to entry point = " + dataToAppendToEntryPointURL);
-        var entryPointUrl = "http://203.0.113.10/roadRedemption/" + "ServerJoinLog.php?" + dataToAppendToEntryPointURL.Replace(" ", "_");
+        var entryPointUrl = (System.Environment.GetEnvironmentVariable("RR_WEB_SERVER") ?? "http://203.0.113.10") + "/roadRedemption/" + "ServerJoinLog.php?" + dataToAppendToEntryPointURL.Replace(" ", "_");
 
         var www = new WWW(entryPointUrl);
         yield return www;

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text;
-using BradaNo.Infrastructure;
-using BradaNo.InputDa.GameInput;
 using BradaNo.Tools;
 using BradaNo.Tools.Logging;
 using Pathfinding;

@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+
+namespace Windows
+{
+	// The dedicated server's console: its log goes to standard output
+	public class ConsoleWindow
+	{
+		TextWriter oldOutput;
+
+		public void Initialize()
+		{
+			oldOutput = Console.Out;
+			StreamWriter standardOutput = new StreamWriter(Console.OpenStandardOutput());
+			standardOutput.AutoFlush = true;
+			Console.SetOut(standardOutput);
+		}
+
+		public void Shutdown()
+		{
+			if (oldOutput != null)
+			{
+				Console.SetOut(oldOutput);
+			}
+		}
+
+		public void SetTitle(string title)
+		{
+			try
+			{
+				Console.Title = title;
+			}
+			catch (Exception)
+			{
+				// Not every terminal lets a program set its title
+				Console.WriteLine(title);
+			}
+		}
+	}
+}
