@@ -193,7 +193,8 @@ public class OnlineMultiplayerController : MonoBehaviour
 		Instance = this;
 		onlineModeOn = true;
 		currentMode = CurrentMode.WAITING_FOR_PLAYERS;
-		if (myCustomNetworkManagerScript == null) { myCustomNetworkManagerScript = GetComponent<NetworkManager_Custom>(); }
+		if (myCustomNetworkManagerScript == null) { myCustomNetworkManagerScript = FindObjectOfType<NetworkManager_Custom>(); }
+		if (myMultiplayerNetworkFunctionsScript == null) { myMultiplayerNetworkFunctionsScript = FindObjectOfType<MultiplayerNetworkFunctions>(); }
 		if (myOnlineChatScript == null) { myOnlineChatScript = GetComponentInChildren<OnlineChat>(); }
 		if (myOnlineExperienceGainScript == null) { myOnlineExperienceGainScript = GetComponent<OnlineExperienceGain>(); }
 	}

@@ -1410,7 +1410,7 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 		}
 	}
 
-	public void CallCmdUpdateDamageDone(NetworkInstanceId targetNetID, int damageDone)
+	public void CallCmdUpdateDamageDone(NetworkInstanceId playerWhoDidDamageNetID, int damageDone)
 	{
 		if (!NetworkClient.active)
 		{
@@ -1418,7 +1418,7 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 		}
 		else if (isServer)
 		{
-			CmdUpdateDamageDone(targetNetID, damageDone);
+			CmdUpdateDamageDone(playerWhoDidDamageNetID, damageDone);
 		}
 		else
 		{
@@ -1427,7 +1427,7 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 			networkWriter.Write((short)5);
 			networkWriter.WritePackedUInt32((uint)kCmdCmdUpdateDamageDone);
 			networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-			networkWriter.Write(targetNetID);
+			networkWriter.Write(playerWhoDidDamageNetID);
 			networkWriter.WritePackedUInt32((uint)damageDone);
 			SendCommandInternal(networkWriter, 0, "CmdUpdateDamageDone");
 		}

@@ -294,10 +294,10 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 	}
 
 	[Command]
-	public void CmdUpdateDamageDone(NetworkInstanceId targetNetID, int damageDone)
+	public void CmdUpdateDamageDone(NetworkInstanceId playerWhoDidDamageNetID, int damageDone)
 	{
-		if (OnlineMultiplayerController.Instance.dictionaryOfPlayersAndTheirNetworkInstanceIDs.ContainsKey(targetNetID) == false) { return; }
-		localPlayerOnlineStats.UpdateDamageDone(damageDone);
+		if (OnlineMultiplayerController.Instance.dictionaryOfPlayersAndTheirNetworkInstanceIDs.ContainsKey(playerWhoDidDamageNetID) == false) { return; }
+		OnlineMultiplayerController.Instance.dictionaryOfPlayersAndTheirNetworkInstanceIDs[playerWhoDidDamageNetID].myMultiplayerActorControllerScript.localPlayerOnlineStats.UpdateDamageDone(damageDone);
 	}
 	#endregion
 
