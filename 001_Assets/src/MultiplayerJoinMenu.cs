@@ -567,7 +567,7 @@ public class MultiplayerJoinMenu : GUIMenu
         {
             GUIManager.ConfirmationDialog.ShowWithChoice(playerIndex,
                 quitConfirmationText.Value,
-                response =>
+                onResponse: response =>
                 {
                     if (response == ConfirmationDialog.Response.Affirmative)
                     {

@@ -131,7 +131,7 @@ public partial class RRBike : MonoBehaviour{
 					CameraShakeScriptNoCoroutines cameraShake = AssociatedActor.AssociatedPlayer.rrCamera.CameraShake;
 					if (cameraShake != null){
 						float myMagnitude = Mathf.Clamp01(fallingTime/2) * MaxCameraShakeOnLanding;
-						cameraShake.DoShakeSimple(3, new Vector3(0.3f,1,1), myMagnitude, 67.3f, (float)this.TimeOffGroundUntilRiderStandup);
+						cameraShake.DoShakeSimple(3, new Vector3(0.3f,1,1), myMagnitude, 67.3f, (float)TimeOffGroundUntilRiderStandup);
 					}
 
 

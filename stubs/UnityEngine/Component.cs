@@ -21,6 +21,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public void GetComponentsInChildren<T>(bool includeInactive, System.Collections.Generic.List<T> result) { owner.GetComponentsInChildren(includeInactive, result); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return owner.GetComponentsInParent<T>(includeInactive); }
 
         internal override void DestroyNow()
         {

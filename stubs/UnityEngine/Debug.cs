@@ -27,9 +27,9 @@ namespace UnityEngine
 
         /* Debug lines are drawn only in the editor's scene view: nothing to do. */
         public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
         public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
 
         /* Pauses the editor, or breaks into an attached debugger. */
         public static void Break() { DebugBreak(); }

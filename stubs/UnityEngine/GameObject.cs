@@ -198,6 +198,19 @@ namespace UnityEngine
             }
         }
 
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            List<T> found = new List<T>();
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                if (includeInactive || t.gameObject.activeInHierarchy)
+                {
+                    found.AddRange(t.gameObject.GetComponents<T>());
+                }
+            }
+            return found.ToArray();
+        }
+
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)

@@ -18,6 +18,26 @@ namespace UnityEngine
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
+
+        public static int Max(params int[] values)
+        {
+            int max = values.Length > 0 ? values[0] : 0;
+            foreach (int v in values)
+            {
+                max = v > max ? v : max;
+            }
+            return max;
+        }
+
+        public static float Max(params float[] values)
+        {
+            float max = values.Length > 0 ? values[0] : 0f;
+            foreach (float v in values)
+            {
+                max = v > max ? v : max;
+            }
+            return max;
+        }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }

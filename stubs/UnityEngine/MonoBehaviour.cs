@@ -73,6 +73,8 @@ namespace UnityEngine
 
         internal bool hasStarted;
 
+        public static void print(object message) { Debug.Log(message); }
+
         internal override void Awoken()
         {
             EngineLoop.Register(this);

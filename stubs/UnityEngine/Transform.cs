@@ -120,8 +120,12 @@ namespace UnityEngine
             rotation = turn * rotation;
         }
 
-        /* Moves in this transform's own space. */
-        public void Translate(Vector3 translation) { position += TransformDirection(translation); }
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+        {
+            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+        }
+
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
         public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up); }
 

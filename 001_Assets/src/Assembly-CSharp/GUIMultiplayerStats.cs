@@ -9,6 +9,7 @@ using UnityEngine.UI;
 
 public class GUIMultiplayerStats : GUIMenu
 {
+	private bool isShowing;
 	[Serializable]
 	public class MissionStat
 	{

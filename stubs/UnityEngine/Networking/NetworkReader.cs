@@ -17,6 +17,8 @@ namespace UnityEngine.Networking
 
         public int ReadInt32() { return reader.ReadInt32(); }
 
+        public bool ReadBoolean() { return reader.ReadBoolean(); }
+
         public float ReadSingle() { return reader.ReadSingle(); }
 
         public uint ReadPackedUInt32()

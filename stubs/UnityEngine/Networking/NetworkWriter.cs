@@ -17,6 +17,10 @@ namespace UnityEngine.Networking
 
         public void Write(short value) { writer.Write(value); }
 
+        public void Write(int value) { writer.Write(value); }
+
+        public void Write(bool value) { writer.Write(value); }
+
         public void Write(float value) { writer.Write(value); }
 
         public void Write(string value)
@@ -31,6 +35,14 @@ namespace UnityEngine.Networking
             writer.Write(value.x);
             writer.Write(value.y);
             writer.Write(value.z);
+        }
+
+        public void Write(Quaternion value)
+        {
+            writer.Write(value.x);
+            writer.Write(value.y);
+            writer.Write(value.z);
+            writer.Write(value.w);
         }
 
         public void Write(NetworkInstanceId value) { WritePackedUInt32(value.Value); }

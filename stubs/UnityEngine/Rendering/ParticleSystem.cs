@@ -33,6 +33,9 @@ namespace UnityEngine
             }
         }
 
+        /* No particle is simulated, so there is none to remove. */
+        public void Clear() { }
+
         /* A view on the system's emission settings: setting through it changes the system. */
         public struct EmissionModule
         {

@@ -24,7 +24,7 @@ public class GUIRebindDialog : GUIPopup
     private LocalizedString promptTextNoDoubleTap;
 
     // Axes which are allowed to be shorthanded.
-    private Axis.Type[] allowedAxes = new Axis.Type[] { Axis.Type.dPad };
+    private Axis.Type[] allowedAxes = new Axis.Type[] { Axis.Type.Axis6, Axis.Type.Axis7 };
     private Action<InputBinding?> onComplete;
     private InputBinding keybinding;
     private bool allowMouseButtons;

@@ -558,7 +558,7 @@ public partial class RRBike : MonoBehaviour
 
             if (this.AssociatedActor.IsPlayer)
             {
-                float desiredFrontWheelAngle = Mathf.LerpAngle(handleBarsAndForksMeshTransform.localRotation.eulerAngles.y, RRBike.MaxFrontwheelCosmeticPivotAngle * ActorController.Steering.Value, RRBike.FrontwheelCosmeticPivotLerp);
+                float desiredFrontWheelAngle = Mathf.LerpAngle(handleBarsAndForksMeshTransform.localRotation.eulerAngles.y, MaxFrontwheelCosmeticPivotAngle * ActorController.Steering.Value, FrontwheelCosmeticPivotLerp);
                 handleBarsAndForksMeshTransform.localRotation = Quaternion.Euler(0f, desiredFrontWheelAngle, 0f);
             }
         }
@@ -641,13 +641,13 @@ public partial class RRBike : MonoBehaviour
             float currentTimeIntoKickedCall = Time.time - momentWhenKickedLast;
             float nPackQuartersInKickingAnimation = currentTimeIntoKickedCall / 0.5f;
             if (nPackQuartersInKickingAnimation < 0.5f)
-                currentLeanValueFromBeingKicked = Mathf.Lerp(currentLeanValueFromBeingKicked, nPackQuartersInKickingAnimation * RRBike.KickedCosmeticLeanMultiplier, Time.deltaTime * RRBike.KickedCosmeticLeanLerp);
+                currentLeanValueFromBeingKicked = Mathf.Lerp(currentLeanValueFromBeingKicked, nPackQuartersInKickingAnimation * KickedCosmeticLeanMultiplier, Time.deltaTime * KickedCosmeticLeanLerp);
             else
             {
                 if (Mathf.Abs(currentLeanValueFromBeingKicked) < 0.001f)
                     doKickedCosmeticLean = false;
 
-                currentLeanValueFromBeingKicked = Mathf.Lerp(currentLeanValueFromBeingKicked, 0f, Time.deltaTime * RRBike.KickedCosmeticLeanLerp / 2f);
+                currentLeanValueFromBeingKicked = Mathf.Lerp(currentLeanValueFromBeingKicked, 0f, Time.deltaTime * KickedCosmeticLeanLerp / 2f);
             }
         }
         else
@@ -655,7 +655,7 @@ public partial class RRBike : MonoBehaviour
 
         
 
-        float cosmeticLeanAngle = RRBike.CosmeticLeaningMultiplier * (-currentLeanValueFromSteerInput + currentLeanValueFromExecutingKick + currentLeanValueFromBeingKicked);
+        float cosmeticLeanAngle = CosmeticLeaningMultiplier * (-currentLeanValueFromSteerInput + currentLeanValueFromExecutingKick + currentLeanValueFromBeingKicked);
         motorcycleMeshTransform.localRotation = Quaternion.Euler(0f, 0f, cosmeticLeanAngle);
 
         // Reduce the momentum of the rider as a function of the angular displacement of the bike from the rider
@@ -720,7 +720,7 @@ public partial class RRBike : MonoBehaviour
         // Add lean from handbrake
         if (ActorController.Brake.Value > 0f && this.isInReverseGear == false)
         {
-            handbrakeLeanComponent = RRBike.LeanIncreaseFromHandbrakeMultiplier * this.ActorController.Brake.Value * ActorController.Steering.Value;
+            handbrakeLeanComponent = LeanIncreaseFromHandbrakeMultiplier * this.ActorController.Brake.Value * ActorController.Steering.Value;
         }
 
         // Ensure we can't lean into a kick from the side if we are in a kick. But allow us to lean away from it

@@ -119,60 +119,71 @@ public class RRStats : Manager<RRStats>
     /// </summary>
     public void Set(Stats stat, int value)
     {
+        Counter(stat) = value;
+    }
+
+    public int Get(Stats stat)
+    {
+        return Counter(stat);
+    }
+
+    private ref int Counter(Stats stat)
+    {
         switch (stat)
         {
-            case Stats.TotalGamesPlayed: TotalGamesPlayed = value; break;
-            case Stats.TotalKillCount: TotalKillCount = value; break;
-            case Stats.TotalNumWins: TotalNumWins = value; break;
-            case Stats.TotalNumLosses: TotalNumLosses = value; break;
-            case Stats.CashAmount: CashAmount = value; break;
-            case Stats.DeathCount: DeathCount = value; break;
-            case Stats.SledgeKillCount: SledgeKillCount = value; break;
-            case Stats.KatanaKillCount: KatanaKillCount = value; break;
-            case Stats.C4KillCount: C4KillCount = value; break;
-            case Stats.DeflectEnemyCount: DeflectEnemyCount = value; break;
-            case Stats.ShootingKillCount: ShootingKillCount = value; break;
-            case Stats.BatKillCount: BatKillCount = value; break;
-            case Stats.RainbowRoadCount: RainbowRoadCount = value; break;
-            case Stats.RidgeRampage: RidgeRampageCount = value; break;
-            case Stats.ThunderSnow: ThunderSnowCount = value; break;
-            case Stats.RoofTops: ImminentDeathCount = value; break;
-            case Stats.DevilBridge: DevilBridgeCount = value; break;
-            case Stats.RagingPlateaus: RagingPlateauCount = value; break;
-            case Stats.DevilsCave: DevilsCaveCount = value; break;
-            case Stats.AmericasRuins: AmericasRuinsCount = value; break;
-            case Stats.RagingPlateausQuickRaceGold: RagingPlateauQRGoldCount = value; break;
-            case Stats.DesertDashQuickRaceGold: DesertDashQRGoldCount = value; break;
-            case Stats.BoomTrucksQuickRaceGold: BoomTrucksQRGoldCount = value; break;
-            case Stats.WinterSupportQuickRaceGold: WinterSupportQRGoldCount = value; break;
-            case Stats.RooftopsRunQuickRaceGold: RooftopsRunQRGoldCount = value; break;
-            case Stats.RidgeRampageQuickRaceGold: RidgeRampageQRGoldCount = value; break;
-            case Stats.DevilsBridgeDerbyQuickRaceGold: DevilsBridgeDerbyQRGoldCount = value; break;
-            case Stats.IceCopsQuickRaceGold: IceCopsQRGoldCount = value; break;
-            case Stats.DangerZoneQuickRaceGold: DangerZoneQRGoldCount = value; break;
-            case Stats.AmericasRuinsQuickRaceGold: AmericasRuinsQRGoldCount = value; break;
-            case Stats.PhantomWheelsQuickRaceGold: PhantomWheelsQRGoldCount = value; break;
-            case Stats.ImminentDeathQuickRaceGold: ImminentDeathQRGoldCount = value; break;
-            case Stats.ApocalypseNowQuickRaceGold: ApocalypseNowQRGoldCount = value; break;
-            case Stats.DesertAllianceQuickRaceGold: DesertAllianceQRGoldCount = value; break;
-            case Stats.TotalCampaignPlusNumWins: TotalCampaignPlusNumWins = value; break;
-            case Stats.BeatCampaignWithVanilla0: BeatCampaignWithVanilla0Count = value; break;
-            case Stats.BeatCampaignWithVanilla1: BeatCampaignWithVanilla1Count = value; break;
-            case Stats.BeatCampaignWithVanilla2: BeatCampaignWithVanilla2Count = value; break;
-            case Stats.BeatCampaignWithVanilla3: BeatCampaignWithVanilla3Count = value; break;
-            case Stats.BeatCampaignWithNoGuns: BeatCampaignWithNoGunsCount = value; break;
-            case Stats.BeatCampaignWithOnlyGuns: BeatCampaignWithOnlyGunsCount = value; break;
-            case Stats.BeatCampaignWithInfiniteJumpAndNitro: BeatCampaignWithInfiniteJumpAndNitroCount = value; break;
-            case Stats.BeatCampaignWithNoSkillTree: BeatCampaignWithNoSkillTreeCount = value; break;
-            case Stats.BeatCampaignWithStunMan: BeatCampaignWithStunManCount = value; break;
-            case Stats.BeatCampaignWithNoHealthGain: BeatCampaignWithNoHealthGainCount = value; break;
-            case Stats.BeatCampaignWithNoHealth: BeatCampaignWithNoHealthCount = value; break;
-            case Stats.BeatCampaignWithShovelKnight: BeatCampaignWithShovelKnight = value; break;
-            case Stats.BeatCampaignWithHalloween: BeatCampaignWithHalloween = value; break;
-            case Stats.BeatCampaignWithSanta: BeatCampaignWithSanta = value; break;
-            case Stats.BeatCampaignWithOneHealthGrowing: BeatCampaignWithOneHealthGrowing = value; break;
-            case Stats.BeatCampaignWithOneArm: BeatCampaignWithOneArm = value; break;
-            case Stats.BeatCampaignWithNoDrops: BeatCampaignWithNoDrops = value; break;
+            case Stats.TotalGamesPlayed: return ref TotalGamesPlayed;
+            case Stats.TotalKillCount: return ref TotalKillCount;
+            case Stats.TotalNumWins: return ref TotalNumWins;
+            case Stats.TotalNumLosses: return ref TotalNumLosses;
+            case Stats.CashAmount: return ref CashAmount;
+            case Stats.DeathCount: return ref DeathCount;
+            case Stats.SledgeKillCount: return ref SledgeKillCount;
+            case Stats.KatanaKillCount: return ref KatanaKillCount;
+            case Stats.C4KillCount: return ref C4KillCount;
+            case Stats.DeflectEnemyCount: return ref DeflectEnemyCount;
+            case Stats.ShootingKillCount: return ref ShootingKillCount;
+            case Stats.BatKillCount: return ref BatKillCount;
+            case Stats.RainbowRoadCount: return ref RainbowRoadCount;
+            case Stats.RidgeRampage: return ref RidgeRampageCount;
+            case Stats.ThunderSnow: return ref ThunderSnowCount;
+            case Stats.RoofTops: return ref ImminentDeathCount;
+            case Stats.DevilBridge: return ref DevilBridgeCount;
+            case Stats.RagingPlateaus: return ref RagingPlateauCount;
+            case Stats.DevilsCave: return ref DevilsCaveCount;
+            case Stats.AmericasRuins: return ref AmericasRuinsCount;
+            case Stats.RagingPlateausQuickRaceGold: return ref RagingPlateauQRGoldCount;
+            case Stats.DesertDashQuickRaceGold: return ref DesertDashQRGoldCount;
+            case Stats.BoomTrucksQuickRaceGold: return ref BoomTrucksQRGoldCount;
+            case Stats.WinterSupportQuickRaceGold: return ref WinterSupportQRGoldCount;
+            case Stats.RooftopsRunQuickRaceGold: return ref RooftopsRunQRGoldCount;
+            case Stats.RidgeRampageQuickRaceGold: return ref RidgeRampageQRGoldCount;
+            case Stats.DevilsBridgeDerbyQuickRaceGold: return ref DevilsBridgeDerbyQRGoldCount;
+            case Stats.IceCopsQuickRaceGold: return ref IceCopsQRGoldCount;
+            case Stats.DangerZoneQuickRaceGold: return ref DangerZoneQRGoldCount;
+            case Stats.AmericasRuinsQuickRaceGold: return ref AmericasRuinsQRGoldCount;
+            case Stats.PhantomWheelsQuickRaceGold: return ref PhantomWheelsQRGoldCount;
+            case Stats.ImminentDeathQuickRaceGold: return ref ImminentDeathQRGoldCount;
+            case Stats.ApocalypseNowQuickRaceGold: return ref ApocalypseNowQRGoldCount;
+            case Stats.DesertAllianceQuickRaceGold: return ref DesertAllianceQRGoldCount;
+            case Stats.TotalCampaignPlusNumWins: return ref TotalCampaignPlusNumWins;
+            case Stats.BeatCampaignWithVanilla0: return ref BeatCampaignWithVanilla0Count;
+            case Stats.BeatCampaignWithVanilla1: return ref BeatCampaignWithVanilla1Count;
+            case Stats.BeatCampaignWithVanilla2: return ref BeatCampaignWithVanilla2Count;
+            case Stats.BeatCampaignWithVanilla3: return ref BeatCampaignWithVanilla3Count;
+            case Stats.BeatCampaignWithNoGuns: return ref BeatCampaignWithNoGunsCount;
+            case Stats.BeatCampaignWithOnlyGuns: return ref BeatCampaignWithOnlyGunsCount;
+            case Stats.BeatCampaignWithInfiniteJumpAndNitro: return ref BeatCampaignWithInfiniteJumpAndNitroCount;
+            case Stats.BeatCampaignWithNoSkillTree: return ref BeatCampaignWithNoSkillTreeCount;
+            case Stats.BeatCampaignWithStunMan: return ref BeatCampaignWithStunManCount;
+            case Stats.BeatCampaignWithNoHealthGain: return ref BeatCampaignWithNoHealthGainCount;
+            case Stats.BeatCampaignWithNoHealth: return ref BeatCampaignWithNoHealthCount;
+            case Stats.BeatCampaignWithShovelKnight: return ref BeatCampaignWithShovelKnight;
+            case Stats.BeatCampaignWithHalloween: return ref BeatCampaignWithHalloween;
+            case Stats.BeatCampaignWithSanta: return ref BeatCampaignWithSanta;
+            case Stats.BeatCampaignWithOneHealthGrowing: return ref BeatCampaignWithOneHealthGrowing;
+            case Stats.BeatCampaignWithOneArm: return ref BeatCampaignWithOneArm;
+            case Stats.BeatCampaignWithNoDrops: return ref BeatCampaignWithNoDrops;
+            default: throw new System.ArgumentOutOfRangeException("stat", stat, null);
         }
     }
 

@@ -85,7 +85,7 @@ public class GUINavButton : GUIInteractable, IResetable
 
 		name = "Inactive " + originalName;
 		onClick = null;
-		guiAnimator.GoToState(GUIAnimator.State.Hide, unregisterCallbacks: true);
+		guiAnimator.GoToState(GUIAnimator.State.Hide);
 
 		gameObject.SetActive(false);
 	}

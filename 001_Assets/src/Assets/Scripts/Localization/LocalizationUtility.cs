@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public static class LocalizationUtility
 {
-	public static string GetOrdinal(int number)
+	public static string GetOrdinal(this int number)
 	{
 		string term = string.Format("Misc/Ordinal/Ordinal{0:00}", number);
 		return ScriptLocalization.Get(term);

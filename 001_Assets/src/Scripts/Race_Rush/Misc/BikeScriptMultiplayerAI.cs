@@ -277,7 +277,7 @@ public class BikeScriptMultiplayerAI : MonoBehaviour
 		if (!(num <= 0f) && (!(Mathf.Abs(thisBikeForwardSpeed) < 4f) || allowReverse))
 		{
 			associatedBike.wheelColliderRear.motorTorque = num * -6000f;
-			if (associatedBike.RearWheelState == RRBike.WheelState.ContactingTrack || allowReverse)
+			if (associatedBike.RearWheelState != RRBike.WheelStates.IN_AIR || allowReverse)
 			{
 				associatedBike.wheelColliderFront.motorTorque = num * -6000f;
 			}
@@ -650,7 +650,7 @@ public class BikeScriptMultiplayerAI : MonoBehaviour
 					}
 					else
 					{
-						vector = (0f - rRBike.bikeTransformForward) * blackHoleAttractionMultiplier * num2;
+						vector = -rRBike.bikeTransformForward * blackHoleAttractionMultiplier * num2;
 						if (thisBikeForwardSpeed > 30f && thisBikeForwardSpeed < rRBike.ForwardSpeed * 0.97f)
 						{
 							float num4 = 1f;

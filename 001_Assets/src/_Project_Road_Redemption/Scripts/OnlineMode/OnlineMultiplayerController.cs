@@ -317,7 +317,7 @@ public class OnlineMultiplayerController : MonoBehaviour
 		if (multiplayerRiders.Count == 0) { return; }
 
 		// The join menu sends its rider slider value plus one
-		OnlineRiderAllTeams riderForAllTeams = multiplayerRiders[Mathf.Clamp(riderChoice - 1, 0, multiplayerRiders.Count - 1)];
+		GarageDataContainer.OnlineRiderAllTeams riderForAllTeams = multiplayerRiders[Mathf.Clamp(riderChoice - 1, 0, multiplayerRiders.Count - 1)];
 		OnlineRider chosenRider = team == MultiplayerTeam.BLUE_TEAM ? riderForAllTeams.BlueRider : riderForAllTeams.RedRider;
 
 		actor.riderVariantsPrefabs = new RRRiderAttributes[] { chosenRider.RiderPrefab };
@@ -330,7 +330,7 @@ public class OnlineMultiplayerController : MonoBehaviour
 
 	public ObscuredInt GetIndexOfWeaponForOnline(string weaponName)
 	{
-		List<WeaponBase> allWeapons = RROverseer.Instance.GeneralData.AllWeapons;
+		System.Collections.ObjectModel.ReadOnlyCollection<WeaponBase> allWeapons = RROverseer.Instance.GeneralData.AllWeapons;
 		for (int i = 0; i < allWeapons.Count; i++)
 		{
 			if (allWeapons[i].WeaponName == weaponName) { return i; }

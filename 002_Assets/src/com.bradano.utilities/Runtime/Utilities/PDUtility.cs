@@ -16,7 +16,7 @@ namespace BradaNo.Tools
 			return value.NullSafeToString();
 		}
 
-		public static string GetMemberName<T>(Expression<Func<T>> expression)
+		public static string GetMemberName<T>(this Expression<Func<T>> expression)
 		{
 			if (expression.Body is MemberExpression memberExpression)
 			{

@@ -264,7 +264,7 @@ public class RRTrafficManager : RRSceneManagerBase<RRTrafficManager>
                 instantiatedCar.transform.SetParent(VehicleContainer);
                 // setup the cars
                 RRCar currentCarData = instantiatedCar.GetComponent<RRCar>();
-                currentCarData.RRInitializeCar();
+                currentCarData.RRInitializeCar(null);
                 currentCarData.RRInitializeCarForScene();
                 // add them to list
                 pooledCars.Add(currentCarData);

@@ -11,12 +11,6 @@ using BradaNo.Tools;
 [Serializable]
 public class RoadPlacement
 {
-    public struct WorldPlacement
-    {
-        public Vector3 position;
-        public Quaternion rotation;
-    }
-
     [NonSerialized]
     public RoadData targetRoad;
     public string roadGUID;

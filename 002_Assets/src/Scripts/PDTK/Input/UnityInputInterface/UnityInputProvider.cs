@@ -83,6 +83,42 @@ namespace BradaNo.Tools.Input.Unity
 
 
 
+		/// <summary>
+		/// Finds the first key pressed this frame, or else an allowed axis pushed past half way on any joystick, as a binding
+		/// without its action. A key may go on to be double tapped; an axis may not.
+		/// </summary>
+		public static bool Poll( Axis.Type[] allowedAxes, bool allowMouseButtons, out InputBinding binding, out bool wasDoubleTap )
+		{
+			for( KeyCode keyCode = KeyCode.Backspace; keyCode <= KeyCode.Joystick4Button19; keyCode++ )
+			{
+				bool isMouseButton = keyCode >= KeyCode.Mouse0 && keyCode <= KeyCode.Mouse6;
+				if( ( allowMouseButtons || !isMouseButton ) && UnityEngine.Input.GetKeyDown( keyCode ) )
+				{
+					binding = new InputBinding( null, InputUtility.ToAnyJoystickKey( keyCode ) );
+					wasDoubleTap = true;
+					return true;
+				}
+			}
+			for( int joystickNumber = 0; joystickNumber < 4; joystickNumber++ )
+			{
+				foreach( Axis.Type axisType in allowedAxes )
+				{
+					float value = UnityEngine.Input.GetAxis( InputUtility.GetAxisName( axisType, joystickNumber ) );
+					if( Mathf.Abs( value ) > 0.5f )
+					{
+						binding = new InputBinding( null, axisType, invert: value < 0 );
+						wasDoubleTap = false;
+						return true;
+					}
+				}
+			}
+			binding = new InputBinding();
+			wasDoubleTap = false;
+			return false;
+		}
+
+
+
 		protected override IButton CreateButtonWithBinding( InputBinding binding, InputActionDescription description )
 		{
 			if( !binding.IsValid )

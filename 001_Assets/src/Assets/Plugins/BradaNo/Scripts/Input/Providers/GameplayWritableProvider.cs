@@ -88,6 +88,17 @@ namespace DallaLia
 			}
 		}
 
+		// Bindings - a writable input is written, never bound
+		protected override IButton CreateButtonWithBinding( InputBinding binding, InputActionDescription description )
+		{
+			return new ButtonWritable();
+		}
+
+		protected override IAxis CreateAxisWithBinding( InputBinding binding, InputActionDescription description )
+		{
+			return new AxisWritable();
+		}
+
 		// IsConnected - always connected
 		public override bool			IsConnected
 		{

@@ -13,7 +13,7 @@ public class PlaythroughResultsMenu : GUIMenu {
 	[Header("Localized Strings")]
 	[SerializeField] private LocalizedString winText;
 	[SerializeField] private LocalizedString diedText;
-	[SerializeField] private LocalizedString defaultText = null;
+	[SerializeField] private LocalizedString defaultText;
 
 	[SerializeField][HideInInspector] private List<GUIPlaythroughResultEntry> instantiatedEntries = null;
 	public bool isShowing = false;

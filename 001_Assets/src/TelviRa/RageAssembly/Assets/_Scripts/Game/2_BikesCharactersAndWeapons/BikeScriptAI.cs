@@ -368,7 +368,7 @@ public class BikeScriptAI : MonoBehaviour {
                     return;
                 }
                 associatedBike.wheelColliderRear.motorTorque = (largestBrakeReverseValueFromController * -MaxAISlowDownTorque);
-                if ( associatedBike.RearWheelState == RRBike.ChosenWheelState.FullHandBrake ||allowReverse ) {
+                if ( associatedBike.RearWheelState != RRBike.WheelStates.IN_AIR ||allowReverse ) {
                     associatedBike.wheelColliderFront.motorTorque = (largestBrakeReverseValueFromController * -MaxAISlowDownTorque);
                 } else {
                     associatedBike.wheelColliderFront.motorTorque = 0;

@@ -37,8 +37,8 @@ public abstract class WeaponBase : MonoBehaviour {
 
 	public Sprite HUDIconSelected;
 	public Sprite HUDIconUnselected;
-	public Sprite lockedSprite;
-	public Sprite multiplayerSprite;
+	public SpriteReference lockedSprite;
+	public SpriteReference multiplayerSprite;
 
 	[Tooltip ( "Plays when this weapon gets selected" )]
 	public AudioSource WeaponSelectAudioSource;

@@ -28,7 +28,7 @@ public static class RRUtility
         return strBuilder.ToString();
     }
 
-    public static string SecondsToGUIString_Hundreths(float timeInSeconds)
+    public static string SecondsToGUIString_Hundreths(this float timeInSeconds)
     {
         int leftOveSeconds = Mathf.FloorToInt(timeInSeconds / 60);
         int minutes = Mathf.FloorToInt(timeInSeconds % 60);
