@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 [NetworkSettings(channel = 1, sendInterval = 0.033f)]
-public class Player_SyncPosition : RRNetworkBehaviour
+public partial class Player_SyncPosition : RRNetworkBehaviour
 {
     [SyncVar]
     public Vector3 syncPosition;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using CodeStage.AntiCheat.ObscuredTypes;
 
-public class OnlineStats : NetworkBehaviour
+public partial class OnlineStats : NetworkBehaviour
 {
     public MultiplayerActorController associatedMACScript;
 

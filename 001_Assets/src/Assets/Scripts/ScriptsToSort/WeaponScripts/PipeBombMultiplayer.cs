@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 
-public class PipeBombMultiplayer : RRNetworkBehaviour {
+public partial class PipeBombMultiplayer : RRNetworkBehaviour {
 
     [SyncVar]
     Vector3 syncPosition;

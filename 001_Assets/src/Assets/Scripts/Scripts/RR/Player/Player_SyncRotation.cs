@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Networking;
 [NetworkSettings(channel = 3, sendInterval = 0.033f)]
-public class Player_SyncRotation : NetworkBehaviour
+public partial class Player_SyncRotation : NetworkBehaviour
 {
 	public MultiplayerActorController myMultiplayerActorControllerScript;
 	[SyncVar]
