@@ -1,6 +1,10 @@
 // Unity's loader, the plain way: a scene's or prefab's serialized fields are never left empty. An empty serialized
-// field of a component type gets that component on a child object (once per type in a tree, so cycles end);
-// empty strings, arrays, lists and serializable classes are made empty, as Unity's deserializer makes them.
+// field of a component type gets that component on a child object (a GameObject or Transform field, an empty child); a type already on the way down from the tree's
+// root is not made again (so cycles end), nor is a manager or a GUI popup already in the tree (a scene holds one of
+// each). A data asset type gets one asset of that type, and art, sound and other assets a blank placeholder; a data
+// asset's reference to a prefab gets an inactive object holding that component. Empty strings, arrays, lists and serializable classes are made
+// empty, as Unity's deserializer makes them. Create the tree inactive and activate it once filled, so that Awake and
+// OnEnable come after the fields are set.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -19,6 +23,53 @@ namespace Host
             return component;
         }
 
+        private static readonly Dictionary<Type, Object> assets = new Dictionary<Type, Object>();
+
+        /* A data asset of the type, loaded once: its fields filled, then its Awake and OnEnable sent. */
+        public static T Asset<T>() where T : Object
+        {
+            return (T)Asset(typeof(T));
+        }
+
+        private static Object Asset(Type type)
+        {
+            Object asset;
+            if (!assets.TryGetValue(type, out asset) || asset == null)
+            {
+                asset = (Object)Activator.CreateInstance(type, true);
+                asset.name = type.Name;
+                assets[type] = asset;
+                if (!(asset is ScriptableObject))
+                {
+                    return asset;
+                }
+                FillObject(asset, null, new Dictionary<Type, Component>(), new List<Component>(), 0);
+                foreach (string message in new[] { "Awake", "OnEnable" })
+                {
+                    type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(asset, null);
+                }
+            }
+            return asset;
+        }
+
+        private static readonly Dictionary<Type, Component> prefabs = new Dictionary<Type, Component>();
+
+        /* A data asset's reference to a prefab: an inactive object, kept across scenes, holding the component. */
+        private static Component Prefab(Type type)
+        {
+            Component prefab;
+            if (!prefabs.TryGetValue(type, out prefab) || prefab == null)
+            {
+                GameObject go = new GameObject(type.Name);
+                go.SetActive(false);
+                Object.DontDestroyOnLoad(go);
+                prefab = go.AddComponent(type);
+                prefabs[type] = prefab;
+                Fill(prefab);
+            }
+            return prefab;
+        }
+
         public static void Fill(Component component)
         {
             Dictionary<Type, Component> tree = new Dictionary<Type, Component>();
@@ -29,16 +80,16 @@ namespace Host
                     tree[c.GetType()] = c;
                 }
             }
-            FillObject(component, component.gameObject, tree, 0);
+            FillObject(component, component.gameObject, tree, new List<Component> { component }, 0);
         }
 
-        private static void FillObject(object target, GameObject owner, Dictionary<Type, Component> tree, int depth)
+        private static void FillObject(object target, GameObject owner, Dictionary<Type, Component> tree, List<Component> path, int depth)
         {
             if (depth > 8)
             {
                 return;
             }
-            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -46,7 +97,7 @@ namespace Host
                     {
                         continue;
                     }
-                    object value = Make(f.FieldType, f.Name, owner, tree, depth);
+                    object value = Make(f.FieldType, f.Name, owner, tree, path, depth);
                     if (value != null)
                     {
                         f.SetValue(target, value);
@@ -65,7 +116,23 @@ namespace Host
             return value == null || (value is Object && (Object)value == null);
         }
 
-        private static object Make(Type type, string name, GameObject owner, Dictionary<Type, Component> tree, int depth)
+        private static bool IsOneInAScene(Type type)
+        {
+            if (typeof(GUIPopup).IsAssignableFrom(type))
+            {
+                return true;
+            }
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(BradaNo.Tools.Manager<>))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        private static object Make(Type type, string name, GameObject owner, Dictionary<Type, Component> tree, List<Component> path, int depth)
         {
             if (type == typeof(string))
             {
@@ -79,28 +146,51 @@ namespace Host
             {
                 return Activator.CreateInstance(type);
             }
-            if (typeof(Component).IsAssignableFrom(type))
+            if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject) && !type.IsAbstract && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
             {
-                if (type.IsAbstract || type == typeof(Transform) || type == typeof(Component))
+                return Asset(type);
+            }
+            if ((type == typeof(GameObject) || type == typeof(Transform)) && owner != null)
+            {
+                GameObject empty = new GameObject(name);
+                empty.transform.SetParent(owner.transform, false);
+                return type == typeof(GameObject) ? (object)empty : empty.transform;
+            }
+            if (typeof(Component).IsAssignableFrom(type) && owner == null)
+            {
+                return type.IsAbstract ? null : Prefab(type);
+            }
+            if (typeof(Component).IsAssignableFrom(type) && owner != null)
+            {
+                if (type.IsAbstract || type == typeof(Component))
                 {
                     return null;
                 }
-                Component existing;
-                if (tree.TryGetValue(type, out existing))
+                Component existing = path.Find(c => type.IsInstanceOfType(c));
+                if (existing == null && IsOneInAScene(type))
+                {
+                    tree.TryGetValue(type, out existing);
+                }
+                if (existing != null)
                 {
                     return existing;
                 }
                 GameObject child = new GameObject(name);
                 child.transform.SetParent(owner.transform, false);
                 Component made = child.AddComponent(type);
-                tree[type] = made;
-                FillObject(made, child, tree, depth + 1);
+                if (!tree.ContainsKey(type))
+                {
+                    tree[type] = made;
+                }
+                path.Add(made);
+                FillObject(made, child, tree, path, depth + 1);
+                path.RemoveAt(path.Count - 1);
                 return made;
             }
             if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
             {
                 object made = Activator.CreateInstance(type);
-                FillObject(made, owner, tree, depth + 1);
+                FillObject(made, owner, tree, path, depth + 1);
                 return made;
             }
             return null;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Debug: writes the log to the console.
+// Stand-in for Unity's UnityEngine.Debug: writes the log to the standard error stream (the player's log).
 using System;
 
 namespace UnityEngine
@@ -45,7 +45,7 @@ namespace UnityEngine
         private static void Write(string level, object message, Object context)
         {
             string where = ReferenceEquals(context, null) ? string.Empty : " [" + context.name + "]";
-            Console.WriteLine("{0}: {1}{2}", level, message, where);
+            Console.Error.WriteLine("{0}: {1}{2}", level, message, where);
             LogType type = level == "Log" ? LogType.Log : level == "Warning" ? LogType.Warning : level == "Error" ? LogType.Error : LogType.Exception;
             Application.RaiseLog(Convert.ToString(message), Environment.StackTrace, type);
         }

@@ -208,19 +208,27 @@ namespace UnityEngine
             return clone;
         }
 
-        /* Copies each field declared below the engine's core classes; references inside the copied tree are remapped. */
+        /* Copies the serialized fields declared below the engine's core classes (a script's public or [SerializeField] ones;
+           all but [NonSerialized] ones of the engine's and plug-ins' own classes, whose state Unity keeps natively);
+           references inside the copied tree are remapped. */
         private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
             for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsNotSerialized)
+                    if (!f.IsNotSerialized && (!IsScript(t) || (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))))
                     {
                         f.SetValue(to, CopyValue(f.GetValue(from), map));
                     }
                 }
             }
+        }
+
+        private static bool IsScript(Type t)
+        {
+            string assembly = t.Assembly.GetName().Name;
+            return assembly.StartsWith("Assembly-CSharp", StringComparison.Ordinal);
         }
 
         private static object CopyValue(object value, Dictionary<Object, Object> map)

@@ -69,7 +69,7 @@ namespace BradaNo.Tools.Input.Unity
 			}
 			else
 			{
-				for( KeyCode keyCode = KeyCode.Joystick1Button0; keyCode < KeyCode.Joystick1Button19 + 1; keyCode++ )
+				for( KeyCode keyCode = KeyCode.JoystickButton0; keyCode < KeyCode.JoystickButton19 + 1; keyCode++ )
 				{
 					KeyCode joystickKeyCode = InputUtility.ToSpecificJoystickKey( keyCode, joystickNumber.Value );
 					if( UnityEngine.Input.GetKeyDown( joystickKeyCode ) )

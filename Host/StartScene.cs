@@ -1,0 +1,118 @@
+// What the game's scenes hold that its code looks up, built the way Unity would load them: the start scene
+// ("Opening Splash") holds the overseer with its data, components and session managers (the GUI with every popup and
+// overlay); the main menu scene holds the camera manager with its camera. Other scenes are empty.
+using System;
+using System.Reflection;
+using BradaNo.Tools;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    public static class StartScene
+    {
+        public static RROverseer Build()
+        {
+            SceneManager.scenesInBuild.Clear();
+            foreach (RRScene scene in RRSceneExtensions.KnownScenes)
+            {
+                SceneManager.scenesInBuild.Add(scene.GetName());
+            }
+            SceneManager.scenesInBuild.Remove(RRScene.OpeningSplash.GetName());
+            SceneManager.scenesInBuild.Insert(0, RRScene.OpeningSplash.GetName());
+            SceneManager.sceneBuilder = BuildScene;
+
+            GameObject root = new GameObject("RROverseer");
+            root.SetActive(false);
+            RROverseer overseer = SceneLoader.Add<RROverseer>(root);
+            GUIManager guiManager = root.GetComponentInChildren<GUIManager>(true);
+            SetField(guiManager, "allPopups", root.GetComponentsInChildren<GUIPopup>(true));
+            SetField(guiManager, "allOverlays", root.GetComponentsInChildren<GUIOverlay>(true));
+            AddDefaultTextStyle(overseer.TextStyleData);
+            AddStarterWeapon(overseer);
+            SplashScreenControl splash = root.GetComponentInChildren<SplashScreenControl>(true);
+            GameObject logo = new GameObject("Studio Logo");
+            logo.transform.SetParent(splash.transform, false);
+            ((System.Collections.Generic.List<UIPanel>)GetField(splash, "SplashScreens")).Add(logo.AddComponent<UIPanel>());
+            SetField(splash, "ScreenDisplayDuration", 2f);
+            SetField(splash, "FadeDuration", 0.5f);
+            LayOutMenus(root);
+            foreach (GUIReadonlyBindingDisplay display in root.GetComponentsInChildren<GUIReadonlyBindingDisplay>(true))
+            {
+                ((UIGrid)GetField(display, "grid")).maxPerLine = 4;
+            }
+            root.SetActive(true);
+            return overseer;
+        }
+
+        /* Each menu's buttons stand one under the other, in the order the menu names them. */
+        private static void LayOutMenus(GameObject root)
+        {
+            foreach (GUIPopup popup in root.GetComponentsInChildren<GUIPopup>(true))
+            {
+                int row = 0;
+                foreach (GUIInteractable button in popup.GetComponentsInChildren<GUIInteractable>(true))
+                {
+                    if (button.GetComponentInParent<GUIPopup>(true) != popup)
+                    {
+                        continue;
+                    }
+                    button.transform.position = popup.transform.position + new Vector3(0f, -60f * row++, 0f);
+                    if (button.selectionCollider != null)
+                    {
+                        button.selectionCollider.transform.position = button.transform.position;
+                        button.selectionCollider.size = new Vector3(200f, 40f, 1f);
+                    }
+                }
+            }
+        }
+
+        /* One rifle, free to pick online, that the rifle and shotgun groups hold. */
+        private static void AddStarterWeapon(RROverseer overseer)
+        {
+            GameObject prefab = new GameObject("Rifle");
+            prefab.SetActive(false);
+            UnityEngine.Object.DontDestroyOnLoad(prefab);
+            RayTraceProjectileWeapon rifle = SceneLoader.Add<RayTraceProjectileWeapon>(prefab);
+            SceneLoader.Add<PlayerRaytraceGunWeaponCombatController>(prefab);
+            rifle.WeaponName = "Rifle";
+            overseer.GeneralData.rifleWeaponGroup.weaponsInGroup = new WeaponBase[] { rifle };
+            overseer.GeneralData.shotgunWeaponGroup.weaponsInGroup = new WeaponBase[] { rifle };
+            OnlineWeapon online = new OnlineWeapon();
+            SetField(online, "weaponPrefab", rifle);
+            SetField(online, "lockCondition", SceneLoader.Asset<LockPlayerLevel>());
+            ((System.Collections.Generic.List<OnlineWeapon>)GetField(overseer.GarageData, "multiplayerWeapons")).Add(online);
+        }
+
+        /* The text style of labels with a style of their own ("Unique"): the default font for English. */
+        private static void AddDefaultTextStyle(BradaNo.Tools.NGUI.TextStylesContainer styles)
+        {
+            BradaNo.Tools.NGUI.TextStyle style = new BradaNo.Tools.NGUI.TextStyle { name = BradaNo.Tools.NGUI.GUITextState.Unique };
+            BradaNo.Tools.NGUI.FontLanguageMapping english = new BradaNo.Tools.NGUI.FontLanguageMapping { Language = BradaNo.Tools.NGUI.Language.English };
+            english.font.value = SceneLoader.Asset<UIFont>();
+            style.fonts.Add(english);
+            styles.styles.Add(style);
+        }
+
+        private static void BuildScene(string sceneName)
+        {
+            if (sceneName == RRScene.MainMenu.GetName())
+            {
+                GameObject cameras = new GameObject("Cameras");
+                cameras.SetActive(false);
+                SceneLoader.Add<RRCameraManager>(cameras);
+                cameras.SetActive(true);
+            }
+        }
+
+        private static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        private static object GetField(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+    }
+}
