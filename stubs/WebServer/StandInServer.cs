@@ -5,6 +5,8 @@
 //   GetRiderNamesFromServer.php  the rider names for owners of the game: ownership can't be verified here, so it always
 //                                answers UNABLE_TO_VERIFY_RR_OWNERSHIP
 //   roadRedemptionDebugUpload.php  a crash report (POST): the body is kept in data/uploads/; answers UPLOADED
+//   FindServer.php               the game servers that are up: the text of data/servers.txt, one server a line
+//                                ("ipAddress port numberOfPlayers maxNumberOfPlayers"), whatever the query asks
 // Endpoints are matched by their file name, whatever folder the address names.
 using System;
 using System.IO;
@@ -66,6 +68,8 @@ namespace WebServer
                 case "ServerJoinLog.php":
                     File.AppendAllText(Path.Combine(dataFolder, "serverjoins.log"), request.Url.Query.TrimStart('?') + Environment.NewLine);
                     return "LOGGED";
+                case "FindServer.php":
+                    return File.ReadAllText(Path.Combine(dataFolder, "servers.txt"));
                 case "GetRiderNamesFromServer.php":
                     return "UNABLE_TO_VERIFY_RR_OWNERSHIP";
                 case "roadRedemptionDebugUpload.php":
