@@ -127,7 +127,15 @@ namespace UnityEngine.Networking
                 {
                     if (invoker.type.IsInstanceOfType(behaviour))
                     {
-                        invoker.call(behaviour, reader);
+                        // As in Unity, an exception in one handler is logged and the next messages are still handled.
+                        try
+                        {
+                            invoker.call(behaviour, reader);
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogException(e, behaviour);
+                        }
                         return true;
                     }
                 }

@@ -48,6 +48,8 @@ namespace UnityEngine.Networking
             runningConfig = config;
             NetworkServer.Listen(this);
             OnStartServer();
+            // As Unity's manager does when no online scene is to be loaded: the scene's network objects are spawned.
+            NetworkServer.SpawnObjects();
             return true;
         }
 

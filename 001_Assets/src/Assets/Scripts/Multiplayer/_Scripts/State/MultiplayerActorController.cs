@@ -176,6 +176,7 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 		{
 			OnlineMultiplayerController.Instance.localActorOnThisComputer = associatedActor;
 			OnlineMultiplayerController.Instance.localActorOnThisComputerMultiplayerActorControllerScript = this;
+			OnlineMultiplayerController.Instance.localPlayerHasBeenSetUp = true;
 			CallCmdTellServerMySteamUsername(SteamManager.IsInitialized ? SteamFriends.GetPersonaName() : "Player");
 		}
 		actorHasBeenSetup = true;

@@ -1,0 +1,85 @@
+using System.Reflection;
+using Host;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+
+namespace Tests.Online
+{
+    /* An online scene as it would hold its session objects: the controller, the network functions object, the chat and the
+       network manager, with a player prefab (network identity, actor, multiplayer actor controller, online stats). */
+    public sealed class OnlineSession
+    {
+        public readonly OnlineMultiplayerController Controller;
+        public readonly MultiplayerNetworkFunctions Functions;
+        public readonly OnlineChat Chat;
+        public readonly NetworkManager_Custom Manager;
+
+        public OnlineSession()
+        {
+            GameObject scene = new GameObject("OnlineScene");
+            scene.SetActive(false);
+            Controller = scene.AddComponent<OnlineMultiplayerController>();
+            Controller.raceStartPositions = new OnlineMultiplayerController.RaceStartPositions
+            {
+                raceStartPosition = Child(scene, "RaceStart").transform,
+                redTeamStartPositions = new[] { Child(scene, "Red0").transform, Child(scene, "Red1").transform },
+                blueTeamStartPositions = new[] { Child(scene, "Blue0").transform, Child(scene, "Blue1").transform }
+            };
+            Functions = Child(scene, "NetworkFunctions").AddComponent<MultiplayerNetworkFunctions>();
+            Chat = SceneLoader.Add<OnlineChat>(Child(scene, "Chat"));
+            GameObject prefabs = Child(scene, "Prefabs");
+            prefabs.SetActive(false);
+            Chat.myTextPrefab = Child(prefabs, "ChatLine");
+            Chat.myTextPrefab.AddComponent<Text>();
+            Manager = Child(scene, "NetworkManager").AddComponent<NetworkManager_Custom>();
+            Manager.playerPrefab = PlayerPrefab(prefabs);
+            scene.SetActive(true);
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        // The actor's bike is made by its initialization (RRActor.AttemptRRInitializeParticipant); here it is given as made.
+        private static GameObject PlayerPrefab(GameObject prefabs)
+        {
+            GameObject player = Child(prefabs, "OnlinePlayer");
+            player.AddComponent<NetworkIdentity>();
+            RRActor actor = player.AddComponent<RRActor>();
+            RRBike bike = Child(player, "Bike").AddComponent<RRBike>();
+            typeof(RRActor).GetProperty("Bike").GetSetMethod(true).Invoke(actor, new object[] { bike });
+            player.AddComponent<OnlineStats>();
+            player.AddComponent<MultiplayerActorController>();
+            return player;
+        }
+
+        /* Starts the host (the host's own player joins) and runs its first frames. */
+        public MultiplayerActorController StartHost()
+        {
+            Manager.StartupHost();
+            Frames(10);
+            return Controller.localActorOnThisComputerMultiplayerActorControllerScript;
+        }
+
+        /* A player who joined from another computer, as the server spawns it. */
+        public MultiplayerActorController RemotePlayer()
+        {
+            GameObject player = Object.Instantiate(Manager.playerPrefab);
+            NetworkServer.Spawn(player);
+            Frames(1);
+            return player.GetComponent<MultiplayerActorController>();
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                EngineLoop.Frame(1f / 60f);
+            }
+        }
+    }
+}
