@@ -17,6 +17,11 @@ namespace Tests.Online
 
         public OnlineSession()
         {
+            // The network stand-in is static: the last test's host stops (as leaving its scene would)
+            if (NetworkManager.singleton != null || NetworkServer.active)
+            {
+                NetworkManager.singleton.StopHost();
+            }
             GameObject scene = new GameObject("OnlineScene");
             scene.SetActive(false);
             Controller = scene.AddComponent<OnlineMultiplayerController>();
@@ -53,7 +58,13 @@ namespace Tests.Online
             RRBike bike = Child(player, "Bike").AddComponent<RRBike>();
             typeof(RRActor).GetProperty("Bike").GetSetMethod(true).Invoke(actor, new object[] { bike });
             player.AddComponent<OnlineStats>();
+            Player_SyncPosition syncPosition = player.AddComponent<Player_SyncPosition>();
             player.AddComponent<MultiplayerActorController>();
+            // The trigger box that rides with the bike (what finish lines and other riders' boxes meet)
+            GameObject triggerBox = Child(bike.gameObject, "TriggerBox");
+            triggerBox.AddComponent<BoxCollider>().isTrigger = true;
+            triggerBox.AddComponent<Rigidbody>().isKinematic = true;
+            triggerBox.AddComponent<MultiplayerTriggerBox>().myPlayer_SyncPositionScript = syncPosition;
             return player;
         }
 
@@ -72,6 +83,15 @@ namespace Tests.Online
             NetworkServer.Spawn(player);
             Frames(1);
             return player.GetComponent<MultiplayerActorController>();
+        }
+
+        /* Runs the server's clock until the round's countdown is over and the race is on. */
+        public void UntilRaceIsOn()
+        {
+            for (int i = 0; i < 600 && Controller.currentMode != OnlineMultiplayerController.CurrentMode.DURING_RACE; i++)
+            {
+                Frames(1);
+            }
         }
 
         public static void Frames(int count)

@@ -1,0 +1,55 @@
+using Tests.Toolkit;
+using UnityEngine.Networking;
+using Xunit;
+
+namespace Tests.Online
+{
+    /* A rider calls a vote to kick a teammate (a command); teammates vote (commands); a majority kicks (an RPC to the kicked rider,
+       whose computer leaves the game). The kicked rider here is the host's own player, so its side of the kick runs here. */
+    public class KickVoteTests : EngineTest
+    {
+        private readonly OnlineSession session;
+        private readonly MultiplayerActorController me;
+        private readonly MultiplayerActorController caller;
+        private readonly MultiplayerActorController voter;
+
+        public KickVoteTests()
+        {
+            session = new OnlineSession();
+            me = session.StartHost();
+            caller = session.RemotePlayer();
+            voter = session.RemotePlayer();
+            OnlineMultiplayerController.wasJustKickedFromOnlineGame = false;
+        }
+
+        [Fact]
+        public void MajorityOfTheTeamKicksThePlayer()
+        {
+            caller.CallCmdStartKickPlayerVote(me.netId, caller.netId);
+            Assert.False(OnlineMultiplayerController.wasJustKickedFromOnlineGame); // one yes of the two needed
+            voter.CallCmdTellServerMyVote(true);
+            OnlineSession.Frames(2);
+
+            Assert.True(OnlineMultiplayerController.wasJustKickedFromOnlineGame);
+            Assert.Equal(OnlineMultiplayerController.ReasonsForKickByServer.VOTED_KICK, OnlineMultiplayerController.reasonForLastKickFromServer);
+            Assert.False(NetworkServer.active); // the kicked host left: its server stopped
+        }
+
+        [Fact]
+        public void NoVotesOrAnExpiredVoteDoNotKick()
+        {
+            caller.CallCmdStartKickPlayerVote(me.netId, caller.netId);
+            voter.CallCmdTellServerMyVote(false);
+            caller.CallCmdTellServerMyVote(true); // a second vote of the same rider is not counted
+            OnlineSession.Frames(2);
+            Assert.False(OnlineMultiplayerController.wasJustKickedFromOnlineGame);
+
+            caller.CallCmdStartKickPlayerVote(me.netId, caller.netId); // the vote is still running: not restarted
+            OnlineSession.Frames((int)(session.Controller.secondsAKickVoteLasts * 60) + 10);
+            voter.CallCmdTellServerMyVote(true);
+            OnlineSession.Frames(2);
+
+            Assert.False(OnlineMultiplayerController.wasJustKickedFromOnlineGame);
+        }
+    }
+}
