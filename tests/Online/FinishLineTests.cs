@@ -52,6 +52,25 @@ namespace Tests.Online
         }
 
         [Fact]
+        public void NextRoundStartsAfterTheResultsWithPointsCarriedAndTeamChangesMade()
+        {
+            MultiplayerActorController opponent = Rider(Side.BLUE_TEAM);
+            opponent.CallCmdTellServerIWantToChangeTeamAtEndOfRace();
+            session.UntilRaceIsOn();
+            Cross(me);
+            Cross(opponent);
+
+            OnlineSession.Frames(60 * session.Controller.secondsOfResultsAfterRace + 30);
+
+            Assert.Equal(OnlineMultiplayerController.CurrentMode.START_OF_RACE, session.Controller.currentMode);
+            Assert.Equal(new[] { 2, 1 }, new[] { me.syncCumulativePoints, opponent.syncCumulativePoints });
+            Assert.False(me.syncFinishedRace);
+            Assert.Equal(0, me.syncRacePositionPoints);
+            Assert.Equal((int)Side.RED_TEAM, opponent.syncMyTeamInt);
+            Assert.Equal(1, session.Functions.syncRedTeamRoundsWon);
+        }
+
+        [Fact]
         public void CrossingBeforeTheRaceIsOnOrTwiceScoresNothingMore()
         {
             Rider(Side.BLUE_TEAM);
