@@ -27,6 +27,7 @@ namespace Tests.Online
         public void KillOfAnOpponentCountsForTheKillerAndHisTeam()
         {
             MultiplayerActorController opponent = Rider(Side.BLUE_TEAM);
+            opponent.NetworksyncSteamUsername = "Blue";
 
             opponent.CallCmdTellServerSomeoneKilledMe(me.netId, "Shotgun");
             OnlineSession.Frames(2);
@@ -36,6 +37,7 @@ namespace Tests.Online
             Assert.Equal(1, session.Functions.syncRedTeamKillPoints);
             Assert.Equal(0, session.Functions.syncBlueTeamKillPoints);
             Assert.Equal(1, me.localPlayerOnlineStats.syncBestKillStreak);
+            Assert.Contains("You killed Blue!", OnlineSession.Popups()); // the server's RPC reached the killer's computer
         }
 
         [Fact]

@@ -37,6 +37,11 @@ namespace Tests.Online
             prefabs.SetActive(false);
             Chat.myTextPrefab = Child(prefabs, "ChatLine");
             Chat.myTextPrefab.AddComponent<Text>();
+            GameObject popupPrefab = new GameObject("PopupMessagePrefab"); // a prefab is a tree of its own
+            popupPrefab.SetActive(false);
+            GameObject popup = Child(popupPrefab, "PopupMessage");
+            popup.AddComponent<Canvas>();
+            Controller.PopupMessagePrefab = SceneLoader.Add<Online_PopupMessageCanvas>(popup);
             Manager = Child(scene, "NetworkManager").AddComponent<NetworkManager_Custom>();
             Manager.playerPrefab = PlayerPrefab(prefabs);
             scene.SetActive(true);
@@ -92,6 +97,13 @@ namespace Tests.Online
             {
                 Frames(1);
             }
+        }
+
+        /* The texts of the popup messages on screen. */
+        public static string[] Popups()
+        {
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(
+                Object.FindObjectsOfType<Online_PopupMessageCanvas>(), p => p.GetComponentInChildren<Text>(true).text));
         }
 
         public static void Frames(int count)
