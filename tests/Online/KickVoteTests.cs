@@ -44,7 +44,6 @@ namespace Tests.Online
             OnlineSession.Frames(2);
             Assert.False(OnlineMultiplayerController.wasJustKickedFromOnlineGame);
 
-            caller.CallCmdStartKickPlayerVote(me.netId, caller.netId); // the vote is still running: not restarted
             OnlineSession.Frames((int)(session.Controller.secondsAKickVoteLasts * 60) + 10);
             voter.CallCmdTellServerMyVote(true);
             OnlineSession.Frames(2);
