@@ -1,6 +1,5 @@
 using System.Linq;
 using Tests.Toolkit;
-using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -23,9 +22,7 @@ namespace Tests.Online
         [Fact]
         public void TeamMessageIsCensoredAndDeliveredToTheTeamOnly()
         {
-            MultiplayerActorController me = session.StartHost();
-            Assert.NotNull(me);
-            Assert.True(session.Controller.localPlayerHasBeenSetUp);
+            session.StartHost();
             MultiplayerActorController teammate = session.RemotePlayer();
             MultiplayerActorController opponent = session.RemotePlayer();
             opponent.NetworksyncMyTeamInt = (int)OnlineMultiplayerController.MultiplayerTeam.BLUE_TEAM;

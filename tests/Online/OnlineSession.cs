@@ -1,4 +1,4 @@
-using System.Reflection;
+using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -7,7 +7,8 @@ using UnityEngine.UI;
 namespace Tests.Online
 {
     /* An online scene as it would hold its session objects: the controller, the network functions object, the chat and the
-       network manager, with a player prefab (network identity, actor, multiplayer actor controller, online stats). */
+       network manager, with a player prefab (network identity, actor and bike, online stats, sync position, multiplayer actor
+       controller, and the bike's trigger box) and the popup message prefab. */
     public sealed class OnlineSession
     {
         public readonly OnlineMultiplayerController Controller;
@@ -18,7 +19,7 @@ namespace Tests.Online
         public OnlineSession()
         {
             // The network stand-in is static: the last test's host stops (as leaving its scene would)
-            if (NetworkManager.singleton != null || NetworkServer.active)
+            if ((object)NetworkManager.singleton != null)
             {
                 NetworkManager.singleton.StopHost();
             }
@@ -102,8 +103,7 @@ namespace Tests.Online
         /* The texts of the popup messages on screen. */
         public static string[] Popups()
         {
-            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(
-                Object.FindObjectsOfType<Online_PopupMessageCanvas>(), p => p.GetComponentInChildren<Text>(true).text));
+            return Object.FindObjectsOfType<Online_PopupMessageCanvas>().Select(p => p.GetComponentInChildren<Text>(true).text).ToArray();
         }
 
         public static void Frames(int count)
