@@ -1,0 +1,117 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+
+namespace Tests.Online
+{
+    /* An online scene as it would hold its session objects: the controller, the network functions object, the chat and the
+       network manager, with a player prefab (network identity, actor and bike, online stats, sync position, multiplayer actor
+       controller, and the bike's trigger box) and the popup message prefab. */
+    public sealed class OnlineSession
+    {
+        public readonly OnlineMultiplayerController Controller;
+        public readonly MultiplayerNetworkFunctions Functions;
+        public readonly OnlineChat Chat;
+        public readonly NetworkManager_Custom Manager;
+
+        public OnlineSession()
+        {
+            // The network stand-in is static: the last test's host stops (as leaving its scene would)
+            if ((object)NetworkManager.singleton != null)
+            {
+                NetworkManager.singleton.StopHost();
+            }
+            GameObject scene = new GameObject("OnlineScene");
+            scene.SetActive(false);
+            Controller = scene.AddComponent<OnlineMultiplayerController>();
+            Controller.raceStartPositions = new OnlineMultiplayerController.RaceStartPositions
+            {
+                raceStartPosition = Child(scene, "RaceStart").transform,
+                redTeamStartPositions = new[] { Child(scene, "Red0").transform, Child(scene, "Red1").transform },
+                blueTeamStartPositions = new[] { Child(scene, "Blue0").transform, Child(scene, "Blue1").transform }
+            };
+            Functions = Child(scene, "NetworkFunctions").AddComponent<MultiplayerNetworkFunctions>();
+            Chat = SceneLoader.Add<OnlineChat>(Child(scene, "Chat"));
+            GameObject prefabs = Child(scene, "Prefabs");
+            prefabs.SetActive(false);
+            Chat.myTextPrefab = Child(prefabs, "ChatLine");
+            Chat.myTextPrefab.AddComponent<Text>();
+            GameObject popupPrefab = new GameObject("PopupMessagePrefab"); // a prefab is a tree of its own
+            popupPrefab.SetActive(false);
+            GameObject popup = Child(popupPrefab, "PopupMessage");
+            popup.AddComponent<Canvas>();
+            Controller.PopupMessagePrefab = SceneLoader.Add<Online_PopupMessageCanvas>(popup);
+            Manager = Child(scene, "NetworkManager").AddComponent<NetworkManager_Custom>();
+            Manager.playerPrefab = PlayerPrefab(prefabs);
+            scene.SetActive(true);
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        // The actor's bike is made by its initialization (RRActor.AttemptRRInitializeParticipant); here it is given as made.
+        private static GameObject PlayerPrefab(GameObject prefabs)
+        {
+            GameObject player = Child(prefabs, "OnlinePlayer");
+            player.AddComponent<NetworkIdentity>();
+            RRActor actor = player.AddComponent<RRActor>();
+            RRBike bike = Child(player, "Bike").AddComponent<RRBike>();
+            typeof(RRActor).GetProperty("Bike").GetSetMethod(true).Invoke(actor, new object[] { bike });
+            player.AddComponent<OnlineStats>();
+            Player_SyncPosition syncPosition = player.AddComponent<Player_SyncPosition>();
+            player.AddComponent<MultiplayerActorController>();
+            // The trigger box that rides with the bike (what finish lines and other riders' boxes meet)
+            GameObject triggerBox = Child(bike.gameObject, "TriggerBox");
+            triggerBox.AddComponent<BoxCollider>().isTrigger = true;
+            triggerBox.AddComponent<Rigidbody>().isKinematic = true;
+            triggerBox.AddComponent<MultiplayerTriggerBox>().myPlayer_SyncPositionScript = syncPosition;
+            return player;
+        }
+
+        /* Starts the host (the host's own player joins) and runs its first frames. */
+        public MultiplayerActorController StartHost()
+        {
+            Manager.StartupHost();
+            Frames(10);
+            return Controller.localActorOnThisComputerMultiplayerActorControllerScript;
+        }
+
+        /* A player who joined from another computer, as the server spawns it. */
+        public MultiplayerActorController RemotePlayer()
+        {
+            GameObject player = Object.Instantiate(Manager.playerPrefab);
+            NetworkServer.Spawn(player);
+            Frames(1);
+            return player.GetComponent<MultiplayerActorController>();
+        }
+
+        /* Runs the server's clock until the round's countdown is over and the race is on. */
+        public void UntilRaceIsOn()
+        {
+            for (int i = 0; i < 600 && Controller.currentMode != OnlineMultiplayerController.CurrentMode.DURING_RACE; i++)
+            {
+                Frames(1);
+            }
+        }
+
+        /* The texts of the popup messages on screen. */
+        public static string[] Popups()
+        {
+            return Object.FindObjectsOfType<Online_PopupMessageCanvas>().Select(p => p.GetComponentInChildren<Text>(true).text).ToArray();
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                EngineLoop.Frame(1f / 60f);
+            }
+        }
+    }
+}
