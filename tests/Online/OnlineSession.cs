@@ -62,7 +62,7 @@ namespace Tests.Online
             player.AddComponent<NetworkIdentity>();
             RRActor actor = player.AddComponent<RRActor>();
             RRBike bike = Child(player, "Bike").AddComponent<RRBike>();
-            typeof(RRActor).GetProperty("Bike").GetSetMethod(true).Invoke(actor, new object[] { bike });
+            player.AddComponent<ActorBikeLink>();
             player.AddComponent<OnlineStats>();
             Player_SyncPosition syncPosition = player.AddComponent<Player_SyncPosition>();
             player.AddComponent<MultiplayerActorController>();
@@ -103,7 +103,7 @@ namespace Tests.Online
         /* The texts of the popup messages on screen. */
         public static string[] Popups()
         {
-            return Object.FindObjectsOfType<Online_PopupMessageCanvas>().Select(p => p.GetComponentInChildren<Text>(true).text).ToArray();
+            return Object.FindObjectsOfType<Online_PopupMessageCanvas>().SelectMany(p => p.GetComponentsInChildren<Text>(true)).Select(t => t.text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
         }
 
         public static void Frames(int count)
@@ -112,6 +112,16 @@ namespace Tests.Online
             {
                 EngineLoop.Frame(1f / 60f);
             }
+        }
+    }
+
+    /* What the actor's own setup does (it needs the overseer's prefabs): the actor rides the bike below it. Unity's
+       copy of a prefab doesn't carry the link, so each copy makes it on Awake. */
+    public class ActorBikeLink : MonoBehaviour
+    {
+        private void Awake()
+        {
+            typeof(RRActor).GetProperty("Bike").GetSetMethod(true).Invoke(GetComponent<RRActor>(), new object[] { GetComponentInChildren<RRBike>(true) });
         }
     }
 }
