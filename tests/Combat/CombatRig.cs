@@ -1,0 +1,131 @@
+using System;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Tests.Combat
+{
+    /* What a scene's actor prefab holds: the actor, its stats, health tracker and combat object, joined the way
+       RRActor's initialization joins them (the private references its prefab instantiation would set are set here). */
+    public abstract class CombatTest
+    {
+        protected CombatTest()
+        {
+            EngineLoop.Reset();
+            Application.platform = RuntimePlatform.LinuxPlayer;
+        }
+
+        public static void Set(object target, string name, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                PropertyInfo p = t.GetProperty(name, all);
+                if (p != null && p.SetMethod != null) { p.SetValue(target, value); return; }
+                FieldInfo f = t.GetField(name, all);
+                if (f != null) { f.SetValue(target, value); return; }
+            }
+            throw new MissingMemberException(target.GetType().Name, name);
+        }
+
+        /* An actor (the player's when a player is given) with a health tracker of type H and a hit collider. */
+        protected static RRActor MakeActor<H>(string name, bool player = false) where H : ActorHealthTracker
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            ActorStats stats = player ? go.AddComponent<PlayerStats>() : go.AddComponent<ActorStats>();
+            stats.startOfRunMaxHealth = stats.currentMaxHealth = 100f;
+            RRActor actor = go.AddComponent<RRActor>();
+            actor.actorStats = stats;
+            H health = go.AddComponent<H>();
+
+            GameObject combat = new GameObject("Combat");
+            combat.transform.SetParent(go.transform, false);
+            combat.AddComponent<WeaponSelector>();
+            combat.AddComponent<GeneralCombatController>();
+            combat.AddComponent<MeleeCombatScript>();
+            combat.AddComponent<DontHurtYourselfScript>();
+            RRActorUnchangingElements unchanging = combat.AddComponent<RRActorUnchangingElements>();
+            GameObject rider = new GameObject("Rider");
+            rider.transform.SetParent(go.transform, false);
+            rider.AddComponent<RRRiderAttributes>();
+            foreach (Component c in go.GetComponentsInChildren<Component>(true))
+                if (c is MonoBehaviour) SceneLoader.Fill(c);
+
+            Set(actor, "UnchangingElements", unchanging);
+            Set(actor, "VehicleTransform", combat.transform);
+            Set(actor, "HealthTracker", health);
+            Set(actor, "RiderAttributes", go.GetComponentInChildren<RRRiderAttributes>(true));
+            unchanging.actor = actor;
+
+            GameObject body = new GameObject("Body");
+            body.transform.SetParent(go.transform, false);
+            body.AddComponent<BoxCollider>();
+            body.AddComponent<TAGSubstanceClothing>();
+            body.AddComponent<HPColliderScript>().RRInitializeHpCollider(health);
+
+            if (player)
+            {
+                RRPlayer p = new RRPlayer { actor = actor, stats = (PlayerStats)stats, health = health as PlayerHealthTracker };
+                p.riderPrefab = actor.RiderAttributes;
+                GameObject cam = new GameObject("Camera");
+                cam.transform.SetParent(go.transform, false);
+                cam.AddComponent<CameraShakeScriptNoCoroutines>();
+                p.rrCamera = SceneLoader.Add<RRCamera>(cam);
+                p.rrHUD = SceneObject<RRHUD>("HUD");
+                Set(p.rrHUD, "player", p); // what RRInitializeHUD keeps
+                Set(actor, "AssociatedPlayer", p);
+                p.stats.RRInitialize(p);
+            }
+            health.RRInitializeHealthTracker(actor);
+            unchanging.myMeleeCombatScript.RRInitializeMeleeCombat(actor);
+            unchanging.myGeneralCombatScript.RRInitializeGenCombatController(actor);
+            go.SetActive(true);
+            return actor;
+        }
+
+        /* An object of the scene: made inactive, filled, then woken. */
+        protected static T SceneObject<T>(string name) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            T component = SceneLoader.Add<T>(go);
+            go.SetActive(true);
+            return component;
+        }
+
+        /* The managers a gameplay scene holds. */
+        protected static void MakeScene()
+        {
+            SceneObject<ImpactEffectsManager>("ImpactEffects");
+        }
+
+        protected static Collider BodyOf(RRActor actor)
+        {
+            foreach (HPColliderScript hp in actor.GetComponentsInChildren<HPColliderScript>(true))
+                if (hp.name == "Body") return hp.GetComponent<Collider>();
+            return null;
+        }
+
+        /* A sword (or other swingable weapon) in the actor's hands. */
+        protected static SwingableMeleeWeapon GiveMeleeWeapon(RRActor actor, float damage, WeaponBase.WeaponDamageType type = WeaponBase.WeaponDamageType.Blunt)
+        {
+            GameObject go = new GameObject("Weapon");
+            go.SetActive(false);
+            go.transform.SetParent(actor.UnchangingElements.transform, false);
+            GameObject physical = new GameObject("Physical");
+            physical.transform.SetParent(go.transform, false);
+            SwingableMeleeWeapon weapon = go.AddComponent<SwingableMeleeWeapon>();
+            weapon.PhysicalWeapon = physical;
+            SceneLoader.Fill(weapon);
+            weapon.WeaponBaseAttackDamagePts = damage;
+            weapon.WeaponBaseAttackDamagePtsForAI = damage;
+            weapon.weaponDamageType = type;
+            weapon.associatedActor = actor;
+            actor.UnchangingElements.myWeaponSelectScript.currentWeaponSelected = weapon;
+            actor.UnchangingElements.myMeleeCombatScript.AssignCurrentMeleeWeapon(weapon);
+            return weapon;
+        }
+    }
+}
