@@ -30,12 +30,13 @@ namespace Tests.Combat
         }
 
         /* An actor (the player's when a player is given) with a health tracker of type H and a hit collider. */
-        protected static RRActor MakeActor<H>(string name, bool player = false) where H : ActorHealthTracker
+        protected static RRActor MakeActor<H>(string name, bool player = false, bool powershield = false) where H : ActorHealthTracker
         {
             GameObject go = new GameObject(name);
             go.SetActive(false);
             ActorStats stats = player ? go.AddComponent<PlayerStats>() : go.AddComponent<ActorStats>();
             stats.startOfRunMaxHealth = stats.currentMaxHealth = 100f;
+            stats.hasPowerShield = powershield;
             RRActor actor = go.AddComponent<RRActor>();
             actor.actorStats = stats;
             H health = go.AddComponent<H>();

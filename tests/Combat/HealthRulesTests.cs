@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Combat
+{
+    public class HealthRulesTests : CombatTest
+    {
+        readonly RRActor player;
+
+        public HealthRulesTests()
+        {
+            MakeScene();
+            player = MakeActor<PlayerHealthTracker>("Player", player: true);
+        }
+
+        static void Hit(RRActor attacker, RRActor target)
+        {
+            MeleeCombatScript melee = attacker.UnchangingElements.myMeleeCombatScript;
+            Set(melee, "collidersHitOnCurrentWeaponSwing", new List<Collider>());
+            Set(melee, "healthTrackerScriptsAlreadyOnCurrentWeaponSwing", new List<HealthTracker>());
+            melee.OurMeleeWeaponAttackCollision(BodyOf(target));
+        }
+
+        [Fact]
+        public void PowershieldTakesAttacksBeforeHealthButNotTheRoad()
+        {
+            RRActor enemy = MakeActor<ActorHealthTracker>("Enemy", powershield: true);
+            ActorHealthTracker health = (ActorHealthTracker)enemy.HealthTracker;
+            GiveMeleeWeapon(player, 60f);
+
+            Hit(player, enemy);
+            Assert.Equal(40f, health.CurrentPowershieldHP, 3);
+            Assert.Equal(100f, health.CurrentHealth, 3);
+
+            health.DamageDealtAttempt(10f, null);
+            Assert.Equal(90f, health.CurrentHealth, 3);
+            Assert.Equal(40f, health.CurrentPowershieldHP, 3);
+
+            Hit(player, enemy);
+            Assert.Equal(0f, health.CurrentPowershieldHP);
+            Assert.False(enemy.actorStats.hasPowerShield);
+            Hit(player, enemy);
+            Assert.Equal(30f, health.CurrentHealth, 3);
+        }
+
+        [Fact]
+        public void KillCreditRunsOutSoALaterDeathHasNoKiller()
+        {
+            RRActor enemy = MakeActor<ActorHealthTracker>("Enemy");
+            var deaths = new List<(RRActor, RRActor)>();
+            System.Action<RRActor, RRActor> onDied = (v, k) => deaths.Add((v, k));
+            ActorHealthTracker.ActorDied_Event += onDied;
+            try
+            {
+                GiveMeleeWeapon(player, 60f);
+                Hit(player, enemy);
+                Assert.Same(player.AssociatedPlayer, enemy.HealthTracker.playerWhoWillGetCreditForKill);
+                for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f);
+                Assert.Null(enemy.HealthTracker.playerWhoWillGetCreditForKill);
+
+                enemy.HealthTracker.DamageDealtAttempt(50f, null);
+                Assert.False(enemy.HealthTracker.isAlive);
+                Assert.Equal((enemy, (RRActor)null), Assert.Single(deaths));
+                Assert.False(enemy.HealthTracker.DidPlayerActorHaveCreditForOurDeath());
+            }
+            finally { ActorHealthTracker.ActorDied_Event -= onDied; }
+        }
+
+        [Fact]
+        public void CritSwingMultipliesDamageAndEmptiesTheMeter()
+        {
+            RRActor enemy = MakeActor<ActorHealthTracker>("Enemy");
+            GiveMeleeWeapon(player, 20f, WeaponBase.WeaponDamageType.Sharp);
+            player.actorStats.currentCritDamageMultiplier = 3f;
+            GeneralCombatController combat = player.UnchangingElements.myGeneralCombatScript;
+            combat.AddToCriticalAttackPoints(100f);
+            Assert.True(combat.CriticalAttackMeterFull);
+            MeleeCombatScript melee = player.UnchangingElements.myMeleeCombatScript;
+            Set(melee, "currentMeleeWeaponCritAttackState", MeleeCombatScript.CriticalAttackState.CRIT_ATTACK_ACTIVE); // the swing's button held
+
+            Hit(player, enemy);
+            Assert.Equal(40f, enemy.HealthTracker.CurrentHealth, 3);
+            Assert.Equal(MeleeCombatScript.CriticalAttackState.CRIT_ATTACK_OVER, melee.CurrentMeleeWeaponCritAttackState);
+            Assert.False(combat.CriticalAttackMeterFull);
+
+            Hit(player, enemy);
+            Assert.Equal(20f, enemy.HealthTracker.CurrentHealth, 3);
+        }
+    }
+}
