@@ -57,6 +57,7 @@ namespace Tests.Combat
             Set(actor, "UnchangingElements", unchanging);
             Set(actor, "VehicleTransform", combat.transform);
             Set(actor, "HealthTracker", health);
+            Set(actor, "Bike", unchanging.myBikeScript);
             Set(actor, "RiderAttributes", go.GetComponentInChildren<RRRiderAttributes>(true));
             unchanging.actor = actor;
 
