@@ -101,6 +101,10 @@ namespace Tests.Combat
         protected static void MakeScene()
         {
             SceneObject<ImpactEffectsManager>("ImpactEffects");
+            // PopupNumberCanvas.Initialize's pool (it reads the overseer's data, and no caller in the game runs it yet)
+            PopupNumberCanvas blueprint = SceneObject<PopupNumberCanvas>("PopupNumberCanvasPool");
+            typeof(PopupNumberCanvas).GetField("objectPool", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, new BradaNo.Tools.GameObjectPool<PopupNumberCanvas>(blueprint, 1));
         }
 
         protected static Collider BodyOf(RRActor actor)

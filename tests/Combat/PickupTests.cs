@@ -1,0 +1,64 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Combat
+{
+    public class PickupTests : CombatTest
+    {
+        readonly RRPlayer player;
+
+        public PickupTests()
+        {
+            MakeScene();
+            player = MakeActor<PlayerHealthTracker>("Player", player: true).AssociatedPlayer;
+            RRBike bike = player.actor.Bike;
+            Set(bike, "AssociatedActor", player.actor); // what RRInitializeRRBike keeps
+            bike.gameObject.AddComponent<BoxCollider>();
+            bike.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        }
+
+        ResourcePickup MakePickup(ResourcePickup.PickupType type, int amount, Vector3 at)
+        {
+            GameObject go = new GameObject("Pickup");
+            go.SetActive(false);
+            go.transform.position = at;
+            go.AddComponent<BoxCollider>().isTrigger = true;
+            GameObject root = new GameObject("Model");
+            root.transform.SetParent(go.transform, false);
+            ResourcePickup pickup = go.AddComponent<ResourcePickup>();
+            Set(pickup, "root", root);
+            Host.SceneLoader.Fill(pickup);
+            pickup.pickupType = type;
+            pickup.amountOfResourceToAdd = amount;
+            go.SetActive(true);
+            return pickup;
+        }
+
+        void RideThrough(Vector3 at)
+        {
+            player.actor.Bike.transform.position = at;
+            for (int i = 0; i < 3; i++) EngineLoop.Frame(1f / 60f);
+            player.actor.Bike.transform.position = new Vector3(0f, 0f, -50f);
+            for (int i = 0; i < 3; i++) EngineLoop.Frame(1f / 60f);
+        }
+
+        [Fact]
+        public void RidingThroughPickupsGivesNitroAndHealthOnce()
+        {
+            player.stats.actualMaxNitro = 100f;
+            player.stats.CurrentNitro = 10f;
+            player.health.SetCurrentHealth(50f);
+            Vector3 nitroAt = new Vector3(0f, 0f, 10f), healthAt = new Vector3(0f, 0f, 20f);
+            MakePickup(ResourcePickup.PickupType.NITRO, 30, nitroAt);
+            MakePickup(ResourcePickup.PickupType.HEALTH, 25, healthAt);
+
+            RideThrough(nitroAt);
+            Assert.Equal(40f, player.stats.CurrentNitro, 3);
+            RideThrough(nitroAt);
+            Assert.Equal(40f, player.stats.CurrentNitro, 3); // taken: gone for a while
+
+            RideThrough(healthAt);
+            Assert.Equal(75f, player.health.CurrentHealth, 3);
+        }
+    }
+}
