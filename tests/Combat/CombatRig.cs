@@ -81,6 +81,7 @@ namespace Tests.Combat
                 p.stats.RRInitialize(p);
             }
             health.RRInitializeHealthTracker(actor);
+            unchanging.myWeaponSelectScript.RRInitializeWeaponSelector(actor);
             unchanging.myMeleeCombatScript.RRInitializeMeleeCombat(actor);
             unchanging.myGeneralCombatScript.RRInitializeGenCombatController(actor);
             go.SetActive(true);
@@ -95,6 +96,46 @@ namespace Tests.Combat
             T component = SceneLoader.Add<T>(go);
             go.SetActive(true);
             return component;
+        }
+
+        /* The overseer with its data assets (its start, which loads saves and scenes, is left out) and a campaign. */
+        protected static RROverseer MakeOverseer(params WeaponGroup[] dropGroups)
+        {
+            GameObject go = new GameObject("Overseer");
+            go.SetActive(false);
+            RROverseer overseer = go.AddComponent<RROverseer>();
+            overseer.enabled = false;
+            GeneralDataContainer general = ScriptableObject.CreateInstance<GeneralDataContainer>();
+            ((System.Collections.Generic.List<WeaponGroup>)typeof(GeneralDataContainer).GetField("weaponGroups", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(general)).AddRange(dropGroups);
+            Set(general, "decapMultiplier", 2f);
+            WeaponDropDataContainer drops = ScriptableObject.CreateInstance<WeaponDropDataContainer>();
+            Set(drops, "weaponGroupData", new System.Collections.Generic.List<WeaponGroupData> { new WeaponGroupData
+            {
+                weaponGroupsToDropHighChance = dropGroups, weaponGroupsToDropMediumChance = new WeaponGroup[0],
+                weaponGroupsToDropLowChance = new WeaponGroup[0], weaponGroupsToDropVeryLowChance = new WeaponGroup[0],
+            } });
+            Set(overseer, "generalData", general);
+            Set(overseer, "weaponDropData", drops);
+            SceneLoader.Fill(overseer);
+            go.SetActive(true);
+            SceneObject<RRSpawnPool>("SpawnPool");
+            RRGameMode.SetCurrentGameMode(RRGameMode.Type.Campaign_Normal);
+            return overseer;
+        }
+
+        /* A weapon prefab, as a weapon group lists it. */
+        protected static T WeaponPrefab<T>(string name) where T : WeaponBase
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            GameObject physical = new GameObject("Physical");
+            physical.transform.SetParent(go.transform, false);
+            physical.AddComponent<Rigidbody>();
+            T weapon = go.AddComponent<T>();
+            weapon.WeaponName = name;
+            weapon.PhysicalWeapon = physical;
+            SceneLoader.Fill(weapon);
+            return weapon;
         }
 
         /* The managers a gameplay scene holds. */
