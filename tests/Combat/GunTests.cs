@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Combat
+{
+    public class GunTests : CombatTest
+    {
+        [Fact]
+        public void AIGunShotsDamageTheTargetTheyHitOnceAShotInterval()
+        {
+            MakeOverseer();
+            MakeScene();
+            RRActor player = MakeActor<PlayerHealthTracker>("Player", player: true);
+            ((List<RRPlayer>)typeof(RRGameMode_CampaignNormal).GetField("players_CampaignNormal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(RRGameMode.Current)).Add(player.AssociatedPlayer); // the playthrough's player
+            player.allegiance = RRParticipant.Allegiance.PlayerTeamPrimary;
+            RRActor shooter = MakeActor<ActorHealthTracker>("Shooter");
+            RRActor target = MakeActor<ActorHealthTracker>("Target");
+            target.transform.position = new Vector3(0f, 0f, 20f);
+            ((BoxCollider)BodyOf(target)).size = new Vector3(4f, 4f, 4f);
+
+            RayTraceProjectileWeapon gun = WeaponPrefab<RayTraceProjectileWeapon>("Pistol");
+            gun.RayTraceBulletDamageForAI = 15f;
+            gun.weaponDamageType = WeaponBase.WeaponDamageType.Bullets;
+            gun.MinTimeBetweenShots = 0.5f;
+            gun.WeaponTip = gun.PhysicalWeapon.transform;
+            gun.transform.SetParent(shooter.UnchangingElements.transform, false);
+            gun.transform.localPosition = new Vector3(0f, 0f, 2f);
+            AIProjectileWeaponCombatController ai = gun.gameObject.AddComponent<AIProjectileWeaponCombatController>();
+            gun.gameObject.SetActive(true);
+            gun.associatedActor = shooter;
+            WeaponSelector selector = shooter.UnchangingElements.myWeaponSelectScript;
+            selector.currentWeaponSelected = gun;
+            ai.SetImportantReferences(shooter);
+            ai.StartupAIWeapon();
+            selector.DetectZoneForAIProjectileWeapons.potentialTargets.Add(target);
+
+            for (int i = 0; i < 6; i++) EngineLoop.Frame(1f / 60f);
+            Assert.Equal(85f, target.HealthTracker.CurrentHealth, 3);
+            Assert.Equal(100f, shooter.HealthTracker.CurrentHealth, 3);
+            for (int i = 0; i < 30; i++) EngineLoop.Frame(1f / 60f);
+            Assert.Equal(70f, target.HealthTracker.CurrentHealth, 3);
+        }
+    }
+}
