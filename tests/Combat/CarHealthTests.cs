@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Combat
+{
+    public class CarHealthTests : CombatTest
+    {
+        [Fact]
+        public void BluntBlowsDoHalfDamageToACarAndTheKillingOneRaisesItsDeathWithTheKiller()
+        {
+            MakeScene();
+            RRActor player = MakeActor<PlayerHealthTracker>("Player", player: true);
+            GameObject go = new GameObject("Car");
+            go.SetActive(false);
+            RRAdvancedCar car = Host.SceneLoader.Add<RRAdvancedCar>(go);
+            AdvancedCarHealthTracker health = go.AddComponent<AdvancedCarHealthTracker>();
+            Set(health, "maxHP", 50f);
+            GameObject body = new GameObject("Body");
+            body.transform.SetParent(go.transform, false);
+            body.AddComponent<BoxCollider>();
+            body.AddComponent<TAGSubstanceMetalVehicle>();
+            body.AddComponent<HPColliderScript>().RRInitializeHpCollider(health);
+            go.SetActive(true);
+            health.RRInitializeHealthTracker(car);
+
+            var deaths = new List<(RRAdvancedCar, RRActor)>();
+            System.Action<RRAdvancedCar, RRActor> onDied = (c, k) => deaths.Add((c, k));
+            AdvancedCarHealthTracker.AdvancedCarDied_Event += onDied;
+            try
+            {
+                GiveMeleeWeapon(player, 60f, WeaponBase.WeaponDamageType.Blunt);
+                MeleeCombatScript melee = player.UnchangingElements.myMeleeCombatScript;
+                melee.OurMeleeWeaponAttackCollision(body.GetComponent<Collider>());
+                Assert.Equal(20f, health.CurrentHealth, 3);
+                Assert.Empty(deaths);
+
+                Set(melee, "collidersHitOnCurrentWeaponSwing", new List<Collider>());
+                Set(melee, "healthTrackerScriptsAlreadyOnCurrentWeaponSwing", new List<HealthTracker>());
+                melee.OurMeleeWeaponAttackCollision(body.GetComponent<Collider>());
+                Assert.False(health.isAlive);
+                Assert.Equal((car, player), Assert.Single(deaths));
+
+                health.SimpleCarRemovedFromTrack();
+                Assert.True(health.isAlive);
+                Assert.Equal(50f, health.CurrentHealth);
+                Assert.Null(health.playerWhoWillGetCreditForKill);
+            }
+            finally { AdvancedCarHealthTracker.AdvancedCarDied_Event -= onDied; }
+        }
+    }
+}
