@@ -8,12 +8,23 @@ namespace Tests.Combat
 {
     /* What a scene's actor prefab holds: the actor, its stats, health tracker and combat object, joined the way
        RRActor's initialization joins them (the private references its prefab instantiation would set are set here). */
-    public abstract class CombatTest
+    public abstract class CombatTest : IDisposable
     {
+        static readonly System.Collections.Generic.List<RRActor> made = new System.Collections.Generic.List<RRActor>();
+
+        /* Our actors leave the mission events they joined, as their teardown does. */
+        public void Dispose()
+        {
+            foreach (RRActor actor in made)
+                actor.UnchangingElements.myGeneralCombatScript.RRTeardownGenCombatController();
+            made.Clear();
+        }
+
         protected CombatTest()
         {
             EngineLoop.Reset();
             Application.platform = RuntimePlatform.LinuxPlayer;
+            typeof(RRGameMode).GetProperty("Current").SetValue(null, null); // a new process: no game mode yet
         }
 
         public static void Set(object target, string name, object value)
@@ -85,6 +96,7 @@ namespace Tests.Combat
             unchanging.myMeleeCombatScript.RRInitializeMeleeCombat(actor);
             unchanging.myGeneralCombatScript.RRInitializeGenCombatController(actor);
             go.SetActive(true);
+            made.Add(actor);
             return actor;
         }
 
@@ -142,6 +154,7 @@ namespace Tests.Combat
         protected static void MakeScene()
         {
             SceneObject<ImpactEffectsManager>("ImpactEffects");
+            SceneObject<RRStats>("Stats");
             // PopupNumberCanvas.Initialize's pool (it reads the overseer's data, and no caller in the game runs it yet)
             PopupNumberCanvas blueprint = SceneObject<PopupNumberCanvas>("PopupNumberCanvasPool");
             typeof(PopupNumberCanvas).GetField("objectPool", BindingFlags.NonPublic | BindingFlags.Static)

@@ -63,6 +63,7 @@ namespace Tests.Combat
                 Assert.False(enemy.HealthTracker.isAlive);
                 Assert.Equal((enemy, (RRActor)null), Assert.Single(deaths));
                 Assert.False(enemy.HealthTracker.DidPlayerActorHaveCreditForOurDeath());
+                Assert.Equal(0, BradaNo.Tools.Manager<RRStats>.Instance.TotalKillCount);
             }
             finally { ActorHealthTracker.ActorDied_Event -= onDied; }
         }

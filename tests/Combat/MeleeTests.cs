@@ -22,7 +22,7 @@ namespace Tests.Combat
         [Fact]
         public void SwingThatLandsTakesHealthAndKillingBlowGivesCredit()
         {
-            GiveMeleeWeapon(player, 60f);
+            GiveMeleeWeapon(player, 60f, WeaponBase.WeaponDamageType.Sharp).WeaponName = "Katana";
             MeleeCombatScript melee = player.UnchangingElements.myMeleeCombatScript;
             try
             {
@@ -36,6 +36,8 @@ namespace Tests.Combat
                 Assert.False(enemy.HealthTracker.isAlive);
                 Assert.Equal((enemy, player), Assert.Single(deaths));
                 Assert.Same(player.AssociatedPlayer, enemy.HealthTracker.playerWhoWillGetCreditForKill);
+                Assert.Equal(1, BradaNo.Tools.Manager<RRStats>.Instance.TotalKillCount);
+                Assert.Equal(1, BradaNo.Tools.Manager<RRStats>.Instance.Get(RRStats.Stats.KatanaKillCount));
             }
             finally { ActorHealthTracker.ActorDied_Event -= OnDied; }
         }
