@@ -111,7 +111,9 @@ namespace Tests.Combat
         }
 
         /* The overseer with its data assets (its start, which loads saves and scenes, is left out) and a campaign. */
-        protected static RROverseer MakeOverseer(params WeaponGroup[] dropGroups)
+        protected static RROverseer MakeOverseer(params WeaponGroup[] dropGroups) { return MakeOverseer(RRGameMode.Type.Campaign_Normal, dropGroups); }
+
+        protected static RROverseer MakeOverseer(RRGameMode.Type mode, params WeaponGroup[] dropGroups)
         {
             GameObject go = new GameObject("Overseer");
             go.SetActive(false);
@@ -131,8 +133,16 @@ namespace Tests.Combat
             SceneLoader.Fill(overseer);
             go.SetActive(true);
             SceneObject<RRSpawnPool>("SpawnPool");
-            RRGameMode.SetCurrentGameMode(RRGameMode.Type.Campaign_Normal);
+            RRGameMode.SetCurrentGameMode(mode);
             return overseer;
+        }
+
+        /* The player joins the playthrough's players, as the game mode's start adds them. */
+        protected static void JoinPlaythrough(RRPlayer player)
+        {
+            for (Type t = RRGameMode.Current.GetType(); t != null; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (f.FieldType == typeof(System.Collections.Generic.List<RRPlayer>)) { ((System.Collections.Generic.List<RRPlayer>)f.GetValue(RRGameMode.Current)).Add(player); return; }
         }
 
         /* A weapon prefab, as a weapon group lists it. */

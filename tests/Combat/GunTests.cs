@@ -12,8 +12,7 @@ namespace Tests.Combat
             MakeOverseer();
             MakeScene();
             RRActor player = MakeActor<PlayerHealthTracker>("Player", player: true);
-            ((List<RRPlayer>)typeof(RRGameMode_CampaignNormal).GetField("players_CampaignNormal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .GetValue(RRGameMode.Current)).Add(player.AssociatedPlayer); // the playthrough's player
+            JoinPlaythrough(player.AssociatedPlayer);
             player.allegiance = RRParticipant.Allegiance.PlayerTeamPrimary;
             RRActor shooter = MakeActor<ActorHealthTracker>("Shooter");
             RRActor target = MakeActor<ActorHealthTracker>("Target");

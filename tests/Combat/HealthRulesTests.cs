@@ -88,5 +88,27 @@ namespace Tests.Combat
             Hit(player, enemy);
             Assert.Equal(20f, enemy.HealthTracker.CurrentHealth, 3);
         }
+    
+        [Fact]
+        public void CrashThatWouldKillThePlayerSpendsAnExtraLifeInstead()
+        {
+            PlayerStats stats = player.AssociatedPlayer.stats;
+            stats.extraLifeCount = 1;
+            stats.ActualHPLossOnCrash = 150f;
+            var deaths = new List<(RRActor, RRActor)>();
+            System.Action<RRActor, RRActor> onDied = (v, k) => deaths.Add((v, k));
+            ActorHealthTracker.ActorDied_Event += onDied;
+            try
+            {
+                ActorHealthTracker health = (ActorHealthTracker)player.HealthTracker;
+                health.RemoveBikeCrashedHP();
+                Assert.True(health.isAlive);
+                Assert.Equal(100f, health.CurrentHealth, 3);
+                Assert.Equal(0, stats.extraLifeCount);
+                Assert.Empty(deaths);
+                Assert.Equal(0, BradaNo.Tools.Manager<RRStats>.Instance.DeathCount);
+            }
+            finally { ActorHealthTracker.ActorDied_Event -= onDied; }
+        }
     }
 }
