@@ -30,14 +30,11 @@ namespace Tests.Combat
             try
             {
                 GiveMeleeWeapon(player, 60f, WeaponBase.WeaponDamageType.Blunt);
-                MeleeCombatScript melee = player.UnchangingElements.myMeleeCombatScript;
-                melee.OurMeleeWeaponAttackCollision(body.GetComponent<Collider>());
+                SwingHits(player, body.GetComponent<Collider>());
                 Assert.Equal(20f, health.CurrentHealth, 3);
                 Assert.Empty(deaths);
 
-                Set(melee, "collidersHitOnCurrentWeaponSwing", new List<Collider>());
-                Set(melee, "healthTrackerScriptsAlreadyOnCurrentWeaponSwing", new List<HealthTracker>());
-                melee.OurMeleeWeaponAttackCollision(body.GetComponent<Collider>());
+                SwingHits(player, body.GetComponent<Collider>());
                 Assert.False(health.isAlive);
                 Assert.Equal((car, player), Assert.Single(deaths));
 

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using Host;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 namespace Tests.Combat
 {
@@ -15,6 +14,7 @@ namespace Tests.Combat
         /* Our actors leave the mission events they joined, as their teardown does. */
         public void Dispose()
         {
+            ActorHealthTracker.ActorDied_Event -= OnActorDied;
             foreach (RRActor actor in made)
                 actor.UnchangingElements.myGeneralCombatScript.RRTeardownGenCombatController();
             made.Clear();
@@ -25,7 +25,12 @@ namespace Tests.Combat
             EngineLoop.Reset();
             Application.platform = RuntimePlatform.LinuxPlayer;
             typeof(RRGameMode).GetProperty("Current").SetValue(null, null); // a new process: no game mode yet
+            ActorHealthTracker.ActorDied_Event += OnActorDied;
         }
+
+        /* Each ActorDied_Event raised: (who died, who had the kill credit). */
+        protected readonly System.Collections.Generic.List<(RRActor, RRActor)> actorDeaths = new System.Collections.Generic.List<(RRActor, RRActor)>();
+        void OnActorDied(RRActor victim, RRActor killer) { actorDeaths.Add((victim, killer)); }
 
         public static void Set(object target, string name, object value)
         {
@@ -169,6 +174,15 @@ namespace Tests.Combat
             PopupNumberCanvas blueprint = SceneObject<PopupNumberCanvas>("PopupNumberCanvasPool");
             typeof(PopupNumberCanvas).GetField("objectPool", BindingFlags.NonPublic | BindingFlags.Static)
                 .SetValue(null, new BradaNo.Tools.GameObjectPool<PopupNumberCanvas>(blueprint, 1));
+        }
+
+        /* A new swing (as StartNewMeleeWeaponAttack clears what the last one hit) whose weapon collider touches this collider. */
+        protected static void SwingHits(RRActor attacker, Collider hit)
+        {
+            MeleeCombatScript melee = attacker.UnchangingElements.myMeleeCombatScript;
+            Set(melee, "collidersHitOnCurrentWeaponSwing", new System.Collections.Generic.List<Collider>());
+            Set(melee, "healthTrackerScriptsAlreadyOnCurrentWeaponSwing", new System.Collections.Generic.List<HealthTracker>());
+            melee.OurMeleeWeaponAttackCollision(hit);
         }
 
         protected static Collider BodyOf(RRActor actor)

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -14,14 +13,6 @@ namespace Tests.Combat
             player = MakeActor<PlayerHealthTracker>("Player", player: true);
         }
 
-        static void Hit(RRActor attacker, RRActor target)
-        {
-            MeleeCombatScript melee = attacker.UnchangingElements.myMeleeCombatScript;
-            Set(melee, "collidersHitOnCurrentWeaponSwing", new List<Collider>());
-            Set(melee, "healthTrackerScriptsAlreadyOnCurrentWeaponSwing", new List<HealthTracker>());
-            melee.OurMeleeWeaponAttackCollision(BodyOf(target));
-        }
-
         [Fact]
         public void PowershieldTakesAttacksBeforeHealthButNotTheRoad()
         {
@@ -29,7 +20,7 @@ namespace Tests.Combat
             ActorHealthTracker health = (ActorHealthTracker)enemy.HealthTracker;
             GiveMeleeWeapon(player, 60f);
 
-            Hit(player, enemy);
+            SwingHits(player, BodyOf(enemy));
             Assert.Equal(40f, health.CurrentPowershieldHP, 3);
             Assert.Equal(100f, health.CurrentHealth, 3);
 
@@ -37,10 +28,10 @@ namespace Tests.Combat
             Assert.Equal(90f, health.CurrentHealth, 3);
             Assert.Equal(40f, health.CurrentPowershieldHP, 3);
 
-            Hit(player, enemy);
+            SwingHits(player, BodyOf(enemy));
             Assert.Equal(0f, health.CurrentPowershieldHP);
             Assert.False(enemy.actorStats.hasPowerShield);
-            Hit(player, enemy);
+            SwingHits(player, BodyOf(enemy));
             Assert.Equal(30f, health.CurrentHealth, 3);
         }
 
@@ -48,24 +39,17 @@ namespace Tests.Combat
         public void KillCreditRunsOutSoALaterDeathHasNoKiller()
         {
             RRActor enemy = MakeActor<ActorHealthTracker>("Enemy");
-            var deaths = new List<(RRActor, RRActor)>();
-            System.Action<RRActor, RRActor> onDied = (v, k) => deaths.Add((v, k));
-            ActorHealthTracker.ActorDied_Event += onDied;
-            try
-            {
-                GiveMeleeWeapon(player, 60f);
-                Hit(player, enemy);
-                Assert.Same(player.AssociatedPlayer, enemy.HealthTracker.playerWhoWillGetCreditForKill);
-                for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f);
-                Assert.Null(enemy.HealthTracker.playerWhoWillGetCreditForKill);
+            GiveMeleeWeapon(player, 60f);
+            SwingHits(player, BodyOf(enemy));
+            Assert.Same(player.AssociatedPlayer, enemy.HealthTracker.playerWhoWillGetCreditForKill);
+            for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f);
+            Assert.Null(enemy.HealthTracker.playerWhoWillGetCreditForKill);
 
-                enemy.HealthTracker.DamageDealtAttempt(50f, null);
-                Assert.False(enemy.HealthTracker.isAlive);
-                Assert.Equal((enemy, (RRActor)null), Assert.Single(deaths));
-                Assert.False(enemy.HealthTracker.DidPlayerActorHaveCreditForOurDeath());
-                Assert.Equal(0, BradaNo.Tools.Manager<RRStats>.Instance.TotalKillCount);
-            }
-            finally { ActorHealthTracker.ActorDied_Event -= onDied; }
+            enemy.HealthTracker.DamageDealtAttempt(50f, null);
+            Assert.False(enemy.HealthTracker.isAlive);
+            Assert.Equal((enemy, (RRActor)null), Assert.Single(actorDeaths));
+            Assert.False(enemy.HealthTracker.DidPlayerActorHaveCreditForOurDeath());
+            Assert.Equal(0, BradaNo.Tools.Manager<RRStats>.Instance.TotalKillCount);
         }
 
         [Fact]
@@ -80,35 +64,28 @@ namespace Tests.Combat
             MeleeCombatScript melee = player.UnchangingElements.myMeleeCombatScript;
             Set(melee, "currentMeleeWeaponCritAttackState", MeleeCombatScript.CriticalAttackState.CRIT_ATTACK_ACTIVE); // the swing's button held
 
-            Hit(player, enemy);
+            SwingHits(player, BodyOf(enemy));
             Assert.Equal(40f, enemy.HealthTracker.CurrentHealth, 3);
             Assert.Equal(MeleeCombatScript.CriticalAttackState.CRIT_ATTACK_OVER, melee.CurrentMeleeWeaponCritAttackState);
             Assert.False(combat.CriticalAttackMeterFull);
 
-            Hit(player, enemy);
+            SwingHits(player, BodyOf(enemy));
             Assert.Equal(20f, enemy.HealthTracker.CurrentHealth, 3);
         }
-    
+
         [Fact]
         public void CrashThatWouldKillThePlayerSpendsAnExtraLifeInstead()
         {
             PlayerStats stats = player.AssociatedPlayer.stats;
             stats.extraLifeCount = 1;
             stats.ActualHPLossOnCrash = 150f;
-            var deaths = new List<(RRActor, RRActor)>();
-            System.Action<RRActor, RRActor> onDied = (v, k) => deaths.Add((v, k));
-            ActorHealthTracker.ActorDied_Event += onDied;
-            try
-            {
-                ActorHealthTracker health = (ActorHealthTracker)player.HealthTracker;
-                health.RemoveBikeCrashedHP();
-                Assert.True(health.isAlive);
-                Assert.Equal(100f, health.CurrentHealth, 3);
-                Assert.Equal(0, stats.extraLifeCount);
-                Assert.Empty(deaths);
-                Assert.Equal(0, BradaNo.Tools.Manager<RRStats>.Instance.DeathCount);
-            }
-            finally { ActorHealthTracker.ActorDied_Event -= onDied; }
+            ActorHealthTracker health = (ActorHealthTracker)player.HealthTracker;
+            health.RemoveBikeCrashedHP();
+            Assert.True(health.isAlive);
+            Assert.Equal(100f, health.CurrentHealth, 3);
+            Assert.Equal(0, stats.extraLifeCount);
+            Assert.Empty(actorDeaths);
+            Assert.Equal(0, BradaNo.Tools.Manager<RRStats>.Instance.DeathCount);
         }
     }
 }
