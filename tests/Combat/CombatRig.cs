@@ -1,0 +1,215 @@
+using System;
+using System.Reflection;
+using Host;
+using UnityEngine;
+
+namespace Tests.Combat
+{
+    /* What a scene's actor prefab holds: the actor, its stats, health tracker and combat object, joined the way
+       RRActor's initialization joins them (the private references its prefab instantiation would set are set here). */
+    public abstract class CombatTest : IDisposable
+    {
+        static readonly System.Collections.Generic.List<RRActor> made = new System.Collections.Generic.List<RRActor>();
+
+        /* Our actors leave the mission events they joined, as their teardown does. */
+        public void Dispose()
+        {
+            ActorHealthTracker.ActorDied_Event -= OnActorDied;
+            foreach (RRActor actor in made)
+                actor.UnchangingElements.myGeneralCombatScript.RRTeardownGenCombatController();
+            made.Clear();
+        }
+
+        protected CombatTest()
+        {
+            EngineLoop.Reset();
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            typeof(RRGameMode).GetProperty("Current").SetValue(null, null); // a new process: no game mode yet
+            ActorHealthTracker.ActorDied_Event += OnActorDied;
+        }
+
+        /* Each ActorDied_Event raised: (who died, who had the kill credit). */
+        protected readonly System.Collections.Generic.List<(RRActor, RRActor)> actorDeaths = new System.Collections.Generic.List<(RRActor, RRActor)>();
+        void OnActorDied(RRActor victim, RRActor killer) { actorDeaths.Add((victim, killer)); }
+
+        public static void Set(object target, string name, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                PropertyInfo p = t.GetProperty(name, all);
+                if (p != null && p.SetMethod != null) { p.SetValue(target, value); return; }
+                FieldInfo f = t.GetField(name, all);
+                if (f != null) { f.SetValue(target, value); return; }
+            }
+            throw new MissingMemberException(target.GetType().Name, name);
+        }
+
+        /* An actor (the player's when a player is given) with a health tracker of type H and a hit collider. */
+        protected static RRActor MakeActor<H>(string name, bool player = false, bool powershield = false) where H : ActorHealthTracker
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            ActorStats stats = player ? go.AddComponent<PlayerStats>() : go.AddComponent<ActorStats>();
+            stats.startOfRunMaxHealth = stats.currentMaxHealth = 100f;
+            stats.hasPowerShield = powershield;
+            RRActor actor = go.AddComponent<RRActor>();
+            actor.actorStats = stats;
+            H health = go.AddComponent<H>();
+
+            GameObject combat = new GameObject("Combat");
+            combat.transform.SetParent(go.transform, false);
+            combat.AddComponent<WeaponSelector>();
+            combat.AddComponent<GeneralCombatController>();
+            combat.AddComponent<MeleeCombatScript>();
+            combat.AddComponent<DontHurtYourselfScript>();
+            RRActorUnchangingElements unchanging = combat.AddComponent<RRActorUnchangingElements>();
+            GameObject rider = new GameObject("Rider");
+            rider.transform.SetParent(go.transform, false);
+            rider.AddComponent<RRRiderAttributes>();
+            foreach (Component c in go.GetComponentsInChildren<Component>(true))
+                if (c is MonoBehaviour) SceneLoader.Fill(c);
+
+            Set(actor, "UnchangingElements", unchanging);
+            Set(actor, "VehicleTransform", combat.transform);
+            Set(actor, "HealthTracker", health);
+            Set(actor, "Bike", unchanging.myBikeScript);
+            Set(actor, "RiderAttributes", go.GetComponentInChildren<RRRiderAttributes>(true));
+            unchanging.actor = actor;
+
+            GameObject body = new GameObject("Body");
+            body.transform.SetParent(go.transform, false);
+            body.AddComponent<BoxCollider>();
+            body.AddComponent<TAGSubstanceClothing>();
+            body.AddComponent<HPColliderScript>().RRInitializeHpCollider(health);
+
+            if (player)
+            {
+                RRPlayer p = new RRPlayer { actor = actor, stats = (PlayerStats)stats, health = health as PlayerHealthTracker };
+                p.riderPrefab = actor.RiderAttributes;
+                GameObject cam = new GameObject("Camera");
+                cam.transform.SetParent(go.transform, false);
+                cam.AddComponent<CameraShakeScriptNoCoroutines>();
+                p.rrCamera = SceneLoader.Add<RRCamera>(cam);
+                p.rrHUD = SceneObject<RRHUD>("HUD");
+                Set(p.rrHUD, "player", p); // what RRInitializeHUD keeps
+                Set(actor, "AssociatedPlayer", p);
+                p.stats.RRInitialize(p);
+            }
+            health.RRInitializeHealthTracker(actor);
+            unchanging.myWeaponSelectScript.RRInitializeWeaponSelector(actor);
+            unchanging.myMeleeCombatScript.RRInitializeMeleeCombat(actor);
+            unchanging.myGeneralCombatScript.RRInitializeGenCombatController(actor);
+            go.SetActive(true);
+            made.Add(actor);
+            return actor;
+        }
+
+        /* An object of the scene: made inactive, filled, then woken. */
+        protected static T SceneObject<T>(string name) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            T component = SceneLoader.Add<T>(go);
+            go.SetActive(true);
+            return component;
+        }
+
+        /* The overseer with its data assets (its start, which loads saves and scenes, is left out) and a campaign. */
+        protected static RROverseer MakeOverseer(params WeaponGroup[] dropGroups) { return MakeOverseer(RRGameMode.Type.Campaign_Normal, dropGroups); }
+
+        protected static RROverseer MakeOverseer(RRGameMode.Type mode, params WeaponGroup[] dropGroups)
+        {
+            GameObject go = new GameObject("Overseer");
+            go.SetActive(false);
+            RROverseer overseer = go.AddComponent<RROverseer>();
+            overseer.enabled = false;
+            GeneralDataContainer general = ScriptableObject.CreateInstance<GeneralDataContainer>();
+            ((System.Collections.Generic.List<WeaponGroup>)typeof(GeneralDataContainer).GetField("weaponGroups", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(general)).AddRange(dropGroups);
+            Set(general, "decapMultiplier", 2f);
+            WeaponDropDataContainer drops = ScriptableObject.CreateInstance<WeaponDropDataContainer>();
+            Set(drops, "weaponGroupData", new System.Collections.Generic.List<WeaponGroupData> { new WeaponGroupData
+            {
+                weaponGroupsToDropHighChance = dropGroups, weaponGroupsToDropMediumChance = new WeaponGroup[0],
+                weaponGroupsToDropLowChance = new WeaponGroup[0], weaponGroupsToDropVeryLowChance = new WeaponGroup[0],
+            } });
+            Set(overseer, "generalData", general);
+            Set(overseer, "weaponDropData", drops);
+            SceneLoader.Fill(overseer);
+            go.SetActive(true);
+            SceneObject<RRSpawnPool>("SpawnPool");
+            RRGameMode.SetCurrentGameMode(mode);
+            return overseer;
+        }
+
+        /* The player joins the playthrough's players, as the game mode's start adds them. */
+        protected static void JoinPlaythrough(RRPlayer player)
+        {
+            for (Type t = RRGameMode.Current.GetType(); t != null; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (f.FieldType == typeof(System.Collections.Generic.List<RRPlayer>)) { ((System.Collections.Generic.List<RRPlayer>)f.GetValue(RRGameMode.Current)).Add(player); return; }
+        }
+
+        /* A weapon prefab, as a weapon group lists it. */
+        protected static T WeaponPrefab<T>(string name) where T : WeaponBase
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            GameObject physical = new GameObject("Physical");
+            physical.transform.SetParent(go.transform, false);
+            physical.AddComponent<Rigidbody>();
+            T weapon = go.AddComponent<T>();
+            weapon.WeaponName = name;
+            weapon.PhysicalWeapon = physical;
+            SceneLoader.Fill(weapon);
+            return weapon;
+        }
+
+        /* The managers a gameplay scene holds. */
+        protected static void MakeScene()
+        {
+            SceneObject<ImpactEffectsManager>("ImpactEffects");
+            SceneObject<RRStats>("Stats");
+            // PopupNumberCanvas.Initialize's pool (it reads the overseer's data, and no caller in the game runs it yet)
+            PopupNumberCanvas blueprint = SceneObject<PopupNumberCanvas>("PopupNumberCanvasPool");
+            typeof(PopupNumberCanvas).GetField("objectPool", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, new BradaNo.Tools.GameObjectPool<PopupNumberCanvas>(blueprint, 1));
+        }
+
+        /* A new swing (as StartNewMeleeWeaponAttack clears what the last one hit) whose weapon collider touches this collider. */
+        protected static void SwingHits(RRActor attacker, Collider hit)
+        {
+            MeleeCombatScript melee = attacker.UnchangingElements.myMeleeCombatScript;
+            Set(melee, "collidersHitOnCurrentWeaponSwing", new System.Collections.Generic.List<Collider>());
+            Set(melee, "healthTrackerScriptsAlreadyOnCurrentWeaponSwing", new System.Collections.Generic.List<HealthTracker>());
+            melee.OurMeleeWeaponAttackCollision(hit);
+        }
+
+        protected static Collider BodyOf(RRActor actor)
+        {
+            foreach (HPColliderScript hp in actor.GetComponentsInChildren<HPColliderScript>(true))
+                if (hp.name == "Body") return hp.GetComponent<Collider>();
+            return null;
+        }
+
+        /* A sword (or other swingable weapon) in the actor's hands. */
+        protected static SwingableMeleeWeapon GiveMeleeWeapon(RRActor actor, float damage, WeaponBase.WeaponDamageType type = WeaponBase.WeaponDamageType.Blunt)
+        {
+            GameObject go = new GameObject("Weapon");
+            go.SetActive(false);
+            go.transform.SetParent(actor.UnchangingElements.transform, false);
+            GameObject physical = new GameObject("Physical");
+            physical.transform.SetParent(go.transform, false);
+            SwingableMeleeWeapon weapon = go.AddComponent<SwingableMeleeWeapon>();
+            weapon.PhysicalWeapon = physical;
+            SceneLoader.Fill(weapon);
+            weapon.WeaponBaseAttackDamagePts = damage;
+            weapon.WeaponBaseAttackDamagePtsForAI = damage;
+            weapon.weaponDamageType = type;
+            weapon.associatedActor = actor;
+            actor.UnchangingElements.myWeaponSelectScript.currentWeaponSelected = weapon;
+            actor.UnchangingElements.myMeleeCombatScript.AssignCurrentMeleeWeapon(weapon);
+            return weapon;
+        }
+    }
+}

@@ -1,0 +1,91 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Combat
+{
+    public class HealthRulesTests : CombatTest
+    {
+        readonly RRActor player;
+
+        public HealthRulesTests()
+        {
+            MakeScene();
+            player = MakeActor<PlayerHealthTracker>("Player", player: true);
+        }
+
+        [Fact]
+        public void PowershieldTakesAttacksBeforeHealthButNotTheRoad()
+        {
+            RRActor enemy = MakeActor<ActorHealthTracker>("Enemy", powershield: true);
+            ActorHealthTracker health = (ActorHealthTracker)enemy.HealthTracker;
+            GiveMeleeWeapon(player, 60f);
+
+            SwingHits(player, BodyOf(enemy));
+            Assert.Equal(40f, health.CurrentPowershieldHP, 3);
+            Assert.Equal(100f, health.CurrentHealth, 3);
+
+            health.DamageDealtAttempt(10f, null);
+            Assert.Equal(90f, health.CurrentHealth, 3);
+            Assert.Equal(40f, health.CurrentPowershieldHP, 3);
+
+            SwingHits(player, BodyOf(enemy));
+            Assert.Equal(0f, health.CurrentPowershieldHP);
+            Assert.False(enemy.actorStats.hasPowerShield);
+            SwingHits(player, BodyOf(enemy));
+            Assert.Equal(30f, health.CurrentHealth, 3);
+        }
+
+        [Fact]
+        public void KillCreditRunsOutSoALaterDeathHasNoKiller()
+        {
+            RRActor enemy = MakeActor<ActorHealthTracker>("Enemy");
+            GiveMeleeWeapon(player, 60f);
+            SwingHits(player, BodyOf(enemy));
+            Assert.Same(player.AssociatedPlayer, enemy.HealthTracker.playerWhoWillGetCreditForKill);
+            for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f);
+            Assert.Null(enemy.HealthTracker.playerWhoWillGetCreditForKill);
+
+            enemy.HealthTracker.DamageDealtAttempt(50f, null);
+            Assert.False(enemy.HealthTracker.isAlive);
+            Assert.Equal((enemy, (RRActor)null), Assert.Single(actorDeaths));
+            Assert.False(enemy.HealthTracker.DidPlayerActorHaveCreditForOurDeath());
+            Assert.Equal(0, BradaNo.Tools.Manager<RRStats>.Instance.TotalKillCount);
+        }
+
+        [Fact]
+        public void CritSwingMultipliesDamageAndEmptiesTheMeter()
+        {
+            RRActor enemy = MakeActor<ActorHealthTracker>("Enemy");
+            GiveMeleeWeapon(player, 20f, WeaponBase.WeaponDamageType.Sharp);
+            player.actorStats.currentCritDamageMultiplier = 3f;
+            GeneralCombatController combat = player.UnchangingElements.myGeneralCombatScript;
+            combat.AddToCriticalAttackPoints(100f);
+            Assert.True(combat.CriticalAttackMeterFull);
+            MeleeCombatScript melee = player.UnchangingElements.myMeleeCombatScript;
+            Set(melee, "currentMeleeWeaponCritAttackState", MeleeCombatScript.CriticalAttackState.CRIT_ATTACK_ACTIVE); // the swing's button held
+
+            SwingHits(player, BodyOf(enemy));
+            Assert.Equal(40f, enemy.HealthTracker.CurrentHealth, 3);
+            Assert.Equal(MeleeCombatScript.CriticalAttackState.CRIT_ATTACK_OVER, melee.CurrentMeleeWeaponCritAttackState);
+            Assert.False(combat.CriticalAttackMeterFull);
+
+            SwingHits(player, BodyOf(enemy));
+            Assert.Equal(20f, enemy.HealthTracker.CurrentHealth, 3);
+        }
+
+        [Fact]
+        public void CrashThatWouldKillThePlayerSpendsAnExtraLifeInstead()
+        {
+            PlayerStats stats = player.AssociatedPlayer.stats;
+            stats.extraLifeCount = 1;
+            stats.ActualHPLossOnCrash = 150f;
+            ActorHealthTracker health = (ActorHealthTracker)player.HealthTracker;
+            health.RemoveBikeCrashedHP();
+            Assert.True(health.isAlive);
+            Assert.Equal(100f, health.CurrentHealth, 3);
+            Assert.Equal(0, stats.extraLifeCount);
+            Assert.Empty(actorDeaths);
+            Assert.Equal(0, BradaNo.Tools.Manager<RRStats>.Instance.DeathCount);
+        }
+    }
+}
