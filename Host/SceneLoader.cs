@@ -167,7 +167,7 @@ namespace Host
                     return null;
                 }
                 Component existing = path.Find(c => type.IsInstanceOfType(c));
-                if (existing == null && IsOneInAScene(type))
+                if (existing == null)
                 {
                     tree.TryGetValue(type, out existing);
                 }
@@ -178,7 +178,7 @@ namespace Host
                 GameObject child = new GameObject(name);
                 child.transform.SetParent(owner.transform, false);
                 Component made = child.AddComponent(type);
-                if (!tree.ContainsKey(type))
+                if (IsOneInAScene(type) && !tree.ContainsKey(type))
                 {
                     tree[type] = made;
                 }
