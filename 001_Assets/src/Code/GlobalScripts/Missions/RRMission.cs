@@ -436,9 +436,10 @@ public abstract class RRMission : MonoBehaviour
 
     #region Participants
 
+    /// <summary>The mission's own participants: those placed under it in the scene.</summary>
     protected virtual List<RRParticipant> GetParticipants()
     {
-        return new List<RRParticipant>();
+        return new List<RRParticipant>(GetComponentsInChildren<RRParticipant>(true));
     }
 
     public virtual bool IsMissionParticipant(RRParticipant participant)

@@ -1,0 +1,125 @@
+using System.Reflection;
+using Xunit;
+using UnityEngine;
+
+namespace Tests.Missions
+{
+    /* A clean world with a quick race as the current game mode, and the scene's pieces a mission reads. */
+    public abstract class MissionTest
+    {
+        protected MissionTest()
+        {
+            EngineLoop.Reset();
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            typeof(RRGameMode).GetProperty("Current").SetValue(null, null);
+            RRGameMode.SetCurrentGameMode(RRGameMode.Type.QuickRace);
+        }
+
+        /* A straight road along +z, one node every 4 m. */
+        protected static RoadData Road(int nodes = 200)
+        {
+            RoadData road = new RoadData { nodes = new RoadNode[nodes] };
+            for (int i = 0; i < nodes; i++)
+            {
+                road.nodes[i] = new RoadNode { index = i, position = new Vector3(0f, 0f, 4f * i), distanceFromStart = 4f * i };
+            }
+            return road;
+        }
+
+        /* A mission as the scene holds it: fields filled by the loader, its road placements on the road, then awake. */
+        protected static T Mission<T>(params (string field, object value)[] fields) where T : RRMission
+        {
+            return Mission<T>(new RRParticipant[0], fields);
+        }
+
+        protected static T Mission<T>(RRParticipant[] own, params (string field, object value)[] fields) where T : RRMission
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            foreach (RRParticipant participant in own)
+            {
+                participant.transform.SetParent(go.transform, false);
+            }
+            T mission = Host.SceneLoader.Add<T>(go);
+            RoadData road = Road();
+            mission.startPoint.targetRoad = road;
+            mission.endPoint.targetRoad = road;
+            foreach ((string field, object value) in fields)
+            {
+                Set(mission, field, value);
+            }
+            go.SetActive(true);
+            return mission;
+        }
+
+        protected static void Set(object target, string field, object value)
+        {
+            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    f.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new System.MissingFieldException(target.GetType().Name, field);
+        }
+
+        /* The scene's manager with its main road. */
+        protected static RRSceneManager SceneManager()
+        {
+            GameObject go = new GameObject("RRSceneManager");
+            go.SetActive(false);
+            RRSceneManager manager = Host.SceneLoader.Add<RRSceneManager>(go);
+            manager.mainRoad = Road();
+            go.SetActive(true);
+            return manager;
+        }
+
+        /* A kill target placed under a mission: a participant with a car's health tracker. */
+        protected static Target EnemyCar(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            Host.SceneLoader.Add<CarHealthTracker>(go);
+            Target target = Host.SceneLoader.Add<Target>(go);
+            target.participantName = name;
+            Set(target, "indicatorPrefab", null);
+            go.SetActive(true);
+            return target;
+        }
+
+        /* Starts the mission the way the game mode does for gameplay. */
+        protected static void Start(RRMission mission)
+        {
+            Assert.True(mission.RRInitializeMission());
+            Assert.True(mission.RRActuateMission());
+        }
+
+        protected static void Run(float seconds)
+        {
+            for (float t = 0f; t < seconds; t += 1f / 60f)
+            {
+                EngineLoop.Frame(1f / 60f);
+            }
+        }
+    }
+
+    /* A mission's target without the full car (an RRAdvancedCar needs its car AI prefab, wheels and colliders): it
+       takes the health tracker beside it, as RRAdvancedCar does. */
+    public class Target : RRParticipant
+    {
+        protected override bool AttemptRRInitializeParticipant()
+        {
+            base.AttemptRRInitializeParticipant();
+            HealthTracker = GetComponent<HealthTracker>();
+            return HealthTracker.RRInitializeHealthTracker(this);
+        }
+
+        public void Kill()
+        {
+            HealthTracker.DamageDealtAttempt(float.MaxValue, null);
+        }
+    }
+}
