@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using Xunit;
 using UnityEngine;
@@ -88,6 +89,53 @@ namespace Tests.Missions
             Set(target, "indicatorPrefab", null);
             go.SetActive(true);
             return target;
+        }
+
+        /* A new player profile with one save, as SavedDataManager.LoadPlayerData makes when no save is found. */
+        protected static SavedDataManager.PlayerSave FreshProfile()
+        {
+            SavedDataManager.PlayerData data = new SavedDataManager.PlayerData();
+            data.settings.profileIndex = 0;
+            data.saves.Add(new SavedDataManager.PlayerSave(0, 0));
+            typeof(SavedDataManager).GetProperty("PlayerProfiles").SetValue(null, new Dictionary<int, SavedDataManager.PlayerData> { { 0, data } });
+            SavedDataManager.CurrentProfileIndex = 0;
+            return SavedDataManager.CurrentProfileSave;
+        }
+
+        /* The overseer holding the game's data assets (its application start, which loads saves, is left out). */
+        protected static RROverseer Overseer(GeneralDataContainer general, GarageDataContainer garage)
+        {
+            GameObject go = new GameObject("RROverseer");
+            go.SetActive(false);
+            RROverseer overseer = go.AddComponent<RROverseer>();
+            Set(overseer, "generalData", general);
+            Set(overseer, "garageData", garage);
+            go.SetActive(true);
+            return overseer;
+        }
+
+        /* Adds a component to a new object of the scene, filled by the loader, then awake. */
+        protected static T SceneObject<T>() where T : Component
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            T component = Host.SceneLoader.Add<T>(go);
+            go.SetActive(true);
+            return component;
+        }
+
+        protected static void Add<T>(object target, string listField, T item)
+        {
+            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(listField, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    ((List<T>)f.GetValue(target)).Add(item);
+                    return;
+                }
+            }
+            throw new System.MissingFieldException(target.GetType().Name, listField);
         }
 
         /* Starts the mission the way the game mode does for gameplay. */
