@@ -83,7 +83,7 @@ namespace Tests.Missions
         {
             GameObject go = new GameObject(name);
             go.SetActive(false);
-            Host.SceneLoader.Add<CarHealthTracker>(go);
+            Host.SceneLoader.Add<TargetHealthTracker>(go);
             Target target = Host.SceneLoader.Add<Target>(go);
             target.participantName = name;
             Set(target, "indicatorPrefab", null);
@@ -102,14 +102,22 @@ namespace Tests.Missions
             return SavedDataManager.CurrentProfileSave;
         }
 
-        /* The overseer holding the game's data assets (its application start, which loads saves, is left out). */
-        protected static RROverseer Overseer(GeneralDataContainer general, GarageDataContainer garage)
+        /* The overseer holding the game's data assets given (its application start, which loads saves, is left out). */
+        protected static RROverseer Overseer(params ScriptableObject[] data)
         {
             GameObject go = new GameObject("RROverseer");
             go.SetActive(false);
             RROverseer overseer = go.AddComponent<RROverseer>();
-            Set(overseer, "generalData", general);
-            Set(overseer, "garageData", garage);
+            foreach (ScriptableObject asset in data)
+            {
+                foreach (FieldInfo f in typeof(RROverseer).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                {
+                    if (f.FieldType == asset.GetType())
+                    {
+                        f.SetValue(overseer, asset);
+                    }
+                }
+            }
             go.SetActive(true);
             return overseer;
         }
@@ -136,6 +144,27 @@ namespace Tests.Missions
                 }
             }
             throw new System.MissingFieldException(target.GetType().Name, listField);
+        }
+
+        /* A player of the quick race with its HUD, health and actor, joined as RRInitializePlayer joins them (the actor's
+           bike and rider are left out). */
+        protected static RRPlayer Player()
+        {
+            RRPlayer player = new RRPlayer { rrHUD = SceneObject<RRHUD>(), health = SceneObject<PlayerHealthTracker>() };
+            player.actor = new GameObject("player actor").AddComponent<RRActor>();
+            Set(player.actor, "<AssociatedPlayer>k__BackingField", player);
+            Set(player.rrHUD, "player", player);
+            player.rrHUD.UI_EnemyIconOnMissionProgressBarPrefab.gameObject.AddComponent<DEBUGHudEnemyIconActorReference>();
+            Add(RRGameMode.Current, "players_QuickRace", player);
+            return player;
+        }
+
+        /* A participant ridden by the player (the rider and bike themselves are left out). */
+        protected static Target PlayerRider(RRPlayer player)
+        {
+            Target rider = EnemyCar("player");
+            rider.RRInitializeParticipant(player);
+            return rider;
         }
 
         /* Starts the mission the way the game mode does for gameplay. */
@@ -165,9 +194,19 @@ namespace Tests.Missions
             return HealthTracker.RRInitializeHealthTracker(this);
         }
 
+        /* A death as the game's trackers tell it: the health runs out and the participant hears of it. */
         public void Kill()
         {
             HealthTracker.DamageDealtAttempt(float.MaxValue, null);
+        }
+    }
+
+    /* Tells its participant of its death, as the actor's and advanced car's trackers do. */
+    public class TargetHealthTracker : CarHealthTracker
+    {
+        protected override void Die()
+        {
+            AssociatedParticipant.NotifiyParticipantThatHeDied();
         }
     }
 }

@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Missions
+{
+    public class KillEnemiesBeforeTheyEscapeMissionTests : MissionTest
+    {
+        private readonly Target first;
+        private readonly Target second;
+        private readonly Target third;
+        private readonly KillEnemiesBeforeTheyEscapeMission mission;
+
+        public KillEnemiesBeforeTheyEscapeMissionTests()
+        {
+            SceneManager();
+            Overseer(ScriptableObject.CreateInstance<AIDataContainer>());
+            new GameObject("ImpactEffectsManager").AddComponent<ImpactEffectsManager>();
+            Player();
+            first = EnemyCar("first");
+            second = EnemyCar("second");
+            third = EnemyCar("third");
+            mission = Mission<KillEnemiesBeforeTheyEscapeMission>(new RRParticipant[] { first, second, third }, ("escapesToFail", 2),
+                ("RRParticipantsToKill", new List<RRParticipant> { first, second, third }));
+            Start(mission);
+        }
+
+        [Fact]
+        public void Killing_all_but_the_allowed_escapes_wins()
+        {
+            first.Kill();
+            Run(1f);
+            Assert.Equal(RRMission.MissionStatus.InProgress, mission.currentMissionStatus);
+
+            second.Kill();
+            Run(1f);
+            Assert.Equal(RRMission.MissionStatus.Won, mission.currentMissionStatus);
+        }
+
+        [Fact]
+        public void Enough_enemies_reaching_the_escape_zone_fails()
+        {
+            mission.EndZoneReached(first);
+            mission.EndZoneReached(first);
+            Assert.Equal(RRMission.MissionStatus.InProgress, mission.currentMissionStatus);
+
+            mission.EndZoneReached(second);
+            Assert.Equal(RRMission.MissionStatus.Failed, mission.currentMissionStatus);
+        }
+    }
+}
