@@ -150,7 +150,7 @@ namespace Tests.Missions
            bike and rider are left out). */
         protected static RRPlayer Player()
         {
-            RRPlayer player = new RRPlayer { rrHUD = SceneObject<RRHUD>(), health = SceneObject<PlayerHealthTracker>() };
+            RRPlayer player = new RRPlayer { rrHUD = SceneObject<RRHUD>(), health = SceneObject<PlayerHealthTracker>(), stats = SceneObject<PlayerStats>() };
             player.actor = new GameObject("player actor").AddComponent<RRActor>();
             Set(player.actor, "<AssociatedPlayer>k__BackingField", player);
             Set(player.rrHUD, "player", player);
