@@ -45,6 +45,7 @@ namespace Tests.Missions
             RoadData road = Road();
             mission.startPoint.targetRoad = road;
             mission.endPoint.targetRoad = road;
+            mission.endPoint.nodeIndex = 150;
             foreach ((string field, object value) in fields)
             {
                 Set(mission, field, value);
@@ -102,7 +103,8 @@ namespace Tests.Missions
             return SavedDataManager.CurrentProfileSave;
         }
 
-        /* The overseer holding the game's data assets given (its application start, which loads saves, is left out). */
+        /* The overseer holding the game's data assets given; kept disabled so that its application start (which loads the
+           saves from disk over the test's profile) doesn't run. */
         protected static RROverseer Overseer(params ScriptableObject[] data)
         {
             GameObject go = new GameObject("RROverseer");
@@ -119,6 +121,7 @@ namespace Tests.Missions
                 }
             }
             go.SetActive(true);
+            overseer.enabled = false;
             return overseer;
         }
 
@@ -152,7 +155,13 @@ namespace Tests.Missions
         {
             RRPlayer player = new RRPlayer { rrHUD = SceneObject<RRHUD>(), health = SceneObject<PlayerHealthTracker>(), stats = SceneObject<PlayerStats>() };
             player.actor = new GameObject("player actor").AddComponent<RRActor>();
+            RRActorUnchangingElements elements = player.actor.gameObject.AddComponent<RRActorUnchangingElements>();
+            elements.actor = player.actor;
+            elements.myAIBikeController = player.actor.gameObject.AddComponent<AIBikeController>();
+            Set(player.actor, "<UnchangingElements>k__BackingField", elements);
             Set(player.actor, "<AssociatedPlayer>k__BackingField", player);
+            Set(player.actor, "<HealthTracker>k__BackingField", player.health);
+            Set(player.actor, "<RoadPosition>k__BackingField", new RoadPosition(Road().nodes));
             Set(player.rrHUD, "player", player);
             player.rrHUD.UI_EnemyIconOnMissionProgressBarPrefab.gameObject.AddComponent<DEBUGHudEnemyIconActorReference>();
             Add(RRGameMode.Current, "players_QuickRace", player);
