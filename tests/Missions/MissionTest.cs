@@ -149,11 +149,14 @@ namespace Tests.Missions
             throw new System.MissingFieldException(target.GetType().Name, listField);
         }
 
-        /* A player of the quick race with its HUD, health and actor, joined as RRInitializePlayer joins them (the actor's
+        /* A player of the quick race with its HUD, camera, health and actor, joined as RRInitializePlayer joins them (the actor's
            bike and rider are left out). */
         protected static RRPlayer Player()
         {
             RRPlayer player = new RRPlayer { rrHUD = SceneObject<RRHUD>(), health = SceneObject<PlayerHealthTracker>(), stats = SceneObject<PlayerStats>() };
+            GameObject camera = new GameObject("player camera");
+            camera.AddComponent<Camera>();
+            player.rrCamera = camera.AddComponent<RRCamera>();
             player.actor = new GameObject("player actor").AddComponent<RRActor>();
             RRActorUnchangingElements elements = player.actor.gameObject.AddComponent<RRActorUnchangingElements>();
             elements.actor = player.actor;
