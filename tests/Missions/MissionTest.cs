@@ -125,6 +125,26 @@ namespace Tests.Missions
             return overseer;
         }
 
+        /* The actor's unchanging elements live on a child of it. */
+        protected static GameObject Child(Component parent)
+        {
+            GameObject child = new GameObject("unchanging elements");
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        /* A data asset as Unity loads it: its serialized fields are set before its OnEnable. */
+        protected static T Asset<T>(params (string field, object value)[] fields) where T : ScriptableObject
+        {
+            T asset = (T)System.Activator.CreateInstance(typeof(T), true);
+            foreach ((string field, object value) in fields)
+            {
+                Set(asset, field, value);
+            }
+            typeof(T).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(asset, null);
+            return asset;
+        }
+
         /* Adds a component to a new object of the scene, filled by the loader, then awake. */
         protected static T SceneObject<T>() where T : Component
         {
@@ -158,7 +178,7 @@ namespace Tests.Missions
             camera.AddComponent<Camera>();
             player.rrCamera = camera.AddComponent<RRCamera>();
             player.actor = new GameObject("player actor").AddComponent<RRActor>();
-            RRActorUnchangingElements elements = player.actor.gameObject.AddComponent<RRActorUnchangingElements>();
+            RRActorUnchangingElements elements = Child(player.actor).AddComponent<RRActorUnchangingElements>();
             elements.actor = player.actor;
             elements.myAIBikeController = player.actor.gameObject.AddComponent<AIBikeController>();
             Set(player.actor, "<UnchangingElements>k__BackingField", elements);
