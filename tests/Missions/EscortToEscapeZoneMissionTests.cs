@@ -13,8 +13,8 @@ namespace Tests.Missions
         {
             SceneManager();
             Player();
-            first = EnemyCar("first");
-            second = EnemyCar("second");
+            first = Participant("first");
+            second = Participant("second");
             mission = Mission<EscortToEscapeZoneMission>(new RRParticipant[] { first, second }, ("MinNumberToKeepAlive", 1),
                 ("friendliesToProtect", new List<RRParticipant> { first, second }));
             Start(mission);

@@ -17,9 +17,9 @@ namespace Tests.Missions
             Overseer(ScriptableObject.CreateInstance<AIDataContainer>());
             new GameObject("ImpactEffectsManager").AddComponent<ImpactEffectsManager>();
             Player();
-            first = EnemyCar("first");
-            second = EnemyCar("second");
-            third = EnemyCar("third");
+            first = Participant("first");
+            second = Participant("second");
+            third = Participant("third");
             mission = Mission<KillEnemiesBeforeTheyEscapeMission>(new RRParticipant[] { first, second, third }, ("escapesToFail", 2),
                 ("RRParticipantsToKill", new List<RRParticipant> { first, second, third }));
             Start(mission);

@@ -12,8 +12,8 @@ namespace Tests.Missions
         public KillEnemiesBeforeTimeMissionTests()
         {
             SceneManager();
-            first = EnemyCar("first");
-            second = EnemyCar("second");
+            first = Participant("first");
+            second = Participant("second");
             mission = Mission<KillEnemiesBeforeTimeMission>(new RRParticipant[] { first, second }, ("TimeLimit", 10f), ("RequiredKillsToWin", 2),
                 ("RRParticipantsToKill", new List<RRParticipant> { first, second }));
             Start(mission);

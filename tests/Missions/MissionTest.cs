@@ -79,8 +79,8 @@ namespace Tests.Missions
             return manager;
         }
 
-        /* A kill target placed under a mission: a participant with a car's health tracker. */
-        protected static Target EnemyCar(string name)
+        /* A non-player participant placed under a mission: a target with a car's health tracker. */
+        protected static Target Participant(string name)
         {
             GameObject go = new GameObject(name);
             go.SetActive(false);
@@ -191,14 +191,6 @@ namespace Tests.Missions
             return player;
         }
 
-        /* A participant ridden by the player (the rider and bike themselves are left out). */
-        protected static Target PlayerRider(RRPlayer player)
-        {
-            Target rider = EnemyCar("player");
-            rider.RRInitializeParticipant(player);
-            return rider;
-        }
-
         /* Starts the mission the way the game mode does for gameplay. */
         protected static void Start(RRMission mission)
         {
@@ -212,33 +204,6 @@ namespace Tests.Missions
             {
                 EngineLoop.Frame(1f / 60f);
             }
-        }
-    }
-
-    /* A mission's target without the full car (an RRAdvancedCar needs its car AI prefab, wheels and colliders): it
-       takes the health tracker beside it, as RRAdvancedCar does. */
-    public class Target : RRParticipant
-    {
-        protected override bool AttemptRRInitializeParticipant()
-        {
-            base.AttemptRRInitializeParticipant();
-            HealthTracker = GetComponent<HealthTracker>();
-            return HealthTracker.RRInitializeHealthTracker(this);
-        }
-
-        /* A death as the game's trackers tell it: the health runs out and the participant hears of it. */
-        public void Kill()
-        {
-            HealthTracker.DamageDealtAttempt(float.MaxValue, null);
-        }
-    }
-
-    /* Tells its participant of its death, as the actor's and advanced car's trackers do. */
-    public class TargetHealthTracker : CarHealthTracker
-    {
-        protected override void Die()
-        {
-            AssociatedParticipant.NotifiyParticipantThatHeDied();
         }
     }
 }

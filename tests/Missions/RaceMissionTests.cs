@@ -15,7 +15,7 @@ namespace Tests.Missions
             SceneManager();
             Overseer(ScriptableObject.CreateInstance<AIDataContainer>());
             player = Player();
-            racers = new[] { EnemyCar("a"), EnemyCar("b"), EnemyCar("c") };
+            racers = new[] { Participant("a"), Participant("b"), Participant("c") };
         }
 
         private RaceMission Race()

@@ -39,7 +39,18 @@ namespace Tests.Missions
             gui.GetComponent<GUIManager>().enabled = false;
             typeof(RROverseer).GetProperty("IsGameplayModeActive").SetValue(null, true);
             Text subtitle = Player().rrHUD.UI_storySubtitle;
+            try
+            {
+                PlayMissionBeginning(subtitle);
+            }
+            finally
+            {
+                typeof(RROverseer).GetProperty("IsGameplayModeActive").SetValue(null, false);
+            }
+        }
 
+        private static void PlayMissionBeginning(Text subtitle)
+        {
             Start(Mission<SurvivalMission>(("dialogueSetID", "intro")));
             StoryMissionDialogueManager dialogue = StoryMissionDialogueManager.ActiveStoryDialogueManager;
             Assert.True(dialogue.IsDialgouePlaying);

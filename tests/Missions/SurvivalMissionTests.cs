@@ -9,7 +9,7 @@ namespace Tests.Missions
         {
             SceneManager();
             RRPlayer player = Player();
-            Target enemy = EnemyCar("enemy");
+            Target enemy = Participant("enemy");
             SurvivalMission mission = Mission<SurvivalMission>(new RRParticipant[] { enemy }, ("MoneyReward", 500));
             Start(mission);
             MissionEndZone endZone = mission.finishLine.endZone;

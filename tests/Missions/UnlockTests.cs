@@ -30,6 +30,7 @@ namespace Tests.Missions
             save.MoneyAcquired = 50000;
             tracker.UpdateRecentlyUnlocked();
             Assert.Equal(new IUnlockable[] { cashRider }, tracker.RecentlyUnlocked);
+            RRGameMode.GameModeEndingAction -= tracker.UpdateRecentlyUnlocked;
         }
 
         [Fact]
