@@ -6,6 +6,7 @@ namespace Tests.Missions
 {
     public class KillEnemiesBeforeTheyEscapeMissionTests : MissionTest
     {
+        private readonly RRPlayer player;
         private readonly Target first;
         private readonly Target second;
         private readonly Target third;
@@ -16,7 +17,7 @@ namespace Tests.Missions
             SceneManager();
             Overseer(ScriptableObject.CreateInstance<AIDataContainer>());
             new GameObject("ImpactEffectsManager").AddComponent<ImpactEffectsManager>();
-            Player();
+            player = Player();
             first = Participant("first");
             second = Participant("second");
             third = Participant("third");
@@ -46,6 +47,16 @@ namespace Tests.Missions
 
             mission.EndZoneReached(second);
             Assert.Equal(RRMission.MissionStatus.Failed, mission.currentMissionStatus);
+        }
+
+        [Fact]
+        public void A_player_reaching_the_escape_zone_wins_fifteen_seconds_later()
+        {
+            mission.EndZoneReached(player.actor);
+            Run(14f);
+            Assert.Equal(RRMission.MissionStatus.InProgress, mission.currentMissionStatus);
+            Run(1.5f);
+            Assert.Equal(RRMission.MissionStatus.Won, mission.currentMissionStatus);
         }
     }
 }
