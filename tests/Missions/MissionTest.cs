@@ -1,0 +1,209 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Xunit;
+using UnityEngine;
+
+namespace Tests.Missions
+{
+    /* A clean world with a quick race as the current game mode, and the scene's pieces a mission reads. */
+    public abstract class MissionTest
+    {
+        protected MissionTest()
+        {
+            EngineLoop.Reset();
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            typeof(RRGameMode).GetProperty("Current").SetValue(null, null);
+            RRGameMode.SetCurrentGameMode(RRGameMode.Type.QuickRace);
+        }
+
+        /* A straight road along +z, one node every 4 m. */
+        protected static RoadData Road(int nodes = 200)
+        {
+            RoadData road = new RoadData { nodes = new RoadNode[nodes] };
+            for (int i = 0; i < nodes; i++)
+            {
+                road.nodes[i] = new RoadNode { index = i, position = new Vector3(0f, 0f, 4f * i), distanceFromStart = 4f * i };
+            }
+            return road;
+        }
+
+        /* A mission as the scene holds it: fields filled by the loader, its road placements on the road, then awake. */
+        protected static T Mission<T>(params (string field, object value)[] fields) where T : RRMission
+        {
+            return Mission<T>(new RRParticipant[0], fields);
+        }
+
+        protected static T Mission<T>(RRParticipant[] own, params (string field, object value)[] fields) where T : RRMission
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            foreach (RRParticipant participant in own)
+            {
+                participant.transform.SetParent(go.transform, false);
+            }
+            T mission = Host.SceneLoader.Add<T>(go);
+            RoadData road = Road();
+            mission.startPoint.targetRoad = road;
+            mission.endPoint.targetRoad = road;
+            mission.endPoint.nodeIndex = 150;
+            foreach ((string field, object value) in fields)
+            {
+                Set(mission, field, value);
+            }
+            go.SetActive(true);
+            return mission;
+        }
+
+        protected static void Set(object target, string field, object value)
+        {
+            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    f.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new System.MissingFieldException(target.GetType().Name, field);
+        }
+
+        /* The scene's manager with its main road. */
+        protected static RRSceneManager SceneManager()
+        {
+            GameObject go = new GameObject("RRSceneManager");
+            go.SetActive(false);
+            RRSceneManager manager = Host.SceneLoader.Add<RRSceneManager>(go);
+            manager.mainRoad = Road();
+            go.SetActive(true);
+            return manager;
+        }
+
+        /* A non-player participant placed under a mission: a target with a car's health tracker. */
+        protected static Target Participant(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            Host.SceneLoader.Add<TargetHealthTracker>(go);
+            Target target = Host.SceneLoader.Add<Target>(go);
+            target.participantName = name;
+            Set(target, "indicatorPrefab", null);
+            go.SetActive(true);
+            return target;
+        }
+
+        /* A new player profile with one save, as SavedDataManager.LoadPlayerData makes when no save is found. */
+        protected static SavedDataManager.PlayerSave FreshProfile()
+        {
+            SavedDataManager.PlayerData data = new SavedDataManager.PlayerData();
+            data.settings.profileIndex = 0;
+            data.saves.Add(new SavedDataManager.PlayerSave(0, 0));
+            typeof(SavedDataManager).GetProperty("PlayerProfiles").SetValue(null, new Dictionary<int, SavedDataManager.PlayerData> { { 0, data } });
+            SavedDataManager.CurrentProfileIndex = 0;
+            return SavedDataManager.CurrentProfileSave;
+        }
+
+        /* The overseer holding the game's data assets given; kept disabled so that its application start (which loads the
+           saves from disk over the test's profile) doesn't run. */
+        protected static RROverseer Overseer(params ScriptableObject[] data)
+        {
+            GameObject go = new GameObject("RROverseer");
+            go.SetActive(false);
+            RROverseer overseer = go.AddComponent<RROverseer>();
+            foreach (ScriptableObject asset in data)
+            {
+                foreach (FieldInfo f in typeof(RROverseer).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                {
+                    if (f.FieldType == asset.GetType())
+                    {
+                        f.SetValue(overseer, asset);
+                    }
+                }
+            }
+            go.SetActive(true);
+            overseer.enabled = false;
+            return overseer;
+        }
+
+        /* The actor's unchanging elements live on a child of it. */
+        protected static GameObject Child(Component parent)
+        {
+            GameObject child = new GameObject("unchanging elements");
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        /* A data asset as Unity loads it: its serialized fields are set before its OnEnable. */
+        protected static T Asset<T>(params (string field, object value)[] fields) where T : ScriptableObject
+        {
+            T asset = (T)System.Activator.CreateInstance(typeof(T), true);
+            foreach ((string field, object value) in fields)
+            {
+                Set(asset, field, value);
+            }
+            typeof(T).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(asset, null);
+            return asset;
+        }
+
+        /* Adds a component to a new object of the scene, filled by the loader, then awake. */
+        protected static T SceneObject<T>() where T : Component
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            T component = Host.SceneLoader.Add<T>(go);
+            go.SetActive(true);
+            return component;
+        }
+
+        protected static void Add<T>(object target, string listField, T item)
+        {
+            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(listField, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    ((List<T>)f.GetValue(target)).Add(item);
+                    return;
+                }
+            }
+            throw new System.MissingFieldException(target.GetType().Name, listField);
+        }
+
+        /* A player of the quick race with its HUD, camera, health and actor, joined as RRInitializePlayer joins them (the actor's
+           bike and rider are left out). */
+        protected static RRPlayer Player()
+        {
+            RRPlayer player = new RRPlayer { rrHUD = SceneObject<RRHUD>(), health = SceneObject<PlayerHealthTracker>(), stats = SceneObject<PlayerStats>() };
+            GameObject camera = new GameObject("player camera");
+            camera.AddComponent<Camera>();
+            player.rrCamera = camera.AddComponent<RRCamera>();
+            player.actor = new GameObject("player actor").AddComponent<RRActor>();
+            RRActorUnchangingElements elements = Child(player.actor).AddComponent<RRActorUnchangingElements>();
+            elements.actor = player.actor;
+            elements.myAIBikeController = player.actor.gameObject.AddComponent<AIBikeController>();
+            Set(player.actor, "<UnchangingElements>k__BackingField", elements);
+            Set(player.actor, "<AssociatedPlayer>k__BackingField", player);
+            Set(player.actor, "<HealthTracker>k__BackingField", player.health);
+            Set(player.actor, "<RoadPosition>k__BackingField", new RoadPosition(Road().nodes));
+            Set(player.rrHUD, "player", player);
+            player.rrHUD.UI_EnemyIconOnMissionProgressBarPrefab.gameObject.AddComponent<DEBUGHudEnemyIconActorReference>();
+            Add(RRGameMode.Current, "players_QuickRace", player);
+            return player;
+        }
+
+        /* Starts the mission the way the game mode does for gameplay. */
+        protected static void Start(RRMission mission)
+        {
+            Assert.True(mission.RRInitializeMission());
+            Assert.True(mission.RRActuateMission());
+        }
+
+        protected static void Run(float seconds)
+        {
+            for (float t = 0f; t < seconds; t += 1f / 60f)
+            {
+                EngineLoop.Frame(1f / 60f);
+            }
+        }
+    }
+}
