@@ -1,0 +1,47 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Tests.Menus
+{
+    public class SavedDataTests : MenuTest
+    {
+        [Fact]
+        public void SettingsAndProfileAreSavedToXmlAndLoadedBack()
+        {
+            LoadSaves();
+            Assert.True(File.Exists(Path.Combine(SaveFolder.Game, "GameSettings.xml")));
+
+            SavedDataManager.Settings.musicVolume = 0.25f;
+            SavedDataManager.CurrentProfileSettings.language = "Spanish";
+            SavedDataManager.CurrentProfileSave.maxHealthUpRank = 3;
+            Run(SavedDataManager.SaveSettings());
+            Run(SavedDataManager.SavePlayerData());
+            Assert.Contains("<musicVolume>0.25</musicVolume>", File.ReadAllText(Path.Combine(SaveFolder.Game, "GameSettings.xml")));
+            Assert.True(File.Exists(Path.Combine(SaveFolder.Game, "Saves", "0.settings")));
+            Assert.True(File.Exists(Path.Combine(SaveFolder.Game, "Saves", "0_0.save")));
+
+            SavedDataManager.Settings.musicVolume = 1f;
+            LoadSaves();
+            Assert.Equal(0.25f, SavedDataManager.Settings.musicVolume);
+            Assert.Equal(0, SavedDataManager.CurrentProfileIndex);
+            Assert.Equal("Spanish", SavedDataManager.CurrentProfileSettings.language);
+            Assert.Equal(3, SavedDataManager.CurrentProfileSave.maxHealthUpRank);
+        }
+
+        [Fact]
+        public void ResetProfileSavesDeletesTheSaveFilesAndStartsAFreshSave()
+        {
+            LoadSaves();
+            SavedDataManager.CurrentProfileSave.maxHealthUpRank = 3;
+            Run(SavedDataManager.SavePlayerData());
+
+            Run(SavedDataManager.ResetProfileSaves(0));
+
+            Assert.False(File.Exists(Path.Combine(SaveFolder.Game, "Saves", "0_0.save")));
+            Assert.Equal(0, SavedDataManager.CurrentProfileSave.maxHealthUpRank);
+            LoadSaves();
+            Assert.Equal(0, SavedDataManager.CurrentProfileSave.maxHealthUpRank);
+        }
+    }
+}
