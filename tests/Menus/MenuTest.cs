@@ -38,6 +38,22 @@ namespace Tests.Menus
             Run(SavedDataManager.LoadPlayerData());
         }
 
+        /* The menu selection moves to the interactable, as the mouse or the arrow keys move it. */
+        protected static void Choose(GUIInteractable interactable)
+        {
+            GUIInputManager.SystemSelection.SetSelection(interactable);
+            Assert.Same(interactable, GUIInputManager.SystemSelection.selected);
+        }
+
+        /* A key pressed for one frame, then released. */
+        protected static void Tap(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            Frames(1);
+            Input.SetKey(key, false);
+            Frames(1);
+        }
+
         protected static void Frames(int n)
         {
             for (int i = 0; i < n; i++)

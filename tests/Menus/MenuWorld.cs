@@ -25,6 +25,7 @@ namespace Tests.Menus
 
         public static MenuWorld Start(Action<MenuWorld> beforeAwake = null)
         {
+            ResetStatics();
             SceneManager.LoadScene("Empty");
             EngineLoop.Frame(1f / 60f);
 
@@ -72,6 +73,16 @@ namespace Tests.Menus
             }
             Assert.True(world.Overseer.IsRRInitializedForApplication);
             return world;
+        }
+
+        /* What a new run of the game starts with: no menu shown, no selection layers, the language not yet set up. */
+        private static void ResetStatics()
+        {
+            object selectionStack = typeof(GUIInputManager).GetField("selectionStack", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            selectionStack.GetType().GetMethod("Clear").Invoke(selectionStack, null);
+            typeof(GUIMenu).GetProperty("CurrentMenu").SetValue(null, null);
+            typeof(GUIPopup).GetProperty("CurrentPopup").SetValue(null, null);
+            RROverseer.hasInitializedLanguage = false;
         }
 
         /* A component of its own for a menu's field (the loader shares one per type in a tree). */
