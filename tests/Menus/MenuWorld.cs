@@ -48,6 +48,16 @@ namespace Tests.Menus
             Set(world.GeneralData, "voiceOverAudioMixerGroup", new AudioMixerGroup());
             world.Gui = Get<GUIManager>(world.Overseer, "guiManager");
             FillGameObjects(root);
+            // The GUI camera's blur camera prefab with its image effects.
+            GameObject blurCamera = new GameObject("blurCameraPrefab");
+            blurCamera.transform.SetParent(root.transform, false);
+            blurCamera.SetActive(false);
+            Set(Get<GUICamera>(world.Gui, "guiCamera"), "blurCameraPrefab", blurCamera.AddComponent<Camera>());
+            blurCamera.AddComponent<UnityStandardAssets.ImageEffects.DepthOfField>();
+            blurCamera.AddComponent<UnityStandardAssets.ImageEffects.Bloom>();
+            blurCamera.AddComponent<LensDirtiness>();
+            blurCamera.AddComponent<CC_Blend>();
+            blurCamera.AddComponent<CC_FastVignette>();
             foreach (UIGrid grid in root.GetComponentsInChildren<UIGrid>(true))
             {
                 grid.maxPerLine = 10;
@@ -145,6 +155,14 @@ namespace Tests.Menus
                         f.SetValue(target, value);
                 }
             }
+        }
+
+        /* A text as the data holds it: a localization term. */
+        public static LocalizedString Term(string term)
+        {
+            object text = new LocalizedString();
+            Set(text, "value", term);
+            return (LocalizedString)text;
         }
 
         public static void Set(object target, string field, object value)
