@@ -208,14 +208,16 @@ namespace UnityEngine
             return clone;
         }
 
-        /* Copies each field declared below the engine's core classes; references inside the copied tree are remapped. */
+        /* Copies each field Unity serializes (public or [SerializeField], not [NonSerialized], no delegates) declared below the
+           engine's core classes; the copy's other fields keep their new values, as in Unity. References inside the copied tree
+           are remapped. */
         private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
             for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsNotSerialized)
+                    if (!f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !typeof(Delegate).IsAssignableFrom(f.FieldType))
                     {
                         f.SetValue(to, CopyValue(f.GetValue(from), map));
                     }
@@ -253,7 +255,8 @@ namespace UnityEngine
             }
             if (value != null && value.GetType().IsClass && value.GetType().IsSerializable && !(value is string) && !(value is Delegate))
             {
-                object copy = RuntimeHelpers.GetUninitializedObject(value.GetType());
+                object copy = value.GetType().GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(value.GetType(), true) : RuntimeHelpers.GetUninitializedObject(value.GetType());
                 CopyFields(value, copy, map);
                 return copy;
             }

@@ -165,6 +165,23 @@ namespace Tests.Menus
             return (LocalizedString)text;
         }
 
+        /* Each slider, button and label field of a menu gets its own (the loader shares one of each per tree). */
+        public static void OwnParts(Component menu)
+        {
+            for (Type t = menu.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.FieldType == typeof(GUISlider))
+                        Own<GUISlider>(menu, f.Name);
+                    else if (f.FieldType == typeof(GUIInteractable))
+                        Own<GUIInteractable>(menu, f.Name);
+                    else if (f.FieldType == typeof(UILabel))
+                        Own<UILabel>(menu, f.Name);
+                }
+            }
+        }
+
         public static void Set(object target, string field, object value)
         {
             Field(target.GetType(), field).SetValue(target, value);
