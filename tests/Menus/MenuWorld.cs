@@ -85,7 +85,7 @@ namespace Tests.Menus
             return world;
         }
 
-        /* What a new run of the game starts with: no menu shown, no selection layers, the language not yet set up. */
+        /* What a new run of the game starts with: no menu shown, no selection layers, the language not yet set up, no game mode, offline. */
         private static void ResetStatics()
         {
             object selectionStack = typeof(GUIInputManager).GetField("selectionStack", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
@@ -93,6 +93,8 @@ namespace Tests.Menus
             typeof(GUIMenu).GetProperty("CurrentMenu").SetValue(null, null);
             typeof(GUIPopup).GetProperty("CurrentPopup").SetValue(null, null);
             RROverseer.hasInitializedLanguage = false;
+            typeof(RRGameMode).GetProperty("Current").SetValue(null, null);
+            OnlineMultiplayerController.onlineModeOn = false;
         }
 
         /* A component of its own for a menu's field (the loader shares one per type in a tree). */
