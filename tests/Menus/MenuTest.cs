@@ -39,10 +39,11 @@ namespace Tests.Menus
         }
 
         /* The menu selection moves to the interactable, as the mouse or the arrow keys move it. */
-        protected static void Choose(GUIInteractable interactable)
+        protected static void Choose(GUIInteractable interactable, int player = 4)
         {
-            GUIInputManager.SystemSelection.SetSelection(interactable);
-            Assert.Same(interactable, GUIInputManager.SystemSelection.selected);
+            GUIInputManager.SelectionState state = GUIInputManager.CurrentSelectionLayer.playerStates[player];
+            state.SetSelection(interactable);
+            Assert.Same(interactable, state.selected);
         }
 
         /* A key pressed for one frame, then released. */

@@ -97,6 +97,28 @@ namespace Tests.Menus
             OnlineMultiplayerController.onlineModeOn = false;
         }
 
+        /* A quick race with one keyboard player, as the game mode holds its players (the bike and rider left out). */
+        public static RRPlayer QuickRacePlayer()
+        {
+            RRGameMode.SetCurrentGameMode(RRGameMode.Type.QuickRace);
+            RRPlayer player = new RRPlayer { inputSource = BradaNo.Tools.Input.InputSource.MouseAndKeyboard };
+            player.stats = SceneObject<PlayerStats>();
+            player.health = SceneObject<PlayerHealthTracker>();
+            player.actor = SceneObject<RRActor>();
+            Set(player.actor, "<AssociatedPlayer>k__BackingField", player);
+            Get<System.Collections.Generic.List<RRPlayer>>(RRGameMode.Current, "players_QuickRace").Add(player);
+            return player;
+        }
+
+        public static T SceneObject<T>() where T : Component
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            T component = SceneLoader.Add<T>(go);
+            go.SetActive(true);
+            return component;
+        }
+
         /* A component of its own for a menu's field (the loader shares one per type in a tree). */
         public static T Own<T>(Component owner, string field) where T : Component
         {
