@@ -30,18 +30,31 @@ namespace Tests.Menus
         }
 
         [Fact]
-        public void ResetProfileSavesDeletesTheSaveFilesAndStartsAFreshSave()
+        public void ASaveOfAnOlderVersionIsReplacedByAFreshOne()
         {
             LoadSaves();
             SavedDataManager.CurrentProfileSave.maxHealthUpRank = 3;
             Run(SavedDataManager.SavePlayerData());
+            string file = Path.Combine(SaveFolder.Game, "Saves", "0_0.save");
+            File.WriteAllText(file, File.ReadAllText(file).Replace("<version>1</version>", "<version>0</version>"));
 
-            Run(SavedDataManager.ResetProfileSaves(0));
-
-            Assert.False(File.Exists(Path.Combine(SaveFolder.Game, "Saves", "0_0.save")));
-            Assert.Equal(0, SavedDataManager.CurrentProfileSave.maxHealthUpRank);
             LoadSaves();
+
             Assert.Equal(0, SavedDataManager.CurrentProfileSave.maxHealthUpRank);
+            Assert.Equal(0, SavedDataManager.CurrentProfileSave.profileIndex);
+        }
+
+        [Fact]
+        public void UnreadableSettingsFallBackToTheDefaults()
+        {
+            Directory.CreateDirectory(SaveFolder.Game);
+            File.WriteAllText(Path.Combine(SaveFolder.Game, "GameSettings.xml"), "<GameSettings><musicVolume>0.5");
+
+            Run(SavedDataManager.LoadSettings());
+
+            Assert.True(SavedDataManager.AreSettingsLoaded);
+            Assert.Equal(1f, SavedDataManager.Settings.musicVolume);
+            Assert.Equal(4, SavedDataManager.Settings.qualityLevelMacro);
         }
     }
 }
