@@ -75,6 +75,7 @@ namespace Tests.Menus
             if (beforeAwake != null)
             {
                 beforeAwake(world);
+                FillGameObjects(root);
             }
             root.SetActive(true);
             for (int i = 0; i < 20 && !world.Overseer.IsRRInitializedForApplication; i++)
@@ -104,9 +105,12 @@ namespace Tests.Menus
             RRPlayer player = new RRPlayer { inputSource = BradaNo.Tools.Input.InputSource.MouseAndKeyboard };
             player.stats = SceneObject<PlayerStats>();
             player.health = SceneObject<PlayerHealthTracker>();
+            player.rrHUD = SceneObject<RRHUD>();
+            Set(player.rrHUD, "player", player);
             player.actor = SceneObject<RRActor>();
             Set(player.actor, "<AssociatedPlayer>k__BackingField", player);
             Get<System.Collections.Generic.List<RRPlayer>>(RRGameMode.Current, "players_QuickRace").Add(player);
+            player.stats.RRInitialize(player);
             return player;
         }
 
