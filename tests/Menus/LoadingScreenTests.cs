@@ -11,9 +11,7 @@ namespace Tests.Menus
         {
             MenuWorld world = MenuWorld.Start(w =>
             {
-                LoadingScreen menu = MenuWorld.Get<LoadingScreen>(w.Gui, "loadingScreen");
-                MenuWorld.Own<UILabel>(menu, "hintTitle");
-                MenuWorld.Own<UILabel>(menu, "hintText");
+                MenuWorld.OwnParts(MenuWorld.Get<LoadingScreen>(w.Gui, "loadingScreen"));
             });
             LoadingScreen.HintData hint = new LoadingScreen.HintData { iconSprite = new SpriteReference(), title = MenuWorld.Term("Input/Pause"), text = MenuWorld.Term("Input/Escape") };
             MenuWorld.Set(world.GeneralData, "campaignLoadingScreenHint", hint);

@@ -7,8 +7,6 @@ namespace Tests.Menus
 {
     public class MainOptionsTests : MenuTest
     {
-        private static readonly string[] Buttons = { "videoOptionsButton", "soundOptionsButton", "inputOptionsButton", "resetPlayerDataButton", "creditsButton" };
-
         private MainOptionsMenu menu;
         private ConfirmationDialog dialog;
 
@@ -22,12 +20,9 @@ namespace Tests.Menus
             MenuWorld.Start(w =>
             {
                 menu = MenuWorld.Get<MainOptionsMenu>(w.Gui, "mainOptionsMenu");
-                MenuWorld.Own<GUISlider>(menu, "languageSlider");
-                foreach (string button in Buttons)
-                    MenuWorld.Own<GUIInteractable>(menu, button);
+                MenuWorld.OwnParts(menu);
                 dialog = MenuWorld.Get<ConfirmationDialog>(w.Gui, "confirmationDialog");
-                MenuWorld.Own<GUIInteractable>(dialog, "affirmativeButton");
-                MenuWorld.Own<GUIInteractable>(dialog, "negativeButton");
+                MenuWorld.OwnParts(dialog);
             });
             GUIManager.MainOptionsMenu.Show();
             Frames(2);

@@ -8,19 +8,13 @@ namespace Tests.Menus
         [Fact]
         public void TheMusicSliderSetsTheMixerVolumeThroughTheAudioManagerAndIsSaved()
         {
-            GUISlider music = null;
             MenuWorld world = MenuWorld.Start(w =>
             {
                 SoundOptionsMenu menu = MenuWorld.Get<SoundOptionsMenu>(w.Gui, "soundOptionsMenu");
                 MenuWorld.Set(menu, "navBarButtons", new[] { GUINavBar.NavType.Back });
-                foreach (string slider in new[] { "masterVolumeSlider", "musicVolumeSlider", "sfxVolumeSlider", "voiceOverVolumeSlider" })
-                {
-                    GUISlider made = MenuWorld.Own<GUISlider>(menu, slider);
-                    MenuWorld.Own<UILabel>(menu, slider + "Label");
-                    if (slider == "musicVolumeSlider")
-                        music = made;
-                }
+                MenuWorld.OwnParts(menu);
             });
+            GUISlider music = MenuWorld.Get<GUISlider>(GUIManager.SoundOptionsMenu, "musicVolumeSlider");
             GUIManager.SoundOptionsMenu.Show();
             Frames(2);
             Choose(music);

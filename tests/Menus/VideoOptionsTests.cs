@@ -6,12 +6,6 @@ namespace Tests.Menus
 {
     public class VideoOptionsTests : MenuTest
     {
-        private static readonly string[] Sliders =
-        {
-            "resolutionSlider", "fullscreenSlider", "displaySlider", "vsyncSlider", "qualitySlider", "antialiasingSlider",
-            "shadowDistanceSlider", "textureQualitySlider", "rearViewSlider", "fieldOfViewSlider",
-        };
-
         private VideoOptionsMenu menu;
 
         public VideoOptionsTests()
@@ -32,12 +26,7 @@ namespace Tests.Menus
 
                 menu = MenuWorld.Get<VideoOptionsMenu>(w.Gui, "videoOptionsMenu");
                 MenuWorld.Set(menu, "navBarButtons", new[] { GUINavBar.NavType.Back });
-                foreach (string slider in Sliders)
-                {
-                    MenuWorld.Own<GUISlider>(menu, slider);
-                    MenuWorld.Own<UILabel>(menu, slider + "Label");
-                }
-                MenuWorld.Own<GUIInteractable>(menu, "applyButton");
+                MenuWorld.OwnParts(menu);
                 VideoOptionsMenu.CachedSettings[] macros = new VideoOptionsMenu.CachedSettings[5];
                 for (int i = 0; i < macros.Length; i++)
                 {
