@@ -19,6 +19,10 @@ namespace Tests.Menus
             Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Root);
             Environment.SetEnvironmentVariable("HOME", Root);
             PlayerPrefs.filePath = Path.Combine(Root, "PlayerPrefs.txt");
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) =>
+            {
+                try { Directory.Delete(Root, true); } catch (IOException) { }
+            };
         }
 
         public static void Clear()
