@@ -209,7 +209,7 @@ namespace UnityEngine
         }
 
         /* Copies the serialized fields declared below the engine's core classes (a script's public or [SerializeField] ones;
-           all but [NonSerialized] ones of the engine's and plug-ins' own classes, whose state Unity keeps natively);
+           no delegates; all but [NonSerialized] ones of the engine's and plug-ins' own classes, whose state Unity keeps natively);
            references inside the copied tree are remapped. */
         private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
@@ -217,7 +217,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsNotSerialized && (!IsScript(t) || (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))))
+                    if (!f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType) && (!IsScript(t) || (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))))
                     {
                         f.SetValue(to, CopyValue(f.GetValue(from), map));
                     }
@@ -261,7 +261,8 @@ namespace UnityEngine
             }
             if (value != null && value.GetType().IsClass && value.GetType().IsSerializable && !(value is string) && !(value is Delegate))
             {
-                object copy = RuntimeHelpers.GetUninitializedObject(value.GetType());
+                object copy = value.GetType().GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(value.GetType(), true) : RuntimeHelpers.GetUninitializedObject(value.GetType());
                 CopyFields(value, copy, map);
                 return copy;
             }

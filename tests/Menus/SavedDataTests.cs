@@ -1,0 +1,60 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Tests.Menus
+{
+    public class SavedDataTests : MenuTest
+    {
+        [Fact]
+        public void SettingsAndProfileAreSavedToXmlAndLoadedBack()
+        {
+            LoadSaves();
+            Assert.True(File.Exists(Path.Combine(SaveFolder.Game, "GameSettings.xml")));
+
+            SavedDataManager.Settings.musicVolume = 0.25f;
+            SavedDataManager.CurrentProfileSettings.language = "Spanish";
+            SavedDataManager.CurrentProfileSave.maxHealthUpRank = 3;
+            Run(SavedDataManager.SaveSettings());
+            Run(SavedDataManager.SavePlayerData());
+            Assert.Contains("<musicVolume>0.25</musicVolume>", File.ReadAllText(Path.Combine(SaveFolder.Game, "GameSettings.xml")));
+            Assert.True(File.Exists(Path.Combine(SaveFolder.Game, "Saves", "0.settings")));
+            Assert.True(File.Exists(Path.Combine(SaveFolder.Game, "Saves", "0_0.save")));
+
+            SavedDataManager.Settings.musicVolume = 1f;
+            LoadSaves();
+            Assert.Equal(0.25f, SavedDataManager.Settings.musicVolume);
+            Assert.Equal(0, SavedDataManager.CurrentProfileIndex);
+            Assert.Equal("Spanish", SavedDataManager.CurrentProfileSettings.language);
+            Assert.Equal(3, SavedDataManager.CurrentProfileSave.maxHealthUpRank);
+        }
+
+        [Fact]
+        public void ASaveOfAnOlderVersionIsReplacedByAFreshOne()
+        {
+            LoadSaves();
+            SavedDataManager.CurrentProfileSave.maxHealthUpRank = 3;
+            Run(SavedDataManager.SavePlayerData());
+            string file = Path.Combine(SaveFolder.Game, "Saves", "0_0.save");
+            File.WriteAllText(file, File.ReadAllText(file).Replace("<version>1</version>", "<version>0</version>"));
+
+            LoadSaves();
+
+            Assert.Equal(0, SavedDataManager.CurrentProfileSave.maxHealthUpRank);
+            Assert.Equal(0, SavedDataManager.CurrentProfileSave.profileIndex);
+        }
+
+        [Fact]
+        public void UnreadableSettingsFallBackToTheDefaults()
+        {
+            Directory.CreateDirectory(SaveFolder.Game);
+            File.WriteAllText(Path.Combine(SaveFolder.Game, "GameSettings.xml"), "<GameSettings><musicVolume>0.5");
+
+            Run(SavedDataManager.LoadSettings());
+
+            Assert.True(SavedDataManager.AreSettingsLoaded);
+            Assert.Equal(1f, SavedDataManager.Settings.musicVolume);
+            Assert.Equal(4, SavedDataManager.Settings.qualityLevelMacro);
+        }
+    }
+}
