@@ -22,9 +22,7 @@ namespace Tests.Combat
 
         protected CombatTest()
         {
-            EngineLoop.Reset();
-            Application.platform = RuntimePlatform.LinuxPlayer;
-            typeof(RRGameMode).GetProperty("Current").SetValue(null, null); // a new process: no game mode yet
+            Tests.Toolkit.EngineTest.NewWorld();
             ActorHealthTracker.ActorDied_Event += OnActorDied;
         }
 
@@ -137,7 +135,6 @@ namespace Tests.Combat
             Set(overseer, "weaponDropData", drops);
             SceneLoader.Fill(overseer);
             go.SetActive(true);
-            SceneObject<RRSpawnPool>("SpawnPool");
             RRGameMode.SetCurrentGameMode(mode);
             return overseer;
         }
@@ -169,6 +166,7 @@ namespace Tests.Combat
         protected static void MakeScene()
         {
             SceneObject<ImpactEffectsManager>("ImpactEffects");
+            SceneObject<RRSpawnPool>("SpawnPool"); // what spawns a pickup's or explosion's effects
             SceneObject<RRStats>("Stats");
             // PopupNumberCanvas.Initialize's pool (it reads the overseer's data, and no caller in the game runs it yet)
             PopupNumberCanvas blueprint = SceneObject<PopupNumberCanvas>("PopupNumberCanvasPool");

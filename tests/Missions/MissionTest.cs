@@ -10,9 +10,7 @@ namespace Tests.Missions
     {
         protected MissionTest()
         {
-            EngineLoop.Reset();
-            Application.platform = RuntimePlatform.LinuxPlayer;
-            typeof(RRGameMode).GetProperty("Current").SetValue(null, null);
+            Tests.Toolkit.EngineTest.NewWorld();
             RRGameMode.SetCurrentGameMode(RRGameMode.Type.QuickRace);
         }
 

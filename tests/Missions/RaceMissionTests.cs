@@ -6,12 +6,13 @@ namespace Tests.Missions
 {
     public class RaceMissionTests : MissionTest
     {
-        private readonly SavedDataManager.PlayerSave save = FreshProfile();
+        private readonly SavedDataManager.PlayerSave save;
         private readonly RRPlayer player;
         private readonly Target[] racers;
 
         public RaceMissionTests()
         {
+            save = FreshProfile(); // after the base's clean world (a field initializer would run before it)
             SceneManager();
             Overseer(ScriptableObject.CreateInstance<AIDataContainer>());
             player = Player();

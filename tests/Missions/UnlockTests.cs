@@ -5,7 +5,12 @@ namespace Tests.Missions
 {
     public class UnlockTests : MissionTest
     {
-        private readonly SavedDataManager.PlayerSave save = FreshProfile();
+        private readonly SavedDataManager.PlayerSave save;
+
+        public UnlockTests()
+        {
+            save = FreshProfile(); // after the base's clean world (a field initializer would run before it)
+        }
 
         private static GarageRider Rider(LockCondition lockCondition)
         {

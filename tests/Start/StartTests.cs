@@ -14,8 +14,7 @@ namespace Tests.Start
 
         public StartFixture()
         {
-            EngineLoop.Reset();
-            Application.platform = RuntimePlatform.LinuxPlayer;
+            EngineTest.NewWorld();
             WebServerSetting.PointAtThisMachine();
             overseer = StartScene.Build();
             StartTests.Step(60 * 15);

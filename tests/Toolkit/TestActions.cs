@@ -1,4 +1,7 @@
+using System;
+using System.Collections;
 using System.Collections.ObjectModel;
+using System.Reflection;
 using BradaNo.Tools.Input;
 using UnityEngine;
 
@@ -29,8 +32,54 @@ namespace Tests.Toolkit
     {
         protected EngineTest()
         {
+            NewWorld();
+        }
+
+        const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /* A clean world, as a new run of the game starts: no objects, and the game's static state (which outlives the
+           objects in one test process) back to what a fresh process has. */
+        public static void NewWorld()
+        {
             EngineLoop.Reset();
             Application.platform = RuntimePlatform.LinuxPlayer;
+            foreach (Type type in typeof(RROverseer).Assembly.GetTypes())
+            {
+                for (Type t = type.ContainsGenericParameters ? null : type.BaseType; t != null; t = t.BaseType)
+                {
+                    if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(BradaNo.Tools.Manager<>))
+                    {
+                        t.GetField("instance", Statics).SetValue(null, null);
+                        t.GetField("attemptedToFindInstanceInScene", Statics).SetValue(null, false);
+                        break;
+                    }
+                }
+            }
+            SetStatic(typeof(RRGameMode), "Current", null);
+            SetStatic(typeof(GUIMenu), "CurrentMenu", null);
+            SetStatic(typeof(GUIPopup), "CurrentPopup", null);
+            object selectionStack = typeof(GUIInputManager).GetField("selectionStack", Statics).GetValue(null);
+            selectionStack.GetType().GetMethod("Clear").Invoke(selectionStack, null);
+            foreach (string flag in new[] { "IsGameplayModeActive", "IsGUIModeActive", "IsGamePaused", "IsSceneEnding", "IsApplicationQuitting", "hasInitializedLanguage" })
+                SetStatic(typeof(RROverseer), flag, false);
+            foreach (EventInfo e in typeof(RROverseer).GetEvents(Statics))
+                typeof(RROverseer).GetField(e.Name, Statics).SetValue(null, null);
+            OnlineMultiplayerController.ResetOnlineMode();
+            SetStatic(typeof(SavedDataManager), "Settings", null);
+            SetStatic(typeof(SavedDataManager), "AreSettingsLoaded", false);
+            SetStatic(typeof(SavedDataManager), "PlayerProfiles", null);
+            SetStatic(typeof(SavedDataManager), "ArePlayerProfilesLoaded", false);
+            SetStatic(typeof(SavedDataManager), "currentProfileIndex", -1);
+            // the loader's data assets and prefabs are loaded anew, as in a new run
+            foreach (string cache in new[] { "assets", "prefabs" })
+                ((IDictionary)typeof(Host.SceneLoader).GetField(cache, Statics).GetValue(null)).Clear();
+        }
+
+        static void SetStatic(Type type, string name, object value)
+        {
+            PropertyInfo p = type.GetProperty(name, Statics);
+            if (p != null) p.SetValue(null, value);
+            else type.GetField(name, Statics).SetValue(null, value);
         }
 
         /* One frame of the game: the engine's frame, then the provider reads its input. */
