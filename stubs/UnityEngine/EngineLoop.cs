@@ -104,6 +104,7 @@ namespace UnityEngine
             pendingDestroys.Clear();
             Time.timeScale = 1f;
             Input.ResetState();
+            UnityEngine.SceneManagement.SceneManager.ResetState();
         }
     }
 }

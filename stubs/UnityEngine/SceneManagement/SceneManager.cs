@@ -96,6 +96,14 @@ namespace UnityEngine.SceneManagement
             return operation;
         }
 
+        /* A fresh start: no load pending, and the player is in the build's first scene again. */
+        internal static void ResetState()
+        {
+            pending.Clear();
+            activeScene = default(Scene);
+            hasLoaded = false;
+        }
+
         /* Operations finish in the order they were started; one waiting for activation holds back the later ones. */
         internal static void Step()
         {
