@@ -12,6 +12,7 @@ namespace Tests.Online
     {
         public readonly string DataFolder = Directory.CreateTempSubdirectory("rr-web").FullName;
         private readonly StandInServer server;
+        private readonly string previousAddress = Environment.GetEnvironmentVariable("RR_WEB_SERVER");
 
         public WebServerFixture()
         {
@@ -46,7 +47,7 @@ namespace Tests.Online
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("RR_WEB_SERVER", null);
+            Environment.SetEnvironmentVariable("RR_WEB_SERVER", previousAddress);
             server.Dispose();
         }
     }
