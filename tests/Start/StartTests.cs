@@ -135,5 +135,25 @@ namespace Tests.Start
             Assert.Equal(1, guiStarted);
             Assert.True(RROverseer.IsGUIModeActive);
         }
+
+        [Fact]
+        public void CampaignPlusStaysLockedInTheMainMenuUntilTheCampaignIsBeaten()
+        {
+            GUIInteractable campaignPlus = GameObject.Find("campaignPlusButton").GetComponent<GUIInteractable>();
+            Assert.False(SavedDataManager.CurrentProfileSave.hasBeatenCampaign);
+            Assert.False(campaignPlus.IsClickable);
+
+            SavedDataManager.CurrentProfileSave.hasBeatenCampaign = true;
+            try
+            {
+                overseer.GoToSceneSync(RRScene.MainMenu, LoadingScreen.HintType.NoLoadingScreen);
+                Step(60 * 5);
+                Assert.True(campaignPlus.IsClickable);
+            }
+            finally
+            {
+                SavedDataManager.CurrentProfileSave.hasBeatenCampaign = false;
+            }
+        }
     }
 }
