@@ -1,0 +1,46 @@
+using System.Reflection;
+using Host;
+using UnityEngine;
+
+namespace Tests.Riding
+{
+    /* A clean world with a straight main road along +z: markers every 20 m, two lanes each side (2 m and 6 m out). */
+    public abstract class RidingTest : Tests.Toolkit.EngineTest
+    {
+        protected readonly RoadData road;
+        protected readonly RRSceneManager sceneManager;
+
+        protected RidingTest(int markers = 6)
+        {
+            GameObject parent = new GameObject("Markers");
+            for (int i = 0; i < markers; i++)
+            {
+                new GameObject("M" + i).transform.SetParent(parent.transform);
+                parent.transform.GetChild(i).position = new Vector3(0f, 0f, i * 20f);
+            }
+            road = new RoadData { roadName = "Main", markersParent = parent.transform, nodeSpacing = 4f,
+                leftLaneOffsets = new[] { 2f, 6f }, rightLaneOffsets = new[] { 2f, 6f } };
+            road.GenerateNodes(null);
+
+            GameObject scene = new GameObject("Scene");
+            scene.SetActive(false);
+            sceneManager = SceneLoader.Add<RRSceneManager>(scene);
+            sceneManager.mainRoad = road;
+            sceneManager.mainRoadWithAltPaths = road;
+            scene.SetActive(true);
+        }
+
+        protected static void Frames(int count, float dt = 1f / 60f)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                EngineLoop.Frame(dt);
+            }
+        }
+
+        protected static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        }
+    }
+}
