@@ -5,10 +5,21 @@ using UnityEngine;
 namespace Tests.Riding
 {
     /* A clean world with a straight main road along +z: markers every 20 m, two lanes each side (2 m and 6 m out). */
-    public abstract class RidingTest : Tests.Toolkit.EngineTest
+    public abstract class RidingTest : Tests.Toolkit.EngineTest, System.IDisposable
     {
+        /* The game's statics outlive a scene: leave them as the next test expects to find them. */
+        public void Dispose()
+        {
+            typeof(RROverseer).GetProperty("IsGameplayModeActive").SetValue(null, false);
+            typeof(RRGameMode).GetProperty("Current").SetValue(null, null);
+            RRActor.ClearAllActorsLists();
+            AIBikeController.ClearAllInstances();
+            EngineLoop.Reset();
+        }
+
         protected readonly RoadData road;
         protected readonly RRSceneManager sceneManager;
+        protected readonly RRTrafficManager traffic;
 
         protected RidingTest(int markers = 6)
         {
@@ -22,11 +33,16 @@ namespace Tests.Riding
                 leftLaneOffsets = new[] { 2f, 6f }, rightLaneOffsets = new[] { 2f, 6f } };
             road.GenerateNodes(null);
 
+            GameObject ground = new GameObject("Road");
+            ground.transform.position = new Vector3(0f, -0.5f, 50f);
+            ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 300f);
+
             GameObject scene = new GameObject("Scene");
             scene.SetActive(false);
             sceneManager = SceneLoader.Add<RRSceneManager>(scene);
             sceneManager.mainRoad = road;
             sceneManager.mainRoadWithAltPaths = road;
+            traffic = SceneLoader.Add<RRTrafficManager>(scene);
             scene.SetActive(true);
         }
 

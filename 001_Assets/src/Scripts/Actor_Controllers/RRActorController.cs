@@ -12,7 +12,7 @@ public class RRActorController : MonoBehaviour
     public bool IsControllerRRInitialized { get; private set; }
 
     private bool allowInput = true;
-    private InputSource inputSource;
+    private InputSource inputSource = InputSource.AI; // AI actors are never given a source: their controller is written by the bike AI
     private InputProvider inputProvider;
     private DallaLia.GameplayInputActions inputActions;
     private float timerToDisconnectIdleClient = 0;

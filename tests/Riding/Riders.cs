@@ -1,0 +1,166 @@
+using System.Reflection;
+using Host;
+using UnityEngine;
+
+namespace Tests.Riding
+{
+    /* The prefabs a rider is made from, filled the way Unity's loader fills them, kept under an inactive holder as assets are. */
+    public static class Riders
+    {
+        static GameObject Child(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        /* layout: the parts the prefab holds on objects of their own, made before the loader fills the rest. */
+        public static T Prefab<T>(string name, System.Action<GameObject> layout = null) where T : Component
+        {
+            GameObject holder = new GameObject("Prefab holder"); // each prefab a tree of its own, never in the scene
+            holder.SetActive(false);
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(holder.transform);
+            if (layout != null) layout(go);
+            Component[] parts = go.GetComponentsInChildren<Component>(true);
+            T made = SceneLoader.Add<T>(go);
+            foreach (Component c in parts)
+            {
+                if (!(c is Transform)) SceneLoader.Fill(c);
+            }
+            foreach (Component c in go.GetComponentsInChildren<Component>(true))
+            {
+                if (!(c is Transform)) SceneLoader.Fill(c); // the parts the loader reached too deep to fill
+            }
+            // The actor a part belongs to is set when the actor is made: in the prefab it is empty.
+            foreach (RRParticipant phantom in go.GetComponentsInChildren<RRParticipant>(true))
+            {
+                if (phantom != made) Object.DestroyImmediate(phantom.gameObject);
+            }
+            foreach (Component c in go.GetComponentsInChildren<Component>(true))
+            {
+                Points(c);
+            }
+            return made;
+        }
+
+        /* The prefab's own points and parts: each empty Transform or GameObject field gets a child object. */
+        static void Points(Component c)
+        {
+            for (System.Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+                    if (serialized && !f.IsNotSerialized && (f.FieldType == typeof(Transform) || f.FieldType == typeof(GameObject))
+                        && (Object)f.GetValue(c) == null)
+                    {
+                        GameObject child = new GameObject(f.Name);
+                        child.transform.SetParent(c.transform, false);
+                        f.SetValue(c, f.FieldType == typeof(Transform) ? (object)child.transform : child);
+                    }
+                }
+            }
+        }
+
+        public static void Set(object target, string field, object value)
+        {
+            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(target, value); return; }
+            }
+            throw new System.MissingFieldException(target.GetType().Name, field);
+        }
+
+        public static RROverseer Overseer()
+        {
+            GameObject go = new GameObject("Overseer");
+            go.SetActive(false);
+            RROverseer overseer = go.AddComponent<RROverseer>();
+            new GameObject("SpawnPool").AddComponent<RRSpawnPool>().RRInitializeForPlaythrough();
+            GeneralDataContainer general = ScriptableObject.CreateInstance<GeneralDataContainer>();
+            RRActorUnchangingElements elements = Prefab<RRActorUnchangingElements>("UnchangingElements", root =>
+            {
+                GameObject combat = Child(root, "Combat");
+                combat.AddComponent<WeaponSelector>();
+                combat.AddComponent<MeleeCombatScript>();
+                combat.AddComponent<GeneralCombatController>();
+                combat.AddComponent<DontHurtYourselfScript>();
+                RRBike bike = root.AddComponent<RRBike>();
+                root.AddComponent<Rigidbody>().mass = 200f;
+                BoxCollider body = root.AddComponent<BoxCollider>();
+                body.center = new Vector3(0f, 0.9f, 0f);
+                body.size = new Vector3(0.6f, 1f, 2f);
+                root.AddComponent<BikeColliderScript>();
+                bike.wheelColliderFront = Child(root, "FrontWheel").AddComponent<WheelCollider>();
+                bike.wheelColliderFront.transform.localPosition = new Vector3(0f, 0.5f, 0.7f);
+                bike.wheelColliderRear = Child(root, "RearWheel").AddComponent<WheelCollider>();
+                bike.wheelColliderRear.transform.localPosition = new Vector3(0f, 0.5f, -0.7f);
+                BoxCollider bikeOnBike = Child(root, "BikeOnBike").AddComponent<BoxCollider>();
+                bikeOnBike.isTrigger = true;
+                bikeOnBike.size = new Vector3(1f, 1.5f, 2.2f);
+                bikeOnBike.gameObject.AddComponent<BikeOnBikeColliderScript>().bikeOnBikeCollider = bikeOnBike;
+                bike.crashedBikePhysicsModel = Child(root, "CrashedBike").AddComponent<Rigidbody>();
+                bike.crashedBikePhysicsModel.isKinematic = true;
+            });
+            Set(general, "actorUnchangingElementsPrefab", elements);
+            Set(overseer, "generalData", general);
+            AIDataContainer ai = ScriptableObject.CreateInstance<AIDataContainer>();
+            Set(ai, "baseSpeed", 30f);
+            Set(ai, "minimumSpeed", 10f);
+            Set(ai, "maximumGasPedalAmount", 1f);
+            Set(ai, "adjustGasPedalWhenThisCloseToDesiredSpeed", 5f);
+            Set(ai, "maintainGasPedalAtThisSpeed", 1f);
+            Set(ai, "minimumGasPedalForMaintainingSpeed", 0.3f);
+            Set(ai, "breakWhenOverTargetSpeedByThisAmountBikers", 10f);
+            Set(overseer, "aiData", ai);
+            go.SetActive(true);
+            overseer.enabled = false; // the application start (menus, cutscenes) is not part of riding
+            // Gameplay running, as the overseer's scene start leaves it.
+            typeof(RROverseer).GetProperty("IsRRActuatedForGameplay").SetValue(overseer, true);
+            overseer.SwitchFromGUIModeToGameplayMode();
+            return overseer;
+        }
+
+        /* A debug game mode playing one race mission on the main road (the state the game mode's scene start leaves). */
+        public static RRMission Mission()
+        {
+            RRGameMode.SetCurrentGameMode(RRGameMode.Type.Debug);
+            GameObject go = new GameObject("Mission");
+            go.SetActive(false);
+            RRMission mission = SceneLoader.Add<RaceMission>(go);
+            mission.AlternateRouteUse = RRMission.AltRouteUseType.AlwaysUseMainRoute;
+            typeof(RRGameMode).GetProperty("CurrentMission").SetValue(RRGameMode.Current, mission);
+            return mission;
+        }
+
+        /* An actor as a mission's scene holds it: one rider, bike and health tracker variant. */
+        public static RRActor Actor(Vector3 position)
+        {
+            GameObject go = new GameObject("Actor");
+            go.SetActive(false);
+            go.transform.position = position;
+            RRActor actor = SceneLoader.Add<RRActor>(go);
+            RRRiderAttributes rider = Prefab<RRRiderAttributes>("Rider");
+            rider.gameObject.AddComponent<Animator>();
+            SceneLoader.Add<RiderAnimScript>(rider.gameObject);
+            SceneLoader.Add<RagdollController>(rider.gameObject);
+            actor.riderVariantsPrefabs = new[] { rider };
+            actor.motorcycleVariantsPrefabs = new[] { Prefab<RRBikeAttributes>("Bike") };
+            actor.helmetVariantsPrefabs = new Helmet[0];
+            actor.participantName = "Biker";
+            Set(actor, "HealthTrackerScript", Prefab<ActorHealthTracker>("Health"));
+            SwingableMeleeWeapon pipe = Prefab<SwingableMeleeWeapon>("Pipe");
+            pipe.PhysicalWeapon.AddComponent<Rigidbody>();
+            actor.startingWeapons = new WeaponBase[] { pipe };
+            if (RRGameMode.Current != null && RRGameMode.Current.CurrentMission != null)
+            {
+                ((System.Collections.Generic.List<RRParticipant>)typeof(RaceMission).GetField("ParticipantsInTheRace",
+                    BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RRGameMode.Current.CurrentMission)).Add(actor);
+            }
+            go.SetActive(true);
+            return actor;
+        }
+    }
+}
