@@ -23,7 +23,7 @@ namespace Tests.Riding
             go.transform.SetParent(holder.transform);
             if (layout != null) layout(go);
             Component[] parts = go.GetComponentsInChildren<Component>(true);
-            T made = SceneLoader.Add<T>(go);
+            T made = go.GetComponent<T>() ?? SceneLoader.Add<T>(go);
             foreach (Component c in parts)
             {
                 if (!(c is Transform)) SceneLoader.Fill(c);
@@ -37,9 +37,11 @@ namespace Tests.Riding
             {
                 if (phantom != made) Object.DestroyImmediate(phantom.gameObject);
             }
-            foreach (Component c in go.GetComponentsInChildren<Component>(true))
+            // The points the prefab's own parts place things at (not the references the parts find at run time).
+            Points(made);
+            foreach (RRBike bike in go.GetComponentsInChildren<RRBike>(true))
             {
-                Points(c);
+                Points(bike);
             }
             return made;
         }
@@ -78,6 +80,9 @@ namespace Tests.Riding
             GameObject go = new GameObject("Overseer");
             go.SetActive(false);
             RROverseer overseer = go.AddComponent<RROverseer>();
+            QualitySettingsManager quality = SceneLoader.Add<QualitySettingsManager>(Child(go, "Quality"));
+            Set(quality, "qualityLevels", new[] { new QualitySettingsManager.QualityLevel() });
+            Set(overseer, "qualitySettingsManager", quality);
             new GameObject("SpawnPool").AddComponent<RRSpawnPool>().RRInitializeForPlaythrough();
             GeneralDataContainer general = ScriptableObject.CreateInstance<GeneralDataContainer>();
             RRActorUnchangingElements elements = Prefab<RRActorUnchangingElements>("UnchangingElements", root =>

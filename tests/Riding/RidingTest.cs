@@ -35,7 +35,7 @@ namespace Tests.Riding
 
             GameObject ground = new GameObject("Road");
             ground.transform.position = new Vector3(0f, -0.5f, 50f);
-            ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 300f);
+            ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 2000f);
 
             GameObject scene = new GameObject("Scene");
             scene.SetActive(false);

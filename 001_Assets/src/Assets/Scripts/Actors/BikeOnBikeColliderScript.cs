@@ -16,6 +16,7 @@ public class BikeOnBikeColliderScript : MonoBehaviour
 	public void SetupBikeOnBikeCollider(RRActor actor)
 	{
 		associatedActor = actor;
+		actor.Bike.bikeOnBikeCollider = this; // the bike turns us off and on when it crashes and respawns
 		if (bikeOnBikeCollider == null)
 		{
 			bikeOnBikeCollider = GetComponent<Collider>();
