@@ -22,15 +22,10 @@ namespace Tests.Riding
             GameObject go = new GameObject(name);
             go.transform.SetParent(holder.transform);
             if (layout != null) layout(go);
-            Component[] parts = go.GetComponentsInChildren<Component>(true);
             T made = go.GetComponent<T>() ?? SceneLoader.Add<T>(go);
-            foreach (Component c in parts)
-            {
-                if (!(c is Transform)) SceneLoader.Fill(c);
-            }
             foreach (Component c in go.GetComponentsInChildren<Component>(true))
             {
-                if (!(c is Transform)) SceneLoader.Fill(c); // the parts the loader reached too deep to fill
+                if (!(c is Transform)) SceneLoader.Fill(c); // the layout's parts, and those the loader reached too deep to fill
             }
             // The actor a part belongs to is set when the actor is made: in the prefab it is empty.
             foreach (RRParticipant phantom in go.GetComponentsInChildren<RRParticipant>(true))

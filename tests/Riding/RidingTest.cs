@@ -1,10 +1,10 @@
-using System.Reflection;
 using Host;
 using UnityEngine;
 
 namespace Tests.Riding
 {
-    /* A clean world with a straight main road along +z: markers every 20 m, two lanes each side (2 m and 6 m out). */
+    /* A clean world with a straight main road along +z on flat ground: markers every 20 m, nodes every 4 m, two lanes
+       each side (2 m and 6 m out). */
     public abstract class RidingTest : Tests.Toolkit.EngineTest, System.IDisposable
     {
         /* The game's statics outlive a scene: leave them as the next test expects to find them. */
@@ -19,7 +19,6 @@ namespace Tests.Riding
 
         protected readonly RoadData road;
         protected readonly RRSceneManager sceneManager;
-        protected readonly RRTrafficManager traffic;
 
         protected RidingTest(int markers = 6)
         {
@@ -42,7 +41,7 @@ namespace Tests.Riding
             sceneManager = SceneLoader.Add<RRSceneManager>(scene);
             sceneManager.mainRoad = road;
             sceneManager.mainRoadWithAltPaths = road;
-            traffic = SceneLoader.Add<RRTrafficManager>(scene);
+            SceneLoader.Add<RRTrafficManager>(scene); // no cars in its pool: the AI asks it which lanes they block
             scene.SetActive(true);
         }
 
@@ -52,11 +51,6 @@ namespace Tests.Riding
             {
                 EngineLoop.Frame(dt);
             }
-        }
-
-        protected static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }
