@@ -186,6 +186,10 @@ namespace UnityEngine
         private static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
             GameObject clone = new GameObject(source.name, source.activeSelf, parent);
+            if (source.transform is RectTransform)
+            {
+                clone.EnsureRectTransform();
+            }
             clone.layer = source.layer;
             clone.tag = source.tag;
             map[source] = clone;

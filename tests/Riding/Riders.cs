@@ -142,6 +142,70 @@ namespace Tests.Riding
             go.SetActive(false);
             go.transform.position = position;
             RRActor actor = SceneLoader.Add<RRActor>(go);
+            Parts(actor);
+            if (RRGameMode.Current != null && RRGameMode.Current.CurrentMission != null)
+            {
+                ((System.Collections.Generic.List<RRParticipant>)typeof(RaceMission).GetField("ParticipantsInTheRace",
+                    BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RRGameMode.Current.CurrentMission)).Add(actor);
+            }
+            go.SetActive(true);
+            return actor;
+        }
+
+        /* Player one on the keyboard, made the way the debug game mode makes him (RRInitializePlayer from the player
+           actor prefab, then RRInitializeForScene with the scene's camera prefab), with a fresh install's saved data. */
+        public static RRPlayer Player(Vector3 position)
+        {
+            SetStatic(typeof(SavedDataManager), "Settings", new SavedDataManager.GameSettings());
+            SavedDataManager.PlayerData profile = new SavedDataManager.PlayerData();
+            profile.saves.Add(new SavedDataManager.PlayerSave(0, 0));
+            profile.CurrentSaveIndex = 0;
+            profile.settings.InitializeBindings();
+            SetStatic(typeof(SavedDataManager), "PlayerProfiles", new System.Collections.Generic.Dictionary<int, SavedDataManager.PlayerData> { { 0, profile } });
+            SavedDataManager.CurrentProfileIndex = 0;
+
+            RROverseer overseer = RROverseer.Instance;
+            RiderNames names = overseer.gameObject.AddComponent<RiderNames>();
+            Set(names, "riderNames", new[] { "Rider" });
+            Set(overseer, "riderNames", names);
+            new GameObject("Impacts").AddComponent<ImpactEffectsManager>();
+            Set(RRGameMode.Current, "gameData", new GameModeDataContainer.GameModeData());
+            RRActorUnchangingElements elements = overseer.GeneralData.ActorUnchangingElementsPrefab;
+            elements.HUDcanvasPrefab = Prefab<Canvas>("HUD", root => root.AddComponent<RRHUD>());
+            RRHUD hud = elements.HUDcanvasPrefab.GetComponent<RRHUD>();
+            Set(hud, "weaponLevelSprites", new Sprite[3]);
+            hud.progressBarPlayerIcons = new Sprite[4];
+            Set(hud, "UI_EnemyIconOnMissionProgressBarPrefab", Prefab<UnityEngine.UI.Image>("Progress bar icon", root => root.AddComponent<DEBUGHudEnemyIconActorReference>()));
+            elements.supplementalPostMissionHUDcanvasPrefab = Prefab<Canvas>("Post mission HUD", root => root.AddComponent<RRPostMissionHUD>());
+
+            RRActor prefab = Prefab<RRActor>("Player actor", root =>
+            {
+                root.AddComponent<RRActor>().actorStats = Child(root, "Stats").AddComponent<PlayerStats>();
+            });
+            Object.DestroyImmediate(prefab.GetComponentInChildren<DEBUGAnimTest>(true).gameObject); // a debugging aid, empty in the prefab
+            Parts(prefab);
+            prefab.motorcycleVariantsPrefabs[0].bikeProfileForPlayer = ScriptableObject.CreateInstance<PlayerBikeProfile>();
+            Set(prefab, "HealthTrackerScript", Prefab<PlayerHealthTracker>("Player health"));
+            prefab.transform.position = position;
+
+            RRPlayer player = new RRPlayer { riderPrefab = prefab.riderVariantsPrefabs[0], bikePrefab = prefab.motorcycleVariantsPrefabs[0] };
+            ((System.Collections.Generic.List<RRPlayer>)typeof(RRGameMode_Debug).GetField("players",
+                BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RRGameMode.Current)).Add(player);
+            player.RRInitializePlayer(prefab, 0);
+            RRCamera camera = Prefab<RRCamera>("Camera", root => root.AddComponent<Camera>());
+            camera.GetComponent<RRCameraSettings>().qualityLevels_camera = new[] { new RRCameraSettings.QualityLevelPerCamera() };
+            player.RRInitializeForScene(camera);
+            player.actor.RRActuateParticipant();
+            return player;
+        }
+
+        static void SetStatic(System.Type type, string property, object value)
+        {
+            type.GetProperty(property, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, value);
+        }
+
+        static void Parts(RRActor actor)
+        {
             RRRiderAttributes rider = Prefab<RRRiderAttributes>("Rider");
             rider.gameObject.AddComponent<Animator>();
             SceneLoader.Add<RiderAnimScript>(rider.gameObject);
@@ -154,13 +218,6 @@ namespace Tests.Riding
             SwingableMeleeWeapon pipe = Prefab<SwingableMeleeWeapon>("Pipe");
             pipe.PhysicalWeapon.AddComponent<Rigidbody>();
             actor.startingWeapons = new WeaponBase[] { pipe };
-            if (RRGameMode.Current != null && RRGameMode.Current.CurrentMission != null)
-            {
-                ((System.Collections.Generic.List<RRParticipant>)typeof(RaceMission).GetField("ParticipantsInTheRace",
-                    BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RRGameMode.Current.CurrentMission)).Add(actor);
-            }
-            go.SetActive(true);
-            return actor;
         }
     }
 }

@@ -12,7 +12,10 @@ namespace Tests.Riding
         {
             typeof(RROverseer).GetProperty("IsGameplayModeActive").SetValue(null, false);
             typeof(RRGameMode).GetProperty("Current").SetValue(null, null);
+            typeof(RRMission).GetProperty("IsMissionActuated").SetValue(null, false);
             RRActor.ClearAllActorsLists();
+            typeof(SavedDataManager).GetProperty("PlayerProfiles").SetValue(null, null);
+            typeof(SavedDataManager).GetProperty("Settings").SetValue(null, null);
             AIBikeController.ClearAllInstances();
             EngineLoop.Reset();
         }

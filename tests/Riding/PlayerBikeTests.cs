@@ -1,0 +1,81 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Riding
+{
+    public class PlayerBikeTests : RidingTest
+    {
+        readonly RRPlayer player;
+        readonly RRMission mission;
+        RRBike Bike { get { return player.actor.Bike; } }
+
+        public PlayerBikeTests() : base(markers: 40)
+        {
+            Riders.Overseer();
+            mission = Riders.Mission();
+            player = Riders.Player(new Vector3(2f, 0f, 300f));
+            Frames(30);
+        }
+
+        [Fact]
+        public void SpeedsUpOnGasAndTurnsOnSteer()
+        {
+            Input.SetKey(KeyCode.W, true);
+            Frames(90);
+            float speed = Bike.ForwardSpeed;
+            Input.SetKey(KeyCode.D, true);
+            Frames(60);
+
+            Assert.InRange(speed, 10f, 85f);
+            Assert.True(player.actor.VehicleTransform.position.z > 310f);
+            Assert.True(player.actor.VehicleTransform.eulerAngles.y is > 0.3f and < 90f, "yaw " + player.actor.VehicleTransform.eulerAngles.y);
+        }
+
+        [Fact]
+        public void NitroBoostsPastTheMaxSpeedAndDrains()
+        {
+            float full = player.stats.CurrentNitro;
+            Input.SetKey(KeyCode.W, true);
+            Input.SetKey(KeyCode.Space, true);
+            Frames(60);
+            Input.SetKey(KeyCode.Space, false);
+
+            Assert.True(Bike.IsNitroOn);
+            Assert.InRange(player.stats.CurrentNitro, 0.5f * full, full - 1f);
+            Frames(240);
+            Assert.True(Bike.ForwardSpeed > 85f, "speed " + Bike.ForwardSpeed);
+        }
+
+        [Fact]
+        public void TheCameraFollowsItsActor()
+        {
+            Vector3 offset = player.rrCamera.transform.position - player.actor.VehicleTransform.position;
+            Input.SetKey(KeyCode.W, true);
+            Frames(120);
+
+            Assert.True(player.actor.VehicleTransform.position.z > 320f);
+            Assert.True(Vector3.Distance(player.rrCamera.transform.position - player.actor.VehicleTransform.position, offset) < 3f);
+            Assert.True(Vector3.Distance(player.cameraPivot.transform.position, player.actor.VehicleTransform.position) < 3f);
+        }
+
+        [Fact]
+        public void FallsOffOnACrashAndRespawnsOnTheRoad()
+        {
+            // A player only crashes while a mission is being played.
+            Assert.True(mission.RRInitializeMission());
+            Assert.True(mission.RRActuateMission());
+            Input.SetKey(KeyCode.W, true);
+            Frames(60);
+            Bike.FallOffBikeFromReceivingTooMuchDamage();
+            Frames(30);
+            Assert.True(Bike.IsKnockedOffBike);
+            Assert.True(player.actor.GetRagdoll(false).IsRagdollOn);
+
+            Frames(150);
+
+            Assert.False(Bike.IsKnockedOffBike);
+            Assert.InRange(player.actor.VehicleTransform.position.x, -6f, 6f);
+            Assert.InRange(player.actor.VehicleTransform.position.z, 300f, 400f);
+        }
+    }
+}
