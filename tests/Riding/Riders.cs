@@ -132,6 +132,9 @@ namespace Tests.Riding
             RRMission mission = SceneLoader.Add<RaceMission>(go);
             mission.AlternateRouteUse = RRMission.AltRouteUseType.AlwaysUseMainRoute;
             typeof(RRGameMode).GetProperty("CurrentMission").SetValue(RRGameMode.Current, mission);
+            RoadData road = RRSceneManager.Instance.mainRoad;
+            ((RaceMission)mission).startPoint.Set(road, 0, 0, mission);
+            ((RaceMission)mission).endPoint.Set(road, road.nodes.Length - 1, 0, mission);
             return mission;
         }
 
@@ -194,9 +197,40 @@ namespace Tests.Riding
             player.RRInitializePlayer(prefab, 0);
             RRCamera camera = Prefab<RRCamera>("Camera", root => root.AddComponent<Camera>());
             camera.GetComponent<RRCameraSettings>().qualityLevels_camera = new[] { new RRCameraSettings.QualityLevelPerCamera() };
+            typeof(RRGameMode).GetProperty("SceneCamera").SetValue(RRGameMode.Current, camera); // the mission's camera (day: no headlights)
             player.RRInitializeForScene(camera);
             player.actor.RRActuateParticipant();
             return player;
+        }
+
+        /* A traffic car as the traffic manager's pool holds it: body, wheels, mesh, health and main collider on the car. */
+        public static GameObject Car()
+        {
+            RRCar car = Prefab<RRCar>("Car", root =>
+            {
+                root.AddComponent<Rigidbody>().mass = 1200f;
+                BoxCollider body = root.AddComponent<BoxCollider>();
+                body.center = new Vector3(0f, 1f, 0f);
+                body.size = new Vector3(2f, 1.5f, 4.5f);
+                root.AddComponent<CarHealthTracker>();
+                root.AddComponent<CarMainColliderScript>();
+                RRCar made = root.AddComponent<RRCar>();
+                made.carOnWorldColliders = new Collider[] { body };
+                made.allWheelColliders = new WheelCollider[4];
+                for (int i = 0; i < 4; i++)
+                {
+                    made.allWheelColliders[i] = Child(root, "Wheel" + i).AddComponent<WheelCollider>();
+                    made.allWheelColliders[i].transform.localPosition = new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.5f, i < 2 ? 1.4f : -1.4f);
+                }
+                made.frontWheelColliders = new[] { made.allWheelColliders[0], made.allWheelColliders[1] };
+                made.frontWheels = new[] { made.allWheelColliders[0].transform, made.allWheelColliders[1].transform };
+                made.rearWheels = new[] { made.allWheelColliders[2].transform, made.allWheelColliders[3].transform };
+                made.carMeshGameObject = Child(root, "Mesh");
+                made.carMeshGameObject.AddComponent<MeshRenderer>();
+                made.CarMainColors = new System.Collections.Generic.List<Color> { Color.red };
+            });
+            Set(car, "carAIPrefab", Prefab<RRCarAIController>("Car AI").gameObject);
+            return car.gameObject;
         }
 
         static void SetStatic(System.Type type, string property, object value)
