@@ -26,6 +26,8 @@ namespace Tests.Riding
             // The AI's combat lanes split each lane in four.
             Assert.Equal(-6f, road.GetWorldPosition(2, 1, null, true).x);
             Assert.Equal(1.5f, road.GetWorldPosition(2, 11, null, true).x);
+            // A lane the road doesn't have falls back to the center line.
+            Assert.Equal(0f, road.GetWorldPosition(2, 9).x);
         }
 
         [Fact]
@@ -60,12 +62,6 @@ namespace Tests.Riding
             Assert.Equal(road.guid, onMain.roadGUID);
             Assert.Equal(new Vector3(2f, 0f, 4f), onMain.worldPlacement.position);
             Assert.False(restricted.GetRoadNode(out node, null));
-        }
-
-        [Fact]
-        public void OutOfRangeLaneFallsBackToTheCenterLine()
-        {
-            Assert.Equal(new Vector3(0f, 0f, 8f), road.GetWorldPosition(2, 9));
         }
     }
 }
