@@ -32,33 +32,23 @@ namespace Tests.Riding
             {
                 if (phantom != made) Object.DestroyImmediate(phantom.gameObject);
             }
-            // The points the prefab's own parts place things at (not the references the parts find at run time).
-            Points(made);
-            foreach (RRBike bike in go.GetComponentsInChildren<RRBike>(true))
+            // The targets a part picks at run time are empty in the prefab.
+            foreach (Component part in go.GetComponentsInChildren<Component>(true))
             {
-                Points(bike);
+                foreach (string field in RunTimeTargets)
+                {
+                    FieldInfo f = part.GetType().GetField(field);
+                    if (f != null && f.GetValue(part) is Transform target && target != null)
+                    {
+                        Object.DestroyImmediate(target.gameObject);
+                        f.SetValue(part, null);
+                    }
+                }
             }
             return made;
         }
 
-        /* The prefab's own points and parts: each empty Transform or GameObject field gets a child object. */
-        static void Points(Component c)
-        {
-            for (System.Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false);
-                    if (serialized && !f.IsNotSerialized && (f.FieldType == typeof(Transform) || f.FieldType == typeof(GameObject))
-                        && (Object)f.GetValue(c) == null)
-                    {
-                        GameObject child = new GameObject(f.Name);
-                        child.transform.SetParent(c.transform, false);
-                        f.SetValue(c, f.FieldType == typeof(Transform) ? (object)child.transform : child);
-                    }
-                }
-            }
-        }
+        static readonly string[] RunTimeTargets = { "targetBikeTransformWeAreMagneting", "currentTargetToAttack_transform" };
 
         public static void Set(object target, string field, object value)
         {

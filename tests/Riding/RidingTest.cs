@@ -7,17 +7,13 @@ namespace Tests.Riding
        each side (2 m and 6 m out). */
     public abstract class RidingTest : Tests.Toolkit.EngineTest, System.IDisposable
     {
-        /* The game's statics outlive a scene: leave them as the next test expects to find them. */
+        /* The game's statics outlive a scene: leave them as the next test expects to find them (riding's own too). */
         public void Dispose()
         {
-            typeof(RROverseer).GetProperty("IsGameplayModeActive").SetValue(null, false);
-            typeof(RRGameMode).GetProperty("Current").SetValue(null, null);
+            NewWorld();
             typeof(RRMission).GetProperty("IsMissionActuated").SetValue(null, false);
             RRActor.ClearAllActorsLists();
-            typeof(SavedDataManager).GetProperty("PlayerProfiles").SetValue(null, null);
-            typeof(SavedDataManager).GetProperty("Settings").SetValue(null, null);
             AIBikeController.ClearAllInstances();
-            EngineLoop.Reset();
         }
 
         protected readonly RoadData road;
