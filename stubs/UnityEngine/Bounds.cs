@@ -27,12 +27,6 @@ namespace UnityEngine
             return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
         }
 
-        public bool Intersects(Bounds other)
-        {
-            Vector3 lo = min, hi = max, olo = other.min, ohi = other.max;
-            return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
-        }
-
         public void Encapsulate(Vector3 point)
         {
             SetMinMax(Vector3Min(min, point), Vector3Max(max, point));
@@ -48,37 +42,6 @@ namespace UnityEngine
         {
             boundsExtents = (max - min) * 0.5f;
             boundsCenter = min + boundsExtents;
-        }
-
-        public Vector3 ClosestPoint(Vector3 point)
-        {
-            return Vector3Max(min, Vector3Min(max, point));
-        }
-
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
-            float[] o = { ray.origin.x, ray.origin.y, ray.origin.z };
-            float[] d = { ray.direction.x, ray.direction.y, ray.direction.z };
-            float[] lo = { min.x, min.y, min.z };
-            float[] hi = { max.x, max.y, max.z };
-            for (int i = 0; i < 3; i++)
-            {
-                if (Math.Abs(d[i]) < 1e-8f)
-                {
-                    if (o[i] < lo[i] || o[i] > hi[i])
-                    {
-                        distance = 0f;
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
-                tMin = Math.Max(tMin, Math.Min(t1, t2));
-                tMax = Math.Min(tMax, Math.Max(t1, t2));
-            }
-            distance = Math.Max(tMin, 0f);
-            return tMax >= Math.Max(tMin, 0f);
         }
 
         private static Vector3 Vector3Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }

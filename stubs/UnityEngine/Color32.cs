@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Color32: an RGBA colour of bytes, convertible to and from Color.
+// Stand-in for Unity's UnityEngine.Color32: an RGBA colour of bytes, convertible to Color.
 using System;
 
 namespace UnityEngine
@@ -14,12 +14,5 @@ namespace UnityEngine
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-        }
-
-        private static byte ToByte(float f) { return (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f); }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
         internal override string GetObjectName() { return owner != null ? owner.name : base.GetObjectName(); }
         internal override void SetObjectName(string value) { if (owner != null) { owner.name = value; } else { base.SetObjectName(value); } }

@@ -26,9 +26,7 @@ namespace UnityEngine
         public static void ClearDeveloperConsole() { }
 
         /* Debug lines are drawn only in the editor's scene view: nothing to do. */
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
 
         /* Pauses the editor, or breaks into an attached debugger. */

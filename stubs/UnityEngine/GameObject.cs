@@ -19,14 +19,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, true, null) { }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         internal GameObject(string name, bool active, Transform parent)
         {
             this.name = name;

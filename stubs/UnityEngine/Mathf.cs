@@ -29,15 +29,6 @@ namespace UnityEngine
             return max;
         }
 
-        public static float Max(params float[] values)
-        {
-            float max = values.Length > 0 ? values[0] : 0f;
-            foreach (float v in values)
-            {
-                max = v > max ? v : max;
-            }
-            return max;
-        }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }

@@ -45,12 +45,6 @@ namespace UnityEngine
         }
     }
 
-    public partial class Component
-    {
-        public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, null, options); }
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
-    }
-
     public partial class Object
     {
         public static T[] FindObjectsOfType<T>() where T : Object

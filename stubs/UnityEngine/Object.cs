@@ -125,21 +125,6 @@ namespace UnityEngine
             return copy;
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            T copy = Instantiate(original);
-            Transform t = TransformOf(copy);
-            if (t != null)
-            {
-                Vector3 localPosition = t.position;
-                Quaternion localRotation = t.rotation;
-                t.SetParent(parent, false);
-                t.localPosition = localPosition;
-                t.localRotation = localRotation;
-            }
-            return copy;
-        }
-
         private static Transform TransformOf(Object obj)
         {
             Component c = obj as Component;

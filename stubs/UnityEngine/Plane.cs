@@ -12,12 +12,6 @@ namespace UnityEngine
             planeDistance = -Vector3.Dot(planeNormal, inPoint);
         }
 
-        public Vector3 normal { get { return planeNormal; } }
-        public float distance { get { return planeDistance; } }
-
-        public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(planeNormal, point) + planeDistance; }
-        public bool GetSide(Vector3 point) { return GetDistanceToPoint(point) > 0f; }
-
         public bool Raycast(Ray ray, out float enter)
         {
             float along = Vector3.Dot(ray.direction, planeNormal);

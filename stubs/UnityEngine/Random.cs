@@ -36,11 +36,6 @@ namespace UnityEngine
             }
         }
 
-        public static Quaternion rotation
-        {
-            get { return Quaternion.AngleAxis(Range(0f, 360f), onUnitSphere); }
-        }
-
         public static float value { get { return (float)generator.NextDouble(); } }
     }
 }

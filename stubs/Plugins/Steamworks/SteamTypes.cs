@@ -16,11 +16,6 @@ namespace Steamworks
             return new CSteamID(value);
         }
 
-        public static explicit operator ulong(CSteamID id)
-        {
-            return id.m_SteamID;
-        }
-
         public override string ToString()
         {
             return m_SteamID.ToString();

@@ -18,8 +18,6 @@ namespace XInputDotNetPure
 
     public enum GamePadDeadZone
     {
-        IndependentAxes,
-        Circular,
         None
     }
 

@@ -9,12 +9,10 @@ namespace UnityEngine
 
     public struct SoftJointLimit
     {
-        public float limit;
     }
 
     public struct SoftJointLimitSpring
     {
-        public float spring;
     }
 
     public class FixedJoint : Joint

@@ -59,34 +59,9 @@ namespace UnityEngine.SceneManagement
             Queue(sceneName, true);
         }
 
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            string sceneName = NameOf(sceneBuildIndex);
-            if (sceneName != null)
-            {
-                Queue(sceneName, true);
-            }
-        }
-
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             return Queue(sceneName, false);
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            string sceneName = NameOf(sceneBuildIndex);
-            return sceneName == null ? null : Queue(sceneName, false);
-        }
-
-        private static string NameOf(int buildIndex)
-        {
-            if (buildIndex < 0 || buildIndex >= scenesInBuild.Count)
-            {
-                Debug.LogError("Scene with build index " + buildIndex + " couldn't be loaded: it is not in the build's scene list.");
-                return null;
-            }
-            return scenesInBuild[buildIndex];
         }
 
         private static AsyncOperation Queue(string sceneName, bool nextStep)
