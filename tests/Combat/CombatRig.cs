@@ -12,7 +12,7 @@ namespace Tests.Combat
         static readonly System.Collections.Generic.List<RRActor> made = new System.Collections.Generic.List<RRActor>();
 
         /* Our actors leave the mission events they joined, as their teardown does. */
-        public void Dispose()
+        public virtual void Dispose()
         {
             ActorHealthTracker.ActorDied_Event -= OnActorDied;
             foreach (RRActor actor in made)

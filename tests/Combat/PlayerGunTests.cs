@@ -1,0 +1,49 @@
+using System.Reflection;
+using Tests.Riding;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Combat
+{
+    /* The keyboard player of tests/Riding on its road, with a target of this folder ahead. */
+    public class PlayerGunTests : CombatTest
+    {
+        public override void Dispose()
+        {
+            base.Dispose();
+            Riders.ClearStatics();
+        }
+
+        [Fact]
+        public void TheFireKeyShootsTheTargetAheadAndUsesARound()
+        {
+            Riders.Road(40);
+            Riders.Overseer();
+            Riders.Mission();
+            RRPlayer player = Riders.Player(new Vector3(2f, 0f, 300f));
+            RRActor target = MakeActor<ActorHealthTracker>("Target");
+            target.transform.position = new Vector3(2f, 1f, 360f); // beyond the camera, which sits ahead of the bike here
+            ((BoxCollider)BodyOf(target)).size = new Vector3(6f, 6f, 2f);
+
+            RayTraceProjectileWeapon prefab = WeaponPrefab<RayTraceProjectileWeapon>("Pistol");
+            prefab.RayTraceBulletDamage = 15f;
+            prefab.weaponDamageType = WeaponBase.WeaponDamageType.Bullets;
+            prefab.WeaponTip = prefab.PhysicalWeapon.transform;
+            prefab.hudInventoryLocation = WeaponBase.WeaponHUDInventoryLocation.SLOT_TWO;
+            PlayerRaytraceGunWeaponCombatController trigger = Host.SceneLoader.Add<PlayerRaytraceGunWeaponCombatController>(prefab.gameObject);
+            trigger.StartingRounds = 5;
+            Set(trigger, "ShootableLayers", (LayerMask)(-1));
+            WeaponSelector selector = player.actor.UnchangingElements.myWeaponSelectScript;
+            selector.AcquireNewWeapon(prefab, false);
+            selector.AttemptWeaponSelectionChange(2);
+            trigger = selector.currentWeaponSelected.GetComponent<PlayerRaytraceGunWeaponCombatController>();
+            for (int i = 0; i < 40; i++) EngineLoop.Frame(1f / 60f); // a gun just drawn can't fire yet
+
+            Input.SetKey(KeyCode.Mouse0, true); // Fire's default keyboard binding
+            for (int i = 0; i < 3; i++) EngineLoop.Frame(1f / 60f);
+
+            Assert.Equal(85f, target.HealthTracker.CurrentHealth, 3);
+            Assert.Equal(4, typeof(PlayerCombatController).GetProperty("RemainingRounds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(trigger));
+        }
+    }
+}
