@@ -32,8 +32,6 @@ public class RRAchievement : ScriptableObject
     private bool isInitialized;
 
     public AchievementIDs AchievementID { get { return achievementID; } }
-    public string DisplayName { get { return displayName; } }
-    public string Description { get { return description; } }
     public bool IsAchieved { get { return isAchieved; } }
 
     public void Initialize()

@@ -7,7 +7,6 @@ namespace BradaNo.Tools.Input {
         float Value { get; set; }
         float LastValue { get; }
         float LastNonZeroValue { get; }
-        bool Invert { get; set; }
         float Sensitivity { get; }
         float DeadZone { get; }
 

@@ -21,8 +21,6 @@ public class CameraShakeScriptNoCoroutines : MonoBehaviour
 	private Vector3 appliedOffset;
 	private Vector3 shakenLocalPosition;
 
-	public bool IsShaking { get { return isShaking; } }
-
 	/// <summary>
 	/// Start a shake: numberOfShakes back-and-forth movements over duration seconds, each axis moving up to
 	/// shakeAmount * magnitude; speed is how fast the camera follows the shake. A stronger shake replaces a weaker one.
@@ -40,11 +38,6 @@ public class CameraShakeScriptNoCoroutines : MonoBehaviour
 		this.duration = Mathf.Max(0.01f, duration);
 		momentShakeStarted = Time.time;
 		isShaking = true;
-	}
-
-	public void StopShake()
-	{
-		isShaking = false;
 	}
 
 	void LateUpdate()

@@ -6,22 +6,11 @@ namespace Windows
 	// The dedicated server's console: its log goes to standard output
 	public class ConsoleWindow
 	{
-		TextWriter oldOutput;
-
 		public void Initialize()
 		{
-			oldOutput = Console.Out;
 			StreamWriter standardOutput = new StreamWriter(Console.OpenStandardOutput());
 			standardOutput.AutoFlush = true;
 			Console.SetOut(standardOutput);
-		}
-
-		public void Shutdown()
-		{
-			if (oldOutput != null)
-			{
-				Console.SetOut(oldOutput);
-			}
 		}
 
 		public void SetTitle(string title)

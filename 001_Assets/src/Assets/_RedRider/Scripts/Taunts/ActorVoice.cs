@@ -18,10 +18,6 @@ public class ActorVoice
 
 	[SerializeField]
 	private string name;
-	public string Name
-	{
-		get { return name; }
-	}
 
 	[SerializeField]
 	private List<ActorTauntSet> tauntSets;

@@ -58,12 +58,6 @@ public class CarTauntSet
 		OnEnable();
 	}
 
-	public void AddTaunt( Taunt taunt )
-	{
-		taunts.Add( taunt );
-		OnEnable();
-	}
-
 	public void OnEnable()
 	{
 		if( taunts == null )

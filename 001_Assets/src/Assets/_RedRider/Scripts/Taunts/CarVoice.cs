@@ -18,10 +18,6 @@ public class CarVoice
 
 	[SerializeField]
 	private string name;
-	public string Name
-	{
-		get { return name; }
-	}
 
 	[SerializeField]
 	private List<CarTauntSet> tauntSets;
@@ -35,21 +31,6 @@ public class CarVoice
 	{
 		get;
 		private set;
-	}
-
-	public CarVoice( int id, string name = null )
-	{
-		this.id = id;
-		this.name = string.IsNullOrEmpty( name ) ? "New Voice " + id : name;
-		tauntSets = new List<CarTauntSet>();
-		OnEnable();
-	}
-
-	public void AddTauntSet( CarTauntSet tauntSet )
-	{
-		tauntSets.RemoveAll( ts => ts.Trigger == tauntSet.Trigger );
-		tauntSets.Add( tauntSet );
-		OnEnable();
 	}
 
 	/// <summary>
