@@ -1,13 +1,10 @@
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using UnityEngine;
 
 /// <summary>
 /// The taunts a car voice can play for one trigger.
 /// </summary>
 [Serializable]
-public class CarTauntSet
+public class CarTauntSet : TauntSet<CarTauntSet.TriggerType>
 {
 	public enum TriggerType
 	{
@@ -15,63 +12,7 @@ public class CarTauntSet
 		CarActorCollision
 	}
 
-	[SerializeField]
-	private TriggerType trigger;
-	public TriggerType Trigger
+	public CarTauntSet( TriggerType trigger ) : base( trigger )
 	{
-		get { return trigger; }
-	}
-
-	[SerializeField]
-	private bool overrideGlobalTriggerFrequency;
-	public bool OverrideGlobalTriggerFrequency
-	{
-		get { return overrideGlobalTriggerFrequency; }
-	}
-
-	[SerializeField]
-	[Range( TauntDataContainer.MinFrequency, TauntDataContainer.MaxFrequency )]
-	private int localTriggerFrequency = TauntDataContainer.MaxFrequency;
-	public int LocalTriggerFrequency
-	{
-		get { return localTriggerFrequency; }
-	}
-
-	[SerializeField]
-	private List<Taunt> taunts;
-	public ReadOnlyCollection<Taunt> Taunts
-	{
-		get;
-		private set;
-	}
-
-	public int SumOfFrequencies
-	{
-		get;
-		private set;
-	}
-
-	public CarTauntSet( TriggerType trigger )
-	{
-		this.trigger = trigger;
-		taunts = new List<Taunt>();
-		OnEnable();
-	}
-
-	public void OnEnable()
-	{
-		if( taunts == null )
-		{
-			taunts = new List<Taunt>();
-		}
-		taunts.RemoveAll( t => t == null );
-		Taunts = taunts.AsReadOnly();
-
-		int sum = 0;
-		for( int iTaunt = 0; iTaunt < taunts.Count; iTaunt++ )
-		{
-			sum += taunts[iTaunt].RelativeFrequency;
-		}
-		SumOfFrequencies = sum;
 	}
 }
