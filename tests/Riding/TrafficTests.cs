@@ -9,6 +9,8 @@ namespace Tests.Riding
 
         public TrafficTests() : base(markers: 60)
         {
+            // Each car spawns ahead of or behind the player at random: a fixed seed keeps the spawns the test follows the same.
+            Random.InitState(7);
             Riders.Overseer();
             RRMission mission = Riders.Mission();
             traffic = RRTrafficManager.Instance;
