@@ -20,7 +20,8 @@ namespace UnityEngine
         public static void LogException(Exception exception) { Write("Exception", exception, null); }
         public static void LogException(Exception exception, Object context) { Write("Exception", exception, context); }
 
-        public static bool isDebugBuild { get { return false; } }
+        /* A release player; a test may make its own isolated copy a development build. */
+        public static bool isDebugBuild { get; private set; }
         public static bool developerConsoleVisible { get; set; }
 
         public static void ClearDeveloperConsole() { }
