@@ -5,13 +5,18 @@ using Side = OnlineMultiplayerController.MultiplayerTeam;
 
 namespace Tests.Online
 {
-    public class HostAndJoinTests : EngineTest
+    public class HostAndJoinTests : EngineTest, System.IDisposable
     {
         private readonly OnlineSession session;
 
         public HostAndJoinTests()
         {
-            session = new OnlineSession();
+            session = new OnlineSession(riders: true);
+        }
+
+        public void Dispose()
+        {
+            Tests.Riding.Riders.ClearStatics();
         }
 
         [Fact]
@@ -30,10 +35,11 @@ namespace Tests.Online
         }
 
         [Fact]
-        public void JoiningPlayersLoadoutReachesTheServerAndEveryClient()
+        public void JoiningPlayersLoadoutReachesTheServerAndEveryClientAndSetsUpItsRider()
         {
             session.StartHost();
             MultiplayerActorController joiner = session.RemotePlayer();
+            RRRiderAttributes riderBefore = joiner.associatedActor.RiderAttributes;
 
             // As MultiplayerJoinMenu's play button sends it: team, rider slider + 1, bike, username
             joiner.CallCmdSendServerMyLoadoutChoices((int)Side.BLUE_TEAM, 3, 2, "Joiner");
@@ -45,6 +51,13 @@ namespace Tests.Online
             Assert.Equal(Side.BLUE_TEAM, joiner.myTeam);
             Assert.Equal(3, joiner.thisPlayersChoices.riderChoice);
             Assert.Equal(2, joiner.thisPlayersChoices.bikeChoice);
+            // The second online rider in blue rides the joiner's bike on this computer, in place of the rider it had
+            RRRiderAttributes chosen = RROverseer.Instance.GarageData.MultiplayerRiders[1].BlueRider.RiderPrefab;
+            RRRiderAttributes rider = joiner.associatedActor.RiderAttributes;
+            Assert.Same(chosen, joiner.associatedActor.riderVariantsPrefabs[0]);
+            Assert.Equal(chosen.name + "(Clone)", rider.name);
+            Assert.Same(joiner.associatedActor.Bike.rrBikeAttributes.transform, rider.transform.parent);
+            Assert.True(riderBefore == null); // destroyed
         }
     }
 }

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
 using Host;
+using Tests.Riding;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -8,7 +10,8 @@ namespace Tests.Online
 {
     /* An online scene as it would hold its session objects: the controller, the network functions object, the chat and the
        network manager, with a player prefab (network identity, actor and bike, online stats, sync position, multiplayer actor
-       controller, and the bike's trigger box) and the popup message prefab. */
+       controller, and the bike's trigger box) and the popup message prefab. With riders, each player is a fully set-up player
+       actor (rider, bike, weapons, HUD, input) made from the overseer's prefabs, and the garage holds two online riders a team. */
     public sealed class OnlineSession
     {
         public readonly OnlineMultiplayerController Controller;
@@ -16,16 +19,18 @@ namespace Tests.Online
         public readonly OnlineChat Chat;
         public readonly NetworkManager_Custom Manager;
 
-        public OnlineSession()
+        public OnlineSession(bool riders = false)
         {
             // The network stand-in is static: the last test's host stops (as leaving its scene would)
             if ((object)NetworkManager.singleton != null)
             {
                 NetworkManager.singleton.StopHost();
             }
+            RoadData road = riders ? RiderWorld() : null;
             GameObject scene = new GameObject("OnlineScene");
             scene.SetActive(false);
             Controller = scene.AddComponent<OnlineMultiplayerController>();
+            Controller.roadData = road;
             Controller.raceStartPositions = new OnlineMultiplayerController.RaceStartPositions
             {
                 raceStartPosition = Child(scene, "RaceStart").transform,
@@ -44,7 +49,12 @@ namespace Tests.Online
             popup.AddComponent<Canvas>();
             Controller.PopupMessagePrefab = SceneLoader.Add<Online_PopupMessageCanvas>(popup);
             Manager = Child(scene, "NetworkManager").AddComponent<NetworkManager_Custom>();
-            Manager.playerPrefab = PlayerPrefab(prefabs);
+            Manager.playerPrefab = PlayerPrefab(prefabs, riders);
+            Controller.onlinePositionIndicatorPrefab = Riders.Prefab<OnlinePositionIndicator>("Indicator", root =>
+            {
+                root.AddComponent<OnlinePositionIndicator>().indicatorSeenByThisPlayer = Child(root, "Seen").transform;
+                root.transform.GetChild(0).gameObject.AddComponent<MeshRenderer>();
+            });
             scene.SetActive(true);
         }
 
@@ -55,17 +65,51 @@ namespace Tests.Online
             return go;
         }
 
-        // The actor's bike is made by its initialization (RRActor.AttemptRRInitializeParticipant); here it is given as made.
-        private static GameObject PlayerPrefab(GameObject prefabs)
+        /* The overseer with its actor prefabs, a race on a road (the game mode a player is made in) and the garage's online riders. */
+        private static RoadData RiderWorld()
+        {
+            Riders.ClearStatics();
+            RoadData road = Riders.Road(6);
+            RROverseer overseer = Riders.Overseer();
+            Riders.Mission();
+            SceneLoader.Add<BikeScriptMultiplayerAI>(overseer.GeneralData.ActorUnchangingElementsPrefab.gameObject); // online riders steer through it
+            GarageDataContainer garage = ScriptableObject.CreateInstance<GarageDataContainer>();
+            Riders.Set(overseer, "garageData", garage);
+            List<GarageDataContainer.OnlineRiderAllTeams> riders = (List<GarageDataContainer.OnlineRiderAllTeams>)typeof(GarageDataContainer).GetField("multiplayerRiders", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(garage);
+            for (int i = 0; i < 2; i++)
+            {
+                riders.Add(new GarageDataContainer.OnlineRiderAllTeams { RedRider = OnlineRider("Red" + i), BlueRider = OnlineRider("Blue" + i) });
+            }
+            return road;
+        }
+
+        private static OnlineRider OnlineRider(string name)
+        {
+            RRRiderAttributes rider = Riders.Prefab<RRRiderAttributes>(name);
+            rider.gameObject.AddComponent<Animator>();
+            SceneLoader.Add<RiderAnimScript>(rider.gameObject);
+            SceneLoader.Add<RagdollController>(rider.gameObject);
+            OnlineRider online = new OnlineRider();
+            Riders.Set(online, "riderPrefab", rider);
+            return online;
+        }
+
+        // The actor's bike is made by its initialization (RRActor.AttemptRRInitializeParticipant); without riders it is given as made.
+        private static GameObject PlayerPrefab(GameObject prefabs, bool riders)
         {
             GameObject player = Child(prefabs, "OnlinePlayer");
             player.AddComponent<NetworkIdentity>();
-            RRActor actor = player.AddComponent<RRActor>();
-            RRBike bike = Child(player, "Bike").AddComponent<RRBike>();
-            player.AddComponent<ActorBikeLink>();
             player.AddComponent<OnlineStats>();
             Player_SyncPosition syncPosition = player.AddComponent<Player_SyncPosition>();
             player.AddComponent<MultiplayerActorController>();
+            if (riders)
+            {
+                player.AddComponent<PlayerActorSetup>();
+                return player;
+            }
+            player.AddComponent<RRActor>();
+            RRBike bike = Child(player, "Bike").AddComponent<RRBike>();
+            player.AddComponent<ActorBikeLink>();
             // The trigger box that rides with the bike (what finish lines and other riders' boxes meet)
             GameObject triggerBox = Child(bike.gameObject, "TriggerBox");
             triggerBox.AddComponent<BoxCollider>().isTrigger = true;
@@ -122,6 +166,24 @@ namespace Tests.Online
         private void Awake()
         {
             typeof(RRActor).GetProperty("Bike").GetSetMethod(true).Invoke(GetComponent<RRActor>(), new object[] { GetComponentInChildren<RRBike>(true) });
+        }
+    }
+
+    /* What the game's setup of a network player's actor does (that part of the game is missing): a player made as the game
+       modes make one (RRPlayer.RRInitializePlayer from the player actor prefab, for the scene), its actor under the network
+       player. The HUD prefab holds its vote popup hidden and its team icons as progress bar icons. */
+    public class PlayerActorSetup : MonoBehaviour
+    {
+        private void Awake()
+        {
+            RRPlayer player = Riders.Player(transform.position);
+            player.actor.transform.SetParent(transform, true);
+            RRHUD hud = player.rrHUD;
+            hud.kickPlayerVotePopup.gameObject.SetActive(false);
+            foreach (Image icon in new[] { hud.redTeamAllyPrefab, hud.redTeamEnemyPrefab, hud.blueTeamAllyPrefab, hud.blueTeamEnemyPrefab })
+            {
+                icon.gameObject.AddComponent<DEBUGHudEnemyIconActorReference>();
+            }
         }
     }
 }
