@@ -1,3 +1,5 @@
+using System.Linq;
+using Host;
 using Tests.Toolkit;
 using UnityEngine.Networking;
 using Xunit;
@@ -5,7 +7,8 @@ using Xunit;
 namespace Tests.Online
 {
     /* A rider calls a vote to kick a teammate (a command); teammates vote (commands); a majority kicks (an RPC to the kicked rider,
-       whose computer leaves the game). The kicked rider here is the host's own player, so its side of the kick runs here. */
+       whose computer leaves the game). The kicked rider here is the host's own player, so its side of the kick runs here: the
+       game was started and came to the online scene from the main menu, where the kicked player goes back to. */
     public class KickVoteTests : EngineTest
     {
         private readonly OnlineSession session;
@@ -15,6 +18,9 @@ namespace Tests.Online
 
         public KickVoteTests()
         {
+            WebServerSetting.PointAtThisMachine();
+            StartScene.Build();
+            OnlineSession.Frames(60 * 15);
             session = new OnlineSession();
             me = session.StartHost();
             caller = session.RemotePlayer();
@@ -31,8 +37,11 @@ namespace Tests.Online
             OnlineSession.Frames(2);
 
             Assert.True(OnlineMultiplayerController.wasJustKickedFromOnlineGame);
-            Assert.Equal(OnlineMultiplayerController.ReasonsForKickByServer.VOTED_KICK, OnlineMultiplayerController.reasonForLastKickFromServer);
+            Assert.Equal(OnlineMultiplayerController.ReasonsForKickByServer.KICK_VOTE_ENDED, OnlineMultiplayerController.reasonForLastKickFromServer);
             Assert.False(NetworkServer.active); // the kicked host left: its server stopped
+            OnlineSession.Frames(60 * 5);
+            Assert.IsType<MainMenu>(GUIMenu.CurrentMenu);
+            Assert.Contains("Your teammates voted to kick you from the game.", GUIManager.ConfirmationDialog.GetComponentsInChildren<UILabel>(true).Select(l => l.text));
         }
 
         [Fact]

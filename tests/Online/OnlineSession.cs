@@ -38,6 +38,10 @@ namespace Tests.Online
                 blueTeamStartPositions = new[] { Child(scene, "Blue0").transform, Child(scene, "Blue1").transform }
             };
             Functions = Child(scene, "NetworkFunctions").AddComponent<MultiplayerNetworkFunctions>();
+            if (!riders)
+            {
+                Child(scene, "SpawnPool").AddComponent<RRSpawnPool>(); // riders have the one the overseer's gameplay set up
+            }
             Chat = SceneLoader.Add<OnlineChat>(Child(scene, "Chat"));
             GameObject prefabs = Child(scene, "Prefabs");
             prefabs.SetActive(false);

@@ -37,7 +37,6 @@ public class OnlineMultiplayerController : MonoBehaviour
 		SERVER_COMMAND_LINE,
 		SERVER_FOUND_YOU_CHEATING,
 		YOUR_COMPUTER_FOUND_YOU_CHEATING,
-		VOTED_KICK,
 		KICK_VOTE_ENDED
 	}
 
@@ -719,7 +718,7 @@ public class OnlineMultiplayerController : MonoBehaviour
 
 		if (voteInfo.numberOfYesVotes >= voteInfo.votesNeededToBeKicked)
 		{
-			voteInfo.playerToBeKicked.CallRpcKickPlayer((int)ReasonsForKickByServer.VOTED_KICK);
+			voteInfo.playerToBeKicked.CallRpcKickPlayer((int)ReasonsForKickByServer.KICK_VOTE_ENDED);
 			EndKickPlayerVote_server(voteInfo);
 		}
 	}

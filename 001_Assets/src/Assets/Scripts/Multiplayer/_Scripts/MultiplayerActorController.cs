@@ -222,7 +222,7 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 		OnlineMultiplayerController.ReasonsForKickByServer reasonsForKickFromRpc = (OnlineMultiplayerController.ReasonsForKickByServer)reason;
 
 		if (reasonsForKickFromRpc != OnlineMultiplayerController.ReasonsForKickByServer.SERVER_COMMAND_LINE &&
-			reasonsForKickFromRpc != OnlineMultiplayerController.ReasonsForKickByServer.VOTED_KICK)
+			reasonsForKickFromRpc != OnlineMultiplayerController.ReasonsForKickByServer.KICK_VOTE_ENDED)
 		{
 			return;
 		}
