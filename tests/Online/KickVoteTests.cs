@@ -7,20 +7,23 @@ using Xunit;
 namespace Tests.Online
 {
     /* A rider calls a vote to kick a teammate (a command); teammates vote (commands); a majority kicks (an RPC to the kicked rider,
-       whose computer leaves the game). The kicked rider here is the host's own player, so its side of the kick runs here: the
-       game was started and came to the online scene from the main menu, where the kicked player goes back to. */
+       whose computer leaves the game). The kicked rider here is the host's own player, so its side of the kick runs here: for
+       that, the game was started and came to the online scene from the main menu, where the kicked player goes back to. */
     public class KickVoteTests : EngineTest
     {
-        private readonly OnlineSession session;
-        private readonly MultiplayerActorController me;
-        private readonly MultiplayerActorController caller;
-        private readonly MultiplayerActorController voter;
+        private OnlineSession session;
+        private MultiplayerActorController me;
+        private MultiplayerActorController caller;
+        private MultiplayerActorController voter;
 
-        public KickVoteTests()
+        private void Join(bool fromMainMenu = false)
         {
-            WebServerSetting.PointAtThisMachine();
-            StartScene.Build();
-            OnlineSession.Frames(60 * 15);
+            if (fromMainMenu)
+            {
+                WebServerSetting.PointAtThisMachine();
+                StartScene.Build();
+                OnlineSession.Frames(60 * 15);
+            }
             session = new OnlineSession();
             me = session.StartHost();
             caller = session.RemotePlayer();
@@ -31,6 +34,7 @@ namespace Tests.Online
         [Fact]
         public void MajorityOfTheTeamKicksThePlayer()
         {
+            Join(fromMainMenu: true);
             caller.CallCmdStartKickPlayerVote(me.netId, caller.netId);
             Assert.False(OnlineMultiplayerController.wasJustKickedFromOnlineGame); // one yes of the two needed
             voter.CallCmdTellServerMyVote(true);
@@ -47,6 +51,7 @@ namespace Tests.Online
         [Fact]
         public void NoVotesOrAnExpiredVoteDoNotKick()
         {
+            Join();
             caller.CallCmdStartKickPlayerVote(me.netId, caller.netId);
             voter.CallCmdTellServerMyVote(false);
             caller.CallCmdTellServerMyVote(true); // a second vote of the same rider is not counted
