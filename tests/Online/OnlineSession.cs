@@ -56,8 +56,9 @@ namespace Tests.Online
             Manager.playerPrefab = PlayerPrefab(prefabs, riders);
             Controller.onlinePositionIndicatorPrefab = Riders.Prefab<OnlinePositionIndicator>("Indicator", root =>
             {
-                root.AddComponent<OnlinePositionIndicator>().indicatorSeenByThisPlayer = Child(root, "Seen").transform;
-                root.transform.GetChild(0).gameObject.AddComponent<MeshRenderer>();
+                GameObject seen = Child(root, "Seen");
+                seen.AddComponent<MeshRenderer>();
+                root.AddComponent<OnlinePositionIndicator>().indicatorSeenByThisPlayer = seen.transform;
             });
             scene.SetActive(true);
         }
@@ -173,9 +174,12 @@ namespace Tests.Online
         }
     }
 
-    /* What the game's setup of a network player's actor does (that part of the game is missing): a player made as the game
+    /* What the game's setup of a network player's actor does (that part of the game is missing: nothing sets up the actor of a
+       network player, sets its multiplayerActorControl or fills the controller's players lists): a player made as the game
        modes make one (RRPlayer.RRInitializePlayer from the player actor prefab, for the scene), its actor under the network
-       player. The HUD prefab holds its vote popup hidden and its team icons as progress bar icons. */
+       player, where MultiplayerActorController finds it. (The game's code elsewhere expects the actor on the network player's
+       own object: KickPlayersMenu reads its NetworkIdentity there.) The HUD prefab holds its vote popup hidden and its team
+       icons as progress bar icons. */
     public class PlayerActorSetup : MonoBehaviour
     {
         private void Awake()
