@@ -18,9 +18,28 @@ namespace Host
         /* Adds the component and fills its serialized fields, as if the scene held them. */
         public static T Add<T>(GameObject go) where T : Component
         {
+            List<Component> before = new List<Component>(go.GetComponents<Component>());
             T component = go.AddComponent<T>();
-            Fill(component);
+            AddTriggerCollider(component);
+            foreach (Component added in go.GetComponents<Component>())
+            {
+                if (!before.Contains(added))
+                {
+                    Fill(added);
+                }
+            }
             return component;
+        }
+
+        /* A script that takes trigger messages sits on a trigger collider in its prefab. */
+        private static void AddTriggerCollider(Component component)
+        {
+            const BindingFlags methods = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            Type type = component.GetType();
+            if (component.GetComponent<Collider>() == null && (type.GetMethod("OnTriggerEnter", methods) != null || type.GetMethod("OnTriggerStay", methods) != null || type.GetMethod("OnTriggerExit", methods) != null))
+            {
+                component.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            }
         }
 
         private static readonly Dictionary<Type, Object> assets = new Dictionary<Type, Object>();
@@ -178,12 +197,16 @@ namespace Host
                 GameObject child = new GameObject(name);
                 child.transform.SetParent(owner.transform, false);
                 Component made = child.AddComponent(type);
+                AddTriggerCollider(made);
                 if (IsOneInAScene(type) && !tree.ContainsKey(type))
                 {
                     tree[type] = made;
                 }
                 path.Add(made);
-                FillObject(made, child, tree, path, depth + 1);
+                foreach (Component added in child.GetComponents<Component>())
+                {
+                    FillObject(added, child, tree, path, depth + 1);
+                }
                 path.RemoveAt(path.Count - 1);
                 return made;
             }

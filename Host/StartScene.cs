@@ -1,5 +1,5 @@
 // What the game's scenes hold that its code looks up, built the way Unity would load them: the start scene
-// ("Opening Splash") holds the overseer with its data, components and session managers (the GUI with every popup and
+// ("Opening Splash") holds the overseer with its data, components and session managers (the GUI with every popup, hidden, and
 // overlay); the main menu scene holds the camera manager with its camera. Other scenes are empty.
 using System;
 using System.Reflection;
@@ -26,7 +26,9 @@ namespace Host
             root.SetActive(false);
             RROverseer overseer = SceneLoader.Add<RROverseer>(root);
             GUIManager guiManager = root.GetComponentInChildren<GUIManager>(true);
-            SetField(guiManager, "allPopups", root.GetComponentsInChildren<GUIPopup>(true));
+            // The level select shows and hides by its animators and stays active: it is not one of the GUI manager's popups.
+            GUIPopup[] popups = Array.FindAll(root.GetComponentsInChildren<GUIPopup>(true), popup => !(popup is MainMenuLevelSelect));
+            SetField(guiManager, "allPopups", popups);
             SetField(guiManager, "allOverlays", root.GetComponentsInChildren<GUIOverlay>(true));
             AddDefaultTextStyle(overseer.TextStyleData);
             AddStarterWeapon(overseer);
@@ -37,15 +39,20 @@ namespace Host
             SetField(splash, "ScreenDisplayDuration", 2f);
             SetField(splash, "FadeDuration", 0.5f);
             LayOutMenus(root);
+            AddPrefabContents(root);
             foreach (GUIReadonlyBindingDisplay display in root.GetComponentsInChildren<GUIReadonlyBindingDisplay>(true))
             {
                 ((UIGrid)GetField(display, "grid")).maxPerLine = 4;
+            }
+            foreach (GUIPopup popup in popups)
+            {
+                popup.gameObject.SetActive(false);
             }
             root.SetActive(true);
             return overseer;
         }
 
-        /* Each menu's buttons stand one under the other, in the order the menu names them. */
+        /* Each menu's buttons stand one under the other, in the order the menu names them, each with its label. */
         private static void LayOutMenus(GameObject root)
         {
             foreach (GUIPopup popup in root.GetComponentsInChildren<GUIPopup>(true))
@@ -53,17 +60,45 @@ namespace Host
                 int row = 0;
                 foreach (GUIInteractable button in popup.GetComponentsInChildren<GUIInteractable>(true))
                 {
+                    if (button.GetComponentInChildren<UILabel>(true) == null)
+                    {
+                        new GameObject("Label").AddComponent<UILabel>().transform.SetParent(button.transform, false);
+                    }
                     if (button.GetComponentInParent<GUIPopup>(true) != popup)
                     {
                         continue;
                     }
                     button.transform.position = popup.transform.position + new Vector3(0f, -60f * row++, 0f);
+
                     if (button.selectionCollider != null)
                     {
                         button.selectionCollider.transform.position = button.transform.position;
                         button.selectionCollider.size = new Vector3(200f, 40f, 1f);
                     }
                 }
+            }
+        }
+
+        /* What the prefabs hold beside the scripts' fields: a clipping tween's panel, a GUI animator's animator, a camera's settings for each quality level. */
+        private static void AddPrefabContents(GameObject root)
+        {
+            foreach (TweenClipping tween in root.GetComponentsInChildren<TweenClipping>(true))
+            {
+                if (tween.GetComponent<UIPanel>() == null)
+                {
+                    tween.gameObject.AddComponent<UIPanel>();
+                }
+            }
+            foreach (GUIAnimator animator in root.GetComponentsInChildren<GUIAnimator>(true))
+            {
+                if (animator.GetComponent<Animator>() == null)
+                {
+                    animator.gameObject.AddComponent<Animator>();
+                }
+            }
+            foreach (RRCameraSettings settings in root.GetComponentsInChildren<RRCameraSettings>(true))
+            {
+                settings.qualityLevels_camera = Array.ConvertAll(QualitySettings.names, name => new RRCameraSettings.QualityLevelPerCamera());
             }
         }
 
@@ -101,6 +136,7 @@ namespace Host
                 GameObject cameras = new GameObject("Cameras");
                 cameras.SetActive(false);
                 SceneLoader.Add<RRCameraManager>(cameras);
+                AddPrefabContents(cameras);
                 cameras.SetActive(true);
             }
         }

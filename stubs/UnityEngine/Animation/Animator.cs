@@ -60,8 +60,8 @@ namespace UnityEngine
 
         public AnimatorUpdateMode updateMode { get; set; }
 
-        /* Initialized while it is active and enabled (Unity binds an animator when it's enabled). */
-        public bool isInitialized { get { return isActiveAndEnabled; } }
+        /* Initialized from its enabling to its disabling (Unity binds an animator when it's enabled). */
+        public bool isInitialized { get { return enabledAnimators.Contains(this); } }
 
         internal override void BecameEnabled() { enabledAnimators.Add(this); }
         internal override void BecameDisabled() { enabledAnimators.Remove(this); }
