@@ -1,8 +1,8 @@
 // Unity's loader, the plain way: a scene's or prefab's serialized fields are never left empty. An empty serialized
 // field of a component type gets that component on a child object (a GameObject or Transform field, an empty child); a type already on the way down from the tree's
 // root is not made again (so cycles end), nor is a manager or a GUI popup already in the tree (a scene holds one of
-// each). A data asset type gets one asset of that type, and art, sound and other assets a blank placeholder; a data
-// asset's reference to a prefab gets an inactive object holding that component. Empty strings, arrays, lists and serializable classes are made
+// each; a prefab holds none). A data asset type gets one asset of that type, and art, sound and other assets a blank placeholder; a data
+// asset's reference to a prefab, and a field named as a prefab, get an inactive object holding that component. Empty strings, arrays, lists and serializable classes are made
 // empty, as Unity's deserializer makes them. Create the tree inactive and activate it once filled, so that Awake and
 // OnEnable come after the fields are set.
 using System;
@@ -20,7 +20,6 @@ namespace Host
         {
             List<Component> before = new List<Component>(go.GetComponents<Component>());
             T component = go.AddComponent<T>();
-            AddTriggerCollider(component);
             foreach (Component added in go.GetComponents<Component>())
             {
                 if (!before.Contains(added))
@@ -29,17 +28,6 @@ namespace Host
                 }
             }
             return component;
-        }
-
-        /* A script that takes trigger messages sits on a trigger collider in its prefab. */
-        private static void AddTriggerCollider(Component component)
-        {
-            const BindingFlags methods = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            Type type = component.GetType();
-            if (component.GetComponent<Collider>() == null && (type.GetMethod("OnTriggerEnter", methods) != null || type.GetMethod("OnTriggerStay", methods) != null || type.GetMethod("OnTriggerExit", methods) != null))
-            {
-                component.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-            }
         }
 
         private static readonly Dictionary<Type, Object> assets = new Dictionary<Type, Object>();
@@ -72,6 +60,7 @@ namespace Host
         }
 
         private static readonly Dictionary<Type, Component> prefabs = new Dictionary<Type, Component>();
+        private static readonly HashSet<GameObject> prefabRoots = new HashSet<GameObject>();
 
         /* A data asset's reference to a prefab: an inactive object, kept across scenes, holding the component. */
         private static Component Prefab(Type type)
@@ -82,6 +71,7 @@ namespace Host
                 GameObject go = new GameObject(type.Name);
                 go.SetActive(false);
                 Object.DontDestroyOnLoad(go);
+                prefabRoots.Add(go);
                 prefab = go.AddComponent(type);
                 prefabs[type] = prefab;
                 Fill(prefab);
@@ -175,7 +165,7 @@ namespace Host
                 empty.transform.SetParent(owner.transform, false);
                 return type == typeof(GameObject) ? (object)empty : empty.transform;
             }
-            if (typeof(Component).IsAssignableFrom(type) && owner == null)
+            if (typeof(Component).IsAssignableFrom(type) && (owner == null || name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase)))
             {
                 return type.IsAbstract ? null : Prefab(type);
             }
@@ -190,14 +180,13 @@ namespace Host
                 {
                     tree.TryGetValue(type, out existing);
                 }
-                if (existing != null)
+                if (existing != null || (IsOneInAScene(type) && prefabRoots.Contains(owner.transform.root.gameObject)))
                 {
                     return existing;
                 }
                 GameObject child = new GameObject(name);
                 child.transform.SetParent(owner.transform, false);
                 Component made = child.AddComponent(type);
-                AddTriggerCollider(made);
                 if (IsOneInAScene(type) && !tree.ContainsKey(type))
                 {
                     tree[type] = made;

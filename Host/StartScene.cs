@@ -1,6 +1,6 @@
 // What the game's scenes hold that its code looks up, built the way Unity would load them: the start scene
 // ("Opening Splash") holds the overseer with its data, components and session managers (the GUI with every popup, hidden, and
-// overlay); the main menu scene holds the camera manager with its camera. Other scenes are empty.
+// overlay), Steam's manager and the statistics; the main menu scene holds the camera manager with its camera. Other scenes are empty.
 using System;
 using System.Reflection;
 using BradaNo.Tools;
@@ -25,6 +25,8 @@ namespace Host
             GameObject root = new GameObject("RROverseer");
             root.SetActive(false);
             RROverseer overseer = SceneLoader.Add<RROverseer>(root);
+            SceneLoader.Add<SteamManager>(Child(root, "SteamManager"));
+            SceneLoader.Add<RRStats>(Child(root, "RRStats"));
             GUIManager guiManager = root.GetComponentInChildren<GUIManager>(true);
             // The level select shows and hides by its animators and stays active: it is not one of the GUI manager's popups.
             GUIPopup[] popups = Array.FindAll(root.GetComponentsInChildren<GUIPopup>(true), popup => !(popup is MainMenuLevelSelect));
@@ -44,6 +46,8 @@ namespace Host
             {
                 ((UIGrid)GetField(display, "grid")).maxPerLine = 4;
             }
+            // The level select's hide button is a template that it copies and shows.
+            ((GUIInteractable)GetField(root.GetComponentInChildren<MainMenuLevelSelect>(true), "hideButton")).gameObject.SetActive(false);
             foreach (GUIPopup popup in popups)
             {
                 popup.gameObject.SetActive(false);
@@ -79,7 +83,7 @@ namespace Host
             }
         }
 
-        /* What the prefabs hold beside the scripts' fields: a clipping tween's panel, a GUI animator's animator, a camera's settings for each quality level. */
+        /* What the prefabs hold beside the scripts' fields: a clipping tween's panel, a GUI animator's animator, the blur camera's effects, the auto aim's trigger, a camera's settings for each quality level. */
         private static void AddPrefabContents(GameObject root)
         {
             foreach (TweenClipping tween in root.GetComponentsInChildren<TweenClipping>(true))
@@ -89,12 +93,27 @@ namespace Host
                     tween.gameObject.AddComponent<UIPanel>();
                 }
             }
+            foreach (GUICamera guiCamera in root.GetComponentsInChildren<GUICamera>(true))
+            {
+                Camera blur = (Camera)GetField(guiCamera, "blurCameraPrefab");
+                foreach (Type effect in new[] { typeof(UnityStandardAssets.ImageEffects.DepthOfField), typeof(UnityStandardAssets.ImageEffects.Bloom), typeof(LensDirtiness), typeof(CC_Blend), typeof(CC_FastVignette) })
+                {
+                    if (blur.GetComponent(effect) == null)
+                    {
+                        blur.gameObject.AddComponent(effect);
+                    }
+                }
+            }
             foreach (GUIAnimator animator in root.GetComponentsInChildren<GUIAnimator>(true))
             {
                 if (animator.GetComponent<Animator>() == null)
                 {
                     animator.gameObject.AddComponent<Animator>();
                 }
+            }
+            foreach (AutoAimTargetManager autoAim in root.GetComponentsInChildren<AutoAimTargetManager>(true))
+            {
+                autoAim.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             }
             foreach (RRCameraSettings settings in root.GetComponentsInChildren<RRCameraSettings>(true))
             {
@@ -139,6 +158,13 @@ namespace Host
                 AddPrefabContents(cameras);
                 cameras.SetActive(true);
             }
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
         }
 
         private static void SetField(object target, string name, object value)

@@ -38,7 +38,7 @@ namespace Tests.Start
             }
         }
 
-        private static void Press(KeyCode key)
+        internal static void Press(KeyCode key)
         {
             Input.SetKey(key, true);
             Step(1);

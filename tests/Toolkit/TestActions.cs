@@ -62,8 +62,9 @@ namespace Tests.Toolkit
             selectionStack.GetType().GetMethod("Clear").Invoke(selectionStack, null);
             foreach (string flag in new[] { "IsGameplayModeActive", "IsGUIModeActive", "IsGamePaused", "IsSceneEnding", "IsApplicationQuitting", "hasInitializedLanguage" })
                 SetStatic(typeof(RROverseer), flag, false);
-            foreach (EventInfo e in typeof(RROverseer).GetEvents(Statics))
-                typeof(RROverseer).GetField(e.Name, Statics).SetValue(null, null);
+            foreach (Type type in new[] { typeof(RROverseer), typeof(RRMission) })
+                foreach (EventInfo e in type.GetEvents(Statics))
+                    type.GetField(e.Name, Statics).SetValue(null, null);
             OnlineMultiplayerController.ResetOnlineMode();
             SetStatic(typeof(SavedDataManager), "Settings", null);
             SetStatic(typeof(SavedDataManager), "AreSettingsLoaded", false);
