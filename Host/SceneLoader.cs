@@ -1,8 +1,8 @@
 // Unity's loader, the plain way: a scene's or prefab's serialized fields are never left empty. An empty serialized
 // field of a component type gets that component on a child object (a GameObject or Transform field, an empty child); a type already on the way down from the tree's
 // root is not made again (so cycles end), nor is a manager or a GUI popup already in the tree (a scene holds one of
-// each). A data asset type gets one asset of that type, and art, sound and other assets a blank placeholder; a data
-// asset's reference to a prefab gets an inactive object holding that component. Empty strings, arrays, lists and serializable classes are made
+// each; a prefab holds none). A data asset type gets one asset of that type, and art, sound and other assets a blank placeholder; a data
+// asset's reference to a prefab, and a field named as a prefab, get an inactive object holding that component. Empty strings, arrays, lists and serializable classes are made
 // empty, as Unity's deserializer makes them. Create the tree inactive and activate it once filled, so that Awake and
 // OnEnable come after the fields are set.
 using System;
@@ -18,8 +18,15 @@ namespace Host
         /* Adds the component and fills its serialized fields, as if the scene held them. */
         public static T Add<T>(GameObject go) where T : Component
         {
+            List<Component> before = new List<Component>(go.GetComponents<Component>());
             T component = go.AddComponent<T>();
-            Fill(component);
+            foreach (Component added in go.GetComponents<Component>())
+            {
+                if (!before.Contains(added))
+                {
+                    Fill(added);
+                }
+            }
             return component;
         }
 
@@ -53,6 +60,7 @@ namespace Host
         }
 
         private static readonly Dictionary<Type, Component> prefabs = new Dictionary<Type, Component>();
+        private static readonly HashSet<GameObject> prefabRoots = new HashSet<GameObject>();
 
         /* A data asset's reference to a prefab: an inactive object, kept across scenes, holding the component. */
         private static Component Prefab(Type type)
@@ -63,6 +71,7 @@ namespace Host
                 GameObject go = new GameObject(type.Name);
                 go.SetActive(false);
                 Object.DontDestroyOnLoad(go);
+                prefabRoots.Add(go);
                 prefab = go.AddComponent(type);
                 prefabs[type] = prefab;
                 Fill(prefab);
@@ -156,7 +165,7 @@ namespace Host
                 empty.transform.SetParent(owner.transform, false);
                 return type == typeof(GameObject) ? (object)empty : empty.transform;
             }
-            if (typeof(Component).IsAssignableFrom(type) && owner == null)
+            if (typeof(Component).IsAssignableFrom(type) && (owner == null || name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase)))
             {
                 return type.IsAbstract ? null : Prefab(type);
             }
@@ -171,7 +180,7 @@ namespace Host
                 {
                     tree.TryGetValue(type, out existing);
                 }
-                if (existing != null)
+                if (existing != null || (IsOneInAScene(type) && prefabRoots.Contains(owner.transform.root.gameObject)))
                 {
                     return existing;
                 }
@@ -183,7 +192,10 @@ namespace Host
                     tree[type] = made;
                 }
                 path.Add(made);
-                FillObject(made, child, tree, path, depth + 1);
+                foreach (Component added in child.GetComponents<Component>())
+                {
+                    FillObject(added, child, tree, path, depth + 1);
+                }
                 path.RemoveAt(path.Count - 1);
                 return made;
             }
