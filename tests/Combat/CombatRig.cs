@@ -168,7 +168,7 @@ namespace Tests.Combat
             SceneObject<ImpactEffectsManager>("ImpactEffects");
             SceneObject<RRSpawnPool>("SpawnPool"); // what spawns a pickup's or explosion's effects
             SceneObject<RRStats>("Stats");
-            // PopupNumberCanvas.Initialize's pool (it reads the overseer's data, and no caller in the game runs it yet)
+            // the pool PopupNumberCanvas.Initialize makes at the scene manager's scene start (it reads the overseer's data)
             PopupNumberCanvas blueprint = SceneObject<PopupNumberCanvas>("PopupNumberCanvasPool");
             typeof(PopupNumberCanvas).GetField("objectPool", BindingFlags.NonPublic | BindingFlags.Static)
                 .SetValue(null, new BradaNo.Tools.GameObjectPool<PopupNumberCanvas>(blueprint, 1));

@@ -135,6 +135,17 @@ public class RRSceneManager : RRSceneManagerBase<RRSceneManager>
 
     #region RRSceneManagerBase implementation
 
+    protected override bool AttemptToRRInitializeForTheScene()
+    {
+        if (!base.AttemptToRRInitializeForTheScene())
+        {
+            return false;
+        }
+
+        PopupNumberCanvas.Initialize();
+        return true;
+    }
+
     protected override bool AttemptRRActuateForGameplay()
     {
         if (!base.AttemptRRActuateForGameplay())
