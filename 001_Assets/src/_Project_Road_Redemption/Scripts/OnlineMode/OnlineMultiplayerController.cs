@@ -196,6 +196,7 @@ public class OnlineMultiplayerController : MonoBehaviour
 		if (myMultiplayerNetworkFunctionsScript == null) { myMultiplayerNetworkFunctionsScript = FindObjectOfType<MultiplayerNetworkFunctions>(); }
 		if (myOnlineChatScript == null) { myOnlineChatScript = GetComponentInChildren<OnlineChat>(); }
 		if (myOnlineExperienceGainScript == null) { myOnlineExperienceGainScript = GetComponent<OnlineExperienceGain>(); }
+		MultiplayerInviteManager.Initialize();
 	}
 
 	void Update()
