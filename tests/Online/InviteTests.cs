@@ -10,7 +10,10 @@ namespace Tests.Online
         public void InvitingFriendsOpensALobbyHoldingTheJoinedServersAddressAndShowsSteamsInviteDialog()
         {
             OnlineSession session = new OnlineSession();
-            session.Manager.ConnectToServerFromMainMenu("127.0.0.1", 7777);
+            session.StartHost();
+            // the server this player joined, as ConnectToServerFromMainMenu keeps it
+            NetworkManager_Custom.ipToUse = "127.0.0.1";
+            NetworkManager_Custom.portToUse = 7777;
             ulong lobby = 0;
             bool inviteDialogShown = false;
             Callback<LobbyCreated_t>.Create(created => lobby = created.m_ulSteamIDLobby);
