@@ -77,6 +77,8 @@ namespace Tests.Online
             RoadData road = Riders.Road(6);
             RROverseer overseer = Riders.Overseer();
             Riders.Mission();
+            SceneLoader.Add<TutorialsScript>(new GameObject("Tutorials")); // the overseer's managers that a hit on a player reaches
+            SceneLoader.Add<RRStats>(new GameObject("RRStats"));
             SceneLoader.Add<BikeScriptMultiplayerAI>(overseer.GeneralData.ActorUnchangingElementsPrefab.gameObject); // online riders steer through it
             GarageDataContainer garage = ScriptableObject.CreateInstance<GarageDataContainer>();
             Riders.Set(overseer, "garageData", garage);
@@ -94,6 +96,7 @@ namespace Tests.Online
             rider.gameObject.AddComponent<Animator>();
             SceneLoader.Add<RiderAnimScript>(rider.gameObject);
             SceneLoader.Add<RagdollController>(rider.gameObject);
+            SceneLoader.Add<HPColliderScript>(rider.mainBodyCollider.gameObject); // where hits on the rider take his health
             OnlineRider online = new OnlineRider();
             Riders.Set(online, "riderPrefab", rider);
             return online;
@@ -131,10 +134,25 @@ namespace Tests.Online
             return Controller.localActorOnThisComputerMultiplayerActorControllerScript;
         }
 
-        /* A player who joined from another computer, as the server spawns it. */
+        /* A player who joined from another computer, as the server spawns it. With riders, his network player is his actor
+           (as the game's code expects: it reads an actor's NetworkIdentity on the actor's own object), driven over the network. */
         public MultiplayerActorController RemotePlayer()
         {
-            GameObject player = Object.Instantiate(Manager.playerPrefab);
+            GameObject player;
+            if (Manager.playerPrefab.GetComponent<PlayerActorSetup>() != null)
+            {
+                RRActor actor = PlayerActorSetup.Player(Vector3.zero).actor;
+                actor.multiplayerActorControl = RRActor.MultiplayerActorControl.CONTROLLED_OVER_NETWORK;
+                player = actor.gameObject;
+                player.AddComponent<NetworkIdentity>();
+                player.AddComponent<OnlineStats>();
+                player.AddComponent<Player_SyncPosition>();
+                player.AddComponent<MultiplayerActorController>();
+            }
+            else
+            {
+                player = Object.Instantiate(Manager.playerPrefab);
+            }
             NetworkServer.Spawn(player);
             Frames(1);
             return player.GetComponent<MultiplayerActorController>();
@@ -176,22 +194,27 @@ namespace Tests.Online
 
     /* What the game's setup of a network player's actor does (that part of the game is missing: nothing sets up the actor of a
        network player, sets its multiplayerActorControl or fills the controller's players lists): a player made as the game
-       modes make one (RRPlayer.RRInitializePlayer from the player actor prefab, for the scene), its actor under the network
-       player, where MultiplayerActorController finds it. (The game's code elsewhere expects the actor on the network player's
-       own object: KickPlayersMenu reads its NetworkIdentity there.) The HUD prefab holds its vote popup hidden and its team
-       icons as progress bar icons. */
+       modes make one (RRPlayer.RRInitializePlayer from the player actor prefab, for the scene). The host's own player is the
+       network manager's copy of its player prefab: his actor goes under it, where MultiplayerActorController finds it. The
+       HUD prefab holds its vote popup hidden and its team icons as progress bar icons; the camera prefab holds its shake. */
     public class PlayerActorSetup : MonoBehaviour
     {
         private void Awake()
         {
-            RRPlayer player = Riders.Player(transform.position);
-            player.actor.transform.SetParent(transform, true);
+            Player(transform.position).actor.transform.SetParent(transform, true);
+        }
+
+        public static RRPlayer Player(Vector3 position)
+        {
+            RRPlayer player = Riders.Player(position);
+            SceneLoader.Add<CameraShakeScriptNoCoroutines>(player.rrCamera.gameObject); // what shakes the camera of a hit player
             RRHUD hud = player.rrHUD;
             hud.kickPlayerVotePopup.gameObject.SetActive(false);
             foreach (Image icon in new[] { hud.redTeamAllyPrefab, hud.redTeamEnemyPrefab, hud.blueTeamAllyPrefab, hud.blueTeamEnemyPrefab })
             {
                 icon.gameObject.AddComponent<DEBUGHudEnemyIconActorReference>();
             }
+            return player;
         }
     }
 }
