@@ -142,7 +142,6 @@ namespace Tests.Online
             if (Manager.playerPrefab.GetComponent<PlayerActorSetup>() != null)
             {
                 RRActor actor = PlayerActorSetup.Player(Vector3.zero).actor;
-                actor.multiplayerActorControl = RRActor.MultiplayerActorControl.CONTROLLED_OVER_NETWORK;
                 player = actor.gameObject;
                 player.AddComponent<NetworkIdentity>();
                 player.AddComponent<OnlineStats>();
@@ -193,7 +192,7 @@ namespace Tests.Online
     }
 
     /* What the game's setup of a network player's actor does (that part of the game is missing: nothing sets up the actor of a
-       network player, sets its multiplayerActorControl or fills the controller's players lists): a player made as the game
+       network player or fills the controller's players lists): a player made as the game
        modes make one (RRPlayer.RRInitializePlayer from the player actor prefab, for the scene). The host's own player is the
        network manager's copy of its player prefab: his actor goes under it, where MultiplayerActorController finds it. The
        HUD prefab holds its vote popup hidden and its team icons as progress bar icons; the camera prefab holds its shake. */

@@ -170,6 +170,7 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 		bikeScript = associatedActor.Bike;
 		myTransform = bikeScript.transform;
 		associatedActor.myMultiplayerActorControllerScript = this;
+		associatedActor.multiplayerActorControl = isLocalPlayer ? RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER : RRActor.MultiplayerActorControl.CONTROLLED_OVER_NETWORK;
 		OnlineMultiplayerController.Instance.dictionaryOfPlayersAndTheirNetworkInstanceIDs[netId] = associatedActor;
 
 		if (isLocalPlayer)
