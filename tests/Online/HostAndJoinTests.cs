@@ -46,6 +46,8 @@ namespace Tests.Online
             OnlineSession.Frames(2);
 
             Assert.Equal(2, session.Controller.dictionaryOfPlayersAndTheirNetworkInstanceIDs.Count);
+            Assert.Contains(joiner.associatedActor.AssociatedPlayer, session.Controller.players);
+            Assert.Contains(joiner.associatedActor.Bike.transform, session.Controller.multiplayerBikeTransforms);
             Assert.Equal("Joiner", joiner.syncSteamUsername);
             Assert.Equal((int)Side.BLUE_TEAM, joiner.syncMyTeamInt);
             Assert.Equal(Side.BLUE_TEAM, joiner.myTeam);

@@ -172,6 +172,12 @@ public partial class MultiplayerActorController : RRNetworkBehaviour
 		associatedActor.myMultiplayerActorControllerScript = this;
 		associatedActor.multiplayerActorControl = isLocalPlayer ? RRActor.MultiplayerActorControl.CONTROLLED_BY_THIS_COMPUTER : RRActor.MultiplayerActorControl.CONTROLLED_OVER_NETWORK;
 		OnlineMultiplayerController.Instance.dictionaryOfPlayersAndTheirNetworkInstanceIDs[netId] = associatedActor;
+		OnlineMultiplayerController.Instance.ParticipantsInTheRace.Add(associatedActor);
+		OnlineMultiplayerController.Instance.multiplayerBikeTransforms.Add(myTransform);
+		if (associatedActor.AssociatedPlayer != null)
+		{
+			OnlineMultiplayerController.Instance.players.Add(associatedActor.AssociatedPlayer);
+		}
 
 		if (isLocalPlayer)
 		{
