@@ -1,6 +1,6 @@
 // The start: does Unity's part for the game's scripts. It builds the start scene ("Opening Splash"), runs the engine
 // stand-in's frame loop at 60 frames a second, prints what the screen shows (the menu shown, its labels and the
-// selected button) when it changes, and takes each typed line, once a menu shows, as a key press: up, down, left,
+// selected button) when it changes, and takes each typed line, once a menu or popup shows, as a key press: up, down, left,
 // right, enter, escape, or any key's name (e.g. Space, W). It ends ten seconds after the end of input, or when the
 // game quits. The game's log goes to the standard error stream.
 using System;
@@ -40,7 +40,7 @@ namespace Host
             {
                 string line;
                 KeyCode key = KeyCode.None;
-                if (framesAfterLastKey > 30 && GUIMenu.CurrentMenu != null && lines.TryDequeue(out line))
+                if (framesAfterLastKey > 30 && (GUIMenu.CurrentMenu != null || GUIPopup.CurrentPopup != null) && lines.TryDequeue(out line))
                 {
                     key = KeyFromLine(line);
                     framesAfterLastKey = 0;
