@@ -102,7 +102,12 @@ namespace Host
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!IsSerialized(f) || !IsEmpty(f.GetValue(target)))
+                    object current = f.GetValue(target);
+                    if (IsSerialized(f) && current != null && IsSerializableClass(f.FieldType))
+                    {
+                        FillObject(current, owner, tree, path, depth + 1); // made by its initializer: its fields are still deserialized
+                    }
+                    if (!IsSerialized(f) || !IsEmpty(current))
                     {
                         continue;
                     }
@@ -118,6 +123,11 @@ namespace Host
         private static bool IsSerialized(FieldInfo f)
         {
             return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+        }
+
+        private static bool IsSerializableClass(Type type)
+        {
+            return type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null;
         }
 
         private static bool IsEmpty(object value)
@@ -199,7 +209,7 @@ namespace Host
                 path.RemoveAt(path.Count - 1);
                 return made;
             }
-            if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+            if (IsSerializableClass(type))
             {
                 object made = Activator.CreateInstance(type);
                 FillObject(made, owner, tree, path, depth + 1);

@@ -34,6 +34,7 @@ namespace Host
             SetField(guiManager, "allOverlays", root.GetComponentsInChildren<GUIOverlay>(true));
             AddDefaultTextStyle(overseer.TextStyleData);
             AddStarterWeapon(overseer);
+            AddPlayerRegions(root.GetComponentInChildren<BikeSelectionMenu>(true));
             SplashScreenControl splash = root.GetComponentInChildren<SplashScreenControl>(true);
             GameObject logo = new GameObject("Studio Logo");
             logo.transform.SetParent(splash.transform, false);
@@ -119,6 +120,17 @@ namespace Host
             {
                 settings.qualityLevels_camera = Array.ConvertAll(QualitySettings.names, name => new RRCameraSettings.QualityLevelPerCamera());
             }
+        }
+
+        /* The bike selection is a menu for up to four players: a join region for each. */
+        private static void AddPlayerRegions(BikeSelectionMenu menu)
+        {
+            GUIPlayerJoinRegion[] regions = new GUIPlayerJoinRegion[4];
+            for (int i = 0; i < regions.Length; i++)
+            {
+                regions[i] = SceneLoader.Add<GUIPlayerJoinRegion>(Child(menu.gameObject, "Player " + (i + 1)));
+            }
+            SetField(menu, "playerRegions", regions);
         }
 
         /* One rifle, free to pick online, that the rifle and shotgun groups hold. */

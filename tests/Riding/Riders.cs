@@ -19,6 +19,7 @@ namespace Tests.Riding
         {
             GameObject holder = new GameObject("Prefab holder"); // each prefab a tree of its own, never in the scene
             holder.SetActive(false);
+            Object.DontDestroyOnLoad(holder); // an asset: no scene load unloads it
             GameObject go = new GameObject(name);
             go.transform.SetParent(holder.transform);
             if (layout != null) layout(go);
@@ -96,17 +97,10 @@ namespace Tests.Riding
             AIBikeController.ClearAllInstances();
         }
 
-        public static RROverseer Overseer()
+        /* The actor's unchanging elements: combat, bike body, wheels and the crashed bike. */
+        public static RRActorUnchangingElements UnchangingElements()
         {
-            GameObject go = new GameObject("Overseer");
-            go.SetActive(false);
-            RROverseer overseer = go.AddComponent<RROverseer>();
-            QualitySettingsManager quality = SceneLoader.Add<QualitySettingsManager>(Child(go, "Quality"));
-            Set(quality, "qualityLevels", new[] { new QualitySettingsManager.QualityLevel() });
-            Set(overseer, "qualitySettingsManager", quality);
-            new GameObject("SpawnPool").AddComponent<RRSpawnPool>().RRInitializeForPlaythrough();
-            GeneralDataContainer general = ScriptableObject.CreateInstance<GeneralDataContainer>();
-            RRActorUnchangingElements elements = Prefab<RRActorUnchangingElements>("UnchangingElements", root =>
+            return Prefab<RRActorUnchangingElements>("UnchangingElements", root =>
             {
                 GameObject combat = Child(root, "Combat");
                 combat.AddComponent<WeaponSelector>();
@@ -130,7 +124,19 @@ namespace Tests.Riding
                 bike.crashedBikePhysicsModel = Child(root, "CrashedBike").AddComponent<Rigidbody>();
                 bike.crashedBikePhysicsModel.isKinematic = true;
             });
-            Set(general, "actorUnchangingElementsPrefab", elements);
+        }
+
+        public static RROverseer Overseer()
+        {
+            GameObject go = new GameObject("Overseer");
+            go.SetActive(false);
+            RROverseer overseer = go.AddComponent<RROverseer>();
+            QualitySettingsManager quality = SceneLoader.Add<QualitySettingsManager>(Child(go, "Quality"));
+            Set(quality, "qualityLevels", new[] { new QualitySettingsManager.QualityLevel() });
+            Set(overseer, "qualitySettingsManager", quality);
+            new GameObject("SpawnPool").AddComponent<RRSpawnPool>().RRInitializeForPlaythrough();
+            GeneralDataContainer general = ScriptableObject.CreateInstance<GeneralDataContainer>();
+            Set(general, "actorUnchangingElementsPrefab", UnchangingElements());
             Set(overseer, "generalData", general);
             AIDataContainer ai = ScriptableObject.CreateInstance<AIDataContainer>();
             Set(ai, "baseSpeed", 30f);
@@ -199,7 +205,25 @@ namespace Tests.Riding
             Set(overseer, "riderNames", names);
             new GameObject("Impacts").AddComponent<ImpactEffectsManager>();
             Set(RRGameMode.Current, "gameData", new GameModeDataContainer.GameModeData());
-            RRActorUnchangingElements elements = overseer.GeneralData.ActorUnchangingElementsPrefab;
+            RRActor prefab = PlayerActor();
+            prefab.transform.position = position;
+
+            RRPlayer player = new RRPlayer { riderPrefab = prefab.riderVariantsPrefabs[0], bikePrefab = prefab.motorcycleVariantsPrefabs[0] };
+            ((System.Collections.Generic.List<RRPlayer>)typeof(RRGameMode_Debug).GetField("players",
+                BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RRGameMode.Current)).Add(player);
+            player.RRInitializePlayer(prefab, 0);
+            RRCamera camera = Prefab<RRCamera>("Camera", root => root.AddComponent<Camera>());
+            camera.GetComponent<RRCameraSettings>().qualityLevels_camera = new[] { new RRCameraSettings.QualityLevelPerCamera() };
+            typeof(RRGameMode).GetProperty("SceneCamera").SetValue(RRGameMode.Current, camera); // the mission's camera (day: no headlights)
+            player.RRInitializeForScene(camera);
+            player.actor.RRActuateParticipant();
+            return player;
+        }
+
+        /* The player actor prefab (GeneralData's), with the HUD prefabs of the unchanging elements. */
+        public static RRActor PlayerActor()
+        {
+            RRActorUnchangingElements elements = RROverseer.Instance.GeneralData.ActorUnchangingElementsPrefab;
             elements.HUDcanvasPrefab = Prefab<Canvas>("HUD", root => root.AddComponent<RRHUD>());
             RRHUD hud = elements.HUDcanvasPrefab.GetComponent<RRHUD>();
             Set(hud, "weaponLevelSprites", new Sprite[3]);
@@ -215,18 +239,7 @@ namespace Tests.Riding
             Parts(prefab);
             prefab.motorcycleVariantsPrefabs[0].bikeProfileForPlayer = ScriptableObject.CreateInstance<PlayerBikeProfile>();
             Set(prefab, "HealthTrackerScript", Prefab<PlayerHealthTracker>("Player health"));
-            prefab.transform.position = position;
-
-            RRPlayer player = new RRPlayer { riderPrefab = prefab.riderVariantsPrefabs[0], bikePrefab = prefab.motorcycleVariantsPrefabs[0] };
-            ((System.Collections.Generic.List<RRPlayer>)typeof(RRGameMode_Debug).GetField("players",
-                BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RRGameMode.Current)).Add(player);
-            player.RRInitializePlayer(prefab, 0);
-            RRCamera camera = Prefab<RRCamera>("Camera", root => root.AddComponent<Camera>());
-            camera.GetComponent<RRCameraSettings>().qualityLevels_camera = new[] { new RRCameraSettings.QualityLevelPerCamera() };
-            typeof(RRGameMode).GetProperty("SceneCamera").SetValue(RRGameMode.Current, camera); // the mission's camera (day: no headlights)
-            player.RRInitializeForScene(camera);
-            player.actor.RRActuateParticipant();
-            return player;
+            return prefab;
         }
 
         /* A traffic car as the traffic manager's pool holds it: body, wheels, mesh, health and main collider on the car. */
