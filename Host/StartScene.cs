@@ -27,6 +27,9 @@ namespace Host
             RROverseer overseer = SceneLoader.Add<RROverseer>(root);
             SceneLoader.Add<SteamManager>(Child(root, "SteamManager"));
             SceneLoader.Add<RRStats>(Child(root, "RRStats"));
+            // A player is made (and armed) in the empty scene, which holds no managers: the impact effects and the spawn pool stay with the overseer.
+            SceneLoader.Add<ImpactEffectsManager>(Child(root, "ImpactEffectsManager"));
+            SceneLoader.Add<RRSpawnPool>(Child(root, "RRSpawnPool"));
             GUIManager guiManager = root.GetComponentInChildren<GUIManager>(true);
             // The level select shows and hides by its animators and stays active: it is not one of the GUI manager's popups.
             GUIPopup[] popups = Array.FindAll(root.GetComponentsInChildren<GUIPopup>(true), popup => !(popup is MainMenuLevelSelect));
@@ -35,6 +38,12 @@ namespace Host
             AddDefaultTextStyle(overseer.TextStyleData);
             AddStarterWeapon(overseer);
             AddPlayerRegions(root.GetComponentInChildren<BikeSelectionMenu>(true));
+            JpegViewer cutscene = root.GetComponentInChildren<JpegViewer>(true);
+            SetField(cutscene, "numberOfFrames", 90); // the opening cutscene: three seconds of (blank) frames, shown on its texture
+            cutscene.gameObject.AddComponent<UITexture>();
+            OpeningCutscene opening = root.GetComponentInChildren<OpeningCutscene>(true);
+            ((UIWidget)GetField(opening, "videoAnimator")).alpha = 0f; // its video and overlay start clear: it fades them in
+            ((UIWidget)GetField(opening, "overlayAnimator")).alpha = 0f;
             SplashScreenControl splash = root.GetComponentInChildren<SplashScreenControl>(true);
             GameObject logo = new GameObject("Studio Logo");
             logo.transform.SetParent(splash.transform, false);

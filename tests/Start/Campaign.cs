@@ -22,6 +22,7 @@ namespace Tests.Start
             Riders.Set(rider, "riderPrefab", actor.riderVariantsPrefabs[0]);
             ((List<GarageBike>)Get(overseer.GarageData, "selectableBikes")).Add(bike);
             ((List<GarageRider>)Get(overseer.GarageData, "selectableRiders")).Add(rider);
+            Riders.Set(overseer.RiderNames, "riderNames", new[] { "Rider" });
             overseer.GameModeData.CampaignNormalData.levelSequence = System.Array.ConvertAll(Levels, scene => new RRLevel(scene, RRMission.Group.A));
 
             System.Action<string> hostScenes = SceneManager.sceneBuilder;
