@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
+using Host;
 using Tests.Riding;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -6,16 +9,21 @@ using UnityEngine.SceneManagement;
 namespace Tests.Start
 {
     /* What the campaign plays that the host's start scene leaves blank: the player actor prefab, one garage bike and rider
-       (the prefab's own), two levels, and their mission scenes, built when the game loads them. */
+       (the prefab's own), rider names, three levels with the world map's dot for each, and each level's scene, built when
+       the game loads it: a road, a survival mission in group A, and a camera of group A. Three levels: winning the one
+       before the last rolls the credits, so the store of a next level comes after the first. */
     public static class Campaign
     {
-        public static readonly RRScene[] Levels = { RRScene.DevilsBridge, RRScene.RidgeRampage };
+        public static readonly RRScene[] Levels = { RRScene.DevilsBridge, RRScene.RidgeRampage, RRScene.ImminentDeath };
 
         public static void Setup(RROverseer overseer)
         {
-            Riders.Set(overseer.GeneralData, "actorUnchangingElementsPrefab", Riders.UnchangingElements());
+            GeneralDataContainer general = overseer.GeneralData;
+            Riders.Set(general, "actorUnchangingElementsPrefab", Riders.UnchangingElements());
             RRActor actor = Riders.PlayerActor();
-            Riders.Set(overseer.GeneralData, "playerActorPrefab", actor);
+            Riders.Set(general, "playerActorPrefab", actor);
+            general.ActorUnchangingElementsPrefab.myOnlineAIBikeController.enabled = false; // online play's
+            general.ActorUnchangingElementsPrefab.HUDcanvasPrefab.GetComponent<RRHUD>().kickPlayerVotePopup.gameObject.SetActive(false);
             GarageBike bike = new GarageBike();
             Riders.Set(bike, "bikePrefab", actor.motorcycleVariantsPrefabs[0]);
             GarageRider rider = new GarageRider();
@@ -23,18 +31,61 @@ namespace Tests.Start
             ((List<GarageBike>)Get(overseer.GarageData, "selectableBikes")).Add(bike);
             ((List<GarageRider>)Get(overseer.GarageData, "selectableRiders")).Add(rider);
             Riders.Set(overseer.RiderNames, "riderNames", new[] { "Rider" });
-            overseer.GameModeData.CampaignNormalData.levelSequence = System.Array.ConvertAll(Levels, scene => new RRLevel(scene, RRMission.Group.A));
 
-            System.Action<string> hostScenes = SceneManager.sceneBuilder;
+            GameModeDataContainer.GameModeData_CampaignNormal campaign = overseer.GameModeData.CampaignNormalData;
+            campaign.levelSequence = Array.ConvertAll(Levels, scene => new RRLevel(scene, RRMission.Group.A));
+            campaign.AssassinMissionLevelIndexToRepeatWhenFailed = 10; // the assassin's level lies beyond these
+            GUIWorldMap map = overseer.GetComponentInChildren<GUIWorldMap>(true);
+            FieldInfo dotsField = typeof(GUIWorldMap).GetField("levelData", BindingFlags.Instance | BindingFlags.NonPublic);
+            Array dots = Array.CreateInstance(dotsField.FieldType.GetElementType(), Levels.Length);
+            for (int i = 0; i < Levels.Length; i++)
+            {
+                object dot = dots.GetValue(i);
+                GameObject parent = new GameObject("Level " + i);
+                parent.transform.SetParent(map.transform, false);
+                dot.GetType().GetField("parent").SetValue(dot, parent);
+                dots.SetValue(dot, i);
+            }
+            dotsField.SetValue(map, dots);
+
+            Action<string> hostScenes = SceneManager.sceneBuilder;
             SceneManager.sceneBuilder = name =>
             {
                 hostScenes(name);
+                if (Array.Exists(Levels, level => level.GetName() == name))
+                {
+                    MissionScene();
+                }
             };
+        }
+
+        static void MissionScene()
+        {
+            RoadData road = Riders.Road(12);
+            GameObject go = new GameObject("Survival");
+            go.SetActive(false);
+            SurvivalMission mission = SceneLoader.Add<SurvivalMission>(go);
+            mission.startPoint.Set(road, mission);
+            mission.startPoint.Set(0, 0, mission);
+            mission.endPoint.Set(road, mission);
+            mission.endPoint.Set(road.nodes.Length - 5, 0, mission);
+            go.SetActive(true);
+            RRSceneManager.MissionGroupsContainer.MissionGroup group = new RRSceneManager.MissionGroupsContainer.MissionGroup();
+            Riders.Set(group, "group", RRMission.Group.A);
+            ((List<RRMission>)Get(group, "missions")).Add(mission);
+            ((List<RRSceneManager.MissionGroupsContainer.MissionGroup>)Get(RRSceneManager.Instance.MissionGroups, "groups")).Add(group);
+
+            GameObject cameras = new GameObject("Cameras");
+            cameras.SetActive(false);
+            RRCameraManager manager = SceneLoader.Add<RRCameraManager>(cameras);
+            manager.currentCamera.GetComponent<RRCameraSettings>().qualityLevels_camera = Array.ConvertAll(QualitySettings.names, n => new RRCameraSettings.QualityLevelPerCamera());
+            manager.sceneCameraData.Add(new RRCamera.Data(manager.currentCamera, RRCamera.Group.A));
+            cameras.SetActive(true);
         }
 
         static object Get(object target, string field)
         {
-            return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
+            return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
         }
     }
 }
