@@ -38,6 +38,7 @@ namespace Host
             AddDefaultTextStyle(overseer.TextStyleData);
             AddStarterWeapon(overseer);
             AddPlayerRegions(root.GetComponentInChildren<BikeSelectionMenu>(true));
+            SetField(root.GetComponentInChildren<MissionDetailsMenu>(true), "navBarButtons", new[] { GUINavBar.NavType.Continue }); // its nav bar: continue
             JpegViewer cutscene = root.GetComponentInChildren<JpegViewer>(true);
             SetField(cutscene, "numberOfFrames", 90); // the opening cutscene: three seconds of (blank) frames, shown on its texture
             cutscene.gameObject.AddComponent<UITexture>();

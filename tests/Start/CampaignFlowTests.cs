@@ -31,9 +31,15 @@ namespace Tests.Start
             StartTests.Press(KeyCode.Return);
             output.WriteLine("after rider " + Region(0));
             StartTests.Step(600);
-            output.WriteLine("flow " + Flow() + " scene " + SceneManager.GetActiveScene().name + " menu " + GUIMenu.CurrentMenu + " popup " + GUIPopup.CurrentPopup);
+            Dump();
+            StartTests.Press(KeyCode.Return);
+            StartTests.Step(300);
+            Dump();
+            var player = RRGameMode.Current.Players[0];
+            output.WriteLine("player at " + player.actor.transform.position + " mission " + RRGameMode.Current.CurrentMission.currentMissionStatus + " endzone " + RRGameMode.Current.CurrentMission.finishLine.endZone.transform.position);
         }
 
+        void Dump() { output.WriteLine("flow " + Flow() + " scene " + SceneManager.GetActiveScene().name + " menu " + GUIMenu.CurrentMenu + " popup " + GUIPopup.CurrentPopup + " level " + RRGameMode.Current.CurrentLevelIndex); }
         static object Flow() => typeof(RRGameMode_CampaignNormal).GetField("currentFlowPosition", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(RRGameMode.Current);
         static object Region(int i)
         {
