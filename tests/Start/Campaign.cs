@@ -22,6 +22,8 @@ namespace Tests.Start
             Riders.Set(general, "actorUnchangingElementsPrefab", Riders.UnchangingElements());
             RRActor actor = Riders.PlayerActor();
             Riders.Set(general, "playerActorPrefab", actor);
+            Riders.Set(general, "playerCameraLayers", new[] { 28, 29, 30, 31 }); // a camera layer for each of four players
+            typeof(GeneralDataContainer).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(general, null);
             general.ActorUnchangingElementsPrefab.myOnlineAIBikeController.enabled = false; // online play's
             general.ActorUnchangingElementsPrefab.HUDcanvasPrefab.GetComponent<RRHUD>().kickPlayerVotePopup.gameObject.SetActive(false);
             GarageBike bike = new GarageBike();
@@ -31,6 +33,7 @@ namespace Tests.Start
             ((List<GarageBike>)Get(overseer.GarageData, "selectableBikes")).Add(bike);
             ((List<GarageRider>)Get(overseer.GarageData, "selectableRiders")).Add(rider);
             Riders.Set(overseer.RiderNames, "riderNames", new[] { "Rider" });
+            Riders.Set(overseer.GetComponentInChildren<QualitySettingsManager>(true), "qualityLevels", Array.ConvertAll(QualitySettings.names, n => new QualitySettingsManager.QualityLevel()));
 
             GameModeDataContainer.GameModeData_CampaignNormal campaign = overseer.GameModeData.CampaignNormalData;
             campaign.levelSequence = Array.ConvertAll(Levels, scene => new RRLevel(scene, RRMission.Group.A));

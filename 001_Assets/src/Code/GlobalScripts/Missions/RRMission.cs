@@ -251,6 +251,10 @@ public abstract class RRMission : MonoBehaviour
                 RRParticipant participant = players[i].actor;
                 if (participant != null && !allParticipants.Contains(participant))
                     allParticipants.Add(participant);
+
+                //A joined player rides this scene through the camera chosen for the mission
+                if (players[i].IsRRInitialized)
+                    players[i].RRInitializeForScene(RRGameMode.Current.SceneCamera);
             }
         }
 
@@ -274,6 +278,8 @@ public abstract class RRMission : MonoBehaviour
             if (allParticipants[i] != null && !allParticipants[i].IsPlayer && allParticipants[i].gameObject.activeInHierarchy)
                 allParticipants[i].RRActuateParticipant();
         }
+
+        ForEachPlayerInScene(player => player.RRActuatePlayer());
 
         ActorHealthTracker.ActorDied_Event += ActorHealthTracker_ActorDied;
         AdvancedCarHealthTracker.AdvancedCarDied_Event += AdvancedCarHealthTracker_AdvancedCarDied_Event;
@@ -305,6 +311,7 @@ public abstract class RRMission : MonoBehaviour
     {
         ActorHealthTracker.ActorDied_Event -= ActorHealthTracker_ActorDied;
         AdvancedCarHealthTracker.AdvancedCarDied_Event -= AdvancedCarHealthTracker_AdvancedCarDied_Event;
+        ForEachPlayerInScene(player => player.RRDeactuatePlayer());
 
         for (int i = 0; i < allParticipants.Count; i++)
         {
@@ -333,9 +340,22 @@ public abstract class RRMission : MonoBehaviour
             }
         }
 
+        ForEachPlayerInScene(player => player.RRTeardownScene());
         StopAllCoroutines();
         allParticipants.Clear();
         currentMissionStatus = MissionStatus.NotStarted;
+    }
+
+    private static void ForEachPlayerInScene(Action<RRPlayer> action)
+    {
+        if (RRGameMode.Current == null)
+            return;
+        ReadOnlyCollection<RRPlayer> players = RRGameMode.Current.Players;
+        for (int i = 0; i < players.Count; i++)
+        {
+            if (players[i].IsRRInitializedForScene)
+                action(players[i]);
+        }
     }
 
     #endregion
