@@ -14,6 +14,7 @@ namespace Tests.Start
        before the last rolls the credits, so the store of a next level comes after the first. */
     public static class Campaign
     {
+        public const int EndNode = 25; // 100 m down the road
         public static readonly RRScene[] Levels = { RRScene.DevilsBridge, RRScene.RidgeRampage, RRScene.ImminentDeath };
 
         public static void Setup(RROverseer overseer)
@@ -24,6 +25,19 @@ namespace Tests.Start
             Riders.Set(general, "playerActorPrefab", actor);
             Riders.Set(general, "playerCameraLayers", new[] { 28, 29, 30, 31 }); // a camera layer for each of four players
             typeof(GeneralDataContainer).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(general, null);
+            MultiIndicator indicator = (MultiIndicator)typeof(RRParticipant).GetField("indicatorPrefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(actor);
+            for (int i = 0; i < 4; i++) // the indicator each of four players sees
+            {
+                GameObject seen = new GameObject("Indicator " + i);
+                seen.transform.SetParent(indicator.transform, false);
+                seen.AddComponent<MeshRenderer>();
+                ((List<Transform>)Get(indicator, "indicatorsSeenByEachPlayer")).Add(seen.transform);
+            }
+            RRBike bikeBody = general.ActorUnchangingElementsPrefab.GetComponent<RRBike>();
+            foreach (Transform trail in new[] { bikeBody.skidMarkRendererFront, bikeBody.skidMarkRendererRear, bikeBody.roadContactRenderer })
+            {
+                trail.gameObject.AddComponent<TrailRenderer>(); // the skid marks' and road contact's trails
+            }
             general.ActorUnchangingElementsPrefab.myOnlineAIBikeController.enabled = false; // online play's
             general.ActorUnchangingElementsPrefab.HUDcanvasPrefab.GetComponent<RRHUD>().kickPlayerVotePopup.gameObject.SetActive(false);
             GarageBike bike = new GarageBike();
@@ -64,14 +78,18 @@ namespace Tests.Start
 
         static void MissionScene()
         {
-            RoadData road = Riders.Road(12);
+            RoadData road = Riders.Road(40);
             GameObject go = new GameObject("Survival");
             go.SetActive(false);
             SurvivalMission mission = SceneLoader.Add<SurvivalMission>(go);
             mission.startPoint.Set(road, mission);
-            mission.startPoint.Set(0, 0, mission);
+            mission.startPoint.Set(5, 0, mission);
             mission.endPoint.Set(road, mission);
-            mission.endPoint.Set(road.nodes.Length - 5, 0, mission);
+            mission.endPoint.Set(EndNode, 0, mission);
+            mission.finishLine.transform.position = road.nodes[EndNode].position; // the finish line across the road at the end point
+            BoxCollider zone = mission.finishLine.endZone.gameObject.AddComponent<BoxCollider>();
+            zone.isTrigger = true;
+            zone.size = new Vector3(30f, 10f, 4f);
             go.SetActive(true);
             RRSceneManager.MissionGroupsContainer.MissionGroup group = new RRSceneManager.MissionGroupsContainer.MissionGroup();
             Riders.Set(group, "group", RRMission.Group.A);

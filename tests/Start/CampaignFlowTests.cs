@@ -32,11 +32,22 @@ namespace Tests.Start
             output.WriteLine("after rider " + Region(0));
             StartTests.Step(600);
             Dump();
-            StartTests.Press(KeyCode.Return);
+            Input.SetKey(KeyCode.Return, true); EngineLoop.Frame(1f/60f); Input.SetKey(KeyCode.Return, false);
+            for (int k = 0; k < 30; k++) { EngineLoop.Frame(1f/60f); var pl = RRGameMode.Current.Players[0]; output.WriteLine(k + " v " + pl.actor.VehicleTransform.position + " a " + pl.actor.transform.position + " start " + RRGameMode.Current.CurrentMission?.startPoint.worldPlacement.position + " rot " + pl.actor.VehicleTransform.eulerAngles + " srot " + RRGameMode.Current.CurrentMission?.startPoint.worldPlacement.rotation.eulerAngles + " n " + RRSceneManager.Instance.mainRoad.nodes[0].normal + " d " + RRSceneManager.Instance.mainRoad.nodes[0].direction + " vel " + pl.actor.Bike.Rigidbody.velocity); }
             StartTests.Step(300);
             Dump();
             var player = RRGameMode.Current.Players[0];
-            output.WriteLine("player at " + player.actor.transform.position + " mission " + RRGameMode.Current.CurrentMission.currentMissionStatus + " endzone " + RRGameMode.Current.CurrentMission.finishLine.endZone.transform.position);
+            output.WriteLine("player at " + player.actor.VehicleTransform.position + " mission " + RRGameMode.Current.CurrentMission.currentMissionStatus + " endzone " + RRGameMode.Current.CurrentMission.finishLine.endZone.transform.position);
+            Input.SetKey(KeyCode.W, true);
+            var m = RRGameMode.Current.CurrentMission;
+            for (int i = 0; i < 60 * 30 && m.currentMissionStatus == RRMission.MissionStatus.InProgress; i++) EngineLoop.Frame(1f/60f);
+            Input.SetKey(KeyCode.W, false);
+            Dump();
+            output.WriteLine("player at " + player.actor.VehicleTransform.position + " mission " + m.currentMissionStatus);
+            StartTests.Step(600);
+            Dump();
+            StartTests.Step(600);
+            Dump();
         }
 
         void Dump() { output.WriteLine("flow " + Flow() + " scene " + SceneManager.GetActiveScene().name + " menu " + GUIMenu.CurrentMenu + " popup " + GUIPopup.CurrentPopup + " level " + RRGameMode.Current.CurrentLevelIndex); }

@@ -252,9 +252,12 @@ public abstract class RRMission : MonoBehaviour
                 if (participant != null && !allParticipants.Contains(participant))
                     allParticipants.Add(participant);
 
-                //A joined player rides this scene through the camera chosen for the mission
+                //A joined player starts at the mission's start point and rides this scene through the camera chosen for the mission
                 if (players[i].IsRRInitialized)
+                {
+                    PlaceAtStart(players[i].actor, i);
                     players[i].RRInitializeForScene(RRGameMode.Current.SceneCamera);
+                }
             }
         }
 
@@ -344,6 +347,18 @@ public abstract class RRMission : MonoBehaviour
         StopAllCoroutines();
         allParticipants.Clear();
         currentMissionStatus = MissionStatus.NotStarted;
+    }
+
+    private void PlaceAtStart(RRActor actor, int playerIndex)
+    {
+        WorldPlacement start = startPoint.worldPlacement;
+        Vector3 position = start.position + start.rotation * Vector3.right * (2f * playerIndex);
+        foreach (Transform placed in new[] { actor.transform, actor.VehicleTransform })
+        {
+            placed.position = position;
+            placed.rotation = start.rotation;
+        }
+        actor.Bike.Rigidbody.velocity = Vector3.zero;
     }
 
     private static void ForEachPlayerInScene(Action<RRPlayer> action)
