@@ -1,61 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 using Host;
+using Tests.Menus;
+using Tests.Riding;
 using Tests.Toolkit;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Tests.Start
 {
-    public class CampaignFlowTests
+    public class CampaignFlowTests : IDisposable
     {
-        readonly ITestOutputHelper output;
-        public CampaignFlowTests(ITestOutputHelper o) { output = o; }
+        private readonly List<string> flow = new List<string>(); // each flow entry the campaign takes, with its scene
+
+        public CampaignFlowTests()
+        {
+            EngineTest.NewWorld();
+            SaveFolder.Clear();
+        }
+
+        public void Dispose()
+        {
+            EngineTest.NewWorld();
+            Riders.ClearStatics();
+            SaveFolder.Clear();
+        }
 
         [Fact]
         public void ACampaignPlaythroughStepsThroughItsFlowFromBikeSelectToTheNextLevel()
         {
-            EngineTest.NewWorld();
             WebServerSetting.PointAtThisMachine();
-            Campaign.Setup(StartScene.Build());
-            StartTests.Step(60 * 15);
-            StartTests.Press(KeyCode.Return);
-            StartTests.Press(KeyCode.Return);
-            StartTests.Step(60 * 10);
-            Assert.IsType<BikeSelectionMenu>(GUIMenu.CurrentMenu);
-            output.WriteLine("flow " + Flow());
-            StartTests.Press(KeyCode.Return);
-            output.WriteLine("after join " + Region(0));
-            StartTests.Press(KeyCode.Return);
-            output.WriteLine("after bike " + Region(0));
-            StartTests.Press(KeyCode.Return);
-            output.WriteLine("after rider " + Region(0));
-            StartTests.Step(600);
-            Dump();
-            Input.SetKey(KeyCode.Return, true); EngineLoop.Frame(1f/60f); Input.SetKey(KeyCode.Return, false);
-            for (int k = 0; k < 30; k++) { EngineLoop.Frame(1f/60f); var pl = RRGameMode.Current.Players[0]; output.WriteLine(k + " v " + pl.actor.VehicleTransform.position + " a " + pl.actor.transform.position + " start " + RRGameMode.Current.CurrentMission?.startPoint.worldPlacement.position + " rot " + pl.actor.VehicleTransform.eulerAngles + " srot " + RRGameMode.Current.CurrentMission?.startPoint.worldPlacement.rotation.eulerAngles + " n " + RRSceneManager.Instance.mainRoad.nodes[0].normal + " d " + RRSceneManager.Instance.mainRoad.nodes[0].direction + " vel " + pl.actor.Bike.Rigidbody.velocity); }
-            StartTests.Step(300);
-            Dump();
-            var player = RRGameMode.Current.Players[0];
-            output.WriteLine("player at " + player.actor.VehicleTransform.position + " mission " + RRGameMode.Current.CurrentMission.currentMissionStatus + " endzone " + RRGameMode.Current.CurrentMission.finishLine.endZone.transform.position);
-            Input.SetKey(KeyCode.W, true);
-            var m = RRGameMode.Current.CurrentMission;
-            for (int i = 0; i < 60 * 30 && m.currentMissionStatus == RRMission.MissionStatus.InProgress; i++) EngineLoop.Frame(1f/60f);
+            RROverseer overseer = StartScene.Build();
+            Campaign.Setup(overseer);
+            Until(() => GUIMenu.CurrentMenu is MainMenu);
+            Press(KeyCode.Return); // the campaign button
+            Press(KeyCode.Return); // the level select's first level
+            Assert.True(Until(() => GUIMenu.CurrentMenu is BikeSelectionMenu));
+            RRGameMode_CampaignNormal campaign = Assert.IsType<RRGameMode_CampaignNormal>(RRGameMode.Current);
+
+            Press(KeyCode.Return); // keyboard player 1 joins,
+            Press(KeyCode.Return); // takes the bike,
+            Press(KeyCode.Return); // and the rider: ready
+            Assert.True(Until(() => GUIMenu.CurrentMenu is OpeningCutscene));
+            Assert.Equal(RRScene.Empty.GetName(), SceneManager.GetActiveScene().name);
+            RRPlayer player = Assert.Single(campaign.Players);
+
+            Assert.True(Until(() => GUIMenu.CurrentMenu is MissionDetailsMenu, 60 * 20));
+            Assert.True(player.IsRRInitialized);
+            Assert.Equal("RRActor_P0", player.actor.name); // made from the player actor prefab, on the garage bike
+            Assert.Same(overseer.GarageData.SelectableBikes[0].BikePrefab, player.actor.motorcycleVariantsPrefabs[0]);
+            SurvivalMission mission = Assert.IsType<SurvivalMission>(campaign.CurrentMission);
+
+            Press(KeyCode.Return);
+            Assert.True(RROverseer.IsGameplayModeActive);
+            Input.SetKey(KeyCode.W, true); // ride to the end zone
+            Assert.True(Until(() => mission.currentMissionStatus != RRMission.MissionStatus.InProgress, 60 * 30));
             Input.SetKey(KeyCode.W, false);
-            Dump();
-            output.WriteLine("player at " + player.actor.VehicleTransform.position + " mission " + m.currentMissionStatus);
-            StartTests.Step(600);
-            Dump();
-            StartTests.Step(600);
-            Dump();
+            Assert.Equal(RRMission.MissionStatus.Won, mission.currentMissionStatus);
+            Assert.Equal(1, campaign.CurrentLevelIndex);
+
+            Assert.True(Until(() => GUIMenu.CurrentMenu is StoreMenu, 60 * 20));
+            Assert.Equal(new[]
+            {
+                "None in Main Menu", "BikeSelect in Main Menu", "BikeSelect in Garage", "BikeSelect in Empty", "Store in Empty", "Store in Devil's Bridge", "MissionDetails in Devil's Bridge",
+                "Gameplay in Devil's Bridge", "Store in Devil's Bridge", "Store in Ridge Rampage",
+            }, flow);
         }
 
-        void Dump() { output.WriteLine("flow " + Flow() + " scene " + SceneManager.GetActiveScene().name + " menu " + GUIMenu.CurrentMenu + " popup " + GUIPopup.CurrentPopup + " level " + RRGameMode.Current.CurrentLevelIndex); }
-        static object Flow() => typeof(RRGameMode_CampaignNormal).GetField("currentFlowPosition", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(RRGameMode.Current);
-        static object Region(int i)
+        private void Frame()
         {
-            var regions = (GUIPlayerJoinRegion[])typeof(BikeSelectionMenu).GetField("playerRegions", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GUIManager.BikeSelectionMenu);
-            return typeof(GUIPlayerJoinRegion).GetField("state", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(regions[i]);
+            EngineLoop.Frame(1f / 60f);
+            if (RRGameMode.Current is RRGameMode_CampaignNormal campaign)
+            {
+                string now = typeof(RRGameMode_CampaignNormal).GetField("currentFlowPosition", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(campaign)
+                    + " in " + SceneManager.GetActiveScene().name;
+                if (flow.Count == 0 || flow[flow.Count - 1] != now)
+                {
+                    flow.Add(now);
+                }
+            }
+        }
+
+        private bool Until(Func<bool> condition, int frames = 60 * 15)
+        {
+            for (int i = 0; i < frames && !condition(); i++)
+            {
+                Frame();
+            }
+            return condition();
+        }
+
+        private void Press(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            Frame();
+            Input.SetKey(key, false);
+            for (int i = 0; i < 20; i++)
+            {
+                Frame();
+            }
         }
     }
 }
