@@ -252,8 +252,8 @@ public abstract class RRMission : MonoBehaviour
                 if (participant != null && !allParticipants.Contains(participant))
                     allParticipants.Add(participant);
 
-                //A joined player starts at the mission's start point and rides this scene through the camera chosen for the mission
-                if (players[i].IsRRInitialized)
+                //A joined player coming into the scene starts at the mission's start point and rides through the camera chosen for the mission
+                if (players[i].IsRRInitialized && !players[i].IsRRInitializedForScene)
                 {
                     PlaceAtStart(players[i].actor, i);
                     players[i].RRInitializeForScene(RRGameMode.Current.SceneCamera);
