@@ -132,13 +132,17 @@ namespace Host
             }
         }
 
-        /* The bike selection is a menu for up to four players: a join region for each. */
+        /* The bike selection is a menu for up to four players: a join region for each, with parts of its own (filled as a tree of its own). */
         private static void AddPlayerRegions(BikeSelectionMenu menu)
         {
             GUIPlayerJoinRegion[] regions = new GUIPlayerJoinRegion[4];
             for (int i = 0; i < regions.Length; i++)
             {
-                regions[i] = SceneLoader.Add<GUIPlayerJoinRegion>(Child(menu.gameObject, "Player " + (i + 1)));
+                GameObject region = new GameObject("Player " + (i + 1));
+                region.SetActive(false);
+                regions[i] = SceneLoader.Add<GUIPlayerJoinRegion>(region);
+                region.transform.SetParent(menu.transform, false);
+                region.SetActive(true);
             }
             SetField(menu, "playerRegions", regions);
         }

@@ -38,8 +38,7 @@ namespace Tests.Start
             {
                 trail.gameObject.AddComponent<TrailRenderer>(); // the skid marks' and road contact's trails
             }
-            general.ActorUnchangingElementsPrefab.myOnlineAIBikeController.enabled = false; // online play's
-            general.ActorUnchangingElementsPrefab.HUDcanvasPrefab.GetComponent<RRHUD>().kickPlayerVotePopup.gameObject.SetActive(false);
+            general.ActorUnchangingElementsPrefab.HUDcanvasPrefab.GetComponent<RRHUD>().kickPlayerVotePopup.gameObject.SetActive(false); // shown by the HUD on a vote
             GarageBike bike = new GarageBike();
             Riders.Set(bike, "bikePrefab", actor.motorcycleVariantsPrefabs[0]);
             GarageRider rider = new GarageRider();
