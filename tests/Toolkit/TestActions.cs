@@ -42,6 +42,9 @@ namespace Tests.Toolkit
         public static void NewWorld()
         {
             EngineLoop.Reset();
+            foreach (string clock in new[] { "time", "unscaledTime", "realtimeSinceStartup", "fixedTime" })
+                SetStatic(typeof(Time), clock, 0f); // the game's clocks start again: a test's timing doesn't hang on the tests run before it
+            SetStatic(typeof(Time), "levelLoadTime", 0f);
             Application.platform = RuntimePlatform.LinuxPlayer;
             foreach (Type type in typeof(RROverseer).Assembly.GetTypes())
             {
