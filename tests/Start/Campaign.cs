@@ -8,13 +8,15 @@ using UnityEngine.SceneManagement;
 
 namespace Tests.Start
 {
-    /* What the campaign plays that the host's start scene leaves blank: the player actor prefab, one garage bike and rider
-       (the prefab's own), rider names, three levels with the world map's dot for each, and each level's scene, built when
-       the game loads it: a road, a survival mission in group A, and a camera of group A. Three levels: winning the one
-       before the last rolls the credits, so the store of a next level comes after the first. */
+    /* What the campaign plays that the host's start scene leaves blank: the player actor prefab (Riders') with what its
+       parts hold (indicators and a camera layer for four players, trail renderers, a hidden kick vote), one garage bike
+       and rider (the prefab's own), rider names, a quality level for each of Unity's, three levels with the world map's
+       dot for each, and each level's scene, built when the game loads it: a road, a survival mission in group A with its
+       end zone 80 m past its start, and a camera of group A. Three levels: winning the one before the last rolls the credits, so
+       the store of a next level comes after the first. */
     public static class Campaign
     {
-        public const int EndNode = 25; // 100 m down the road
+        public const int EndNode = 25;
         public static readonly RRScene[] Levels = { RRScene.DevilsBridge, RRScene.RidgeRampage, RRScene.ImminentDeath };
 
         public static void Setup(RROverseer overseer)
