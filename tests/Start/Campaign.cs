@@ -12,8 +12,8 @@ namespace Tests.Start
        parts hold (indicators and a camera layer for four players, trail renderers, a hidden kick vote), one garage bike
        and rider (the prefab's own), rider names, a quality level for each of Unity's, three levels with the world map's
        dot for each, and each level's scene, built when the game loads it: a road, a survival mission in group A with its
-       end zone 80 m past its start, and a camera of group A. Three levels: winning the one before the last rolls the credits, so
-       the store of a next level comes after the first. */
+       end zone 80 m past its start, and a camera of group A. Three levels: winning the one before the last rolls the
+       credits, so the store of a next level comes after the first. */
     public static class Campaign
     {
         public const int EndNode = 25;
