@@ -27,6 +27,9 @@ namespace Host
             RROverseer overseer = SceneLoader.Add<RROverseer>(root);
             SceneLoader.Add<SteamManager>(Child(root, "SteamManager"));
             SceneLoader.Add<RRStats>(Child(root, "RRStats"));
+            // A player is made (and armed) in the empty scene, which holds no managers: the impact effects and the spawn pool stay with the overseer.
+            SceneLoader.Add<ImpactEffectsManager>(Child(root, "ImpactEffectsManager"));
+            SceneLoader.Add<RRSpawnPool>(Child(root, "RRSpawnPool"));
             GUIManager guiManager = root.GetComponentInChildren<GUIManager>(true);
             // The level select shows and hides by its animators and stays active: it is not one of the GUI manager's popups.
             GUIPopup[] popups = Array.FindAll(root.GetComponentsInChildren<GUIPopup>(true), popup => !(popup is MainMenuLevelSelect));
@@ -34,6 +37,14 @@ namespace Host
             SetField(guiManager, "allOverlays", root.GetComponentsInChildren<GUIOverlay>(true));
             AddDefaultTextStyle(overseer.TextStyleData);
             AddStarterWeapon(overseer);
+            AddPlayerRegions(root.GetComponentInChildren<BikeSelectionMenu>(true));
+            SetField(root.GetComponentInChildren<MissionDetailsMenu>(true), "navBarButtons", new[] { GUINavBar.NavType.Continue }); // its nav bar: continue
+            JpegViewer cutscene = root.GetComponentInChildren<JpegViewer>(true);
+            SetField(cutscene, "numberOfFrames", 90); // the opening cutscene: three seconds of (blank) frames, shown on its texture
+            cutscene.gameObject.AddComponent<UITexture>();
+            OpeningCutscene opening = root.GetComponentInChildren<OpeningCutscene>(true);
+            ((UIWidget)GetField(opening, "videoAnimator")).alpha = 0f; // its video and overlay start clear: it fades them in
+            ((UIWidget)GetField(opening, "overlayAnimator")).alpha = 0f;
             SplashScreenControl splash = root.GetComponentInChildren<SplashScreenControl>(true);
             GameObject logo = new GameObject("Studio Logo");
             logo.transform.SetParent(splash.transform, false);
@@ -119,6 +130,21 @@ namespace Host
             {
                 settings.qualityLevels_camera = Array.ConvertAll(QualitySettings.names, name => new RRCameraSettings.QualityLevelPerCamera());
             }
+        }
+
+        /* The bike selection is a menu for up to four players: a join region for each, with parts of its own (filled as a tree of its own). */
+        private static void AddPlayerRegions(BikeSelectionMenu menu)
+        {
+            GUIPlayerJoinRegion[] regions = new GUIPlayerJoinRegion[4];
+            for (int i = 0; i < regions.Length; i++)
+            {
+                GameObject region = new GameObject("Player " + (i + 1));
+                region.SetActive(false);
+                regions[i] = SceneLoader.Add<GUIPlayerJoinRegion>(region);
+                region.transform.SetParent(menu.transform, false);
+                region.SetActive(true);
+            }
+            SetField(menu, "playerRegions", regions);
         }
 
         /* One rifle, free to pick online, that the rifle and shotgun groups hold. */

@@ -251,6 +251,13 @@ public abstract class RRMission : MonoBehaviour
                 RRParticipant participant = players[i].actor;
                 if (participant != null && !allParticipants.Contains(participant))
                     allParticipants.Add(participant);
+
+                //A joined player coming into the scene starts at the mission's start point and rides through the camera chosen for the mission
+                if (players[i].IsRRInitialized && !players[i].IsRRInitializedForScene)
+                {
+                    PlaceAtStart(players[i].actor, i);
+                    players[i].RRInitializeForScene(RRGameMode.Current.SceneCamera);
+                }
             }
         }
 
@@ -274,6 +281,8 @@ public abstract class RRMission : MonoBehaviour
             if (allParticipants[i] != null && !allParticipants[i].IsPlayer && allParticipants[i].gameObject.activeInHierarchy)
                 allParticipants[i].RRActuateParticipant();
         }
+
+        ForEachPlayerInScene(player => player.RRActuatePlayer());
 
         ActorHealthTracker.ActorDied_Event += ActorHealthTracker_ActorDied;
         AdvancedCarHealthTracker.AdvancedCarDied_Event += AdvancedCarHealthTracker_AdvancedCarDied_Event;
@@ -305,6 +314,7 @@ public abstract class RRMission : MonoBehaviour
     {
         ActorHealthTracker.ActorDied_Event -= ActorHealthTracker_ActorDied;
         AdvancedCarHealthTracker.AdvancedCarDied_Event -= AdvancedCarHealthTracker_AdvancedCarDied_Event;
+        ForEachPlayerInScene(player => player.RRDeactuatePlayer());
 
         for (int i = 0; i < allParticipants.Count; i++)
         {
@@ -333,9 +343,34 @@ public abstract class RRMission : MonoBehaviour
             }
         }
 
+        ForEachPlayerInScene(player => player.RRTeardownScene());
         StopAllCoroutines();
         allParticipants.Clear();
         currentMissionStatus = MissionStatus.NotStarted;
+    }
+
+    private void PlaceAtStart(RRActor actor, int playerIndex)
+    {
+        WorldPlacement start = startPoint.worldPlacement;
+        Vector3 position = start.position + start.rotation * Vector3.right * (2f * playerIndex);
+        foreach (Transform placed in new[] { actor.transform, actor.VehicleTransform })
+        {
+            placed.position = position;
+            placed.rotation = start.rotation;
+        }
+        actor.Bike.Rigidbody.velocity = Vector3.zero;
+    }
+
+    private static void ForEachPlayerInScene(Action<RRPlayer> action)
+    {
+        if (RRGameMode.Current == null)
+            return;
+        ReadOnlyCollection<RRPlayer> players = RRGameMode.Current.Players;
+        for (int i = 0; i < players.Count; i++)
+        {
+            if (players[i].IsRRInitializedForScene)
+                action(players[i]);
+        }
     }
 
     #endregion
