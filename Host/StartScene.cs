@@ -38,6 +38,7 @@ namespace Host
             AddDefaultTextStyle(overseer.TextStyleData);
             AddStarterWeapon(overseer);
             AddPlayerRegions(root.GetComponentInChildren<BikeSelectionMenu>(true));
+            AddStoreRegions(root.GetComponentInChildren<StoreMenu>(true));
             SetField(root.GetComponentInChildren<MissionDetailsMenu>(true), "navBarButtons", new[] { GUINavBar.NavType.Continue }); // its nav bar: continue
             JpegViewer cutscene = root.GetComponentInChildren<JpegViewer>(true);
             SetField(cutscene, "numberOfFrames", 90); // the opening cutscene: three seconds of (blank) frames, shown on its texture
@@ -143,6 +144,25 @@ namespace Host
                 regions[i] = SceneLoader.Add<GUIPlayerJoinRegion>(region);
                 region.transform.SetParent(menu.transform, false);
                 region.SetActive(true);
+            }
+            SetField(menu, "playerRegions", regions);
+        }
+
+        /* The store is a menu for up to four players too: a region for each, with its displays, the place of its purchases and its done button. */
+        private static void AddStoreRegions(StoreMenu menu)
+        {
+            StoreMenu.PlayerRegion[] regions = new StoreMenu.PlayerRegion[4];
+            for (int i = 0; i < regions.Length; i++)
+            {
+                GameObject region = Child(menu.gameObject, "Player " + (i + 1));
+                regions[i] = new StoreMenu.PlayerRegion
+                {
+                    playerCurrencyDisplay = SceneLoader.Add<PlayerCurrencyDisplay>(Child(region, "Currency")),
+                    playerStatsDisplay = SceneLoader.Add<PlayerStatsDisplay>(Child(region, "Stats")),
+                    purchasedItemsParent = Child(region, "Purchases").transform,
+                    doneNavButton = SceneLoader.Add<GUINavButton>(Child(region, "Done")),
+                    doneIndicator = SceneLoader.Add<GUIAnimator>(Child(region, "Done indicator")),
+                };
             }
             SetField(menu, "playerRegions", regions);
         }

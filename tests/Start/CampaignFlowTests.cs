@@ -62,10 +62,12 @@ namespace Tests.Start
             Assert.Equal(1, campaign.CurrentLevelIndex);
 
             Assert.True(Until(() => GUIMenu.CurrentMenu is StoreMenu, 60 * 20));
+            Press(KeyCode.F); // player 1 is done shopping
+            Assert.True(Until(() => GUIMenu.CurrentMenu is MissionDetailsMenu, 60 * 5));
             Assert.Equal(new[]
             {
                 "None in Main Menu", "BikeSelect in Main Menu", "BikeSelect in Garage", "BikeSelect in Empty", "Store in Empty", "Store in Devil's Bridge", "MissionDetails in Devil's Bridge",
-                "Gameplay in Devil's Bridge", "Store in Devil's Bridge", "Store in Ridge Rampage",
+                "Gameplay in Devil's Bridge", "Store in Devil's Bridge", "Store in Ridge Rampage", "MissionDetails in Ridge Rampage",
             }, flow);
         }
 
