@@ -62,6 +62,11 @@ namespace Host
         private static readonly Dictionary<Type, Component> prefabs = new Dictionary<Type, Component>();
         private static readonly HashSet<GameObject> prefabRoots = new HashSet<GameObject>();
 
+        public static T Prefab<T>() where T : Component
+        {
+            return (T)Prefab(typeof(T));
+        }
+
         /* A data asset's reference to a prefab: an inactive object, kept across scenes, holding the component. */
         private static Component Prefab(Type type)
         {

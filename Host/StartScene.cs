@@ -37,6 +37,8 @@ namespace Host
             SetField(guiManager, "allOverlays", root.GetComponentsInChildren<GUIOverlay>(true));
             AddDefaultTextStyle(overseer.TextStyleData);
             AddStarterWeapon(overseer);
+            AddGarageBikeAndRider(overseer.GarageData);
+            AddRiderNames(overseer.RiderNames);
             AddPlayerRegions(root.GetComponentInChildren<BikeSelectionMenu>(true));
             AddStoreRegions(root.GetComponentInChildren<StoreMenu>(true));
             SetField(root.GetComponentInChildren<MissionDetailsMenu>(true), "navBarButtons", new[] { GUINavBar.NavType.Continue }); // its nav bar: continue
@@ -165,6 +167,32 @@ namespace Host
                 };
             }
             SetField(menu, "playerRegions", regions);
+        }
+
+        /* The names riders are given, plainly: one for the riders outside the gangs, one a gang, one for the police. */
+        private static void AddRiderNames(RiderNames names)
+        {
+            SetField(names, "riderNames", new[] { "Rider" });
+            names.sigmaNames = new[] { "Sigma Rider" };
+            names.phantomNames = new[] { "Phantom Rider" };
+            names.reaperNames = new[] { "Reaper Rider" };
+            names.jackalNames = new[] { "Jackal Rider" };
+            names.copNames = new[] { "Officer" };
+        }
+
+        /* The garage's plainest working data: one bike and one rider, their prefabs blank. */
+        private static void AddGarageBikeAndRider(GarageDataContainer garage)
+        {
+            GarageBike bike = new GarageBike();
+            SetField(bike, "bikePrefab", SceneLoader.Prefab<RRBikeAttributes>());
+            RRRiderAttributes riderPrefab = SceneLoader.Prefab<RRRiderAttributes>();
+            riderPrefab.gameObject.AddComponent<Animator>();
+            SceneLoader.Add<RiderAnimScript>(riderPrefab.gameObject);
+            SceneLoader.Add<RagdollController>(riderPrefab.gameObject);
+            GarageRider rider = new GarageRider();
+            SetField(rider, "riderPrefab", riderPrefab);
+            ((System.Collections.Generic.List<GarageBike>)GetField(garage, "selectableBikes")).Add(bike);
+            ((System.Collections.Generic.List<GarageRider>)GetField(garage, "selectableRiders")).Add(rider);
         }
 
         /* One rifle, free to pick online, that the rifle and shotgun groups hold. */

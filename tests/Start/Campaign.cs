@@ -9,11 +9,11 @@ using UnityEngine.SceneManagement;
 namespace Tests.Start
 {
     /* What the campaign plays that the host's start scene leaves blank: the player actor prefab (Riders') with what its
-       parts hold (indicators and a camera layer for four players, trail renderers, a hidden kick vote), one garage bike
-       and rider (the prefab's own), rider names, a quality level for each of Unity's, three levels with the world map's
-       dot for each, and each level's scene, built when the game loads it: a road, a survival mission in group A with its
-       end zone 80 m past its start, and a camera of group A. Three levels: winning the one before the last rolls the
-       credits, so the store of a next level comes after the first. */
+       parts hold (indicators and a camera layer for four players, trail renderers, a hidden kick vote), the garage's bike
+       and rider (the prefab's own, in place of the host's blank ones), a quality level for each of Unity's, three levels
+       with the world map's dot for each, and each level's scene, built when the game loads it: a road, a survival mission
+       in group A with its end zone 80 m past its start, and a camera of group A. Three levels: winning the one before the
+       last rolls the credits, so the store of a next level comes after the first. */
     public static class Campaign
     {
         public const int EndNode = 25;
@@ -45,9 +45,8 @@ namespace Tests.Start
             Riders.Set(bike, "bikePrefab", actor.motorcycleVariantsPrefabs[0]);
             GarageRider rider = new GarageRider();
             Riders.Set(rider, "riderPrefab", actor.riderVariantsPrefabs[0]);
-            ((List<GarageBike>)Get(overseer.GarageData, "selectableBikes")).Add(bike);
-            ((List<GarageRider>)Get(overseer.GarageData, "selectableRiders")).Add(rider);
-            Riders.Set(overseer.RiderNames, "riderNames", new[] { "Rider" });
+            Riders.Set(overseer.GarageData, "selectableBikes", new List<GarageBike> { bike });
+            Riders.Set(overseer.GarageData, "selectableRiders", new List<GarageRider> { rider });
             Riders.Set(overseer.GetComponentInChildren<QualitySettingsManager>(true), "qualityLevels", Array.ConvertAll(QualitySettings.names, n => new QualitySettingsManager.QualityLevel()));
 
             GameModeDataContainer.GameModeData_CampaignNormal campaign = overseer.GameModeData.CampaignNormalData;
