@@ -1,6 +1,7 @@
 // What the game's scenes hold that its code looks up, built the way Unity would load them: the start scene
 // ("Opening Splash") holds the overseer with its data, components and session managers (the GUI with every popup, hidden, and
-// overlay), Steam's manager and the statistics; the main menu scene holds the camera manager with its camera. Other scenes are empty.
+// overlay), Steam's manager and the statistics; the main menu scene holds the camera manager with its camera, and the
+// network manager. Other scenes are empty.
 using System;
 using System.Reflection;
 using BradaNo.Tools;
@@ -39,6 +40,7 @@ namespace Host
             AddStarterWeapon(overseer);
             AddGarageBikeAndRider(overseer.GarageData);
             AddRiderNames(overseer.RiderNames);
+            AddOnlineLoadingHint(overseer.GeneralData);
             AddPlayerRegions(root.GetComponentInChildren<BikeSelectionMenu>(true));
             AddStoreRegions(root.GetComponentInChildren<StoreMenu>(true));
             SetField(root.GetComponentInChildren<MissionDetailsMenu>(true), "navBarButtons", new[] { GUINavBar.NavType.Continue }); // its nav bar: continue
@@ -169,6 +171,13 @@ namespace Host
             SetField(menu, "playerRegions", regions);
         }
 
+        /* The online loading screen's plainest working hint: get ready, press T to chat. */
+        private static void AddOnlineLoadingHint(GeneralDataContainer general)
+        {
+            LoadingScreen.HintData hint = new LoadingScreen.HintData { iconSprite = new SpriteReference(), title = Term("GUI/GetReady"), text = Term("Online/PressTToChat") };
+            ((System.Collections.Generic.List<LoadingScreen.HintData>)GetField(general, "multiplayerLoadingScreenHints")).Add(hint);
+        }
+
         /* The names riders are given, plainly: one for the riders outside the gangs, one a gang, one for the police. */
         private static void AddRiderNames(RiderNames names)
         {
@@ -231,7 +240,18 @@ namespace Host
                 SceneLoader.Add<RRCameraManager>(cameras);
                 AddPrefabContents(cameras);
                 cameras.SetActive(true);
+                GameObject network = new GameObject("NetworkManager");
+                network.SetActive(false);
+                SceneLoader.Add<NetworkManager_Custom>(network);
+                network.SetActive(true);
             }
+        }
+
+        private static LocalizedString Term(string term)
+        {
+            object text = new LocalizedString();
+            SetField(text, "value", term);
+            return (LocalizedString)text;
         }
 
         private static GameObject Child(GameObject parent, string name)

@@ -69,6 +69,9 @@ namespace Tests.Toolkit
                 foreach (EventInfo e in type.GetEvents(Statics))
                     type.GetField(e.Name, Statics).SetValue(null, null);
             OnlineMultiplayerController.ResetOnlineMode();
+            foreach (string flag in new[] { "comingFromOnlineGame", "playerWasDisconnectedIntentionally", "wasJustKickedFromOnlineGame", "justIdledOutOfOnlineGame", "justPingedOutOfOnlineGame" })
+                SetStatic(typeof(OnlineMultiplayerController), flag, false);
+            SetStatic(typeof(OnlineMultiplayerController), "reasonForLastKickFromServer", default(OnlineMultiplayerController.ReasonsForKickByServer));
             SetStatic(typeof(SavedDataManager), "Settings", null);
             SetStatic(typeof(SavedDataManager), "AreSettingsLoaded", false);
             SetStatic(typeof(SavedDataManager), "PlayerProfiles", null);
