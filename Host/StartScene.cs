@@ -44,6 +44,15 @@ namespace Host
             AddPlayerRegions(root.GetComponentInChildren<BikeSelectionMenu>(true));
             AddStoreRegions(root.GetComponentInChildren<StoreMenu>(true));
             SetField(root.GetComponentInChildren<MissionDetailsMenu>(true), "navBarButtons", new[] { GUINavBar.NavType.Continue }); // its nav bar: continue
+            foreach (GUIMenu menu in root.GetComponentsInChildren<GUIMenu>(true))
+            {
+                // a menu with a way back of its own has a back button on its nav bar
+                MethodInfo back = menu.GetType().GetMethod("BackClicked", BindingFlags.Instance | BindingFlags.NonPublic);
+                if (back.DeclaringType != typeof(GUIMenu) && ((GUINavBar.NavType[])GetField(menu, "navBarButtons")).Length == 0)
+                {
+                    SetField(menu, "navBarButtons", new[] { GUINavBar.NavType.Back });
+                }
+            }
             JpegViewer cutscene = root.GetComponentInChildren<JpegViewer>(true);
             SetField(cutscene, "numberOfFrames", 90); // the opening cutscene: three seconds of (blank) frames, shown on its texture
             cutscene.gameObject.AddComponent<UITexture>();

@@ -62,6 +62,21 @@ namespace Tests.Start
         }
 
         [Fact]
+        public void TheBackKeyLeavesTheOptionsForTheMainMenu()
+        {
+            for (int i = 0; i < 6 && GUIInputManager.SystemSelection.selected.name != "mainOptionsButton"; i++)
+            {
+                Press(KeyCode.DownArrow);
+            }
+            Press(KeyCode.Return);
+            Assert.IsType<MainOptionsMenu>(GUIMenu.CurrentMenu);
+
+            Press(KeyCode.Escape);
+            Step(30);
+            Assert.IsType<MainMenu>(GUIMenu.CurrentMenu);
+        }
+
+        [Fact]
         public void ASceneLoadTearsTheOldSceneDownAndInitializesTheNewOne()
         {
             int tornDown = 0, initialized = 0;
