@@ -256,14 +256,14 @@ namespace Host
             }
         }
 
-        private static LocalizedString Term(string term)
+        public static LocalizedString Term(string term)
         {
             object text = new LocalizedString();
             SetField(text, "value", term);
             return (LocalizedString)text;
         }
 
-        private static GameObject Child(GameObject parent, string name)
+        public static GameObject Child(GameObject parent, string name)
         {
             GameObject child = new GameObject(name);
             child.transform.SetParent(parent.transform, false);

@@ -13,7 +13,7 @@ namespace Tests.Menus
             {
                 MenuWorld.OwnParts(MenuWorld.Get<LoadingScreen>(w.Gui, "loadingScreen"));
             });
-            LoadingScreen.HintData hint = new LoadingScreen.HintData { iconSprite = new SpriteReference(), title = MenuWorld.Term("Input/Pause"), text = MenuWorld.Term("Input/Escape") };
+            LoadingScreen.HintData hint = new LoadingScreen.HintData { iconSprite = new SpriteReference(), title = Host.StartScene.Term("Input/Pause"), text = Host.StartScene.Term("Input/Escape") };
             MenuWorld.Set(world.GeneralData, "campaignLoadingScreenHint", hint);
             LoadingScreen screen = GUIManager.LoadingScreen;
             bool loaded = false;

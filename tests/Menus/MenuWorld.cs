@@ -186,13 +186,6 @@ namespace Tests.Menus
         }
 
         /* A text as the data holds it: a localization term. */
-        public static LocalizedString Term(string term)
-        {
-            object text = new LocalizedString();
-            Set(text, "value", term);
-            return (LocalizedString)text;
-        }
-
         /* Each slider, button and label field of a menu gets its own (the loader shares one of each per tree). */
         public static void OwnParts(Component menu)
         {

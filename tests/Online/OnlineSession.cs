@@ -33,41 +33,34 @@ namespace Tests.Online
             Controller.roadData = road;
             Controller.raceStartPositions = new OnlineMultiplayerController.RaceStartPositions
             {
-                raceStartPosition = Child(scene, "RaceStart").transform,
-                redTeamStartPositions = new[] { Child(scene, "Red0").transform, Child(scene, "Red1").transform },
-                blueTeamStartPositions = new[] { Child(scene, "Blue0").transform, Child(scene, "Blue1").transform }
+                raceStartPosition = StartScene.Child(scene, "RaceStart").transform,
+                redTeamStartPositions = new[] { StartScene.Child(scene, "Red0").transform, StartScene.Child(scene, "Red1").transform },
+                blueTeamStartPositions = new[] { StartScene.Child(scene, "Blue0").transform, StartScene.Child(scene, "Blue1").transform }
             };
-            Functions = Child(scene, "NetworkFunctions").AddComponent<MultiplayerNetworkFunctions>();
+            Functions = StartScene.Child(scene, "NetworkFunctions").AddComponent<MultiplayerNetworkFunctions>();
             if (!riders)
             {
-                Child(scene, "SpawnPool").AddComponent<RRSpawnPool>(); // riders have the one the overseer's gameplay set up
+                StartScene.Child(scene, "SpawnPool").AddComponent<RRSpawnPool>(); // riders have the one the overseer's gameplay set up
             }
-            Chat = SceneLoader.Add<OnlineChat>(Child(scene, "Chat"));
-            GameObject prefabs = Child(scene, "Prefabs");
+            Chat = SceneLoader.Add<OnlineChat>(StartScene.Child(scene, "Chat"));
+            GameObject prefabs = StartScene.Child(scene, "Prefabs");
             prefabs.SetActive(false);
-            Chat.myTextPrefab = Child(prefabs, "ChatLine");
+            Chat.myTextPrefab = StartScene.Child(prefabs, "ChatLine");
             Chat.myTextPrefab.AddComponent<Text>();
             GameObject popupPrefab = new GameObject("PopupMessagePrefab"); // a prefab is a tree of its own
             popupPrefab.SetActive(false);
-            GameObject popup = Child(popupPrefab, "PopupMessage");
+            GameObject popup = StartScene.Child(popupPrefab, "PopupMessage");
             popup.AddComponent<Canvas>();
             Controller.PopupMessagePrefab = SceneLoader.Add<Online_PopupMessageCanvas>(popup);
-            Manager = Child(scene, "NetworkManager").AddComponent<NetworkManager_Custom>();
+            Manager = StartScene.Child(scene, "NetworkManager").AddComponent<NetworkManager_Custom>();
             Manager.playerPrefab = PlayerPrefab(prefabs, riders);
             Controller.onlinePositionIndicatorPrefab = Riders.Prefab<OnlinePositionIndicator>("Indicator", root =>
             {
-                GameObject seen = Child(root, "Seen");
+                GameObject seen = StartScene.Child(root, "Seen");
                 seen.AddComponent<MeshRenderer>();
                 root.AddComponent<OnlinePositionIndicator>().indicatorSeenByThisPlayer = seen.transform;
             });
             scene.SetActive(true);
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
         }
 
         /* The overseer with its actor prefabs, a race on a road (the game mode a player is made in) and the garage's online riders. */
@@ -105,7 +98,7 @@ namespace Tests.Online
         // The actor's bike is made by its initialization (RRActor.AttemptRRInitializeParticipant); without riders it is given as made.
         private static GameObject PlayerPrefab(GameObject prefabs, bool riders)
         {
-            GameObject player = Child(prefabs, "OnlinePlayer");
+            GameObject player = StartScene.Child(prefabs, "OnlinePlayer");
             player.AddComponent<NetworkIdentity>();
             player.AddComponent<OnlineStats>();
             Player_SyncPosition syncPosition = player.AddComponent<Player_SyncPosition>();
@@ -116,10 +109,10 @@ namespace Tests.Online
                 return player;
             }
             player.AddComponent<RRActor>();
-            RRBike bike = Child(player, "Bike").AddComponent<RRBike>();
+            RRBike bike = StartScene.Child(player, "Bike").AddComponent<RRBike>();
             player.AddComponent<ActorBikeLink>();
             // The trigger box that rides with the bike (what finish lines and other riders' boxes meet)
-            GameObject triggerBox = Child(bike.gameObject, "TriggerBox");
+            GameObject triggerBox = StartScene.Child(bike.gameObject, "TriggerBox");
             triggerBox.AddComponent<BoxCollider>().isTrigger = true;
             triggerBox.AddComponent<Rigidbody>().isKinematic = true;
             triggerBox.AddComponent<MultiplayerTriggerBox>().myPlayer_SyncPositionScript = syncPosition;

@@ -7,13 +7,6 @@ namespace Tests.Riding
     /* The prefabs a rider is made from, filled the way Unity's loader fills them, kept under an inactive holder as assets are. */
     public static class Riders
     {
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
-
         /* layout: the parts the prefab holds on objects of their own, made before the loader fills the rest. */
         public static T Prefab<T>(string name, System.Action<GameObject> layout = null) where T : Component
         {
@@ -102,7 +95,7 @@ namespace Tests.Riding
         {
             return Prefab<RRActorUnchangingElements>("UnchangingElements", root =>
             {
-                GameObject combat = Child(root, "Combat");
+                GameObject combat = StartScene.Child(root, "Combat");
                 combat.AddComponent<WeaponSelector>();
                 combat.AddComponent<MeleeCombatScript>();
                 combat.AddComponent<GeneralCombatController>();
@@ -113,15 +106,15 @@ namespace Tests.Riding
                 body.center = new Vector3(0f, 0.9f, 0f);
                 body.size = new Vector3(0.6f, 1f, 2f);
                 root.AddComponent<BikeColliderScript>();
-                bike.wheelColliderFront = Child(root, "FrontWheel").AddComponent<WheelCollider>();
+                bike.wheelColliderFront = StartScene.Child(root, "FrontWheel").AddComponent<WheelCollider>();
                 bike.wheelColliderFront.transform.localPosition = new Vector3(0f, 0.5f, 0.7f);
-                bike.wheelColliderRear = Child(root, "RearWheel").AddComponent<WheelCollider>();
+                bike.wheelColliderRear = StartScene.Child(root, "RearWheel").AddComponent<WheelCollider>();
                 bike.wheelColliderRear.transform.localPosition = new Vector3(0f, 0.5f, -0.7f);
-                BoxCollider bikeOnBike = Child(root, "BikeOnBike").AddComponent<BoxCollider>();
+                BoxCollider bikeOnBike = StartScene.Child(root, "BikeOnBike").AddComponent<BoxCollider>();
                 bikeOnBike.isTrigger = true;
                 bikeOnBike.size = new Vector3(1f, 1.5f, 2.2f);
                 bikeOnBike.gameObject.AddComponent<BikeOnBikeColliderScript>().bikeOnBikeCollider = bikeOnBike;
-                bike.crashedBikePhysicsModel = Child(root, "CrashedBike").AddComponent<Rigidbody>();
+                bike.crashedBikePhysicsModel = StartScene.Child(root, "CrashedBike").AddComponent<Rigidbody>();
                 bike.crashedBikePhysicsModel.isKinematic = true;
             });
         }
@@ -131,7 +124,7 @@ namespace Tests.Riding
             GameObject go = new GameObject("Overseer");
             go.SetActive(false);
             RROverseer overseer = go.AddComponent<RROverseer>();
-            QualitySettingsManager quality = SceneLoader.Add<QualitySettingsManager>(Child(go, "Quality"));
+            QualitySettingsManager quality = SceneLoader.Add<QualitySettingsManager>(StartScene.Child(go, "Quality"));
             Set(quality, "qualityLevels", new[] { new QualitySettingsManager.QualityLevel() });
             Set(overseer, "qualitySettingsManager", quality);
             new GameObject("SpawnPool").AddComponent<RRSpawnPool>().RRInitializeForPlaythrough();
@@ -233,7 +226,7 @@ namespace Tests.Riding
 
             RRActor prefab = Prefab<RRActor>("Player actor", root =>
             {
-                root.AddComponent<RRActor>().actorStats = Child(root, "Stats").AddComponent<PlayerStats>();
+                root.AddComponent<RRActor>().actorStats = StartScene.Child(root, "Stats").AddComponent<PlayerStats>();
             });
             Object.DestroyImmediate(prefab.GetComponentInChildren<DEBUGAnimTest>(true).gameObject); // a debugging aid, empty in the prefab
             Parts(prefab);
@@ -258,13 +251,13 @@ namespace Tests.Riding
                 made.allWheelColliders = new WheelCollider[4];
                 for (int i = 0; i < 4; i++)
                 {
-                    made.allWheelColliders[i] = Child(root, "Wheel" + i).AddComponent<WheelCollider>();
+                    made.allWheelColliders[i] = StartScene.Child(root, "Wheel" + i).AddComponent<WheelCollider>();
                     made.allWheelColliders[i].transform.localPosition = new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.5f, i < 2 ? 1.4f : -1.4f);
                 }
                 made.frontWheelColliders = new[] { made.allWheelColliders[0], made.allWheelColliders[1] };
                 made.frontWheels = new[] { made.allWheelColliders[0].transform, made.allWheelColliders[1].transform };
                 made.rearWheels = new[] { made.allWheelColliders[2].transform, made.allWheelColliders[3].transform };
-                made.carMeshGameObject = Child(root, "Mesh");
+                made.carMeshGameObject = StartScene.Child(root, "Mesh");
                 made.carMeshGameObject.AddComponent<MeshRenderer>();
                 made.CarMainColors = new System.Collections.Generic.List<Color> { Color.red };
             });
