@@ -1,17 +1,17 @@
 namespace BradaNo.Tools
 {
     /// <summary>
-    /// A key paired with a value, for lists kept sorted by hand.
+    /// A bike controller paired with its distance, for lists of candidates kept sorted by distance.
     /// </summary>
     public class KeyValue<TKey, TValue>
     {
-        public TKey Key { get; private set; }
-        public TValue Value { get; private set; }
+        public TKey BikeController { get; private set; }
+        public TValue Distance { get; private set; }
 
-        public KeyValue(TKey key, TValue value)
+        public KeyValue(TKey bikeController, TValue distance)
         {
-            Key = key;
-            Value = value;
+            BikeController = bikeController;
+            Distance = distance;
         }
     }
 }

@@ -139,7 +139,7 @@ public partial class RRBike : MonoBehaviour
                 bool inserted = false;
                 for (int candidateIndex = 0; candidateIndex < candidateMagnetAIs.Count; candidateIndex++)
                 {
-                    if (candidateMagnetAIs[candidateIndex].Value > dist)
+                    if (candidateMagnetAIs[candidateIndex].Distance > dist)
                     {
                         candidateMagnetAIs.Insert(candidateIndex, new KeyValue<AIBikeController, float>(bikeController, dist));
                         inserted = true;
@@ -158,7 +158,7 @@ public partial class RRBike : MonoBehaviour
             if (magnetIndex >= candidateMagnetAIs.Count)
                 break;
 
-            AIBikeController closestAI = candidateMagnetAIs[magnetIndex].Key;
+            AIBikeController closestAI = candidateMagnetAIs[magnetIndex].BikeController;
 
             this.AIBikeController.WeAreTheTargetOfAMagnet = true;
             this.AIBikeController.AIbikesMagnetingMe.Add(closestAI);
@@ -262,7 +262,7 @@ public partial class RRBike : MonoBehaviour
             {
                 for (int candidateIndex = 0; candidateIndex < candidateMagnetAIs.Count; candidateIndex++)
                 {
-                    if (candidateMagnetAIs[candidateIndex].Value > dist)
+                    if (candidateMagnetAIs[candidateIndex].Distance > dist)
                     {
                         candidateMagnetAIs.Insert(candidateIndex, new KeyValue<OnlineAiBikeController, float>(AIBikeControllersInExistence[i], dist));
                         break;
@@ -277,7 +277,7 @@ public partial class RRBike : MonoBehaviour
             if (magnetIndex >= candidateMagnetAIs.Count)
                 break;
 
-            OnlineAiBikeController closestAI = candidateMagnetAIs[magnetIndex].Key;
+            OnlineAiBikeController closestAI = candidateMagnetAIs[magnetIndex].BikeController;
 
             // Just blank the old targets out, we don't care if their magnets are broken. Just replace them
             if (closestAI.isMagnetingATarget)
