@@ -1,7 +1,7 @@
 // What the game's scenes hold that its code looks up, built the way Unity would load them: the start scene
 // ("Opening Splash") holds the overseer with its data, components and session managers (the GUI with every popup, hidden, and
-// overlay), Steam's manager and the statistics; the main menu scene holds the camera manager with its camera, and the
-// network manager. Other scenes are empty.
+// overlay), Steam's manager and the statistics; the main menu scene holds the camera manager with its camera, the
+// network manager and the platform warnings. Other scenes are empty.
 using System;
 using System.Reflection;
 using BradaNo.Tools;
@@ -253,6 +253,9 @@ namespace Host
                 network.SetActive(false);
                 SceneLoader.Add<NetworkManager_Custom>(network);
                 network.SetActive(true);
+                GameObject warnings = new GameObject("Platform Warnings"); // each shows once a save, on its platform only
+                SetField(warnings.AddComponent<Windows32BitWarning>(), "warningText", Term("Misc/ThirtyTwoBitWarningFormat"));
+                SetField(warnings.AddComponent<MacTattieBogleWarning>(), "messageText", Term("Misc/TattieBogleWarning"));
             }
         }
 

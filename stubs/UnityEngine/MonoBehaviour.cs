@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Behaviour and MonoBehaviour: enabling, and the messages
-// (Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy) that EngineLoop sends.
+// (Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy) that EngineLoop sends; a message
+// written as an IEnumerator (such as IEnumerator Start) runs as a coroutine, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -100,7 +101,11 @@ namespace UnityEngine
             }
             try
             {
-                method.Invoke(this, args.Length == 0 ? null : args);
+                System.Collections.IEnumerator routine = method.Invoke(this, args.Length == 0 ? null : args) as System.Collections.IEnumerator;
+                if (routine != null)
+                {
+                    StartCoroutine(routine); // a message written as an IEnumerator runs as a coroutine
+                }
             }
             catch (TargetInvocationException e)
             {

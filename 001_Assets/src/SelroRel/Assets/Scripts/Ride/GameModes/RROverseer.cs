@@ -711,6 +711,12 @@ public class RROverseer : Manager<RROverseer>
     private void SceneLoadedHandler(Scene scene, LoadSceneMode mode)
     {
         loadedSceneCount++;
+        if (IsSceneEnding)
+        {
+            // The scene is initialized as it loads, before its objects start.
+            IsSceneEnding = false;
+            RRInitializeForScene();
+        }
     }
 
     private IEnumerator GoToScene(string sceneName, LoadingScreen.HintType hintType, bool showArena, Action onLoadCompleted, bool loadAsync)
