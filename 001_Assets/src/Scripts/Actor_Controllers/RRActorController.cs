@@ -65,7 +65,7 @@ public class RRActorController : MonoBehaviour
 
             KeyCode code = KeyCode.A;
             bool parsed = false;
-            if (inputSource == InputSource.MouseAndKeyboard)
+            if (inputSource != InputSource.AllJoysticks)
             {
                 var binding = SavedDataManager.CurrentProfileSettings.GameplayKeybindings_Keyboard.First(b => b.action == "Pause");
                 parsed = EnumParseUtils<Enum>.TryParse(binding.input, out code);

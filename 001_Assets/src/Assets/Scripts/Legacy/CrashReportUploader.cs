@@ -20,7 +20,7 @@ public class CrashReportUploader : MonoBehaviour {
             var datapath = string.Format(@"{0}/../", Application.dataPath);
 
             //Get the subfolders with the date/time to see if errors have been recorded
-            var subDirectories = System.IO.Directory.GetDirectories(datapath, "201*", System.IO.SearchOption.TopDirectoryOnly);
+            var subDirectories = System.IO.Directory.GetDirectories(datapath, "20*", System.IO.SearchOption.TopDirectoryOnly);
             if (subDirectories.Length > 0) {
                 PDLogger.LogAlways(this, "Crash Uploader-Found Debug Files to Upload");
             }
