@@ -1,7 +1,7 @@
 // What the game's scenes hold that its code looks up, built the way Unity would load them: the start scene
 // ("Opening Splash") holds the overseer with its data, components and session managers (the GUI with every popup, hidden, and
-// overlay), Steam's manager and the statistics; the main menu scene holds the camera manager with its camera, the
-// network manager and the platform warnings. Other scenes are empty.
+// overlay), Steam's manager, the statistics, the tutorials and the achievements; the main menu scene holds the camera manager
+// with its camera, the network manager and the platform warnings. Other scenes are empty.
 using System;
 using System.Reflection;
 using BradaNo.Tools;
@@ -31,6 +31,8 @@ namespace Host
             // A player is made (and armed) in the empty scene, which holds no managers: the impact effects and the spawn pool stay with the overseer.
             SceneLoader.Add<ImpactEffectsManager>(Child(root, "ImpactEffectsManager"));
             SceneLoader.Add<RRSpawnPool>(Child(root, "RRSpawnPool"));
+            AddTutorials(SceneLoader.Add<TutorialsScript>(Child(root, "TutorialsScript")));
+            AddAchievements(SceneLoader.Add<RRAchievementManager>(Child(root, "RRAchievementManager")));
             GUIManager guiManager = root.GetComponentInChildren<GUIManager>(true);
             // The level select shows and hides by its animators and stays active: it is not one of the GUI manager's popups.
             GUIPopup[] popups = Array.FindAll(root.GetComponentsInChildren<GUIPopup>(true), popup => !(popup is MainMenuLevelSelect));
@@ -178,6 +180,45 @@ namespace Host
                 };
             }
             SetField(menu, "playerRegions", regions);
+        }
+
+        /* The tutorials' texts, from the language source. */
+        private static void AddTutorials(TutorialsScript tutorials)
+        {
+            string[,] texts =
+            {
+                { "tutorialSwordOnHelmet", "SwordsOnHelmet" }, { "tutorialSwordOnPowershield", "SwordsOnPowershield" }, { "tutorialDeflect", "DeflectFormat" },
+                { "tutorialNitro", "NitroFormat" }, { "tutorialHandBrake", "HandBrakeFormat" }, { "tutorialWeaponSelect", "WeaponSelectFormat" },
+                { "tutorialWeaponSelectController", "WeaponSelectControllerFormat" }, { "tutorialJumpJets", "JumpJetsFormat" },
+                { "tutorialGunShoot", "ShootGunFormat" }, { "tutorialGrab", "GrabFormaat" },
+            };
+            for (int i = 0; i < texts.GetLength(0); i++)
+            {
+                SetField(tutorials, texts[i, 0], Term("HUD/Tutorial/" + texts[i, 1]));
+            }
+        }
+
+        /* The achievements: one for each ID the game services know, each earned when its stat reaches a value. */
+        private static void AddAchievements(RRAchievementManager manager)
+        {
+            RRAchievement[] achievements =
+            {
+                Achievement(RRAchievement.AchievementIDs.TotalKillCount, RRStats.Stats.TotalKillCount, 100),
+                Achievement(RRAchievement.AchievementIDs.TotalNumWins, RRStats.Stats.TotalNumWins, 10),
+                Achievement(RRAchievement.AchievementIDs.DeflectEnemyCount, RRStats.Stats.DeflectEnemyCount, 25),
+                Achievement(RRAchievement.AchievementIDs.BeatCampaignWithVanilla, RRStats.Stats.BeatCampaignWithVanilla0, 1),
+            };
+            SetField(GetField(manager, "storage"), "achievements", achievements);
+        }
+
+        private static RRAchievement Achievement(RRAchievement.AchievementIDs id, RRStats.Stats stat, int requiredValue)
+        {
+            RRAchievement achievement = ScriptableObject.CreateInstance<RRAchievement>();
+            achievement.name = id.ToString();
+            SetField(achievement, "achievementID", id);
+            SetField(achievement, "trackedStat", stat);
+            SetField(achievement, "requiredValue", requiredValue);
+            return achievement;
         }
 
         /* The online loading screen's plainest working hint: get ready, press T to chat. */

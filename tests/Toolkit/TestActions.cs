@@ -65,7 +65,7 @@ namespace Tests.Toolkit
             selectionStack.GetType().GetMethod("Clear").Invoke(selectionStack, null);
             foreach (string flag in new[] { "IsGameplayModeActive", "IsGUIModeActive", "IsGamePaused", "IsSceneEnding", "IsApplicationQuitting", "hasInitializedLanguage" })
                 SetStatic(typeof(RROverseer), flag, false);
-            foreach (Type type in new[] { typeof(RROverseer), typeof(RRMission) })
+            foreach (Type type in new[] { typeof(RROverseer), typeof(RRMission), typeof(RRGameMode) })
                 foreach (EventInfo e in type.GetEvents(Statics))
                     type.GetField(e.Name, Statics).SetValue(null, null);
             OnlineMultiplayerController.ResetOnlineMode();

@@ -614,6 +614,8 @@ public class RROverseer : Manager<RROverseer>
         if (audioManager != null) audioManager.RRInitializeForApplication();
         if (guiInputManager != null) guiInputManager.RRInitializeForApplication();
         if (guiManager != null) guiManager.RRInitializeForApplication();
+        if (Manager<RRAchievementManager>.Instance != null) Manager<RRAchievementManager>.Instance.RRInitialize();
+        if (riderNames != null) StartCoroutine(riderNames.AttemptToPullRiderNamesOffOfServer());
 
         IsRRInitializedForApplication = true;
         PDLogger.Log(this, "Initialized for the application.");
@@ -646,6 +648,7 @@ public class RROverseer : Manager<RROverseer>
         RRTeardownForScene();
         RRTeardownForPlaythrough();
 
+        if (Manager<RRAchievementManager>.Instance != null) Manager<RRAchievementManager>.Instance.RRTeardown();
         if (guiManager != null) guiManager.RRTeardownForApplication();
         if (guiInputManager != null) guiInputManager.RRTeardownForApplication();
         if (audioManager != null) audioManager.RRTeardownForApplication();
