@@ -73,5 +73,8 @@ public class PlayerRayTraceProjectileWeaponCombatController : PlayerProjectileWe
                 associatedPlayer.actor.myMultiplayerActorControllerScript.localPlayerOnlineStats.CallCmdAddGunHit();
             }
     }
+		PracticeTargetScript practiceTarget = colliderThatProjectileHit.GetComponent<PracticeTargetScript>();
+		if ( practiceTarget != null )
+			practiceTarget.StartCoroutine ( practiceTarget.BulletHit ( colliderThatProjectileHit.transform.position, associatedPlayer.stats ) );
 	}
 }
