@@ -180,6 +180,7 @@ public class MeleeCombatScript : MonoBehaviour {
         if (grabLeftCollider != null) grabLeftCollider.enabled = false;
         grabRightCollider = AssociatedActor.RiderAttributes.RightGrabCollider;
         if (grabRightCollider != null) grabRightCollider.enabled = false;
+        foreach (GrabHandCollider grabHand in AssociatedActor.RiderAttributes.GetComponentsInChildren<GrabHandCollider>(true)) grabHand.SetMeleeCombatScript(this);
         IsMeleeCombatRRInitialized = true;
     }
 

@@ -150,6 +150,9 @@ public class RRRiderAttributes : MonoBehaviour {
 			hpCollider.RRInitializeHpCollider(actor.HealthTracker);
 			hpCollider.associatedRigidbody = actorRigidbody;
 		}
+		foreach (TAGRiderBodyArea bodyArea in GetComponentsInChildren<TAGRiderBodyArea>(true)) {
+			bodyArea.associatedActor = actor;
+		}
 		if (null != mainHeadCollider) {
 			mainHeadCollider.enabled = true;
 		}
