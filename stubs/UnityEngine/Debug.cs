@@ -20,8 +20,9 @@ namespace UnityEngine
         public static void LogException(Exception exception) { Write("Exception", exception, null); }
         public static void LogException(Exception exception, Object context) { Write("Exception", exception, context); }
 
-        /* A release player; a test may make its own isolated copy a development build. */
-        public static bool isDebugBuild { get; private set; }
+        /* A release player, unless the host starts a development build (it sets this before the game's classes load; Unity
+           has no setter); a test may make its own isolated copy a development build. */
+        public static bool isDebugBuild { get; set; }
         public static bool developerConsoleVisible { get; set; }
 
         public static void ClearDeveloperConsole() { }

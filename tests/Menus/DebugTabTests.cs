@@ -37,6 +37,45 @@ namespace Tests.Menus
             }
         }
 
+        [Fact]
+        public void InADevelopmentBuildTheDebugKeyShowsTheTabsAndAClickTogglesACheat()
+        {
+            var context = new GameCopy();
+            try
+            {
+                Assembly unity = context.LoadFromAssemblyName(new AssemblyName("UnityEngine"));
+                unity.GetType("UnityEngine.Debug").GetProperty("isDebugBuild").SetValue(null, true);
+                System.Type debug = context.LoadFromAssemblyName(new AssemblyName("Assembly-CSharp")).GetType("RRDebug");
+                RuntimeHelpers.RunClassConstructor(debug.TypeHandle);
+                System.Type gui = unity.GetType("UnityEngine.GUI");
+                MethodInfo frame = unity.GetType("UnityEngine.EngineLoop").GetMethod("Frame");
+                MethodInfo setKey = unity.GetType("UnityEngine.Input").GetMethod("SetKey");
+                object backQuote = System.Enum.Parse(unity.GetType("UnityEngine.KeyCode"), "BackQuote");
+                System.Func<string> drawn = () => string.Join(" | ", ((System.Array)gui.GetProperty("LastPass").GetValue(null)).Cast<object>());
+                System.Action<int> frames = count => { for (int i = 0; i < count; i++) frame.Invoke(null, new object[] { 1f / 60f }); };
+                frames(2);
+                Assert.Equal("", drawn());
+
+                setKey.Invoke(null, new[] { backQuote, (object)true });
+                frames(1);
+                setKey.Invoke(null, new[] { backQuote, (object)false });
+                frames(1);
+                Assert.Contains("Button \"General\" | Button \"Debug Options\"", drawn());
+
+                gui.GetMethod("PressButton").Invoke(null, new object[] { "Debug Options" });
+                frames(2);
+                Assert.Contains("NeverDie: False", drawn());
+                gui.GetMethod("PressButton").Invoke(null, new object[] { "Toggle: NeverDie" });
+                frames(2);
+                Assert.Contains("NeverDie: True", drawn());
+                Assert.True((bool)debug.GetProperty("NeverDie").GetValue(null));
+            }
+            finally
+            {
+                context.Unload();
+            }
+        }
+
         static string[] TabNames(System.Type gui)
         {
             RuntimeHelpers.RunClassConstructor(gui.TypeHandle);

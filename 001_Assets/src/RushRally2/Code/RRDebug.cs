@@ -1090,10 +1090,14 @@ public static class RRDebug
 
 		public static void Initialize()
 		{
+			MonoBehaviourProxy.onUpdate += Update;
+			MonoBehaviourProxy.onGUI += OnGUI;
 		}
 
 		private static void Update()
 		{
+			CheckForDebugInput_PS4();
+			CheckForDebugInput_Android();
 		}
 
 		private static void OnGUI()

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Runs coroutines, delayed actions and per-frame callbacks for code that is not a MonoBehaviour.
+/// Runs coroutines, delayed actions and per-frame and IMGUI callbacks for code that is not a MonoBehaviour.
 /// The proxy object is created on first use and lives for the whole application.
 /// </summary>
 public class MonoBehaviourProxy : MonoBehaviour
@@ -14,6 +14,7 @@ public class MonoBehaviourProxy : MonoBehaviour
     private static Action onUpdateHandlers;
     private static Action<int> onLevelWasLoadedHandlers;
     private static Action onDrawGizmosHandlers;
+    private static Action onGUIHandlers;
 
     #region Properties
 
@@ -53,6 +54,12 @@ public class MonoBehaviourProxy : MonoBehaviour
         remove { onDrawGizmosHandlers -= value; }
     }
 
+    public static event Action onGUI
+    {
+        add { EnsureInstance(); onGUIHandlers += value; }
+        remove { onGUIHandlers -= value; }
+    }
+
     #endregion
 
     #region MonoBehaviour
@@ -90,6 +97,14 @@ public class MonoBehaviourProxy : MonoBehaviour
         if (onDrawGizmosHandlers != null)
         {
             onDrawGizmosHandlers();
+        }
+    }
+
+    private void OnGUI()
+    {
+        if (onGUIHandlers != null)
+        {
+            onGUIHandlers();
         }
     }
 
