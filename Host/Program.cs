@@ -1,11 +1,16 @@
 // The start: does Unity's part for the game's scripts. It builds the start scene ("Opening Splash"), runs the engine
 // stand-in's frame loop at 60 frames a second, prints what the screen shows (the menu shown, its labels and the
-// selected button) when it changes, and takes each typed line, once a menu or popup shows, as a key press: up, down, left,
-// right, enter, escape, or any key's name (e.g. Space, W). It ends ten seconds after the end of input, or when the
-// game quits. The game's log goes to the standard error stream.
+// selected button, and what the IMGUI lays out) when it changes, and takes each typed line, once a menu or popup shows, as
+// a key press: up, down, left, right, enter, escape, or any key's name (e.g. Space, W), or, as "click LABEL", as a click on
+// that IMGUI button. Once input has ended, it ends when ten seconds pass without a line taken, or when the game quits. The
+// game's log goes to the standard error stream.
+// --development: a development build (Debug.isDebugBuild, set before the game's classes load).
+// --server [the dedicated server's arguments]: a dedicated server without graphics, in the online level; its console
+// takes the typed lines.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -19,30 +24,50 @@ namespace Host
 
         public static int Main(string[] args)
         {
-            ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
-            bool inputEnded = false;
+            Debug.isDebugBuild = Array.IndexOf(args, "--development") >= 0;
+            bool server = args.Length > 0 && args[0] == "--server";
+            BlockingCollection<string> lines = new BlockingCollection<string>();
+            TextReader typed = Console.In;
             Thread reader = new Thread(() =>
             {
                 string line;
-                while ((line = Console.ReadLine()) != null)
+                while ((line = typed.ReadLine()) != null)
                 {
-                    lines.Enqueue(line);
+                    lines.Add(line);
                 }
-                inputEnded = true;
+                lines.CompleteAdding();
             }) { IsBackground = true };
             reader.Start();
 
             WebServerSetting.PointAtThisMachine();
-            StartScene.Build();
+            if (server)
+            {
+                OnlineMultiplayerController.disableGraphicsForServer = true;
+                Console.SetIn(new TypedLines(lines)); // the server console reads the typed lines
+                StartScene.BuildServer();
+            }
+            else
+            {
+                StartScene.Build();
+            }
             string shown = null;
+            string drawn = string.Empty;
             int framesAfterLastKey = 0;
             while (!Application.isQuitRequested)
             {
                 string line;
                 KeyCode key = KeyCode.None;
-                if (framesAfterLastKey > 30 && (GUIMenu.CurrentMenu != null || GUIPopup.CurrentPopup != null) && lines.TryDequeue(out line))
+                if (!server && framesAfterLastKey > 30 && (GUIMenu.CurrentMenu != null || GUIPopup.CurrentPopup != null) && lines.TryTake(out line))
                 {
+                    if (line.StartsWith("click "))
+                    {
+                        GUI.PressButton(line.Substring(6).Trim());
+                    }
                     key = KeyFromLine(line);
+                    framesAfterLastKey = 0;
+                }
+                if (server && lines.Count > 0)
+                {
                     framesAfterLastKey = 0;
                 }
                 Input.SetKey(key, true);
@@ -56,7 +81,12 @@ namespace Host
                     shown = now;
                     Console.WriteLine(now);
                 }
-                if (inputEnded && lines.IsEmpty && framesAfterLastKey > FramesAfterInput)
+                if (string.Join(" | ", GUI.LastPass) != drawn)
+                {
+                    drawn = string.Join(" | ", GUI.LastPass);
+                    Console.WriteLine("[IMGUI] " + drawn);
+                }
+                if (lines.IsAddingCompleted && framesAfterLastKey > FramesAfterInput)
                 {
                     break;
                 }
@@ -105,6 +135,23 @@ namespace Host
                 text.Append(" | selected: ").Append(selection.selected.name);
             }
             return text.ToString();
+        }
+
+        /* Standard input as the game's code reads it: the typed lines, one at a time. */
+        public sealed class TypedLines : TextReader
+        {
+            private readonly BlockingCollection<string> lines;
+
+            public TypedLines(BlockingCollection<string> lines)
+            {
+                this.lines = lines;
+            }
+
+            public override string ReadLine()
+            {
+                string line;
+                return lines.TryTake(out line, Timeout.Infinite) ? line : null;
+            }
         }
     }
 }

@@ -83,6 +83,23 @@ namespace Host
             return overseer;
         }
 
+        /* A dedicated server's start: the first online level, holding the online session (the online controller, with the
+           server console on, the network functions and the network manager), whose network manager starts the server
+           before the scene's objects start. */
+        public static NetworkManager_Custom BuildServer()
+        {
+            SceneManager.scenesInBuild.Clear();
+            SceneManager.scenesInBuild.Add(RRScene.DevilsBridge.GetName());
+            GameObject scene = new GameObject("Online Session");
+            scene.SetActive(false);
+            scene.AddComponent<OnlineMultiplayerController>().enableServerConsole = true;
+            Child(scene, "NetworkFunctions").AddComponent<MultiplayerNetworkFunctions>();
+            NetworkManager_Custom manager = Child(scene, "NetworkManager").AddComponent<NetworkManager_Custom>();
+            scene.SetActive(true);
+            manager.StartupServer();
+            return manager;
+        }
+
         /* Each menu's buttons stand one under the other, in the order the menu names them, each with its label. */
         private static void LayOutMenus(GameObject root)
         {
