@@ -83,7 +83,7 @@ namespace Host
             return Enum.TryParse(line.Trim(), true, out key) ? key : KeyCode.None;
         }
 
-        /* The menu shown on top and the text of its labels. */
+        /* The menu shown on top, the text of its labels and of the tooltips shown. */
         public static string Screen()
         {
             GUIPopup popup = GUIPopup.CurrentPopup != null ? GUIPopup.CurrentPopup : GUIMenu.CurrentMenu;
@@ -98,6 +98,10 @@ namespace Host
                 {
                     text.Append(" | ").Append(label.text);
                 }
+            }
+            foreach (GUITooltip tooltip in UnityEngine.Object.FindObjectsOfType<GUITooltip>())
+            {
+                text.Append(" | tooltip: ").Append(tooltip.GetComponentInChildren<UILabel>().text);
             }
             GUIInputManager.SelectionState selection = GUIInputManager.SystemSelection;
             if (selection != null && selection.selected != null)

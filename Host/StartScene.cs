@@ -65,6 +65,14 @@ namespace Host
             ((System.Collections.Generic.List<UIPanel>)GetField(splash, "SplashScreens")).Add(logo.AddComponent<UIPanel>());
             SetField(splash, "ScreenDisplayDuration", 2f);
             SetField(splash, "FadeDuration", 0.5f);
+            AddQualityLevels(root);
+            PlaceRebindingRows(root);
+            Array.ForEach(root.GetComponentsInChildren<GUIWorldMap>(true), AddWorldMapLevels);
+            AddStoreItems(root);
+            AddNavBarButtons(root);
+            AddMusic(root.GetComponentInChildren<AudioManager>(true));
+            AddMenuTexts(root);
+            AddSkills(overseer, root.GetComponentInChildren<UpgradesMenu>(true));
             LayOutMenus(root);
             AddPrefabContents(root);
             foreach (GUIReadonlyBindingDisplay display in root.GetComponentsInChildren<GUIReadonlyBindingDisplay>(true))
@@ -180,6 +188,222 @@ namespace Host
             SetField(menu, "playerRegions", regions);
         }
 
+        /* One quality level for each of the project's quality settings, named by its term, and the video menu's macro settings,
+           one a level: shadow distance, texture quality and antialiasing rising with the level (level 4, the saved settings'
+           default, at their default shadow distance). */
+        private static void AddQualityLevels(GameObject root)
+        {
+            int[] shadowDistances = { 0, 50, 100, 150, 190, 300 };
+            QualitySettingsManager.QualityLevel[] levels = new QualitySettingsManager.QualityLevel[QualitySettings.names.Length];
+            VideoOptionsMenu.CachedSettings[] macros = new VideoOptionsMenu.CachedSettings[levels.Length];
+            for (int i = 0; i < levels.Length; i++)
+            {
+                levels[i] = new QualitySettingsManager.QualityLevel();
+                SetField(levels[i], "name", Term("GUI/Quality Setting/Level" + i));
+                macros[i] = new VideoOptionsMenu.CachedSettings { qualityIndex = i, antialiasing = i, shadowDist = shadowDistances[i], textureQual = Math.Max(3 - i, 0), rearView = i > 0 };
+            }
+            SetField(root.GetComponentInChildren<QualitySettingsManager>(true), "qualityLevels", levels);
+            VideoOptionsMenu video = root.GetComponentInChildren<VideoOptionsMenu>(true);
+            SetField(video, "qualityMacroSettings", macros);
+            SetField(video, "fullscreenText", Term("GUI/Option/FullscreenValue"));
+            SetField(video, "windowedText", Term("GUI/Option/WindowedValue"));
+            SetField(video, "displaySliderLabelText", Term("GUI/Option/DisplayNumberFormat"));
+            SetField(video, "offText", Term("GUI/Off"));
+            SetField(video, "applyChangesText", Term("GUI/ApplyChangesPrompt"));
+        }
+
+        /* The rebinding list's row template stands in its scroll view's grid (the rows are its copies), which shows ten rows;
+           the rebind dialog that a row opens is one popup of the GUI, not a part of each row. */
+        private static void PlaceRebindingRows(GameObject root)
+        {
+            RebindingMenu menu = root.GetComponentInChildren<RebindingMenu>(true);
+            GUIRebindingListItem template = (GUIRebindingListItem)GetField(menu, "listItemTemplate");
+            GUIRebindDialog dialog = (GUIRebindDialog)GetField(template, "rebindDialog");
+            dialog.transform.SetParent(root.GetComponentInChildren<GUIManager>(true).transform, false);
+            SetField(dialog, "promptText", Term("GUI/RebindingDialogPrompt"));
+            SetField(dialog, "promptTextNoDoubleTap", Term("GUI/RebindingDialogPromptNoDoubleTap"));
+            object scrollView = GetField(menu, "scrollView");
+            template.transform.SetParent(((UIGrid)GetField(scrollView, "grid")).transform, false);
+            ((UIPanel)GetField(scrollView, "scrollPanel")).baseClipRegion = new Vector4(0f, 0f, 600f, 10 * template.boundsWidget.height);
+        }
+
+        /* The world map (the pause menu's, the mission details'): a dot for each of the campaign's levels, the levels RRScene names, in order. */
+        private static void AddWorldMapLevels(GUIWorldMap map)
+        {
+            FieldInfo field = typeof(GUIWorldMap).GetField("levelData", BindingFlags.Instance | BindingFlags.NonPublic);
+            Array levels = Array.CreateInstance(field.FieldType.GetElementType(), RRSceneExtensions.GameplayScenes.Count);
+            for (int i = 0; i < levels.Length; i++)
+            {
+                object level = levels.GetValue(i);
+                GameObject parent = Child(map.gameObject, RRSceneExtensions.GameplayScenes[i].GetName());
+                SetField(level, "parent", parent);
+                SetField(level, "dotSprite", parent.AddComponent<UISprite>());
+                levels.SetValue(level, i);
+            }
+            field.SetValue(map, levels);
+        }
+
+        /* The store's item slots: a small health item and a lottery ticket, and the same two again behind the extra items'
+           skill (a store without it opens half of its slots); the generator's two items, and three places a player's
+           purchases show in, in each player's region. */
+        private static void AddStoreItems(GameObject root)
+        {
+            InstantUseStoreGenerator generator = root.GetComponent<RROverseer>().InstantUseItemStoreGenerator;
+            generator.SmallHealthItem = StoreItem<BeefJerkyInstantUse>("Store/InstantUse/RecoverHealth1Name", "Store/InstantUse/BeefJerkyDescription", 100);
+            generator.LotteryTicket = StoreItem<LotteryTicketInstantUse>("Store/InstantUse/LotteryTicketName", "Store/InstantUse/LotteryTicketDescription", 50);
+            StoreMenu menu = root.GetComponentInChildren<StoreMenu>(true);
+            Transform slots = (Transform)GetField(menu, "storeItemsParent");
+            GUIStoreItem.ItemTypeEnum[] types = { GUIStoreItem.ItemTypeEnum.SmallHealthItem, GUIStoreItem.ItemTypeEnum.LotteryTicket };
+            for (int i = 0; i < 4; i++)
+            {
+                GUIStoreItem slot = Part<GUIStoreItem>(slots, "Item " + (i + 1));
+                SetField(slot, "itemType", types[i % 2]);
+                SetField(slot, "cashAmountFormatText", Term("Misc/CashAmountFormat"));
+                ((Transform)GetField(slot, "unlockedParent")).gameObject.AddComponent<UISprite>();
+                FieldInfo field = typeof(GUIStoreItem).GetField("selectionInfo", BindingFlags.Instance | BindingFlags.NonPublic);
+                Array players = Array.CreateInstance(field.FieldType.GetElementType(), 4);
+                for (int player = 0; player < players.Length; player++)
+                {
+                    object info = players.GetValue(player);
+                    SetField(info, "animator", Part<GUIAnimator>(slot.transform, "Player " + (player + 1)));
+                    SetField(info, "cantAffordIndicatorParent", Child(slot.gameObject, "Can't afford " + (player + 1)));
+                    SetField(info, "alreadyOwnedIndicatorParent", Child(slot.gameObject, "Already owned " + (player + 1)));
+                    players.SetValue(info, player);
+                }
+                field.SetValue(slot, players);
+            }
+            foreach (StoreMenu.PlayerRegion region in menu.PlayerRegions)
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    Part<GUIPurchasedItem>(region.purchasedItemsParent, "Purchase " + (i + 1));
+                }
+            }
+        }
+
+        private static T StoreItem<T>(string name, string description, int price) where T : StoreItemBase
+        {
+            T item = SceneLoader.Prefab<T>();
+            SetField(item, typeof(StoreItemBase), "itemName", Term(name));
+            SetField(item, typeof(StoreItemBase), "description", Term(description));
+            SetField(item, typeof(StoreItemBase), "basePrice", price);
+            return item;
+        }
+
+        /* A part of a menu as its prefab holds it: filled as a tree of its own, then put in its place. */
+        private static T Part<T>(Transform parent, string name) where T : Component
+        {
+            GameObject part = new GameObject(name);
+            part.SetActive(false);
+            T component = SceneLoader.Add<T>(part);
+            part.transform.SetParent(parent, false);
+            part.SetActive(true);
+            return component;
+        }
+
+        /* The nav bar of each menu a player leaves by it: back from the level select, continue from the playthrough's results,
+           from what's to come and from the story, done from the upgrades, and done or retry from a quick race's results. */
+        private static void AddNavBarButtons(GameObject root)
+        {
+            SetField(root.GetComponentInChildren<MainMenuLevelSelect>(true), "navBarButtons", new[] { GUINavBar.NavType.Back });
+            foreach (GUIMenu menu in new GUIMenu[] { root.GetComponentInChildren<PlaythroughResultsMenu>(true), root.GetComponentInChildren<ToBeContinuedMenu>(true), root.GetComponentInChildren<StoryMenu>(true) })
+            {
+                SetField(menu, "navBarButtons", new[] { GUINavBar.NavType.Continue });
+            }
+            SetField(root.GetComponentInChildren<UpgradesMenu>(true), "navBarButtons", new[] { GUINavBar.NavType.Done });
+            SetField(root.GetComponentInChildren<QuickRaceResultsMenu>(true), "navBarButtons", new[] { GUINavBar.NavType.Done, GUINavBar.NavType.Retry });
+        }
+
+        /* A few songs (blank clips the game loads from its Resources by name), and the music player loops the song it plays. */
+        private static void AddMusic(AudioManager audio)
+        {
+            SetField(audio, "MusicList", new[] { "Highway Song", "Desert Song", "Snow Song" });
+            ((AudioSource)GetField(audio, "musicPlayerAudioSource")).loop = true;
+        }
+
+        /* The texts the menus show, from the language source's terms: the main menu's button labels (the campaign's the menu
+           sets itself) and tooltips, the options' language name and restart prompt, the credits (and their scroll speed),
+           the offline loading screen's hints and the game's version. */
+        private static void AddMenuTexts(GameObject root)
+        {
+            MainMenu main = root.GetComponentInChildren<MainMenu>(true);
+            ((UILabel)GetField(main, "campaignButtonLabel")).transform.SetParent(((GUIInteractable)GetField(main, "campaignButton")).transform, false);
+            ((UILabel)GetField(main, "onlineTextLabel")).transform.SetParent(((GUIInteractable)GetField(main, "onlineModeButton")).transform, false);
+            string[][] labels =
+            {
+                new[] { "campaignPlusButton", "Game Mode/CampaignPlus/CampaignPlusName" }, new[] { "classicModeButton", "Game Mode/ClassicMode/ClassicModeName" },
+                new[] { "onlineModeButton", "Game Mode/Online/Online Name" }, new[] { "mainOptionsButton", "GUI/Menu Title/MainOptions" }, new[] { "exitButton", "GUI/Button/ExitGame" },
+            };
+            foreach (string[] label in labels)
+            {
+                Transform button = ((GUIInteractable)GetField(main, label[0])).transform;
+                UILabel text = button.GetComponentInChildren<UILabel>(true) ?? Child(button.gameObject, "Label").AddComponent<UILabel>();
+                text.gameObject.AddComponent<I2.Loc.Localize>().Term = label[1];
+            }
+            SetField(main, "campaignButtonLabelText", Term("Game Mode/Campaign/CampaignName"));
+            SetField(main, "campaignContinueButtonLabelText", Term("Game Mode/Campaign/ContinueCampaignName"));
+            SetField(main, "campaignPlusLockedTooltipText", Term("Game Mode/CampaignPlus/UnlockHint"));
+            SetField(main, "classicModeTooltipText", Term("Game Mode/ClassicMode/ClassicModeDescription"));
+            MainOptionsMenu options = root.GetComponentInChildren<MainOptionsMenu>(true);
+            SetField(options, "thisLanguageText", Term("Misc/ThisLanguage"));
+            SetField(options, "restartPromptText", Term("GUI/Option/RestartPrompt"));
+            CreditsMenu credits = root.GetComponentInChildren<CreditsMenu>(true);
+            ((UILabel)GetField(credits, "creditsText")).gameObject.AddComponent<I2.Loc.Localize>().Term = "GUI/CreditsText";
+            SetField(credits, "autoscrollSpeed", 40f);
+            GeneralDataContainer general = root.GetComponent<RROverseer>().GeneralData;
+            SetField(general, "campaignLoadingScreenHint", new LoadingScreen.HintData { iconSprite = new SpriteReference(), title = Term("GUI/Loading/CampaignTitle"), text = Term("GUI/Loading/CampaignHint") });
+            foreach (string hint in new[] { "Deflect", "JumpJets", "Store" })
+            {
+                LoadingScreen.HintData data = new LoadingScreen.HintData { iconSprite = new SpriteReference(), title = Term("GUI/Loading/" + hint + "Title"), text = Term("GUI/Loading/" + hint + "Hint") };
+                ((System.Collections.Generic.List<LoadingScreen.HintData>)GetField(general, "loadingScreenHints")).Add(data);
+            }
+            SetField(general, "gameVersion", new VersionNumber(1, 0, 0, 0));
+        }
+
+        /* A few skills, in the skill tree and each an item of the upgrades menu: nitro gain and XP gain (three ranks each), and
+           full nitro at the start once nitro gain is bought. The campaigns, whose playthroughs end in the upgrades menu, use them. */
+        private static void AddSkills(RROverseer overseer, UpgradesMenu menu)
+        {
+            SkillTreeBase nitroGain = Skill<NitroGainUpSkillTree>("NitroGainUp", 100, 3, 0.1f);
+            SkillTreeBase fullNitro = Skill<StartWithFullNitroSkillTree>("StartWithFullNitro", 200, 1, 0f);
+            fullNitro.PreRequisiteSkills.Add(nitroGain);
+            SkillTreeBase[] skills = { nitroGain, Skill<XPGainUpSkillTree>("XPGainUp", 150, 3, 0.1f), fullNitro };
+            SetField(overseer.SkillTreeData, "skillTreeItems", skills);
+            foreach (SkillTreeBase skill in skills)
+            {
+                GameObject part = new GameObject(skill.name);
+                part.SetActive(false);
+                GUIUpgradeItem item = part.AddComponent<GUIUpgradeItem>();
+                SetField(item, "upgradeItem", skill);
+                SceneLoader.Fill(item);
+                SetField(item, "xpAmountFormatText", Term("Misc/XPAmountFormat"));
+                SetField(item, "maxedOutText", Term("GUI/SkillTree/UpgradeItemMaxedOutText"));
+                part.transform.SetParent(menu.transform, false);
+                part.SetActive(true);
+            }
+            SetField(menu, "leaveConfirmationText", Term("GUI/LeaveUpgradesConfirmation"));
+            SetField(menu, "leaveText", Term("GUI/Button/Leave"));
+            SetField(menu, "stayText", Term("GUI/Button/Stay"));
+            GameModeDataContainer modes = overseer.GameModeData;
+            foreach (GameModeDataContainer.GameModeData mode in new GameModeDataContainer.GameModeData[] { modes.CampaignNormalData, modes.CampaignHalloweenData, modes.CampaignPlusData })
+            {
+                SetField(mode, typeof(GameModeDataContainer.GameModeData), "useSkillTree", true);
+            }
+        }
+
+        private static T Skill<T>(string term, int price, int ranks, float amount) where T : SkillTreeBase
+        {
+            T skill = SceneLoader.Prefab<T>();
+            SetField(skill, typeof(SkillTreeBase), "skillName", Term("Skill/Name/" + term));
+            SetField(skill, typeof(SkillTreeBase), "description", Term("Skill/Description/" + term));
+            FieldInfo format = typeof(SkillTreeBase).GetField("format", BindingFlags.Instance | BindingFlags.NonPublic);
+            format.SetValue(skill, Enum.ToObject(format.FieldType, amount > 0f ? 1 : 0)); // a percentage, if any
+            SetField(skill, typeof(SkillTreeBase), "basePriceInExperience", price);
+            SetField(skill, typeof(SkillTreeBase), "maxAllowedAmountOfSkill", ranks);
+            skill.amountToAlterStatBy = amount;
+            return skill;
+        }
+
         /* The online loading screen's plainest working hint: get ready, press T to chat. */
         private static void AddOnlineLoadingHint(GeneralDataContainer general)
         {
@@ -273,6 +497,11 @@ namespace Host
         private static void SetField(object target, string name, object value)
         {
             target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        private static void SetField(object target, Type declaringType, string name, object value)
+        {
+            declaringType.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
 
         private static object GetField(object target, string name)

@@ -9,16 +9,13 @@ namespace Tests.Menus
         public void TheMenusFollowTheGamepadUsedLastWithItsDefaultBindings()
         {
             Input.SetJoystickNames("Pad 1");
-            MenuWorld.Start(w =>
-            {
-                SoundOptionsMenu menu = MenuWorld.Get<SoundOptionsMenu>(w.Gui, "soundOptionsMenu");
-                MenuWorld.Set(menu, "navBarButtons", new[] { GUINavBar.NavType.Back });
-                MenuWorld.OwnParts(menu);
-            });
-            GUIManager.SoundOptionsMenu.Show();
-            Frames(2);
+            StartGame();
+            MoveTo("mainOptionsButton");
+            Press(KeyCode.Return);
+            MoveTo("soundOptionsButton");
+            Press(KeyCode.Return);
+            MoveTo("sfxVolumeSlider");
             GUISlider sfx = MenuWorld.Get<GUISlider>(GUIManager.SoundOptionsMenu, "sfxVolumeSlider");
-            Choose(sfx);
 
             Input.SetAxis("Joy1AxisX", -1f);
             Frames(1);
@@ -29,10 +26,7 @@ namespace Tests.Menus
             Assert.Equal(99, sfx.Value);
             Assert.Equal(0.99f, SavedDataManager.Settings.sfxVolume, 4);
 
-            Input.SetKey(KeyCode.Joystick1Button1, true);
-            Frames(1);
-            Input.SetKey(KeyCode.Joystick1Button1, false);
-            Frames(2);
+            Press(KeyCode.Joystick1Button1);
             Assert.Same(GUIManager.MainOptionsMenu, GUIMenu.CurrentMenu);
         }
     }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -9,21 +8,16 @@ namespace Tests.Menus
         [Fact]
         public void GoingToASceneShowsTheLoadingScreenWithItsHintThenHidesIt()
         {
-            MenuWorld world = MenuWorld.Start(w =>
-            {
-                MenuWorld.OwnParts(MenuWorld.Get<LoadingScreen>(w.Gui, "loadingScreen"));
-            });
-            LoadingScreen.HintData hint = new LoadingScreen.HintData { iconSprite = new SpriteReference(), title = Host.StartScene.Term("Input/Pause"), text = Host.StartScene.Term("Input/Escape") };
-            MenuWorld.Set(world.GeneralData, "campaignLoadingScreenHint", hint);
+            RROverseer overseer = StartGame();
             LoadingScreen screen = GUIManager.LoadingScreen;
             bool loaded = false;
 
-            world.Overseer.GoToSceneSync("Empty", LoadingScreen.HintType.Campaign, false, () => loaded = true);
+            overseer.GoToSceneSync("Empty", LoadingScreen.HintType.Campaign, false, () => loaded = true);
             Frames(5);
 
             Assert.Same(screen, GUIMenu.CurrentMenu);
-            Assert.Equal("Pause", MenuWorld.Get<UILabel>(screen, "hintTitle").text);
-            Assert.Equal("Esc", MenuWorld.Get<UILabel>(screen, "hintText").text);
+            Assert.Equal("The Road", MenuWorld.Get<UILabel>(screen, "hintTitle").text);
+            Assert.Equal("Ride from level to level and spend your cash in the store between them.", MenuWorld.Get<UILabel>(screen, "hintText").text);
             Assert.True(MenuWorld.Get<GameObject>(screen, "hintParent").activeSelf);
             Assert.False(loaded);
 

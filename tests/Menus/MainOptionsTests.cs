@@ -1,5 +1,6 @@
 using System.IO;
 using I2.Loc;
+using Tests.Toolkit;
 using UnityEngine;
 using Xunit;
 
@@ -7,42 +8,36 @@ namespace Tests.Menus
 {
     public class MainOptionsTests : MenuTest
     {
-        private MainOptionsMenu menu;
-        private ConfirmationDialog dialog;
-
         public MainOptionsTests()
         {
             LocalizationManager.CurrentLanguage = "English";
         }
 
-        private void StartWorld()
+        private static void ShowOptions()
         {
-            MenuWorld.Start(w =>
-            {
-                menu = MenuWorld.Get<MainOptionsMenu>(w.Gui, "mainOptionsMenu");
-                MenuWorld.OwnParts(menu);
-                dialog = MenuWorld.Get<ConfirmationDialog>(w.Gui, "confirmationDialog");
-                MenuWorld.OwnParts(dialog);
-            });
-            GUIManager.MainOptionsMenu.Show();
-            Frames(2);
+            StartGame();
+            MoveTo("mainOptionsButton");
+            Press(KeyCode.Return);
+            Assert.Same(GUIManager.MainOptionsMenu, GUIMenu.CurrentMenu);
         }
 
         [Fact]
-        public void TheLanguageOptionIsSavedToTheProfileAndSwitchesTheLanguageOnTheNextStart()
+        public void TheLanguageOptionIsSavedToTheProfilePromptsARestartAndSwitchesTheLanguageOnTheNextStart()
         {
-            StartWorld();
+            ShowOptions();
             Assert.Equal("English", SavedDataManager.CurrentProfileSettings.language);
 
-            Choose(MenuWorld.Get<GUISlider>(menu, "languageSlider"));
-            Tap(KeyCode.RightArrow);
+            MoveTo("languageSlider");
+            Press(KeyCode.RightArrow);
 
             Assert.Equal("French", SavedDataManager.CurrentProfileSettings.language);
+            Assert.Equal("Français", MenuWorld.Get<UILabel>(GUIManager.MainOptionsMenu, "languageSliderLabel").text);
             Assert.Contains("<language>French</language>", File.ReadAllText(Path.Combine(SaveFolder.Game, "Saves", "0.settings")));
-            Assert.Same(dialog, GUIPopup.CurrentPopup);
+            Assert.Same(GUIManager.ConfirmationDialog, GUIPopup.CurrentPopup);
+            Assert.Contains(GUIManager.ConfirmationDialog.GetComponentsInChildren<UILabel>(), label => label.text == "Restart the game to show it in the new language.");
 
-            EngineLoop.Reset();
-            StartWorld();
+            EngineTest.NewWorld();
+            ShowOptions();
             Assert.Equal("French", LocalizationManager.CurrentLanguage);
             Assert.Equal("Échap", ScriptLocalization.Input.Escape);
         }
@@ -50,17 +45,16 @@ namespace Tests.Menus
         [Fact]
         public void ResettingThePlayerDataAfterConfirmingStartsAFreshSave()
         {
-            StartWorld();
+            ShowOptions();
             SavedDataManager.CurrentProfileSave.maxHealthUpRank = 2;
             Run(SavedDataManager.SavePlayerData());
 
-            Choose(MenuWorld.Get<GUIInteractable>(menu, "resetPlayerDataButton"));
-            Tap(KeyCode.Return);
-            Assert.Same(dialog, GUIPopup.CurrentPopup);
+            MoveTo("resetPlayerDataButton");
+            Press(KeyCode.Return);
+            Assert.Same(GUIManager.ConfirmationDialog, GUIPopup.CurrentPopup);
             Assert.Equal(2, SavedDataManager.CurrentProfileSave.maxHealthUpRank);
-            Choose(MenuWorld.Get<GUIInteractable>(dialog, "affirmativeButton"));
-            Tap(KeyCode.Return);
-            Frames(2);
+            Choose(MenuWorld.Get<GUIInteractable>(GUIManager.ConfirmationDialog, "affirmativeButton"));
+            Press(KeyCode.Return);
 
             Assert.Equal(0, SavedDataManager.CurrentProfileSave.maxHealthUpRank);
             Assert.False(File.Exists(Path.Combine(SaveFolder.Game, "Saves", "0_0.save")));

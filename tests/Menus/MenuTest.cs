@@ -6,7 +6,8 @@ using Xunit;
 
 namespace Tests.Menus
 {
-    /* A clean world with empty save files; the game's loading jobs run as coroutines, each until done. */
+    /* A clean world with empty save files; the game started as the host starts it (its start scene), or its loading jobs run
+       as coroutines, each until done. */
     public abstract class MenuTest : EngineTest
     {
         protected MenuTest()
@@ -36,6 +37,36 @@ namespace Tests.Menus
         {
             Run(SavedDataManager.LoadSettings());
             Run(SavedDataManager.LoadPlayerData());
+        }
+
+        /* The start scene built, run until the main menu takes keys. */
+        protected static RROverseer StartGame()
+        {
+            RROverseer overseer = Host.StartScene.Build();
+            for (int i = 0; i < 60 * 20 && !(GUIMenu.CurrentMenu is MainMenu && GUIInputManager.SystemSelection.selected != null); i++)
+            {
+                Frames(1);
+            }
+            Frames(30);
+            Assert.IsType<MainMenu>(GUIMenu.CurrentMenu);
+            return overseer;
+        }
+
+        /* A key pressed as a user types it, then the menus' time to follow. */
+        protected static void Press(KeyCode key)
+        {
+            Tap(key);
+            Frames(20);
+        }
+
+        /* The down key pressed until the named button is selected. */
+        protected static void MoveTo(string name)
+        {
+            for (int i = 0; i < 30 && GUIInputManager.SystemSelection.selected.name != name; i++)
+            {
+                Press(KeyCode.DownArrow);
+            }
+            Assert.Equal(name, GUIInputManager.SystemSelection.selected.name);
         }
 
         /* The menu selection moves to the interactable, as the mouse or the arrow keys move it. */

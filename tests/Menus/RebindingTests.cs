@@ -8,68 +8,38 @@ namespace Tests.Menus
 {
     public class RebindingTests : MenuTest
     {
-        private RebindingMenu menu;
-        private MenuWorld world;
-
-        public RebindingTests()
+        [Fact]
+        public void AKeyReboundInTheOptionsIsSavedToTheProfileAndDrivesTheGameplayAction()
         {
-            world = MenuWorld.Start(w =>
-            {
-                menu = MenuWorld.Get<RebindingMenu>(w.Gui, "rebindingMenu");
-                MenuWorld.Set(menu, "navBarButtons", new[] { GUINavBar.NavType.Back });
-                MenuWorld.OwnParts(menu);
-                GUIRebindingListItem template = MenuWorld.Get<GUIRebindingListItem>(menu, "listItemTemplate");
-                MenuWorld.OwnParts(template);
-                MenuWorld.Get<GUIRebindDialog>(template, "rebindDialog").transform.SetParent(w.Gui.transform, false);
-                GUIScrollView scrollView = MenuWorld.Get<GUIScrollView>(menu, "scrollView");
-                UIGrid list = MenuWorld.Own<UIGrid>(scrollView, "grid");
-                MenuWorld.Own<UIPanel>(scrollView, "scrollPanel").baseClipRegion = new Vector4(0f, 0f, 600f, 2000f);
-                MenuWorld.Own<UIWidget>(template, "boundsWidget").height = 40;
-                template.transform.SetParent(list.transform, false);
-                MenuWorld.OwnParts(MenuWorld.Get<InputOptionsMenu>(w.Gui, "inputOptionsMenu"));
-            });
-        }
+            RROverseer overseer = StartGame();
+            MoveTo("mainOptionsButton");
+            Press(KeyCode.Return);
+            MoveTo("inputOptionsButton");
+            Press(KeyCode.Return);
+            MoveTo("rebindingMenuButton");
+            Press(KeyCode.Return);
+            Assert.Same(GUIManager.RebindingMenu, GUIMenu.CurrentMenu);
 
-        /* A player's controller on the keyboard, as the actor sets it up. */
-        private RRActorController Controller()
-        {
+            GUIRebindingListItem nitro = GUIManager.RebindingMenu.GetComponentsInChildren<GUIRebindingListItem>().First(item => item.name.EndsWith(" - Nitro"));
+            MoveTo(MenuWorld.Get<GUIInteractable>(nitro, "keyboardEntry").name);
+            Press(KeyCode.Return);
+            Assert.IsType<GUIRebindDialog>(GUIPopup.CurrentPopup);
+            Press(KeyCode.N);
+            Frames(30);
+            Press(KeyCode.Escape);
+
+            Assert.Contains(SavedDataManager.CurrentProfileSettings.GameplayKeybindings_Keyboard, b => b.action == "Nitro" && b.input == "N");
+            Assert.Contains("<Binding action=\"Nitro\" input=\"N\" />", File.ReadAllText(Path.Combine(SaveFolder.Game, "Saves", "0.settings")));
+
+            // A player's controller on the keyboard, as the actor sets it up.
             GameObject go = new GameObject("controller");
             go.SetActive(false);
             RRActorController controller = Host.SceneLoader.Add<RRActorController>(go);
             go.SetActive(true);
             controller.SetInputSource(InputSource.MouseAndKeyboard);
             controller.RRInitializeController(null);
-            return controller;
-        }
-
-        private void Rebind(string action, KeyCode key)
-        {
-            GUIRebindingListItem item = menu.GetComponentsInChildren<GUIRebindingListItem>().First(i => i.name.EndsWith(" - " + action));
-            Choose(MenuWorld.Get<GUIInteractable>(item, "keyboardEntry"));
-            Tap(KeyCode.Return);
-            Tap(key);
-            Frames(40);
-        }
-
-        [Fact]
-        public void AKeyReboundIsSavedToTheProfileAndDrivesTheGameplayAction()
-        {
-            RRActorController controller = Controller();
-            GUIManager.InputOptionsMenu.Show();
-            Frames(2);
-            Choose(MenuWorld.Get<GUIInteractable>(GUIManager.InputOptionsMenu, "rebindingMenuButton"));
-            Tap(KeyCode.Return);
-            Assert.Same(GUIManager.RebindingMenu, GUIMenu.CurrentMenu);
-
-            Rebind("Nitro", KeyCode.N);
-            Tap(KeyCode.Escape);
-            Frames(2);
-
-            Assert.Contains(SavedDataManager.CurrentProfileSettings.GameplayKeybindings_Keyboard, b => b.action == "Nitro" && b.input == "N");
-            Assert.Contains("<Binding action=\"Nitro\" input=\"N\" />", File.ReadAllText(Path.Combine(SaveFolder.Game, "Saves", "0.settings")));
-
-            world.Overseer.SwitchFromGUIModeToGameplayMode();
-            world.Overseer.RRActuateForGameplay();
+            overseer.SwitchFromGUIModeToGameplayMode();
+            overseer.RRActuateForGameplay();
             controller.RRActuateController();
             Input.SetKey(KeyCode.N, true);
             Frames(1);

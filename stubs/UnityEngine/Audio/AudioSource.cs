@@ -22,6 +22,9 @@ namespace UnityEngine
             this.length = length;
         }
 
+        /* A blank clip, the placeholder of a sound the project doesn't ship (as the loader makes assets): no samples. */
+        private AudioClip() : this(string.Empty, 0f) { }
+
         public float length { get; }
 
         // Unity preloads clip data by default.
