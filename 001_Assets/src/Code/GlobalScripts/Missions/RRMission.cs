@@ -386,7 +386,7 @@ public abstract class RRMission : MonoBehaviour
         {
             ReadOnlyCollection<RRPlayer> players = RRGameMode.Current.Players;
             for (int i = 0; i < players.Count; i++)
-                players[i].stats.currentMoney += MoneyReward;
+                players[i].stats.AddToCash(MoneyReward, false);
         }
 
         PlayDialogue(StorySegment.DialogueSetType.MissionEndingWin);

@@ -289,6 +289,10 @@ public class RRGameMode_CampaignPlus : RRGameMode_CampaignCommon
 
     private void EnterPlaythroughResultsForCampaignPlus()
     {
+        for (int i = 0; i < Players.Count; i++)
+        {
+            Players[i].stats.AddToExperience(Mathf.CeilToInt(Players[i].stats.totalMoneyOverEntireRun * 0.1f));
+        }
         GUIManager.PlaythroughResultsMenu.Show(() =>
         {
             GoToFlowEntry(GameFlow.Upgrades);

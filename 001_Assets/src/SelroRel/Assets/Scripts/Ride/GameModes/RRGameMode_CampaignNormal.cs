@@ -359,6 +359,10 @@ public class RRGameMode_CampaignNormal : RRGameMode_CampaignCommon
 
     private void EnterPlaythroughResultsForCampaign()
     {
+        for (int i = 0; i < Players.Count; i++)
+        {
+            Players[i].stats.AddToExperience(UnityEngine.Mathf.CeilToInt(Players[i].stats.totalMoneyOverEntireRun * 0.1f));
+        }
         GUIManager.PlaythroughResultsMenu.Show(() =>
         {
             GoToFlowEntry(GameFlow.Upgrades);
