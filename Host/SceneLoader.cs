@@ -2,7 +2,7 @@
 // field of a component type gets that component on a child object (a GameObject or Transform field, an empty child); a type already on the way down from the tree's
 // root is not made again (so cycles end), nor is a manager or a GUI popup already in the tree (a scene holds one of
 // each; a prefab holds none). A data asset type gets one asset of that type, and art, sound and other assets a blank placeholder; a data
-// asset's reference to a prefab, and a field named as a prefab, get an inactive object holding that component. Empty strings, arrays, lists and serializable classes are made
+// asset's reference to a prefab, and a field named as a prefab, get a prefab (active, under an inactive holder) holding that component. Empty strings, arrays, lists and serializable classes are made
 // empty, as Unity's deserializer makes them. Create the tree inactive and activate it once filled, so that Awake and
 // OnEnable come after the fields are set.
 using System;
@@ -67,21 +67,66 @@ namespace Host
             return (T)Prefab(typeof(T));
         }
 
-        /* A data asset's reference to a prefab: an inactive object, kept across scenes, holding the component. */
+        /* A data asset's reference to a prefab: an object holding the component, as PrefabRoot makes it. */
         private static Component Prefab(Type type)
         {
             Component prefab;
             if (!prefabs.TryGetValue(type, out prefab) || prefab == null)
             {
-                GameObject go = new GameObject(type.Name);
-                go.SetActive(false);
-                Object.DontDestroyOnLoad(go);
-                prefabRoots.Add(go);
-                prefab = go.AddComponent(type);
+                prefab = PrefabRoot(type.Name).AddComponent(type);
                 prefabs[type] = prefab;
                 Fill(prefab);
             }
             return prefab;
+        }
+
+        /* A prefab's root: active, as a Unity prefab is, so that its copies are; under an inactive holder kept across
+           scenes (an asset: no scene holds it, no scene load unloads it), so that it never wakes itself. */
+        public static GameObject PrefabRoot(string name)
+        {
+            GameObject holder = new GameObject("Prefab holder");
+            holder.SetActive(false);
+            Object.DontDestroyOnLoad(holder);
+            prefabRoots.Add(holder);
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(holder.transform, false);
+            return go;
+        }
+
+        /* A prefab of the game's assets: the parts that layout puts on objects of their own, then the component, each
+           filled. The actor a part belongs to and the targets a part picks are set at run time: empty in the prefab. */
+        public static T Prefab<T>(string name, Action<GameObject> layout) where T : Component
+        {
+            GameObject go = PrefabRoot(name);
+            layout?.Invoke(go);
+            T made = go.GetComponent<T>() ?? Add<T>(go);
+            foreach (Component c in go.GetComponentsInChildren<Component>(true))
+            {
+                if (!(c is Transform))
+                {
+                    Fill(c); // the layout's parts, and those the loader reached too deep to fill
+                }
+            }
+            foreach (RRParticipant phantom in go.GetComponentsInChildren<RRParticipant>(true))
+            {
+                if (phantom != made)
+                {
+                    Object.DestroyImmediate(phantom.gameObject);
+                }
+            }
+            foreach (Component part in go.GetComponentsInChildren<Component>(true))
+            {
+                foreach (string field in new[] { "targetBikeTransformWeAreMagneting", "currentTargetToAttack_transform" })
+                {
+                    FieldInfo f = part.GetType().GetField(field);
+                    if (f != null && f.GetValue(part) is Transform target && target != null)
+                    {
+                        Object.DestroyImmediate(target.gameObject);
+                        f.SetValue(part, null);
+                    }
+                }
+            }
+            return made;
         }
 
         public static void Fill(Component component)

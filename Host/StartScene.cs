@@ -39,6 +39,11 @@ namespace Host
             AddDefaultTextStyle(overseer.TextStyleData);
             AddStarterWeapon(overseer);
             AddGarageBikeAndRider(overseer.GarageData);
+            AddPlayerActor(overseer.GeneralData, overseer.GarageData);
+            AddCampaignLevels(overseer.GameModeData.CampaignNormalData);
+            AddQuickRaceMissions(overseer.GeneralData, root.GetComponentInChildren<QuickRaceLevelSelectMenu>(true));
+            AddOnlineRidersAndBike(overseer.GarageData);
+            AddAIData(overseer.AIData);
             AddRiderNames(overseer.RiderNames);
             AddOnlineLoadingHint(overseer.GeneralData);
             AddPlayerRegions(root.GetComponentInChildren<BikeSelectionMenu>(true));
@@ -108,7 +113,7 @@ namespace Host
             }
         }
 
-        /* What the prefabs hold beside the scripts' fields: a clipping tween's panel, a GUI animator's animator, the blur camera's effects, the auto aim's trigger, a camera's settings for each quality level. */
+        /* What the prefabs hold beside the scripts' fields: a clipping tween's panel, a GUI animator's animator, the blur camera's effects, the auto aim's trigger, a camera's settings for each quality level and its shake. */
         private static void AddPrefabContents(GameObject root)
         {
             foreach (TweenClipping tween in root.GetComponentsInChildren<TweenClipping>(true))
@@ -143,6 +148,10 @@ namespace Host
             foreach (RRCameraSettings settings in root.GetComponentsInChildren<RRCameraSettings>(true))
             {
                 settings.qualityLevels_camera = Array.ConvertAll(QualitySettings.names, name => new RRCameraSettings.QualityLevelPerCamera());
+            }
+            foreach (RRCamera camera in root.GetComponentsInChildren<RRCamera>(true))
+            {
+                SceneLoader.Add<CameraShakeScriptNoCoroutines>(camera.gameObject);
             }
         }
 
@@ -198,19 +207,175 @@ namespace Host
             names.copNames = new[] { "Officer" };
         }
 
-        /* The garage's plainest working data: one bike and one rider, their prefabs blank. */
+        /* The garage's plainest working data: a bike and a rider, their prefabs blank (the rider with its animator and
+           ragdoll), and a second of each behind its lock: the bike until the skill tree's first bike upgrade, the rider until
+           the campaign is beaten with one rider. */
         private static void AddGarageBikeAndRider(GarageDataContainer garage)
         {
-            GarageBike bike = new GarageBike();
-            SetField(bike, "bikePrefab", SceneLoader.Prefab<RRBikeAttributes>());
-            RRRiderAttributes riderPrefab = SceneLoader.Prefab<RRRiderAttributes>();
-            riderPrefab.gameObject.AddComponent<Animator>();
-            SceneLoader.Add<RiderAnimScript>(riderPrefab.gameObject);
-            SceneLoader.Add<RagdollController>(riderPrefab.gameObject);
-            GarageRider rider = new GarageRider();
-            SetField(rider, "riderPrefab", riderPrefab);
-            ((System.Collections.Generic.List<GarageBike>)GetField(garage, "selectableBikes")).Add(bike);
-            ((System.Collections.Generic.List<GarageRider>)GetField(garage, "selectableRiders")).Add(rider);
+            LockSkillTreeUpgrade bikeLock = ScriptableObject.CreateInstance<LockSkillTreeUpgrade>();
+            SetField(bikeLock, "bikeRankNeeded", 1);
+            SetField(bikeLock, "unlockHint", Term("Misc/UnlockMessageBikeUpgradeFormat"));
+            SetField(bikeLock, "unlockedText", Term("GUI/Unlocks/BikeUnlocked"));
+            LockBeatGameModeWithRiderCount riderLock = ScriptableObject.CreateInstance<LockBeatGameModeWithRiderCount>();
+            SetField(riderLock, "unlockHint", Term("Misc/UnlockMessageRidersFormat"));
+            SetField(riderLock, "unlockedText", Term("GUI/Unlocks/RiderUnlocked"));
+            foreach (LockCondition lockCondition in new LockCondition[] { null, bikeLock })
+            {
+                GarageBike bike = new GarageBike();
+                SetField(bike, "bikePrefab", SceneLoader.Prefab<RRBikeAttributes>(lockCondition == null ? "Bike" : "Locked bike", null));
+                SetField(bike, "lockCondition", lockCondition);
+                ((System.Collections.Generic.List<GarageBike>)GetField(garage, "selectableBikes")).Add(bike);
+            }
+            foreach (LockCondition lockCondition in new LockCondition[] { null, riderLock })
+            {
+                GarageRider rider = new GarageRider();
+                SetField(rider, "riderPrefab", SceneLoader.Prefab<RRRiderAttributes>(lockCondition == null ? "Rider" : "Locked rider", root =>
+                {
+                    root.AddComponent<Animator>();
+                    root.AddComponent<RiderAnimScript>();
+                    root.AddComponent<RagdollController>();
+                }));
+                SetField(rider, "lockCondition", lockCondition);
+                ((System.Collections.Generic.List<GarageRider>)GetField(garage, "selectableRiders")).Add(rider);
+            }
+        }
+
+        /* The campaign's levels (Campaign+ plays them shuffled): one a level scene, in RRScene's order, each on its missions of group A. */
+        private static void AddCampaignLevels(GameModeDataContainer.GameModeData_CampaignNormal campaign)
+        {
+            campaign.levelSequence = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(RRSceneExtensions.GameplayScenes, scene => new RRLevel(scene, RRMission.Group.A)));
+            campaign.AssassinMissionLevelIndexToRepeatWhenFailed = campaign.levelSequence.Length; // none of these levels is the assassin's fight
+        }
+
+        /* The quick races: one a level scene, named as the level, its mission's ID the level's number; the level select
+           lists them in its scroll view's grid, where its item template lies, four rows shown. */
+        private static void AddQuickRaceMissions(GeneralDataContainer general, QuickRaceLevelSelectMenu menu)
+        {
+            object scrollView = GetField(menu, "scrollView");
+            ((Component)GetField(menu, "listItemTemplate")).transform.SetParent(((Component)GetField(scrollView, "grid")).transform, false);
+            UIPanel panel = (UIPanel)GetField(scrollView, "scrollPanel");
+            panel.clipping = UIDrawCall.Clipping.SoftClip;
+            panel.baseClipRegion = new Vector4(0f, 0f, 600f, 400f); // four rows at once
+            string[] names = { "DevilsBridge", "RidgeRampage", "ImminentDeath", "DevilsCave", "Thundersnow", "RagingPlateau", "FullSpectrumHighway", "AmericasRuins" };
+            System.Collections.Generic.List<MissionReference> missions = (System.Collections.Generic.List<MissionReference>)GetField(general, "quickRaceMissions");
+            for (int i = 0; i < RRSceneExtensions.GameplayScenes.Count; i++)
+            {
+                missions.Add(new MissionReference(RRSceneExtensions.GameplayScenes[i], i + 1, Term("Scene/" + names[i]), Term("Missions/RaceObjective")));
+            }
+        }
+
+        /* Online play's plainest working garage: one rider a team (hits on his body take his health) and one bike, free to pick. */
+        private static void AddOnlineRidersAndBike(GarageDataContainer garage)
+        {
+            GarageDataContainer.OnlineRiderAllTeams riders = new GarageDataContainer.OnlineRiderAllTeams { RedRider = new OnlineRider(), BlueRider = new OnlineRider() };
+            foreach (OnlineRider rider in new[] { riders.RedRider, riders.BlueRider })
+            {
+                RRRiderAttributes prefab = SceneLoader.Prefab<RRRiderAttributes>(rider == riders.RedRider ? "Red rider" : "Blue rider", root =>
+                {
+                    root.AddComponent<Animator>();
+                    root.AddComponent<RiderAnimScript>();
+                    root.AddComponent<RagdollController>();
+                });
+                SceneLoader.Add<HPColliderScript>(prefab.mainBodyCollider.gameObject);
+                SetField(rider, "riderPrefab", prefab);
+                SetField(rider, "lockCondition", SceneLoader.Asset<LockPlayerLevel>());
+            }
+            ((System.Collections.Generic.List<GarageDataContainer.OnlineRiderAllTeams>)GetField(garage, "multiplayerRiders")).Add(riders);
+            OnlineBike bike = new OnlineBike();
+            SetField(bike, "bikePrefab", garage.SelectableBikes[0].BikePrefab);
+            SetField(bike, "lockCondition", SceneLoader.Asset<LockPlayerLevel>());
+            ((System.Collections.Generic.List<OnlineBike>)GetField(garage, "multiplayerBikes")).Add(bike);
+        }
+
+        /* The AI riders' plainest working speeds (m/s) and gas: ride at 30, never under 10; more than 100 m from a player,
+           catch up at 40 or wait at 20. */
+        private static void AddAIData(AIDataContainer ai)
+        {
+            SetField(ai, "baseSpeed", 30f);
+            SetField(ai, "minimumSpeed", 10f);
+            SetField(ai, "baseGasPedal", 1f);
+            SetField(ai, "maximumGasPedalAmount", 1f);
+            SetField(ai, "adjustGasPedalWhenThisCloseToDesiredSpeed", 5f);
+            SetField(ai, "maintainGasPedalAtThisSpeed", 1f);
+            SetField(ai, "minimumGasPedalForMaintainingSpeed", 0.3f);
+            SetField(ai, "breakWhenOverTargetSpeedByThisAmountBikers", 10f);
+            SetField(ai, "stayNearPlayerMagnetingDistance", 100f);
+            SetField(ai, "stayNearPlayerCatchUpSpeed", 40f);
+            SetField(ai, "stayNearPlayerSlowDownSpeed", 20f);
+        }
+
+        /* The actor prefabs: the unchanging elements every actor is made with (combat, bike body with its wheels, trails and
+           crashed bike, the HUDs a player gets, its vote popup hidden) and the player actor that all players are made from
+           (stats, health, a pipe to start with, on the garage's first bike and rider); the indicator above an actor with
+           one part seen by each of four players, and a camera layer for each. */
+        private static void AddPlayerActor(GeneralDataContainer general, GarageDataContainer garage)
+        {
+            RRActorUnchangingElements elements = SceneLoader.Prefab<RRActorUnchangingElements>("UnchangingElements", root =>
+            {
+                GameObject combat = Child(root, "Combat");
+                combat.AddComponent<WeaponSelector>();
+                combat.AddComponent<MeleeCombatScript>();
+                combat.AddComponent<GeneralCombatController>();
+                combat.AddComponent<DontHurtYourselfScript>();
+                RRBike bike = root.AddComponent<RRBike>();
+                root.AddComponent<Rigidbody>().mass = 200f;
+                BoxCollider body = root.AddComponent<BoxCollider>();
+                body.center = new Vector3(0f, 0.9f, 0f);
+                body.size = new Vector3(0.6f, 1f, 2f);
+                root.AddComponent<BikeColliderScript>();
+                root.AddComponent<BikeScriptMultiplayerAI>();
+                bike.wheelColliderFront = Child(root, "FrontWheel").AddComponent<WheelCollider>();
+                bike.wheelColliderFront.transform.localPosition = new Vector3(0f, 0.5f, 0.7f);
+                bike.wheelColliderRear = Child(root, "RearWheel").AddComponent<WheelCollider>();
+                bike.wheelColliderRear.transform.localPosition = new Vector3(0f, 0.5f, -0.7f);
+                foreach (string trail in new[] { "skidMarkRendererFront", "skidMarkRendererRear", "roadContactRenderer" })
+                {
+                    GameObject renderer = Child(root, trail);
+                    renderer.AddComponent<TrailRenderer>();
+                    SetField(bike, trail, renderer.transform);
+                }
+                BoxCollider bikeOnBike = Child(root, "BikeOnBike").AddComponent<BoxCollider>();
+                bikeOnBike.isTrigger = true;
+                bikeOnBike.size = new Vector3(1f, 1.5f, 2.2f);
+                bikeOnBike.gameObject.AddComponent<BikeOnBikeColliderScript>().bikeOnBikeCollider = bikeOnBike;
+                bike.crashedBikePhysicsModel = Child(root, "CrashedBike").AddComponent<Rigidbody>();
+                bike.crashedBikePhysicsModel.isKinematic = true;
+            });
+            elements.HUDcanvasPrefab = SceneLoader.Prefab<Canvas>("HUD", root => root.AddComponent<RRHUD>());
+            RRHUD hud = elements.HUDcanvasPrefab.GetComponent<RRHUD>();
+            hud.weaponLevelSprites = new Sprite[3];
+            hud.progressBarPlayerIcons = new Sprite[4];
+            hud.kickPlayerVotePopup.gameObject.SetActive(false); // shown by the HUD on a vote
+            hud.UI_EnemyIconOnMissionProgressBarPrefab = SceneLoader.Prefab<UnityEngine.UI.Image>("Progress bar icon", root => root.AddComponent<DEBUGHudEnemyIconActorReference>());
+            hud.redTeamAllyPrefab = hud.redTeamEnemyPrefab = hud.blueTeamAllyPrefab = hud.blueTeamEnemyPrefab = hud.UI_EnemyIconOnMissionProgressBarPrefab;
+            elements.supplementalPostMissionHUDcanvasPrefab = SceneLoader.Prefab<Canvas>("Post mission HUD", root => root.AddComponent<RRPostMissionHUD>());
+            SetField(general, "actorUnchangingElementsPrefab", elements);
+
+            SwingableMeleeWeapon pipe = SceneLoader.Prefab<SwingableMeleeWeapon>("Pipe", null);
+            pipe.WeaponName = "Pipe";
+            pipe.PhysicalWeapon.AddComponent<Rigidbody>();
+            RRActor actor = SceneLoader.Prefab<RRActor>("Player actor", root =>
+            {
+                root.AddComponent<RRActor>().actorStats = Child(root, "Stats").AddComponent<PlayerStats>();
+            });
+            UnityEngine.Object.DestroyImmediate(actor.GetComponentInChildren<DEBUGAnimTest>(true).gameObject); // a debugging aid, empty in the prefab
+            actor.riderVariantsPrefabs = new[] { garage.SelectableRiders[0].RiderPrefab };
+            actor.motorcycleVariantsPrefabs = new[] { garage.SelectableBikes[0].BikePrefab };
+            actor.helmetVariantsPrefabs = new Helmet[0];
+            actor.participantName = "Biker";
+            actor.startingWeapons = new WeaponBase[] { pipe };
+            SetField(actor, "HealthTrackerScript", SceneLoader.Prefab<PlayerHealthTracker>("Player health", null));
+            SetField(general, "playerActorPrefab", actor);
+
+            MultiIndicator indicator = (MultiIndicator)GetField(actor, "indicatorPrefab");
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject seen = Child(indicator.gameObject, "Indicator " + i);
+                seen.AddComponent<MeshRenderer>();
+                ((System.Collections.Generic.List<Transform>)GetField(indicator, "indicatorsSeenByEachPlayer")).Add(seen.transform);
+            }
+            SetField(general, "playerCameraLayers", new[] { 28, 29, 30, 31 });
+            general.GetType().GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(general, null); // the asset's read-only views, as Unity makes them on load
         }
 
         /* One rifle, free to pick online, that the rifle and shotgun groups hold. */
@@ -244,16 +409,23 @@ namespace Host
         {
             if (sceneName == RRScene.MainMenu.GetName())
             {
-                GameObject cameras = new GameObject("Cameras");
-                cameras.SetActive(false);
-                SceneLoader.Add<RRCameraManager>(cameras);
-                AddPrefabContents(cameras);
-                cameras.SetActive(true);
+                Cameras();
                 GameObject network = new GameObject("NetworkManager");
                 network.SetActive(false);
                 SceneLoader.Add<NetworkManager_Custom>(network);
                 network.SetActive(true);
             }
+        }
+
+        /* A scene's camera manager with its camera, as the game's camera prefab holds it (a level's too). */
+        public static RRCameraManager Cameras()
+        {
+            GameObject cameras = new GameObject("Cameras");
+            cameras.SetActive(false);
+            RRCameraManager manager = SceneLoader.Add<RRCameraManager>(cameras);
+            AddPrefabContents(cameras);
+            cameras.SetActive(true);
+            return manager;
         }
 
         public static LocalizedString Term(string term)

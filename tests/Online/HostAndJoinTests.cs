@@ -42,7 +42,7 @@ namespace Tests.Online
             RRRiderAttributes riderBefore = joiner.associatedActor.RiderAttributes;
 
             // As MultiplayerJoinMenu's play button sends it: team, rider slider + 1, bike, username
-            joiner.CallCmdSendServerMyLoadoutChoices((int)Side.BLUE_TEAM, 3, 2, "Joiner");
+            joiner.CallCmdSendServerMyLoadoutChoices((int)Side.BLUE_TEAM, 1, 0, "Joiner");
             OnlineSession.Frames(2);
 
             Assert.Equal(2, session.Controller.dictionaryOfPlayersAndTheirNetworkInstanceIDs.Count);
@@ -51,10 +51,10 @@ namespace Tests.Online
             Assert.Equal("Joiner", joiner.syncSteamUsername);
             Assert.Equal((int)Side.BLUE_TEAM, joiner.syncMyTeamInt);
             Assert.Equal(Side.BLUE_TEAM, joiner.myTeam);
-            Assert.Equal(3, joiner.thisPlayersChoices.riderChoice);
-            Assert.Equal(2, joiner.thisPlayersChoices.bikeChoice);
-            // The second online rider in blue rides the joiner's bike on this computer, in place of the rider it had
-            RRRiderAttributes chosen = RROverseer.Instance.GarageData.MultiplayerRiders[1].BlueRider.RiderPrefab;
+            Assert.Equal(1, joiner.thisPlayersChoices.riderChoice);
+            Assert.Equal(0, joiner.thisPlayersChoices.bikeChoice);
+            // The online rider in blue rides the joiner's bike on this computer, in place of the rider it had
+            RRRiderAttributes chosen = RROverseer.Instance.GarageData.MultiplayerRiders[0].BlueRider.RiderPrefab;
             RRRiderAttributes rider = joiner.associatedActor.RiderAttributes;
             Assert.Same(chosen, joiner.associatedActor.riderVariantsPrefabs[0]);
             Assert.Equal(chosen.name + "(Clone)", rider.name);

@@ -11,7 +11,7 @@ namespace Tests.Online
     /* An online scene as it would hold its session objects: the controller, the network functions object, the chat and the
        network manager, with a player prefab (network identity, actor and bike, online stats, sync position, multiplayer actor
        controller, and the bike's trigger box) and the popup message prefab. With riders, each player is a fully set-up player
-       actor (rider, bike, weapons, HUD, input) made from the overseer's prefabs, and the garage holds two online riders a team. */
+       actor (rider, bike, weapons, HUD, input) made from the start scene's prefabs. */
     public sealed class OnlineSession
     {
         public readonly OnlineMultiplayerController Controller;
@@ -63,36 +63,15 @@ namespace Tests.Online
             scene.SetActive(true);
         }
 
-        /* The overseer with its actor prefabs, a race on a road (the game mode a player is made in) and the garage's online riders. */
+        /* The start scene's overseer (its actor prefabs and online garage) and a race on a road (the game mode a player is made in). */
         private static RoadData RiderWorld()
         {
             Riders.ClearStatics();
             RoadData road = Riders.Road(6);
-            RROverseer overseer = Riders.Overseer();
+            Riders.Overseer();
             Riders.Mission();
-            SceneLoader.Add<TutorialsScript>(new GameObject("Tutorials")); // the overseer's managers that a hit on a player reaches
-            SceneLoader.Add<RRStats>(new GameObject("RRStats"));
-            SceneLoader.Add<BikeScriptMultiplayerAI>(overseer.GeneralData.ActorUnchangingElementsPrefab.gameObject); // online riders steer through it
-            GarageDataContainer garage = ScriptableObject.CreateInstance<GarageDataContainer>();
-            Riders.Set(overseer, "garageData", garage);
-            List<GarageDataContainer.OnlineRiderAllTeams> riders = (List<GarageDataContainer.OnlineRiderAllTeams>)typeof(GarageDataContainer).GetField("multiplayerRiders", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(garage);
-            for (int i = 0; i < 2; i++)
-            {
-                riders.Add(new GarageDataContainer.OnlineRiderAllTeams { RedRider = OnlineRider("Red" + i), BlueRider = OnlineRider("Blue" + i) });
-            }
+            SceneLoader.Add<TutorialsScript>(new GameObject("Tutorials")); // the overseer's manager that a hit on a player reaches
             return road;
-        }
-
-        private static OnlineRider OnlineRider(string name)
-        {
-            RRRiderAttributes rider = Riders.Prefab<RRRiderAttributes>(name);
-            rider.gameObject.AddComponent<Animator>();
-            SceneLoader.Add<RiderAnimScript>(rider.gameObject);
-            SceneLoader.Add<RagdollController>(rider.gameObject);
-            SceneLoader.Add<HPColliderScript>(rider.mainBodyCollider.gameObject); // where hits on the rider take his health
-            OnlineRider online = new OnlineRider();
-            Riders.Set(online, "riderPrefab", rider);
-            return online;
         }
 
         // The actor's bike is made by its initialization (RRActor.AttemptRRInitializeParticipant); without riders it is given as made.
@@ -134,7 +113,7 @@ namespace Tests.Online
             GameObject player;
             if (Manager.playerPrefab.GetComponent<PlayerActorSetup>() != null)
             {
-                RRActor actor = PlayerActorSetup.Player(Vector3.zero).actor;
+                RRActor actor = Riders.Player(Vector3.zero).actor;
                 player = actor.gameObject;
                 player.AddComponent<NetworkIdentity>();
                 player.AddComponent<OnlineStats>();
@@ -187,26 +166,12 @@ namespace Tests.Online
     /* What the game's setup of a network player's actor does (that part of the game is missing: nothing sets up the actor of a
        network player or fills the controller's players lists): a player made as the game
        modes make one (RRPlayer.RRInitializePlayer from the player actor prefab, for the scene). The host's own player is the
-       network manager's copy of its player prefab: his actor goes under it, where MultiplayerActorController finds it. The
-       HUD prefab holds its vote popup hidden and its team icons as progress bar icons; the camera prefab holds its shake. */
+       network manager's copy of its player prefab: his actor goes under it, where MultiplayerActorController finds it. */
     public class PlayerActorSetup : MonoBehaviour
     {
         private void Awake()
         {
-            Player(transform.position).actor.transform.SetParent(transform, true);
-        }
-
-        public static RRPlayer Player(Vector3 position)
-        {
-            RRPlayer player = Riders.Player(position);
-            SceneLoader.Add<CameraShakeScriptNoCoroutines>(player.rrCamera.gameObject); // what shakes the camera of a hit player
-            RRHUD hud = player.rrHUD;
-            hud.kickPlayerVotePopup.gameObject.SetActive(false);
-            foreach (Image icon in new[] { hud.redTeamAllyPrefab, hud.redTeamEnemyPrefab, hud.blueTeamAllyPrefab, hud.blueTeamEnemyPrefab })
-            {
-                icon.gameObject.AddComponent<DEBUGHudEnemyIconActorReference>();
-            }
-            return player;
+            Riders.Player(transform.position).actor.transform.SetParent(transform, true);
         }
     }
 }

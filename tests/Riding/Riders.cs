@@ -7,42 +7,11 @@ namespace Tests.Riding
     /* The prefabs a rider is made from, filled the way Unity's loader fills them, kept under an inactive holder as assets are. */
     public static class Riders
     {
-        /* layout: the parts the prefab holds on objects of their own, made before the loader fills the rest. */
+        /* A level scene's prefab (a car, an enemy's parts), as Unity's loader fills it. */
         public static T Prefab<T>(string name, System.Action<GameObject> layout = null) where T : Component
         {
-            GameObject holder = new GameObject("Prefab holder"); // each prefab a tree of its own, never in the scene
-            holder.SetActive(false);
-            Object.DontDestroyOnLoad(holder); // an asset: no scene load unloads it
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(holder.transform);
-            if (layout != null) layout(go);
-            T made = go.GetComponent<T>() ?? SceneLoader.Add<T>(go);
-            foreach (Component c in go.GetComponentsInChildren<Component>(true))
-            {
-                if (!(c is Transform)) SceneLoader.Fill(c); // the layout's parts, and those the loader reached too deep to fill
-            }
-            // The actor a part belongs to is set when the actor is made: in the prefab it is empty.
-            foreach (RRParticipant phantom in go.GetComponentsInChildren<RRParticipant>(true))
-            {
-                if (phantom != made) Object.DestroyImmediate(phantom.gameObject);
-            }
-            // The targets a part picks at run time are empty in the prefab.
-            foreach (Component part in go.GetComponentsInChildren<Component>(true))
-            {
-                foreach (string field in RunTimeTargets)
-                {
-                    FieldInfo f = part.GetType().GetField(field);
-                    if (f != null && f.GetValue(part) is Transform target && target != null)
-                    {
-                        Object.DestroyImmediate(target.gameObject);
-                        f.SetValue(part, null);
-                    }
-                }
-            }
-            return made;
+            return SceneLoader.Prefab<T>(name, layout);
         }
-
-        static readonly string[] RunTimeTargets = { "targetBikeTransformWeAreMagneting", "currentTargetToAttack_transform" };
 
         public static void Set(object target, string field, object value)
         {
@@ -90,58 +59,13 @@ namespace Tests.Riding
             AIBikeController.ClearAllInstances();
         }
 
-        /* The actor's unchanging elements: combat, bike body, wheels and the crashed bike. */
-        public static RRActorUnchangingElements UnchangingElements()
-        {
-            return Prefab<RRActorUnchangingElements>("UnchangingElements", root =>
-            {
-                GameObject combat = StartScene.Child(root, "Combat");
-                combat.AddComponent<WeaponSelector>();
-                combat.AddComponent<MeleeCombatScript>();
-                combat.AddComponent<GeneralCombatController>();
-                combat.AddComponent<DontHurtYourselfScript>();
-                RRBike bike = root.AddComponent<RRBike>();
-                root.AddComponent<Rigidbody>().mass = 200f;
-                BoxCollider body = root.AddComponent<BoxCollider>();
-                body.center = new Vector3(0f, 0.9f, 0f);
-                body.size = new Vector3(0.6f, 1f, 2f);
-                root.AddComponent<BikeColliderScript>();
-                bike.wheelColliderFront = StartScene.Child(root, "FrontWheel").AddComponent<WheelCollider>();
-                bike.wheelColliderFront.transform.localPosition = new Vector3(0f, 0.5f, 0.7f);
-                bike.wheelColliderRear = StartScene.Child(root, "RearWheel").AddComponent<WheelCollider>();
-                bike.wheelColliderRear.transform.localPosition = new Vector3(0f, 0.5f, -0.7f);
-                BoxCollider bikeOnBike = StartScene.Child(root, "BikeOnBike").AddComponent<BoxCollider>();
-                bikeOnBike.isTrigger = true;
-                bikeOnBike.size = new Vector3(1f, 1.5f, 2.2f);
-                bikeOnBike.gameObject.AddComponent<BikeOnBikeColliderScript>().bikeOnBikeCollider = bikeOnBike;
-                bike.crashedBikePhysicsModel = StartScene.Child(root, "CrashedBike").AddComponent<Rigidbody>();
-                bike.crashedBikePhysicsModel.isKinematic = true;
-            });
-        }
-
+        /* The start scene, its overseer's application start (menus, cutscenes) left out: riding is not part of it. */
         public static RROverseer Overseer()
         {
-            GameObject go = new GameObject("Overseer");
-            go.SetActive(false);
-            RROverseer overseer = go.AddComponent<RROverseer>();
-            QualitySettingsManager quality = SceneLoader.Add<QualitySettingsManager>(StartScene.Child(go, "Quality"));
-            Set(quality, "qualityLevels", new[] { new QualitySettingsManager.QualityLevel() });
-            Set(overseer, "qualitySettingsManager", quality);
-            new GameObject("SpawnPool").AddComponent<RRSpawnPool>().RRInitializeForPlaythrough();
-            GeneralDataContainer general = ScriptableObject.CreateInstance<GeneralDataContainer>();
-            Set(general, "actorUnchangingElementsPrefab", UnchangingElements());
-            Set(overseer, "generalData", general);
-            AIDataContainer ai = ScriptableObject.CreateInstance<AIDataContainer>();
-            Set(ai, "baseSpeed", 30f);
-            Set(ai, "minimumSpeed", 10f);
-            Set(ai, "maximumGasPedalAmount", 1f);
-            Set(ai, "adjustGasPedalWhenThisCloseToDesiredSpeed", 5f);
-            Set(ai, "maintainGasPedalAtThisSpeed", 1f);
-            Set(ai, "minimumGasPedalForMaintainingSpeed", 0.3f);
-            Set(ai, "breakWhenOverTargetSpeedByThisAmountBikers", 10f);
-            Set(overseer, "aiData", ai);
-            go.SetActive(true);
-            overseer.enabled = false; // the application start (menus, cutscenes) is not part of riding
+            RROverseer overseer = StartScene.Build();
+            overseer.enabled = false;
+            Set(overseer.QualitySettingsManager, "qualityLevels", new[] { new QualitySettingsManager.QualityLevel() });
+            RRSpawnPool.Instance.RRInitializeForPlaythrough();
             // Gameplay running, as the overseer's scene start leaves it.
             typeof(RROverseer).GetProperty("IsRRActuatedForGameplay").SetValue(overseer, true);
             overseer.SwitchFromGUIModeToGameplayMode();
@@ -192,47 +116,19 @@ namespace Tests.Riding
             SetStatic(typeof(SavedDataManager), "PlayerProfiles", new System.Collections.Generic.Dictionary<int, SavedDataManager.PlayerData> { { 0, profile } });
             SavedDataManager.CurrentProfileIndex = 0;
 
-            RROverseer overseer = RROverseer.Instance;
-            RiderNames names = overseer.gameObject.AddComponent<RiderNames>();
-            Set(names, "riderNames", new[] { "Rider" });
-            Set(overseer, "riderNames", names);
-            new GameObject("Impacts").AddComponent<ImpactEffectsManager>();
             Set(RRGameMode.Current, "gameData", new GameModeDataContainer.GameModeData());
-            RRActor prefab = PlayerActor();
+            RRActor prefab = RROverseer.Instance.GeneralData.PlayerActorPrefab;
             prefab.transform.position = position;
 
             RRPlayer player = new RRPlayer { riderPrefab = prefab.riderVariantsPrefabs[0], bikePrefab = prefab.motorcycleVariantsPrefabs[0] };
             ((System.Collections.Generic.List<RRPlayer>)typeof(RRGameMode_Debug).GetField("players",
                 BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RRGameMode.Current)).Add(player);
             player.RRInitializePlayer(prefab, 0);
-            RRCamera camera = Prefab<RRCamera>("Camera", root => root.AddComponent<Camera>());
-            camera.GetComponent<RRCameraSettings>().qualityLevels_camera = new[] { new RRCameraSettings.QualityLevelPerCamera() };
+            RRCamera camera = StartScene.Cameras().GetComponentInChildren<RRCamera>(true);
             typeof(RRGameMode).GetProperty("SceneCamera").SetValue(RRGameMode.Current, camera); // the mission's camera (day: no headlights)
             player.RRInitializeForScene(camera);
             player.actor.RRActuateParticipant();
             return player;
-        }
-
-        /* The player actor prefab (GeneralData's), with the HUD prefabs of the unchanging elements. */
-        public static RRActor PlayerActor()
-        {
-            RRActorUnchangingElements elements = RROverseer.Instance.GeneralData.ActorUnchangingElementsPrefab;
-            elements.HUDcanvasPrefab = Prefab<Canvas>("HUD", root => root.AddComponent<RRHUD>());
-            RRHUD hud = elements.HUDcanvasPrefab.GetComponent<RRHUD>();
-            Set(hud, "weaponLevelSprites", new Sprite[3]);
-            hud.progressBarPlayerIcons = new Sprite[4];
-            Set(hud, "UI_EnemyIconOnMissionProgressBarPrefab", Prefab<UnityEngine.UI.Image>("Progress bar icon", root => root.AddComponent<DEBUGHudEnemyIconActorReference>()));
-            elements.supplementalPostMissionHUDcanvasPrefab = Prefab<Canvas>("Post mission HUD", root => root.AddComponent<RRPostMissionHUD>());
-
-            RRActor prefab = Prefab<RRActor>("Player actor", root =>
-            {
-                root.AddComponent<RRActor>().actorStats = StartScene.Child(root, "Stats").AddComponent<PlayerStats>();
-            });
-            Object.DestroyImmediate(prefab.GetComponentInChildren<DEBUGAnimTest>(true).gameObject); // a debugging aid, empty in the prefab
-            Parts(prefab);
-            prefab.motorcycleVariantsPrefabs[0].bikeProfileForPlayer = ScriptableObject.CreateInstance<PlayerBikeProfile>();
-            Set(prefab, "HealthTrackerScript", Prefab<PlayerHealthTracker>("Player health"));
-            return prefab;
         }
 
         /* A traffic car as the traffic manager's pool holds it: body, wheels, mesh, health and main collider on the car. */

@@ -8,54 +8,21 @@ using UnityEngine.SceneManagement;
 
 namespace Tests.Start
 {
-    /* What the campaign plays that the host's start scene leaves blank: the player actor prefab (Riders') with what its
-       parts hold (indicators and a camera layer for four players, trail renderers, a hidden kick vote), the garage's bike
-       and rider (the prefab's own, in place of the host's blank ones), a quality level for each of Unity's, three levels
-       with the world map's dot for each, and each level's scene, built when the game loads it: a road, a survival mission
-       in group A with its end zone 80 m past its start, and a camera of group A. Three levels: winning the one before the
-       last rolls the credits, so the store of a next level comes after the first. */
+    /* What the campaign plays that the host's start scene leaves blank: a quality level for each of Unity's, the world
+       map's dot for each level, and each level's scene, built when the game loads it: a road, a survival mission in group A
+       with its end zone 80 m past its start, and a camera of group A. */
     public static class Campaign
     {
         public const int EndNode = 25;
-        public static readonly RRScene[] Levels = { RRScene.DevilsBridge, RRScene.RidgeRampage, RRScene.ImminentDeath };
 
         public static void Setup(RROverseer overseer)
         {
-            GeneralDataContainer general = overseer.GeneralData;
-            Riders.Set(general, "actorUnchangingElementsPrefab", Riders.UnchangingElements());
-            RRActor actor = Riders.PlayerActor();
-            Riders.Set(general, "playerActorPrefab", actor);
-            Riders.Set(general, "playerCameraLayers", new[] { 28, 29, 30, 31 }); // a camera layer for each of four players
-            typeof(GeneralDataContainer).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(general, null);
-            MultiIndicator indicator = (MultiIndicator)typeof(RRParticipant).GetField("indicatorPrefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(actor);
-            for (int i = 0; i < 4; i++) // the indicator each of four players sees
-            {
-                GameObject seen = new GameObject("Indicator " + i);
-                seen.transform.SetParent(indicator.transform, false);
-                seen.AddComponent<MeshRenderer>();
-                ((List<Transform>)Get(indicator, "indicatorsSeenByEachPlayer")).Add(seen.transform);
-            }
-            RRBike bikeBody = general.ActorUnchangingElementsPrefab.GetComponent<RRBike>();
-            foreach (Transform trail in new[] { bikeBody.skidMarkRendererFront, bikeBody.skidMarkRendererRear, bikeBody.roadContactRenderer })
-            {
-                trail.gameObject.AddComponent<TrailRenderer>(); // the skid marks' and road contact's trails
-            }
-            general.ActorUnchangingElementsPrefab.HUDcanvasPrefab.GetComponent<RRHUD>().kickPlayerVotePopup.gameObject.SetActive(false); // shown by the HUD on a vote
-            GarageBike bike = new GarageBike();
-            Riders.Set(bike, "bikePrefab", actor.motorcycleVariantsPrefabs[0]);
-            GarageRider rider = new GarageRider();
-            Riders.Set(rider, "riderPrefab", actor.riderVariantsPrefabs[0]);
-            Riders.Set(overseer.GarageData, "selectableBikes", new List<GarageBike> { bike });
-            Riders.Set(overseer.GarageData, "selectableRiders", new List<GarageRider> { rider });
             Riders.Set(overseer.GetComponentInChildren<QualitySettingsManager>(true), "qualityLevels", Array.ConvertAll(QualitySettings.names, n => new QualitySettingsManager.QualityLevel()));
-
-            GameModeDataContainer.GameModeData_CampaignNormal campaign = overseer.GameModeData.CampaignNormalData;
-            campaign.levelSequence = Array.ConvertAll(Levels, scene => new RRLevel(scene, RRMission.Group.A));
-            campaign.AssassinMissionLevelIndexToRepeatWhenFailed = 10; // the assassin's level lies beyond these
+            RRLevel[] levels = overseer.GameModeData.CampaignNormalData.levelSequence;
             GUIWorldMap map = overseer.GetComponentInChildren<GUIWorldMap>(true);
             FieldInfo dotsField = typeof(GUIWorldMap).GetField("levelData", BindingFlags.Instance | BindingFlags.NonPublic);
-            Array dots = Array.CreateInstance(dotsField.FieldType.GetElementType(), Levels.Length);
-            for (int i = 0; i < Levels.Length; i++)
+            Array dots = Array.CreateInstance(dotsField.FieldType.GetElementType(), levels.Length);
+            for (int i = 0; i < levels.Length; i++)
             {
                 object dot = dots.GetValue(i);
                 GameObject parent = new GameObject("Level " + i);
@@ -69,7 +36,7 @@ namespace Tests.Start
             SceneManager.sceneBuilder = name =>
             {
                 hostScenes(name);
-                if (Array.Exists(Levels, level => level.GetName() == name))
+                if (Array.Exists(levels, level => level.Scene.GetName() == name))
                 {
                     MissionScene();
                 }
@@ -96,12 +63,8 @@ namespace Tests.Start
             ((List<RRMission>)Get(group, "missions")).Add(mission);
             ((List<RRSceneManager.MissionGroupsContainer.MissionGroup>)Get(RRSceneManager.Instance.MissionGroups, "groups")).Add(group);
 
-            GameObject cameras = new GameObject("Cameras");
-            cameras.SetActive(false);
-            RRCameraManager manager = SceneLoader.Add<RRCameraManager>(cameras);
-            manager.currentCamera.GetComponent<RRCameraSettings>().qualityLevels_camera = Array.ConvertAll(QualitySettings.names, n => new RRCameraSettings.QualityLevelPerCamera());
-            manager.sceneCameraData.Add(new RRCamera.Data(manager.currentCamera, RRCamera.Group.A));
-            cameras.SetActive(true);
+            RRCameraManager manager = StartScene.Cameras();
+            manager.sceneCameraData.Add(new RRCamera.Data(manager.GetComponentInChildren<RRCamera>(true), RRCamera.Group.A));
         }
 
         static object Get(object target, string field)
