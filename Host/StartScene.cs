@@ -44,6 +44,8 @@ namespace Host
             AddQuickRaceMissions(overseer.GeneralData, root.GetComponentInChildren<QuickRaceLevelSelectMenu>(true));
             AddOnlineRidersAndBike(overseer.GarageData);
             AddAIData(overseer.AIData);
+            AddWeaponDrops(overseer);
+            AddStoryAndTaunts(overseer);
             AddRiderNames(overseer.RiderNames);
             AddOnlineLoadingHint(overseer.GeneralData);
             AddPlayerRegions(root.GetComponentInChildren<BikeSelectionMenu>(true));
@@ -375,17 +377,14 @@ namespace Host
                 ((System.Collections.Generic.List<Transform>)GetField(indicator, "indicatorsSeenByEachPlayer")).Add(seen.transform);
             }
             SetField(general, "playerCameraLayers", new[] { 28, 29, 30, 31 });
-            general.GetType().GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(general, null); // the asset's read-only views, as Unity makes them on load
+            Reload(general);
         }
 
         /* One rifle, free to pick online, that the rifle and shotgun groups hold. */
         private static void AddStarterWeapon(RROverseer overseer)
         {
-            GameObject prefab = new GameObject("Rifle");
-            prefab.SetActive(false);
-            UnityEngine.Object.DontDestroyOnLoad(prefab);
-            RayTraceProjectileWeapon rifle = SceneLoader.Add<RayTraceProjectileWeapon>(prefab);
-            SceneLoader.Add<PlayerRaytraceGunWeaponCombatController>(prefab);
+            RayTraceProjectileWeapon rifle = SceneLoader.Prefab<RayTraceProjectileWeapon>("Rifle", root => root.AddComponent<PlayerRaytraceGunWeaponCombatController>());
+            rifle.PhysicalWeapon.AddComponent<Rigidbody>(); // what it drops to the ground as
             rifle.WeaponName = "Rifle";
             overseer.GeneralData.rifleWeaponGroup.weaponsInGroup = new WeaponBase[] { rifle };
             overseer.GeneralData.shotgunWeaponGroup.weaponsInGroup = new WeaponBase[] { rifle };
@@ -393,6 +392,64 @@ namespace Host
             SetField(online, "weaponPrefab", rifle);
             SetField(online, "lockCondition", SceneLoader.Asset<LockPlayerLevel>());
             ((System.Collections.Generic.List<OnlineWeapon>)GetField(overseer.GarageData, "multiplayerWeapons")).Add(online);
+        }
+
+        /* What a kill drops, on every level (Campaign+'s too): a weapon of the rifle group, the one of the player's level in it. */
+        private static void AddWeaponDrops(RROverseer overseer)
+        {
+            WeaponGroup[] rifles = { overseer.GeneralData.rifleWeaponGroup };
+            ((System.Collections.Generic.List<WeaponGroup>)GetField(overseer.GeneralData, "weaponGroups")).AddRange(rifles);
+            WeaponDropDataContainer drops = overseer.WeaponDropData;
+            foreach (RRScene level in RRSceneExtensions.GameplayScenes)
+            {
+                drops.WeaponGroupData.Add(new WeaponGroupData { weaponGroupsToDropHighChance = rifles, weaponGroupsToDropMediumChance = new WeaponGroup[0],
+                    weaponGroupsToDropLowChance = new WeaponGroup[0], weaponGroupsToDropVeryLowChance = new WeaponGroup[0] });
+            }
+            foreach (WeaponGroupData data in new[] { drops.CampaignPlusWeaponDropsRooftops, drops.CampaignPlusWeaponDropsNotRooftops })
+            {
+                data.weaponGroupsToDropHighChance = rifles;
+            }
+        }
+
+        public const string FirstLevelDialogueSetID = "DevilsBridge-A";
+
+        /* The story: the campaign's text for the story menu; a narrator, and the first level's dialogue set (its missions
+           name its ID) with a segment for the mission's beginning: three seconds of (blank) voice, two subtitles, each a
+           term of its segment. The voices: the player's (voice 0, every rider's own unless a level gives it another;
+           players never taunt) and a rider's (voice 1), who screams as he dies when a player is in earshot (50 m). */
+        private static void AddStoryAndTaunts(RROverseer overseer)
+        {
+            SetField(overseer.GameModeData.CampaignNormalData, "storyText", Term("Story/CampaignText"));
+            SetField(overseer.GeneralData, "storyAudio", new GeneralDataContainer.StoryAudioData { dialogueBeginAudio = new AudioClip("Dialogue begins", 0.2f), dialogueEndAudio = new AudioClip("Dialogue ends", 0.2f) });
+            StorySegment segment = new StorySegment();
+            SetField(segment, "guid", "7a776779-b65f-4540-a917-ef21b50af530");
+            SetField(segment, "type", StorySegment.DialogueSetType.MissionBeginning);
+            SetField(segment, "audio", new AudioClip("Devil's Bridge intro", 3f));
+            SetField(segment, "subtitles", new System.Collections.Generic.List<StorySubtitle> { new StorySubtitle(1, 0f, 1.5f), new StorySubtitle(1, 2f, 0f) });
+            StoryDialogueSet set = new StoryDialogueSet();
+            SetField(set, "setID", FirstLevelDialogueSetID);
+            set.AddSegment(segment);
+            ((System.Collections.Generic.List<StoryCharacter>)GetField(overseer.StoryData, "characters")).Add(new StoryCharacter(1, "Narrator"));
+            ((System.Collections.Generic.List<StoryDialogueSet>)GetField(overseer.StoryData, "dialogueSets")).Add(set);
+            Reload(overseer.StoryData);
+
+            ActorTauntSet deathScreams = new ActorTauntSet(ActorTauntSet.TriggerType.ActorDied);
+            deathScreams.AddTaunt(new Taunt(new AudioClip("Death scream", 1f), TauntDataContainer.MaxFrequency));
+            ActorVoice rider = new ActorVoice(1, "Rider");
+            rider.AddTauntSet(deathScreams);
+            ((System.Collections.Generic.List<ActorVoice>)GetField(overseer.TauntData, "actorVoices")).AddRange(new[] { new ActorVoice(0, "Player"), rider });
+            SetField(overseer.TauntData, "areActorTauntsEnabled", true);
+            SetField(overseer.TauntData, "playerInAudioRangeDistance", 50f);
+            Reload(overseer.TauntData);
+        }
+
+        /* A data asset filled after its load builds its views again, as Unity's load of it would have. */
+        private static void Reload(ScriptableObject asset)
+        {
+            foreach (string message in new[] { "OnDisable", "OnEnable" })
+            {
+                asset.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(asset, null);
+            }
         }
 
         /* The text style of labels with a style of their own ("Unique"): the default font for English. */

@@ -85,10 +85,8 @@ namespace Tests.Combat
             {
                 RRPlayer p = new RRPlayer { actor = actor, stats = (PlayerStats)stats, health = health as PlayerHealthTracker };
                 p.riderPrefab = actor.RiderAttributes;
-                GameObject cam = new GameObject("Camera");
-                cam.transform.SetParent(go.transform, false);
-                cam.AddComponent<CameraShakeScriptNoCoroutines>();
-                p.rrCamera = SceneLoader.Add<RRCamera>(cam);
+                RRCameraManager cameras = RRCameraManager.Instance ?? Host.StartScene.Cameras(); // the level's camera
+                p.rrCamera = UnityEngine.Object.Instantiate(cameras.GetComponentInChildren<RRCamera>(true));
                 p.rrHUD = SceneObject<RRHUD>("HUD");
                 Set(p.rrHUD, "player", p); // what RRInitializeHUD keeps
                 Set(actor, "AssociatedPlayer", p);
@@ -113,28 +111,11 @@ namespace Tests.Combat
             return component;
         }
 
-        /* The overseer with its data assets (its start, which loads saves and scenes, is left out) and a campaign. */
-        protected static RROverseer MakeOverseer(params WeaponGroup[] dropGroups) { return MakeOverseer(RRGameMode.Type.Campaign_Normal, dropGroups); }
-
-        protected static RROverseer MakeOverseer(RRGameMode.Type mode, params WeaponGroup[] dropGroups)
+        /* The start scene (its overseer's start, which loads saves and scenes, left out) and a campaign. */
+        protected static RROverseer MakeOverseer(RRGameMode.Type mode = RRGameMode.Type.Campaign_Normal)
         {
-            GameObject go = new GameObject("Overseer");
-            go.SetActive(false);
-            RROverseer overseer = go.AddComponent<RROverseer>();
+            RROverseer overseer = Host.StartScene.Build();
             overseer.enabled = false;
-            GeneralDataContainer general = ScriptableObject.CreateInstance<GeneralDataContainer>();
-            ((System.Collections.Generic.List<WeaponGroup>)typeof(GeneralDataContainer).GetField("weaponGroups", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(general)).AddRange(dropGroups);
-            Set(general, "decapMultiplier", 2f);
-            WeaponDropDataContainer drops = ScriptableObject.CreateInstance<WeaponDropDataContainer>();
-            Set(drops, "weaponGroupData", new System.Collections.Generic.List<WeaponGroupData> { new WeaponGroupData
-            {
-                weaponGroupsToDropHighChance = dropGroups, weaponGroupsToDropMediumChance = new WeaponGroup[0],
-                weaponGroupsToDropLowChance = new WeaponGroup[0], weaponGroupsToDropVeryLowChance = new WeaponGroup[0],
-            } });
-            Set(overseer, "generalData", general);
-            Set(overseer, "weaponDropData", drops);
-            SceneLoader.Fill(overseer);
-            go.SetActive(true);
             RRGameMode.SetCurrentGameMode(mode);
             return overseer;
         }

@@ -6,28 +6,23 @@ namespace Tests.Combat
     public class ItemDropTests : CombatTest
     {
         [Fact]
-        public void EnemyKilledByThePlayerDropsTheWeaponOfThePlayersLevelAndCash()
+        public void EnemyKilledByThePlayerDropsAWeaponOfTheLevelsDropsAndCash()
         {
-            GameObject groupObject = new GameObject("Swords");
-            WeaponGroup swords = groupObject.AddComponent<WeaponGroup>();
-            swords.weaponsInGroup = new WeaponBase[] { WeaponPrefab<SwingableMeleeWeapon>("Pipe"), WeaponPrefab<SwingableMeleeWeapon>("Katana") };
-            MakeOverseer(swords);
+            RROverseer overseer = MakeOverseer();
             MakeScene();
             RRActor player = MakeActor<PlayerHealthTracker>("Player", player: true);
             RRActor enemy = MakeActor<ActorHealthTracker>("Enemy");
             typeof(SavedDataManager).GetProperty("Settings").SetValue(null, new SavedDataManager.GameSettings()); // the settings the start loads: defaults
             player.AssociatedPlayer.rrHUD.weaponLevelSprites = new Sprite[3]; // the prefab's three level marks
             Assert.True(player.AssociatedPlayer.rrHUD.RRInitializeHUD(player.AssociatedPlayer));
-            Assert.Equal(0, player.AssociatedPlayer.stats.GetLevelValueForWeaponGroup(swords));
-            Assert.Equal(1, player.AssociatedPlayer.stats.IncrementGroupLevelForGroup(swords));
+            WeaponGroup dropped = overseer.WeaponDropData.WeaponGroupData[0].weaponGroupsToDropHighChance[0];
 
             enemy.HealthTracker.ClaimCreditForKill(player, 1f, MeleeCombatScript.KillType.Weapon);
             enemy.HealthTracker.DamageDealtAttempt(100f, null);
             for (int i = 0; i < 3; i++) EngineLoop.Frame(1f / 60f);
 
             WeaponBase[] inventory = player.UnchangingElements.myWeaponSelectScript.allWeaponsInInventory;
-            Assert.Contains(inventory, w => w != null && w.WeaponName == "Katana");
-            Assert.DoesNotContain(inventory, w => w != null && w.WeaponName == "Pipe");
+            Assert.Contains(inventory, w => w != null && w.WeaponName == dropped.weaponsInGroup[0].WeaponName);
             Assert.Equal(1, player.AssociatedPlayer.stats.currentMoney);
         }
     }

@@ -15,8 +15,7 @@ namespace Tests.Missions
         public KillEnemiesBeforeTheyEscapeMissionTests()
         {
             SceneManager();
-            Overseer(ScriptableObject.CreateInstance<AIDataContainer>());
-            new GameObject("ImpactEffectsManager").AddComponent<ImpactEffectsManager>();
+            Overseer();
             player = Player();
             first = Participant("first");
             second = Participant("second");

@@ -101,24 +101,11 @@ namespace Tests.Missions
             return SavedDataManager.CurrentProfileSave;
         }
 
-        /* The overseer holding the game's data assets given; kept disabled so that its application start (which loads the
+        /* The start scene's overseer with its data assets; kept disabled so that its application start (which loads the
            saves from disk over the test's profile) doesn't run. */
-        protected static RROverseer Overseer(params ScriptableObject[] data)
+        protected static RROverseer Overseer()
         {
-            GameObject go = new GameObject("RROverseer");
-            go.SetActive(false);
-            RROverseer overseer = go.AddComponent<RROverseer>();
-            foreach (ScriptableObject asset in data)
-            {
-                foreach (FieldInfo f in typeof(RROverseer).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-                {
-                    if (f.FieldType == asset.GetType())
-                    {
-                        f.SetValue(overseer, asset);
-                    }
-                }
-            }
-            go.SetActive(true);
+            RROverseer overseer = Host.StartScene.Build();
             overseer.enabled = false;
             return overseer;
         }
@@ -129,18 +116,6 @@ namespace Tests.Missions
             GameObject child = new GameObject("unchanging elements");
             child.transform.SetParent(parent.transform, false);
             return child;
-        }
-
-        /* A data asset as Unity loads it: its serialized fields are set before its OnEnable. */
-        protected static T Asset<T>(params (string field, object value)[] fields) where T : ScriptableObject
-        {
-            T asset = (T)System.Activator.CreateInstance(typeof(T), true);
-            foreach ((string field, object value) in fields)
-            {
-                Set(asset, field, value);
-            }
-            typeof(T).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(asset, null);
-            return asset;
         }
 
         /* Adds a component to a new object of the scene, filled by the loader, then awake. */

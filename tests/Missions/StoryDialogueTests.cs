@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -7,36 +6,11 @@ namespace Tests.Missions
 {
     public class StoryDialogueTests : MissionTest
     {
-        /* The story data a mission's dialogue set ID points at: one mission beginning segment, 3 s long, two subtitles. */
-        private static StoryDataContainer StoryData()
-        {
-            StorySegment segment = new StorySegment();
-            Set(segment, "guid", "mission-intro");
-            Set(segment, "type", StorySegment.DialogueSetType.MissionBeginning);
-            Set(segment, "audio", new AudioClip("intro", 3f));
-            Set(segment, "subtitles", new List<StorySubtitle> { new StorySubtitle(1, 2f, 0f), new StorySubtitle(1, 0f, 1.5f) });
-            segment.OnEnable();
-            StoryDialogueSet set = new StoryDialogueSet();
-            Set(set, "setID", "intro");
-            set.AddSegment(segment);
-            StoryDataContainer story = ScriptableObject.CreateInstance<StoryDataContainer>();
-            Add(story, "dialogueSets", set);
-            return story;
-        }
-
         [Fact]
         public void A_mission_beginning_plays_its_dialogue_with_its_subtitles_in_time()
         {
             Random.InitState(1);
-            GeneralDataContainer general = ScriptableObject.CreateInstance<GeneralDataContainer>();
-            object storyAudio = new GeneralDataContainer.StoryAudioData { dialogueEndAudio = new AudioClip("bookend", 0.2f) };
-            Set(general, "storyAudio", storyAudio);
-            Overseer(StoryData(), general);
-            GameObject gui = new GameObject("GUIManager");
-            gui.SetActive(false);
-            Set(gui.AddComponent<GUIManager>(), "pauseMenu", new GameObject("PauseMenu").AddComponent<PauseMenu>());
-            gui.SetActive(true);
-            gui.GetComponent<GUIManager>().enabled = false;
+            Overseer();
             typeof(RROverseer).GetProperty("IsGameplayModeActive").SetValue(null, true);
             Text subtitle = Player().rrHUD.UI_storySubtitle;
             try
@@ -51,17 +25,17 @@ namespace Tests.Missions
 
         private static void PlayMissionBeginning(Text subtitle)
         {
-            Start(Mission<SurvivalMission>(("dialogueSetID", "intro")));
+            Start(Mission<SurvivalMission>(("dialogueSetID", Host.StartScene.FirstLevelDialogueSetID))); // the first level's mission
             StoryMissionDialogueManager dialogue = StoryMissionDialogueManager.ActiveStoryDialogueManager;
             Assert.True(dialogue.IsDialgouePlaying);
 
             Run(0.5f);
             Assert.True(subtitle.enabled);
-            Assert.Equal("Ride fast, ride hard.", subtitle.text);
+            Assert.Equal("The bridge is theirs. Take it back.", subtitle.text);
             Run(1.5f);
             Assert.False(subtitle.enabled);
             Run(0.5f);
-            Assert.Equal("They are behind you!", subtitle.text);
+            Assert.Equal("Watch your mirrors: they ride in packs.", subtitle.text);
             Run(1.5f);
             Assert.False(dialogue.IsDialgouePlaying);
         }

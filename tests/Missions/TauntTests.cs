@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,7 +5,7 @@ namespace Tests.Missions
 {
     public class TauntTests : MissionTest
     {
-        private const int VoiceID = 3;
+        private const int VoiceID = 1; // the start scene's rider voice
 
         /* An AI rider near the player, with its voice, taunt audio source and health, as its prefab holds them. */
         private static RRActor Rider(Vector3 position)
@@ -31,32 +29,19 @@ namespace Tests.Missions
         [Fact]
         public void A_rider_dying_near_the_player_plays_its_death_taunt()
         {
+            TauntDataContainer taunts = Overseer().TauntData;
             Player();
-            AudioClip scream = new AudioClip("scream", 1f);
-            ActorTauntSet deathTaunts = new ActorTauntSet(ActorTauntSet.TriggerType.ActorDied);
-            deathTaunts.AddTaunt(new Taunt(scream, 100));
-            ActorVoice voice = new ActorVoice(VoiceID);
-            voice.AddTauntSet(deathTaunts);
-            TauntDataContainer taunts = Asset<TauntDataContainer>(("actorVoices", new List<ActorVoice> { voice }),
-                ("areActorTauntsEnabled", true), ("playerInAudioRangeDistance", 50f));
             RRActor far = Rider(new Vector3(0f, 0f, 80f));
             RRActor near = Rider(new Vector3(0f, 0f, 10f));
 
-            try
-            {
-                far.GetComponent<ActorHealthTracker>().DamageDealtAttempt(1000f, null);
-                near.GetComponent<ActorHealthTracker>().DamageDealtAttempt(1000f, null);
-                Run(0.1f);
+            far.GetComponent<ActorHealthTracker>().DamageDealtAttempt(1000f, null);
+            near.GetComponent<ActorHealthTracker>().DamageDealtAttempt(1000f, null);
+            Run(0.1f);
 
-                AudioSource source = near.UnchangingElements.TauntSystemAudioSource;
-                Assert.True(source.isPlaying);
-                Assert.Same(scream, source.clip);
-                Assert.False(far.UnchangingElements.TauntSystemAudioSource.isPlaying);
-            }
-            finally
-            {
-                typeof(TauntDataContainer).GetMethod("OnDisable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(taunts, null);
-            }
+            AudioSource source = near.UnchangingElements.TauntSystemAudioSource;
+            Assert.True(source.isPlaying);
+            Assert.Same(taunts.ActorVoices[VoiceID].TauntSetsDict[ActorTauntSet.TriggerType.ActorDied].Taunts[0].Clip, source.clip);
+            Assert.False(far.UnchangingElements.TauntSystemAudioSource.isPlaying);
         }
     }
 }

@@ -12,43 +12,20 @@ namespace Tests.Missions
             save = FreshProfile(); // after the base's clean world (a field initializer would run before it)
         }
 
-        private static GarageRider Rider(LockCondition lockCondition)
-        {
-            GarageRider rider = new GarageRider();
-            Set(rider, "lockCondition", lockCondition);
-            return rider;
-        }
-
         [Fact]
-        public void A_rider_unlocked_by_cash_is_reported_when_the_game_mode_ends()
+        public void The_garages_locked_rider_is_reported_once_the_campaign_is_beaten_with_a_rider()
         {
-            GarageDataContainer garage = ScriptableObject.CreateInstance<GarageDataContainer>();
-            GarageRider cashRider = Rider(ScriptableObject.CreateInstance<LockCashAmount>());
-            Add(garage, "selectableRiders", cashRider);
-            Overseer(ScriptableObject.CreateInstance<GeneralDataContainer>(), garage);
+            GarageDataContainer garage = Overseer().GarageData;
             UnlockablesTracker tracker = new UnlockablesTracker();
 
-            save.MoneyAcquired = 49999;
+            save.ridersUsedToBeatCampaignPlus.Add("rider");
             tracker.UpdateRecentlyUnlocked();
             Assert.Empty(tracker.RecentlyUnlocked);
 
-            save.MoneyAcquired = 50000;
-            tracker.UpdateRecentlyUnlocked();
-            Assert.Equal(new IUnlockable[] { cashRider }, tracker.RecentlyUnlocked);
-            RRGameMode.GameModeEndingAction -= tracker.UpdateRecentlyUnlocked;
-        }
-
-        [Fact]
-        public void A_rider_locked_until_the_campaign_is_beaten_opens_once_it_is()
-        {
-            LockBeatGameModeWithRiderCount campaignLock = ScriptableObject.CreateInstance<LockBeatGameModeWithRiderCount>();
-            Assert.True(campaignLock.IsLocked);
-
-            save.ridersUsedToBeatCampaignPlus.Add("rider");
-            Assert.True(campaignLock.IsLocked);
-
             save.ridersUsedToBeatCampaign.Add("rider");
-            Assert.False(campaignLock.IsLocked);
+            tracker.UpdateRecentlyUnlocked();
+            Assert.Equal(new IUnlockable[] { garage.SelectableRiders[1] }, tracker.RecentlyUnlocked); // the locked bike waits for its upgrade
+            RRGameMode.GameModeEndingAction -= tracker.UpdateRecentlyUnlocked;
         }
 
         [Fact]

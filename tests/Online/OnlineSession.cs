@@ -29,6 +29,7 @@ namespace Tests.Online
             RoadData road = riders ? RiderWorld() : null;
             GameObject scene = new GameObject("OnlineScene");
             scene.SetActive(false);
+            scene.AddComponent<OnlineExperienceGain>(); // what the controller reads the online levels from
             Controller = scene.AddComponent<OnlineMultiplayerController>();
             Controller.roadData = road;
             Controller.raceStartPositions = new OnlineMultiplayerController.RaceStartPositions

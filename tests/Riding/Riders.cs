@@ -59,10 +59,11 @@ namespace Tests.Riding
             AIBikeController.ClearAllInstances();
         }
 
-        /* The start scene, its overseer's application start (menus, cutscenes) left out: riding is not part of it. */
+        /* The start scene, its overseer's application start (menus, cutscenes) left out: riding is not part of it (unless
+           the start scene is already there, started). */
         public static RROverseer Overseer()
         {
-            RROverseer overseer = StartScene.Build();
+            RROverseer overseer = RROverseer.Instance ?? StartScene.Build();
             overseer.enabled = false;
             Set(overseer.QualitySettingsManager, "qualityLevels", new[] { new QualitySettingsManager.QualityLevel() });
             RRSpawnPool.Instance.RRInitializeForPlaythrough();

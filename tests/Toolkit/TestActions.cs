@@ -77,7 +77,9 @@ namespace Tests.Toolkit
             SetStatic(typeof(SavedDataManager), "PlayerProfiles", null);
             SetStatic(typeof(SavedDataManager), "ArePlayerProfilesLoaded", false);
             SetStatic(typeof(SavedDataManager), "currentProfileIndex", -1);
-            // the loader's data assets and prefabs are loaded anew, as in a new run
+            // the loader's data assets and prefabs are loaded anew, as in a new run (the old assets unloaded: they leave the game's events)
+            foreach (object asset in ((IDictionary)typeof(Host.SceneLoader).GetField("assets", Statics).GetValue(null)).Values)
+                asset.GetType().GetMethod("OnDisable", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(asset, null);
             foreach (string cache in new[] { "assets", "prefabs" })
                 ((IDictionary)typeof(Host.SceneLoader).GetField(cache, Statics).GetValue(null)).Clear();
         }
