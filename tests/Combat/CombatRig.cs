@@ -87,7 +87,8 @@ namespace Tests.Combat
                 p.riderPrefab = actor.RiderAttributes;
                 RRCameraManager cameras = RRCameraManager.Instance ?? Host.StartScene.Cameras(); // the level's camera
                 p.rrCamera = UnityEngine.Object.Instantiate(cameras.GetComponentInChildren<RRCamera>(true));
-                p.rrHUD = SceneObject<RRHUD>("HUD");
+                RROverseer overseer = RROverseer.Instance ?? MakeOverseer(); // the HUD the player actor prefab holds
+                p.rrHUD = UnityEngine.Object.Instantiate(overseer.GeneralData.ActorUnchangingElementsPrefab.HUDcanvasPrefab).GetComponent<RRHUD>();
                 Set(p.rrHUD, "player", p); // what RRInitializeHUD keeps
                 Set(actor, "AssociatedPlayer", p);
                 p.stats.RRInitialize(p);

@@ -13,7 +13,6 @@ namespace Tests.Combat
             RRActor player = MakeActor<PlayerHealthTracker>("Player", player: true);
             RRActor enemy = MakeActor<ActorHealthTracker>("Enemy");
             typeof(SavedDataManager).GetProperty("Settings").SetValue(null, new SavedDataManager.GameSettings()); // the settings the start loads: defaults
-            player.AssociatedPlayer.rrHUD.weaponLevelSprites = new Sprite[3]; // the prefab's three level marks
             Assert.True(player.AssociatedPlayer.rrHUD.RRInitializeHUD(player.AssociatedPlayer));
             WeaponGroup dropped = overseer.WeaponDropData.WeaponGroupData[0].weaponGroupsToDropHighChance[0];
 

@@ -15,7 +15,6 @@ namespace Tests.Missions
         public KillEnemiesBeforeTheyEscapeMissionTests()
         {
             SceneManager();
-            Overseer();
             player = Player();
             first = Participant("first");
             second = Participant("second");

@@ -142,11 +142,13 @@ namespace Tests.Missions
             throw new System.MissingFieldException(target.GetType().Name, listField);
         }
 
-        /* A player of the quick race with its HUD, camera, health and actor, joined as RRInitializePlayer joins them (the actor's
-           bike and rider are left out). */
+        /* A player of the quick race with its HUD (the start scene's player actor prefab's), camera, health and actor, joined
+           as RRInitializePlayer joins them (the actor's bike and rider are left out). */
         protected static RRPlayer Player()
         {
-            RRPlayer player = new RRPlayer { rrHUD = SceneObject<RRHUD>(), health = SceneObject<PlayerHealthTracker>(), stats = SceneObject<PlayerStats>() };
+            RROverseer overseer = RROverseer.Instance ?? Overseer();
+            RRHUD hud = Object.Instantiate(overseer.GeneralData.ActorUnchangingElementsPrefab.HUDcanvasPrefab).GetComponent<RRHUD>();
+            RRPlayer player = new RRPlayer { rrHUD = hud, health = SceneObject<PlayerHealthTracker>(), stats = SceneObject<PlayerStats>() };
             GameObject camera = new GameObject("player camera");
             camera.AddComponent<Camera>();
             player.rrCamera = camera.AddComponent<RRCamera>();
@@ -159,7 +161,6 @@ namespace Tests.Missions
             Set(player.actor, "<HealthTracker>k__BackingField", player.health);
             Set(player.actor, "<RoadPosition>k__BackingField", new RoadPosition(Road().nodes));
             Set(player.rrHUD, "player", player);
-            player.rrHUD.UI_EnemyIconOnMissionProgressBarPrefab.gameObject.AddComponent<DEBUGHudEnemyIconActorReference>();
             Add(RRGameMode.Current, "players_QuickRace", player);
             return player;
         }

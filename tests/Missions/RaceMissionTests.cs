@@ -14,7 +14,6 @@ namespace Tests.Missions
         {
             save = FreshProfile(); // after the base's clean world (a field initializer would run before it)
             SceneManager();
-            Overseer();
             player = Player();
             racers = new[] { Participant("a"), Participant("b"), Participant("c") };
         }
