@@ -85,11 +85,10 @@ namespace Tests.Combat
             {
                 RRPlayer p = new RRPlayer { actor = actor, stats = (PlayerStats)stats, health = health as PlayerHealthTracker };
                 p.riderPrefab = actor.RiderAttributes;
-                GameObject cam = new GameObject("Camera");
-                cam.transform.SetParent(go.transform, false);
-                cam.AddComponent<CameraShakeScriptNoCoroutines>();
-                p.rrCamera = SceneLoader.Add<RRCamera>(cam);
-                p.rrHUD = SceneObject<RRHUD>("HUD");
+                RRCameraManager cameras = RRCameraManager.Instance ?? Host.StartScene.Cameras(); // the level's camera
+                p.rrCamera = UnityEngine.Object.Instantiate(cameras.GetComponentInChildren<RRCamera>(true));
+                RROverseer overseer = RROverseer.Instance ?? MakeOverseer(); // the HUD the player actor prefab holds
+                p.rrHUD = UnityEngine.Object.Instantiate(overseer.GeneralData.ActorUnchangingElementsPrefab.HUDcanvasPrefab).GetComponent<RRHUD>();
                 Set(p.rrHUD, "player", p); // what RRInitializeHUD keeps
                 Set(actor, "AssociatedPlayer", p);
                 p.stats.RRInitialize(p);
@@ -113,28 +112,11 @@ namespace Tests.Combat
             return component;
         }
 
-        /* The overseer with its data assets (its start, which loads saves and scenes, is left out) and a campaign. */
-        protected static RROverseer MakeOverseer(params WeaponGroup[] dropGroups) { return MakeOverseer(RRGameMode.Type.Campaign_Normal, dropGroups); }
-
-        protected static RROverseer MakeOverseer(RRGameMode.Type mode, params WeaponGroup[] dropGroups)
+        /* The start scene (its overseer's start, which loads saves and scenes, left out) and a campaign. */
+        protected static RROverseer MakeOverseer(RRGameMode.Type mode = RRGameMode.Type.Campaign_Normal)
         {
-            GameObject go = new GameObject("Overseer");
-            go.SetActive(false);
-            RROverseer overseer = go.AddComponent<RROverseer>();
+            RROverseer overseer = Host.StartScene.Build();
             overseer.enabled = false;
-            GeneralDataContainer general = ScriptableObject.CreateInstance<GeneralDataContainer>();
-            ((System.Collections.Generic.List<WeaponGroup>)typeof(GeneralDataContainer).GetField("weaponGroups", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(general)).AddRange(dropGroups);
-            Set(general, "decapMultiplier", 2f);
-            WeaponDropDataContainer drops = ScriptableObject.CreateInstance<WeaponDropDataContainer>();
-            Set(drops, "weaponGroupData", new System.Collections.Generic.List<WeaponGroupData> { new WeaponGroupData
-            {
-                weaponGroupsToDropHighChance = dropGroups, weaponGroupsToDropMediumChance = new WeaponGroup[0],
-                weaponGroupsToDropLowChance = new WeaponGroup[0], weaponGroupsToDropVeryLowChance = new WeaponGroup[0],
-            } });
-            Set(overseer, "generalData", general);
-            Set(overseer, "weaponDropData", drops);
-            SceneLoader.Fill(overseer);
-            go.SetActive(true);
             RRGameMode.SetCurrentGameMode(mode);
             return overseer;
         }
@@ -162,13 +144,9 @@ namespace Tests.Combat
             return weapon;
         }
 
-        /* The managers a gameplay scene holds. */
+        /* The pool PopupNumberCanvas.Initialize makes at a gameplay scene manager's scene start (it reads the overseer's data). */
         protected static void MakeScene()
         {
-            SceneObject<ImpactEffectsManager>("ImpactEffects");
-            SceneObject<RRSpawnPool>("SpawnPool"); // what spawns a pickup's or explosion's effects
-            SceneObject<RRStats>("Stats");
-            // the pool PopupNumberCanvas.Initialize makes at the scene manager's scene start (it reads the overseer's data)
             PopupNumberCanvas blueprint = SceneObject<PopupNumberCanvas>("PopupNumberCanvasPool");
             typeof(PopupNumberCanvas).GetField("objectPool", BindingFlags.NonPublic | BindingFlags.Static)
                 .SetValue(null, new BradaNo.Tools.GameObjectPool<PopupNumberCanvas>(blueprint, 1));

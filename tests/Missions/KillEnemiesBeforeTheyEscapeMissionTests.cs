@@ -15,8 +15,6 @@ namespace Tests.Missions
         public KillEnemiesBeforeTheyEscapeMissionTests()
         {
             SceneManager();
-            Overseer(ScriptableObject.CreateInstance<AIDataContainer>());
-            new GameObject("ImpactEffectsManager").AddComponent<ImpactEffectsManager>();
             player = Player();
             first = Participant("first");
             second = Participant("second");

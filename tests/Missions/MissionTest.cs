@@ -101,25 +101,16 @@ namespace Tests.Missions
             return SavedDataManager.CurrentProfileSave;
         }
 
-        /* The overseer holding the game's data assets given; kept disabled so that its application start (which loads the
-           saves from disk over the test's profile) doesn't run. */
-        protected static RROverseer Overseer(params ScriptableObject[] data)
+        /* The start scene's overseer with its data assets; kept disabled so that its application start (which loads the
+           saves from disk over the test's profile) doesn't run: a fresh profile unless the test made one. */
+        protected static RROverseer Overseer()
         {
-            GameObject go = new GameObject("RROverseer");
-            go.SetActive(false);
-            RROverseer overseer = go.AddComponent<RROverseer>();
-            foreach (ScriptableObject asset in data)
-            {
-                foreach (FieldInfo f in typeof(RROverseer).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-                {
-                    if (f.FieldType == asset.GetType())
-                    {
-                        f.SetValue(overseer, asset);
-                    }
-                }
-            }
-            go.SetActive(true);
+            RROverseer overseer = Host.StartScene.Build();
             overseer.enabled = false;
+            if (SavedDataManager.CurrentProfileSave == null)
+            {
+                FreshProfile();
+            }
             return overseer;
         }
 
@@ -129,18 +120,6 @@ namespace Tests.Missions
             GameObject child = new GameObject("unchanging elements");
             child.transform.SetParent(parent.transform, false);
             return child;
-        }
-
-        /* A data asset as Unity loads it: its serialized fields are set before its OnEnable. */
-        protected static T Asset<T>(params (string field, object value)[] fields) where T : ScriptableObject
-        {
-            T asset = (T)System.Activator.CreateInstance(typeof(T), true);
-            foreach ((string field, object value) in fields)
-            {
-                Set(asset, field, value);
-            }
-            typeof(T).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(asset, null);
-            return asset;
         }
 
         /* Adds a component to a new object of the scene, filled by the loader, then awake. */
@@ -167,11 +146,13 @@ namespace Tests.Missions
             throw new System.MissingFieldException(target.GetType().Name, listField);
         }
 
-        /* A player of the quick race with its HUD, camera, health and actor, joined as RRInitializePlayer joins them (the actor's
-           bike and rider are left out). */
+        /* A player of the quick race with its HUD (the start scene's player actor prefab's), camera, health and actor, joined
+           as RRInitializePlayer joins them (the actor's bike and rider are left out). */
         protected static RRPlayer Player()
         {
-            RRPlayer player = new RRPlayer { rrHUD = SceneObject<RRHUD>(), health = SceneObject<PlayerHealthTracker>(), stats = SceneObject<PlayerStats>() };
+            RROverseer overseer = RROverseer.Instance ?? Overseer();
+            RRHUD hud = Object.Instantiate(overseer.GeneralData.ActorUnchangingElementsPrefab.HUDcanvasPrefab).GetComponent<RRHUD>();
+            RRPlayer player = new RRPlayer { rrHUD = hud, health = SceneObject<PlayerHealthTracker>(), stats = SceneObject<PlayerStats>() };
             GameObject camera = new GameObject("player camera");
             camera.AddComponent<Camera>();
             player.rrCamera = camera.AddComponent<RRCamera>();
@@ -184,7 +165,6 @@ namespace Tests.Missions
             Set(player.actor, "<HealthTracker>k__BackingField", player.health);
             Set(player.actor, "<RoadPosition>k__BackingField", new RoadPosition(Road().nodes));
             Set(player.rrHUD, "player", player);
-            player.rrHUD.UI_EnemyIconOnMissionProgressBarPrefab.gameObject.AddComponent<DEBUGHudEnemyIconActorReference>();
             Add(RRGameMode.Current, "players_QuickRace", player);
             return player;
         }
