@@ -79,6 +79,7 @@ namespace Host
             Array.ForEach(root.GetComponentsInChildren<GUIWorldMap>(true), AddWorldMapLevels);
             AddStoreItems(root);
             AddNavBarButtons(root);
+            AddPlaythroughResults(root, overseer.GameModeData);
             AddMusic(root.GetComponentInChildren<AudioManager>(true));
             AddMenuTexts(root);
             AddSkills(overseer, root.GetComponentInChildren<UpgradesMenu>(true));
@@ -370,6 +371,26 @@ namespace Host
             return component;
         }
 
+        /* The playthrough's results that the campaigns show, each on a copy of the results menu's entry (in its grid), the
+           menu's titles, and the subtitle of the unlock report before them. */
+        private static void AddPlaythroughResults(GameObject root, GameModeDataContainer modes)
+        {
+            GameModeDataContainer.PlaythroughResultType[] results = (GameModeDataContainer.PlaythroughResultType[])Enum.GetValues(typeof(GameModeDataContainer.PlaythroughResultType));
+            foreach (GameModeDataContainer.GameModeData mode in new GameModeDataContainer.GameModeData[] { modes.CampaignNormalData, modes.CampaignHalloweenData, modes.CampaignPlusData })
+            {
+                SetField(mode, typeof(GameModeDataContainer.GameModeData), "playthroughResultsEntries", results);
+            }
+            PlaythroughResultsMenu menu = root.GetComponentInChildren<PlaythroughResultsMenu>(true);
+            GUIPlaythroughResultEntry entry = Part<GUIPlaythroughResultEntry>(((UIGrid)GetField(menu, "resultsGrid")).transform, "Results Entry");
+            SetField(entry, "descriptionLabel", Part<UILabel>(entry.transform, "Description"));
+            SetField(entry, "valueLabel", Part<UILabel>(entry.transform, "Value"));
+            SetField(menu, "templateEntry", entry);
+            SetField(menu, "winText", Term("GUI/PlaythroughResults/Won"));
+            SetField(menu, "diedText", Term("GUI/PlaythroughResults/Died"));
+            SetField(menu, "defaultText", Term("GUI/PlaythroughResults/Ended"));
+            SetField(root.GetComponentInChildren<UnlockReportMenu>(true), "subtitleText", Term("GUI/Unlocks/Subtitle"));
+        }
+
         /* The nav bar of each menu a player leaves by it: back from the level select, continue from the playthrough's results,
            from what's to come and from the story, done from the upgrades, and done or retry from a quick race's results. */
         private static void AddNavBarButtons(GameObject root)
@@ -491,8 +512,8 @@ namespace Host
             names.copNames = new[] { "Officer" };
         }
 
-        /* The garage's plainest working data: a bike and a rider, their prefabs blank (the rider with its animator and
-           ragdoll), and a second of each behind its lock: the bike until the skill tree's first bike upgrade, the rider until
+        /* The garage's plainest working data: a bike and a rider, their prefabs blank but for their names (the rider with its
+           animator and ragdoll), and a second of each behind its lock: the bike until the skill tree's first bike upgrade, the rider until
            the campaign is beaten with one rider. */
         private static void AddGarageBikeAndRider(GarageDataContainer garage)
         {
@@ -507,6 +528,7 @@ namespace Host
             {
                 GarageBike bike = new GarageBike();
                 SetField(bike, "bikePrefab", SceneLoader.Prefab<RRBikeAttributes>(lockCondition == null ? "Bike" : "Locked bike", null));
+                SetField(bike.BikePrefab, "bikeName", Term(lockCondition == null ? "Garage/Bike/Starter" : "Garage/Bike/Locked"));
                 SetField(bike, "lockCondition", lockCondition);
                 ((System.Collections.Generic.List<GarageBike>)GetField(garage, "selectableBikes")).Add(bike);
             }
@@ -520,6 +542,7 @@ namespace Host
                     root.AddComponent<RagdollController>();
                 }));
                 SetField(rider, "lockCondition", lockCondition);
+                SetField(rider.RiderPrefab, "riderName", Term(lockCondition == null ? "Garage/Rider/Starter" : "Garage/Rider/Locked"));
                 ((System.Collections.Generic.List<GarageRider>)GetField(garage, "selectableRiders")).Add(rider);
             }
         }

@@ -9,10 +9,11 @@ using UnityEngine.SceneManagement;
 namespace Tests.Start
 {
     /* What the campaign plays that the host's start scene leaves blank: each level's scene, built when the game loads it: a
-       road, a survival mission in group A with its end zone 80 m past its start, and a camera of group A. */
+       road, a survival mission in group A with its end zone 80 m past its start and its cash reward, and a camera of group A. */
     public static class Campaign
     {
         public const int EndNode = 25;
+        public const int Reward = 150;
 
         public static void Setup(RROverseer overseer)
         {
@@ -34,6 +35,7 @@ namespace Tests.Start
             GameObject go = new GameObject("Survival");
             go.SetActive(false);
             SurvivalMission mission = SceneLoader.Add<SurvivalMission>(go);
+            mission.MoneyReward = Reward;
             mission.startPoint.Set(road, mission);
             mission.startPoint.Set(5, 0, mission);
             mission.endPoint.Set(road, mission);

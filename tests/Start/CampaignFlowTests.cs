@@ -71,6 +71,68 @@ namespace Tests.Start
             }, flow);
         }
 
+        [Fact]
+        public void AWonCampaignReportsItsUnlockAndCreditsTheXPOfItsCashIncludingTheMissionsRewardsToSpendInTheUpgrades()
+        {
+            WebServerSetting.PointAtThisMachine();
+            RROverseer overseer = StartScene.Build();
+            Campaign.Setup(overseer);
+            Until(() => GUIMenu.CurrentMenu is MainMenu);
+            Press(KeyCode.Return); // the campaign, from its first level
+            Press(KeyCode.Return);
+            Assert.True(Until(() => GUIMenu.CurrentMenu is BikeSelectionMenu));
+            RRGameMode_CampaignNormal campaign = Assert.IsType<RRGameMode_CampaignNormal>(RRGameMode.Current);
+            for (int i = 0; i < 3; i++)
+            {
+                Press(KeyCode.Return);
+            }
+            int won = 0;
+            string unlockReport = null;
+            while (Until(() => GUIMenu.CurrentMenu != null || RROverseer.IsGameplayModeActive, 60 * 30) && !(GUIMenu.CurrentMenu is PlaythroughResultsMenu))
+            {
+                if (GUIMenu.CurrentMenu is MissionDetailsMenu)
+                {
+                    Press(KeyCode.Return);
+                }
+                else if (GUIMenu.CurrentMenu != null)
+                {
+                    if (GUIMenu.CurrentMenu is UnlockReportMenu)
+                    {
+                        Until(() => false, 30); // the report's list stays as it was shown
+                        unlockReport = string.Join(" | ", Array.ConvertAll(GUIMenu.CurrentMenu.GetComponentsInChildren<UILabel>(), label => label.text));
+                    }
+                    Press(GUIMenu.CurrentMenu is CreditsMenu ? KeyCode.Escape : KeyCode.F); // done shopping, done seeing the unlocks
+                    continue;
+                }
+                RRMission mission = campaign.CurrentMission;
+                Input.SetKey(KeyCode.W, true); // ride to the end zone (a level without mission details starts at once)
+                Until(() => mission.currentMissionStatus != RRMission.MissionStatus.InProgress, 60 * 30);
+                Input.SetKey(KeyCode.W, false);
+                Assert.Equal(RRMission.MissionStatus.Won, mission.currentMissionStatus);
+                won++;
+                Until(() => !RROverseer.IsGameplayModeActive);
+            }
+            Assert.IsType<PlaythroughResultsMenu>(GUIMenu.CurrentMenu);
+            GarageRider unlocked = overseer.GarageData.SelectableRiders[1]; // beating the campaign unlocked the second rider
+            Assert.Contains(unlocked.ItemName + " | " + string.Format(unlocked.LockCondition.UnlockedText, unlocked.ItemName), unlockReport);
+            Assert.Equal(overseer.GameModeData.CampaignNormalData.levelSequence.Length, won);
+            RRPlayer player = campaign.Players[0];
+            Assert.Equal(won * Campaign.Reward, player.stats.totalMoneyOverEntireRun);
+            int xp = Mathf.CeilToInt(won * Campaign.Reward * 0.1f);
+            Assert.Equal(xp, player.stats.currentXP);
+            string results = string.Join(" | ", Array.ConvertAll(GUIManager.PlaythroughResultsMenu.GetComponentsInChildren<UILabel>(), label => label.text));
+            Assert.Contains(I2.Loc.ScriptLocalization.GUI.CashEarned + " | " + string.Format(I2.Loc.ScriptLocalization.Misc.CashAmountFormat, won * Campaign.Reward), results);
+            Assert.Contains(I2.Loc.ScriptLocalization.GUI.XPEarned + " | " + xp, results);
+
+            Press(KeyCode.Return);
+            Assert.True(Until(() => GUIMenu.CurrentMenu is UpgradesMenu));
+            GUIUpgradeItem skill = Array.Find(GUIManager.UpgradesMenu.GetComponentsInChildren<GUIUpgradeItem>(), item => item.CanAfford && !item.IsLocked);
+            int cost = skill.UpgradeItem.XPCost;
+            GUIInputManager.CurrentSelectionLayer.playerStates[0].SetSelection(skill);
+            Press(KeyCode.Return);
+            Assert.Equal(xp - cost, player.stats.currentXP);
+        }
+
         private void Frame()
         {
             EngineLoop.Frame(1f / 60f);
