@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Combat
 {
-    /* The keyboard player of tests/Riding on its road, with a target of this folder ahead. */
+    /* The keyboard player of tests/Riding on its road, with a target of this folder, or a practice target of the level, ahead. */
     public class PlayerGunTests : CombatTest
     {
         public override void Dispose()
@@ -17,14 +17,47 @@ namespace Tests.Combat
         [Fact]
         public void TheFireKeyShootsTheTargetAheadAndUsesARound()
         {
-            Riders.Road(40);
-            Riders.Overseer();
-            Riders.Mission();
-            RRPlayer player = Riders.Player(new Vector3(2f, 0f, 300f));
+            RRPlayer player = RidingPlayer();
             RRActor target = MakeActor<ActorHealthTracker>("Target");
             target.transform.position = new Vector3(2f, 1f, 360f); // beyond the camera, which sits ahead of the bike here
             ((BoxCollider)BodyOf(target)).size = new Vector3(6f, 6f, 2f);
 
+            PlayerRaytraceGunWeaponCombatController trigger = FirePistol(player);
+
+            Assert.Equal(85f, target.HealthTracker.CurrentHealth, 3);
+            Assert.Equal(4, typeof(PlayerCombatController).GetProperty("RemainingRounds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(trigger));
+        }
+
+        [Fact]
+        public void AShotPracticeTargetGivesTheShooterNitroAndShowsItsBillboard()
+        {
+            RRPlayer player = RidingPlayer();
+            GameObject go = new GameObject("Practice target");
+            go.SetActive(false);
+            go.transform.position = new Vector3(2f, 1f, 360f);
+            go.AddComponent<BoxCollider>().size = new Vector3(6f, 6f, 2f);
+            PracticeTargetScript target = Host.SceneLoader.Add<PracticeTargetScript>(go);
+            go.SetActive(true);
+            target.TargetHitBillboard.SetActive(false);
+
+            FirePistol(player);
+
+            Assert.True(target.DidTargetHit);
+            Assert.True(target.TargetHitBillboard.activeSelf);
+            Assert.Equal(20f, player.stats.CurrentNitro, 3);
+        }
+
+        static RRPlayer RidingPlayer()
+        {
+            Riders.Road(40);
+            Riders.Overseer();
+            Riders.Mission();
+            return Riders.Player(new Vector3(2f, 0f, 300f));
+        }
+
+        /* A pistol of 15 damage and 5 rounds drawn, then the fire key held for three frames, with no nitro before it. */
+        static PlayerRaytraceGunWeaponCombatController FirePistol(RRPlayer player)
+        {
             RayTraceProjectileWeapon prefab = WeaponPrefab<RayTraceProjectileWeapon>("Pistol");
             prefab.RayTraceBulletDamage = 15f;
             prefab.weaponDamageType = WeaponBase.WeaponDamageType.Bullets;
@@ -38,12 +71,11 @@ namespace Tests.Combat
             selector.AttemptWeaponSelectionChange(2);
             trigger = selector.currentWeaponSelected.GetComponent<PlayerRaytraceGunWeaponCombatController>();
             for (int i = 0; i < 40; i++) EngineLoop.Frame(1f / 60f); // a gun just drawn can't fire yet
+            player.stats.CurrentNitro = 0f;
 
             Input.SetKey(KeyCode.Mouse0, true); // Fire's default keyboard binding
             for (int i = 0; i < 3; i++) EngineLoop.Frame(1f / 60f);
-
-            Assert.Equal(85f, target.HealthTracker.CurrentHealth, 3);
-            Assert.Equal(4, typeof(PlayerCombatController).GetProperty("RemainingRounds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(trigger));
+            return trigger;
         }
     }
 }
