@@ -541,6 +541,7 @@ namespace Host
                     root.AddComponent<RiderAnimScript>();
                     root.AddComponent<RagdollController>();
                 }));
+                SceneLoader.Add<HPColliderScript>(rider.RiderPrefab.mainBodyCollider.gameObject); // hits on his body take his health
                 SetField(rider, "lockCondition", lockCondition);
                 SetField(rider.RiderPrefab, "riderName", Term(lockCondition == null ? "Garage/Rider/Starter" : "Garage/Rider/Locked"));
                 ((System.Collections.Generic.List<GarageRider>)GetField(garage, "selectableRiders")).Add(rider);

@@ -10,7 +10,7 @@ namespace Tests.Combat
         public void BluntBlowsDoHalfDamageToACarAndTheKillingOneRaisesItsDeathWithTheKiller()
         {
             MakeScene();
-            RRActor player = MakeActor<PlayerHealthTracker>("Player", player: true);
+            RRActor player = Player(new Vector3(2f, 0f, 300f)).actor;
             GameObject go = new GameObject("Car");
             go.SetActive(false);
             RRAdvancedCar car = Host.SceneLoader.Add<RRAdvancedCar>(go);

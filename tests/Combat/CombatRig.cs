@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using Host;
+using Tests.Riding;
 using UnityEngine;
 
 namespace Tests.Combat
@@ -18,6 +19,7 @@ namespace Tests.Combat
             foreach (RRActor actor in made)
                 actor.UnchangingElements.myGeneralCombatScript.RRTeardownGenCombatController();
             made.Clear();
+            Riders.ClearStatics();
         }
 
         protected CombatTest()
@@ -43,12 +45,12 @@ namespace Tests.Combat
             throw new MissingMemberException(target.GetType().Name, name);
         }
 
-        /* An actor (the player's when a player is given) with a health tracker of type H and a hit collider. */
-        protected static RRActor MakeActor<H>(string name, bool player = false, bool powershield = false) where H : ActorHealthTracker
+        /* A scene's actor (an enemy, a target) with a health tracker of type H and a hit collider. */
+        protected static RRActor MakeActor<H>(string name, bool powershield = false) where H : ActorHealthTracker
         {
             GameObject go = new GameObject(name);
             go.SetActive(false);
-            ActorStats stats = player ? go.AddComponent<PlayerStats>() : go.AddComponent<ActorStats>();
+            ActorStats stats = go.AddComponent<ActorStats>();
             stats.startOfRunMaxHealth = stats.currentMaxHealth = 100f;
             stats.hasPowerShield = powershield;
             RRActor actor = go.AddComponent<RRActor>();
@@ -81,18 +83,6 @@ namespace Tests.Combat
             body.AddComponent<TAGSubstanceClothing>();
             body.AddComponent<HPColliderScript>().RRInitializeHpCollider(health);
 
-            if (player)
-            {
-                RRPlayer p = new RRPlayer { actor = actor, stats = (PlayerStats)stats, health = health as PlayerHealthTracker };
-                p.riderPrefab = actor.RiderAttributes;
-                RRCameraManager cameras = RRCameraManager.Instance ?? Host.StartScene.Cameras(); // the level's camera
-                p.rrCamera = UnityEngine.Object.Instantiate(cameras.GetComponentInChildren<RRCamera>(true));
-                RROverseer overseer = RROverseer.Instance ?? MakeOverseer(); // the HUD the player actor prefab holds
-                p.rrHUD = UnityEngine.Object.Instantiate(overseer.GeneralData.ActorUnchangingElementsPrefab.HUDcanvasPrefab).GetComponent<RRHUD>();
-                Set(p.rrHUD, "player", p); // what RRInitializeHUD keeps
-                Set(actor, "AssociatedPlayer", p);
-                p.stats.RRInitialize(p);
-            }
             health.RRInitializeHealthTracker(actor);
             unchanging.myWeaponSelectScript.RRInitializeWeaponSelector(actor);
             unchanging.myMeleeCombatScript.RRInitializeMeleeCombat(actor);
@@ -100,6 +90,19 @@ namespace Tests.Combat
             go.SetActive(true);
             made.Add(actor);
             return actor;
+        }
+
+        /* The keyboard player of tests/Riding (made from the start scene's player actor prefab) on the main road of a debug
+           mission; a second call makes the next player. */
+        protected static RRPlayer Player(Vector3 position)
+        {
+            if (RRSceneManager.Instance == null)
+            {
+                Riders.Road(40);
+                Riders.Overseer();
+                Riders.Mission();
+            }
+            return Riders.Player(position);
         }
 
         /* An object of the scene: made inactive, filled, then woken. */
@@ -110,23 +113,6 @@ namespace Tests.Combat
             T component = SceneLoader.Add<T>(go);
             go.SetActive(true);
             return component;
-        }
-
-        /* The start scene (its overseer's start, which loads saves and scenes, left out) and a campaign. */
-        protected static RROverseer MakeOverseer(RRGameMode.Type mode = RRGameMode.Type.Campaign_Normal)
-        {
-            RROverseer overseer = Host.StartScene.Build();
-            overseer.enabled = false;
-            RRGameMode.SetCurrentGameMode(mode);
-            return overseer;
-        }
-
-        /* The player joins the playthrough's players, as the game mode's start adds them. */
-        protected static void JoinPlaythrough(RRPlayer player)
-        {
-            for (Type t = RRGameMode.Current.GetType(); t != null; t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (f.FieldType == typeof(System.Collections.Generic.List<RRPlayer>)) { ((System.Collections.Generic.List<RRPlayer>)f.GetValue(RRGameMode.Current)).Add(player); return; }
         }
 
         /* A weapon prefab, as a weapon group lists it. */

@@ -8,12 +8,6 @@ namespace Tests.Combat
        prefab holds for a grab: the player's grab hands, the biker's body area. */
     public class GrabTests : CombatTest
     {
-        public override void Dispose()
-        {
-            base.Dispose();
-            Riders.ClearStatics();
-        }
-
         [Fact]
         public void TheGrabKeyGrabsTheBikerBeside()
         {

@@ -9,14 +9,12 @@ namespace Tests.Combat
         [Fact]
         public void AIGunShotsDamageTheTargetTheyHitOnceAShotInterval()
         {
-            MakeOverseer();
             MakeScene();
-            RRActor player = MakeActor<PlayerHealthTracker>("Player", player: true);
-            JoinPlaythrough(player.AssociatedPlayer);
-            player.allegiance = RRParticipant.Allegiance.PlayerTeamPrimary;
+            Player(new Vector3(2f, 0f, 300f)); // his allies' shots take his ally multiplier
             RRActor shooter = MakeActor<ActorHealthTracker>("Shooter");
             RRActor target = MakeActor<ActorHealthTracker>("Target");
-            target.transform.position = new Vector3(0f, 0f, 20f);
+            shooter.transform.position = new Vector3(0f, 2f, 0f); // a body's height above the road: a shot aimed low still meets the target first
+            target.transform.position = new Vector3(0f, 2f, 20f);
             ((BoxCollider)BodyOf(target)).size = new Vector3(4f, 4f, 4f);
 
             RayTraceProjectileWeapon gun = WeaponPrefab<RayTraceProjectileWeapon>("Pistol");

@@ -10,7 +10,7 @@ namespace Tests.Combat
         public HealthRulesTests()
         {
             MakeScene();
-            player = MakeActor<PlayerHealthTracker>("Player", player: true);
+            player = Player(new Vector3(2f, 0f, 300f)).actor;
         }
 
         [Fact]
@@ -78,11 +78,11 @@ namespace Tests.Combat
         {
             PlayerStats stats = player.AssociatedPlayer.stats;
             stats.extraLifeCount = 1;
-            stats.ActualHPLossOnCrash = 150f;
+            stats.ActualHPLossOnCrash = stats.currentMaxHealth + 50f;
             ActorHealthTracker health = (ActorHealthTracker)player.HealthTracker;
             health.RemoveBikeCrashedHP();
             Assert.True(health.isAlive);
-            Assert.Equal(100f, health.CurrentHealth, 3);
+            Assert.Equal(stats.currentMaxHealth, health.CurrentHealth, 3);
             Assert.Equal(0, stats.extraLifeCount);
             Assert.Empty(actorDeaths);
             Assert.Equal(0, BradaNo.Tools.Manager<RRStats>.Instance.DeathCount);

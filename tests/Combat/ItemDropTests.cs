@@ -8,13 +8,10 @@ namespace Tests.Combat
         [Fact]
         public void EnemyKilledByThePlayerDropsAWeaponOfTheLevelsDropsAndCash()
         {
-            RROverseer overseer = MakeOverseer();
             MakeScene();
-            RRActor player = MakeActor<PlayerHealthTracker>("Player", player: true);
+            RRActor player = Player(new Vector3(2f, 0f, 300f)).actor;
             RRActor enemy = MakeActor<ActorHealthTracker>("Enemy");
-            typeof(SavedDataManager).GetProperty("Settings").SetValue(null, new SavedDataManager.GameSettings()); // the settings the start loads: defaults
-            Assert.True(player.AssociatedPlayer.rrHUD.RRInitializeHUD(player.AssociatedPlayer));
-            WeaponGroup dropped = overseer.WeaponDropData.WeaponGroupData[0].weaponGroupsToDropHighChance[0];
+            WeaponGroup dropped = RROverseer.Instance.WeaponDropData.WeaponGroupData[0].weaponGroupsToDropHighChance[0];
 
             enemy.HealthTracker.ClaimCreditForKill(player, 1f, MeleeCombatScript.KillType.Weapon);
             enemy.HealthTracker.DamageDealtAttempt(100f, null);

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Combat
@@ -9,7 +10,7 @@ namespace Tests.Combat
         public MeleeTests()
         {
             MakeScene();
-            player = MakeActor<PlayerHealthTracker>("Player", player: true);
+            player = Player(new Vector3(2f, 0f, 300f)).actor;
             enemy = MakeActor<ActorHealthTracker>("Enemy");
         }
 

@@ -10,11 +10,7 @@ namespace Tests.Combat
         public PickupTests()
         {
             MakeScene();
-            player = MakeActor<PlayerHealthTracker>("Player", player: true).AssociatedPlayer;
-            RRBike bike = player.actor.Bike;
-            Set(bike, "AssociatedActor", player.actor); // what RRInitializeRRBike keeps
-            bike.gameObject.AddComponent<BoxCollider>();
-            bike.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            player = Player(new Vector3(2f, 0f, 300f));
         }
 
         ResourcePickup MakePickup(ResourcePickup.PickupType type, int amount, Vector3 at)

@@ -1,5 +1,4 @@
 using System.Reflection;
-using Tests.Riding;
 using UnityEngine;
 using Xunit;
 
@@ -8,16 +7,10 @@ namespace Tests.Combat
     /* The keyboard player of tests/Riding on its road, with a target of this folder, or a practice target of the level, ahead. */
     public class PlayerGunTests : CombatTest
     {
-        public override void Dispose()
-        {
-            base.Dispose();
-            Riders.ClearStatics();
-        }
-
         [Fact]
         public void TheFireKeyShootsTheTargetAheadAndUsesARound()
         {
-            RRPlayer player = RidingPlayer();
+            RRPlayer player = Player(new Vector3(2f, 0f, 300f));
             RRActor target = MakeActor<ActorHealthTracker>("Target");
             target.transform.position = new Vector3(2f, 1f, 360f); // beyond the camera, which sits ahead of the bike here
             ((BoxCollider)BodyOf(target)).size = new Vector3(6f, 6f, 2f);
@@ -31,7 +24,7 @@ namespace Tests.Combat
         [Fact]
         public void AShotPracticeTargetGivesTheShooterNitroAndShowsItsBillboard()
         {
-            RRPlayer player = RidingPlayer();
+            RRPlayer player = Player(new Vector3(2f, 0f, 300f));
             GameObject go = new GameObject("Practice target");
             go.SetActive(false);
             go.transform.position = new Vector3(2f, 1f, 360f);
@@ -45,14 +38,6 @@ namespace Tests.Combat
             Assert.True(target.DidTargetHit);
             Assert.True(target.TargetHitBillboard.activeSelf);
             Assert.Equal(20f, player.stats.CurrentNitro, 3);
-        }
-
-        static RRPlayer RidingPlayer()
-        {
-            Riders.Road(40);
-            Riders.Overseer();
-            Riders.Mission();
-            return Riders.Player(new Vector3(2f, 0f, 300f));
         }
 
         /* A pistol of 15 damage and 5 rounds drawn, then the fire key held for three frames, with no nitro before it. */

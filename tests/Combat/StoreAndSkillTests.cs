@@ -10,7 +10,7 @@ namespace Tests.Combat
         public StoreAndSkillTests()
         {
             MakeScene();
-            player = MakeActor<PlayerHealthTracker>("Player", player: true).AssociatedPlayer;
+            player = Player(new Vector3(2f, 0f, 300f));
         }
 
         [Fact]

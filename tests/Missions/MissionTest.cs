@@ -25,7 +25,8 @@ namespace Tests.Missions
             return road;
         }
 
-        /* A mission as the scene holds it: fields filled by the loader, its road placements on the road, then awake. */
+        /* A mission as the scene holds it: fields filled by the loader, its road placements on the scene's road (or a road of
+           its own), then awake. */
         protected static T Mission<T>(params (string field, object value)[] fields) where T : RRMission
         {
             return Mission<T>(new RRParticipant[0], fields);
@@ -40,7 +41,7 @@ namespace Tests.Missions
                 participant.transform.SetParent(go.transform, false);
             }
             T mission = Host.SceneLoader.Add<T>(go);
-            RoadData road = Road();
+            RoadData road = RRSceneManager.Instance != null ? RRSceneManager.Instance.mainRoad : Road();
             mission.startPoint.targetRoad = road;
             mission.endPoint.targetRoad = road;
             mission.endPoint.nodeIndex = 150;
@@ -49,6 +50,7 @@ namespace Tests.Missions
                 Set(mission, field, value);
             }
             go.SetActive(true);
+            typeof(RRGameMode).GetProperty("CurrentMission").SetValue(RRGameMode.Current, mission); // as the game mode's scene start picks it
             return mission;
         }
 
@@ -66,15 +68,11 @@ namespace Tests.Missions
             throw new System.MissingFieldException(target.GetType().Name, field);
         }
 
-        /* The scene's manager with its main road. */
+        /* The scene's manager with its main road (tests/Riding's, which the players ride). */
         protected static RRSceneManager SceneManager()
         {
-            GameObject go = new GameObject("RRSceneManager");
-            go.SetActive(false);
-            RRSceneManager manager = Host.SceneLoader.Add<RRSceneManager>(go);
-            manager.mainRoad = Road();
-            go.SetActive(true);
-            return manager;
+            Tests.Riding.Riders.Road(40);
+            return RRSceneManager.Instance;
         }
 
         /* A non-player participant placed under a mission: a target with a car's health tracker. */
@@ -90,11 +88,12 @@ namespace Tests.Missions
             return target;
         }
 
-        /* A new player profile with one save, as SavedDataManager.LoadPlayerData makes when no save is found. */
+        /* A new player profile with one save and the default bindings, as SavedDataManager's load makes when no save is found. */
         protected static SavedDataManager.PlayerSave FreshProfile()
         {
             SavedDataManager.PlayerData data = new SavedDataManager.PlayerData();
             data.settings.profileIndex = 0;
+            data.settings.InitializeBindings();
             data.saves.Add(new SavedDataManager.PlayerSave(0, 0));
             typeof(SavedDataManager).GetProperty("PlayerProfiles").SetValue(null, new Dictionary<int, SavedDataManager.PlayerData> { { 0, data } });
             SavedDataManager.CurrentProfileIndex = 0;
@@ -132,41 +131,14 @@ namespace Tests.Missions
             return component;
         }
 
-        protected static void Add<T>(object target, string listField, T item)
-        {
-            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(listField, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    ((List<T>)f.GetValue(target)).Add(item);
-                    return;
-                }
-            }
-            throw new System.MissingFieldException(target.GetType().Name, listField);
-        }
-
-        /* A player of the quick race with its HUD (the start scene's player actor prefab's), camera, health and actor, joined
-           as RRInitializePlayer joins them (the actor's bike and rider are left out). */
+        /* A player of the quick race, made from the start scene's player actor prefab as its bike selection makes him
+           (tests/Riding); the mission's start brings him into the level, through the level's camera. */
         protected static RRPlayer Player()
         {
             RROverseer overseer = RROverseer.Instance ?? Overseer();
-            RRHUD hud = Object.Instantiate(overseer.GeneralData.ActorUnchangingElementsPrefab.HUDcanvasPrefab).GetComponent<RRHUD>();
-            RRPlayer player = new RRPlayer { rrHUD = hud, health = SceneObject<PlayerHealthTracker>(), stats = SceneObject<PlayerStats>() };
-            GameObject camera = new GameObject("player camera");
-            camera.AddComponent<Camera>();
-            player.rrCamera = camera.AddComponent<RRCamera>();
-            player.actor = new GameObject("player actor").AddComponent<RRActor>();
-            RRActorUnchangingElements elements = Child(player.actor).AddComponent<RRActorUnchangingElements>();
-            elements.actor = player.actor;
-            elements.myAIBikeController = player.actor.gameObject.AddComponent<AIBikeController>();
-            Set(player.actor, "<UnchangingElements>k__BackingField", elements);
-            Set(player.actor, "<AssociatedPlayer>k__BackingField", player);
-            Set(player.actor, "<HealthTracker>k__BackingField", player.health);
-            Set(player.actor, "<RoadPosition>k__BackingField", new RoadPosition(Road().nodes));
-            Set(player.rrHUD, "player", player);
-            Add(RRGameMode.Current, "players_QuickRace", player);
-            return player;
+            Set(RRGameMode.Current, "missionSequence", new[] { overseer.GeneralData.QuickRaceMissions[0] }); // the race its level select picks
+            Tests.Riding.Riders.LevelCamera();
+            return Tests.Riding.Riders.Joined(Vector3.zero);
         }
 
         /* Starts the mission the way the game mode does for gameplay. */

@@ -10,6 +10,7 @@ namespace Tests.Missions
         public void A_mission_beginning_plays_its_dialogue_with_its_subtitles_in_time()
         {
             Random.InitState(1);
+            SceneManager();
             typeof(RROverseer).GetProperty("IsGameplayModeActive").SetValue(null, true);
             Text subtitle = Player().rrHUD.UI_storySubtitle;
             try

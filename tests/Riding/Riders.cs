@@ -104,31 +104,61 @@ namespace Tests.Riding
             return actor;
         }
 
-        /* Player one on the keyboard, made the way the debug game mode makes him (RRInitializePlayer from the player
-           actor prefab, then RRInitializeForScene with the scene's camera prefab), with a fresh install's saved data. */
+        /* A player on the keyboard (player one, or the next), made the way the debug game mode makes him (RRInitializePlayer
+           from the player actor prefab, then RRInitializeForScene with the scene's camera prefab). */
         public static RRPlayer Player(Vector3 position)
         {
-            SetStatic(typeof(SavedDataManager), "Settings", new SavedDataManager.GameSettings());
-            SavedDataManager.PlayerData profile = new SavedDataManager.PlayerData();
-            profile.saves.Add(new SavedDataManager.PlayerSave(0, 0));
-            profile.CurrentSaveIndex = 0;
-            profile.settings.InitializeBindings();
-            SetStatic(typeof(SavedDataManager), "PlayerProfiles", new System.Collections.Generic.Dictionary<int, SavedDataManager.PlayerData> { { 0, profile } });
-            SavedDataManager.CurrentProfileIndex = 0;
+            RRPlayer player = Joined(position);
+            player.RRInitializeForScene(LevelCamera());
+            player.actor.RRActuateParticipant();
+            return player;
+        }
 
-            Set(RRGameMode.Current, "gameData", new GameModeDataContainer.GameModeData());
+        /* A player made from the start scene's player actor prefab as a game mode makes its players before the level
+           (RRInitializePlayer), one of the current game mode's players, with a fresh install's saved data unless the test
+           made its own; a mission's start brings him into its scene. */
+        public static RRPlayer Joined(Vector3 position)
+        {
+            if (SavedDataManager.Settings == null)
+            {
+                SetStatic(typeof(SavedDataManager), "Settings", new SavedDataManager.GameSettings());
+            }
+            if (SavedDataManager.CurrentProfileSave == null)
+            {
+                SavedDataManager.PlayerData profile = new SavedDataManager.PlayerData();
+                profile.saves.Add(new SavedDataManager.PlayerSave(0, 0));
+                profile.CurrentSaveIndex = 0;
+                profile.settings.InitializeBindings();
+                SetStatic(typeof(SavedDataManager), "PlayerProfiles", new System.Collections.Generic.Dictionary<int, SavedDataManager.PlayerData> { { 0, profile } });
+                SavedDataManager.CurrentProfileIndex = 0;
+            }
+
+            GameModeDataContainer data = RROverseer.Instance.GameModeData;
+            if (RRGameMode.Current.GameData == null) // as the game mode's playthrough start sets it
+            {
+                Set(RRGameMode.Current, "gameData", RRGameMode.Current is RRGameMode_QuickRace ? data.QuickRaceData : data.DebugData);
+            }
             RRActor prefab = RROverseer.Instance.GeneralData.PlayerActorPrefab;
             prefab.transform.position = position;
 
             RRPlayer player = new RRPlayer { riderPrefab = prefab.riderVariantsPrefabs[0], bikePrefab = prefab.motorcycleVariantsPrefabs[0] };
-            ((System.Collections.Generic.List<RRPlayer>)typeof(RRGameMode_Debug).GetField("players",
-                BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RRGameMode.Current)).Add(player);
-            player.RRInitializePlayer(prefab, 0);
-            RRCamera camera = StartScene.Cameras().GetComponentInChildren<RRCamera>(true);
-            typeof(RRGameMode).GetProperty("SceneCamera").SetValue(RRGameMode.Current, camera); // the mission's camera (day: no headlights)
-            player.RRInitializeForScene(camera);
-            player.actor.RRActuateParticipant();
+            for (System.Type t = RRGameMode.Current.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo players = System.Array.Find(t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), f => f.FieldType == typeof(System.Collections.Generic.List<RRPlayer>));
+                if (players != null) { ((System.Collections.Generic.List<RRPlayer>)players.GetValue(RRGameMode.Current)).Add(player); break; }
+            }
+            player.RRInitializePlayer(prefab, RRGameMode.Current.Players.Count - 1);
             return player;
+        }
+
+        /* The level's camera, which the game mode chooses for the mission (day: no headlights). */
+        public static RRCamera LevelCamera()
+        {
+            if (RRGameMode.Current.SceneCamera == null)
+            {
+                typeof(RRGameMode).GetProperty("SceneCamera").SetValue(RRGameMode.Current, StartScene.Cameras().GetComponentInChildren<RRCamera>(true));
+            }
+            return RRGameMode.Current.SceneCamera;
         }
 
         /* A traffic car as the traffic manager's pool holds it: body, wheels, mesh, health and main collider on the car. */
