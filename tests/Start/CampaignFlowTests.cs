@@ -31,18 +31,8 @@ namespace Tests.Start
         [Fact]
         public void ACampaignPlaythroughStepsThroughItsFlowFromBikeSelectToTheNextLevel()
         {
-            WebServerSetting.PointAtThisMachine();
-            RROverseer overseer = StartScene.Build();
-            Campaign.Setup(overseer);
-            Until(() => GUIMenu.CurrentMenu is MainMenu);
-            Press(KeyCode.Return); // the campaign button
-            Press(KeyCode.Return); // the level select's first level
-            Assert.True(Until(() => GUIMenu.CurrentMenu is BikeSelectionMenu));
-            RRGameMode_CampaignNormal campaign = Assert.IsType<RRGameMode_CampaignNormal>(RRGameMode.Current);
-
-            Press(KeyCode.Return); // keyboard player 1 joins,
-            Press(KeyCode.Return); // takes the bike,
-            Press(KeyCode.Return); // and the rider: ready
+            RROverseer overseer = StartCampaign();
+            RRGameMode_CampaignNormal campaign = (RRGameMode_CampaignNormal)RRGameMode.Current;
             Assert.True(Until(() => GUIMenu.CurrentMenu is OpeningCutscene));
             Assert.Equal(RRScene.Empty.GetName(), SceneManager.GetActiveScene().name);
             RRPlayer player = Assert.Single(campaign.Players);
@@ -74,18 +64,8 @@ namespace Tests.Start
         [Fact]
         public void AWonCampaignReportsItsUnlockAndCreditsTheXPOfItsCashIncludingTheMissionsRewardsToSpendInTheUpgrades()
         {
-            WebServerSetting.PointAtThisMachine();
-            RROverseer overseer = StartScene.Build();
-            Campaign.Setup(overseer);
-            Until(() => GUIMenu.CurrentMenu is MainMenu);
-            Press(KeyCode.Return); // the campaign, from its first level
-            Press(KeyCode.Return);
-            Assert.True(Until(() => GUIMenu.CurrentMenu is BikeSelectionMenu));
-            RRGameMode_CampaignNormal campaign = Assert.IsType<RRGameMode_CampaignNormal>(RRGameMode.Current);
-            for (int i = 0; i < 3; i++)
-            {
-                Press(KeyCode.Return);
-            }
+            RROverseer overseer = StartCampaign();
+            RRGameMode_CampaignNormal campaign = (RRGameMode_CampaignNormal)RRGameMode.Current;
             int won = 0;
             string unlockReport = null;
             while (Until(() => GUIMenu.CurrentMenu != null || RROverseer.IsGameplayModeActive, 60 * 30) && !(GUIMenu.CurrentMenu is PlaythroughResultsMenu))
@@ -131,6 +111,24 @@ namespace Tests.Start
             GUIInputManager.CurrentSelectionLayer.playerStates[0].SetSelection(skill);
             Press(KeyCode.Return);
             Assert.Equal(xp - cost, player.stats.currentXP);
+        }
+
+        /* The game started as the host starts it, its levels the fixture's, and the campaign started from its first level
+           by keyboard player 1 with the garage's bike and rider. */
+        private RROverseer StartCampaign()
+        {
+            WebServerSetting.PointAtThisMachine();
+            RROverseer overseer = StartScene.Build();
+            Campaign.Setup(overseer);
+            Until(() => GUIMenu.CurrentMenu is MainMenu);
+            Press(KeyCode.Return); // the campaign button
+            Press(KeyCode.Return); // the level select's first level
+            Assert.True(Until(() => GUIMenu.CurrentMenu is BikeSelectionMenu));
+            Assert.IsType<RRGameMode_CampaignNormal>(RRGameMode.Current);
+            Press(KeyCode.Return); // keyboard player 1 joins,
+            Press(KeyCode.Return); // takes the bike,
+            Press(KeyCode.Return); // and the rider: ready
+            return overseer;
         }
 
         private void Frame()
