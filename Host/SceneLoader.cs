@@ -3,7 +3,7 @@
 // root is not made again (so cycles end), nor is a manager or a GUI popup already in the tree (a scene holds one of
 // each; a prefab holds none). A data asset type gets one asset of that type, and art, sound and other assets a blank placeholder; a data
 // asset's reference to a prefab, and a field named as a prefab, get a prefab (active, under an inactive holder) holding that component. Empty strings, arrays, lists and serializable classes are made
-// empty, as Unity's deserializer makes them. Create the tree inactive and activate it once filled, so that Awake and
+// empty, and an array's empty elements of a serializable class each an instance, as Unity's deserializer makes them. Create the tree inactive and activate it once filled, so that Awake and
 // OnEnable come after the fields are set.
 using System;
 using System.Collections.Generic;
@@ -156,6 +156,13 @@ namespace Host
                     if (IsSerialized(f) && current != null && IsSerializableClass(f.FieldType))
                     {
                         FillObject(current, owner, tree, path, depth + 1); // made by its initializer: its fields are still deserialized
+                    }
+                    if (IsSerialized(f) && current is Array array && IsSerializableClass(array.GetType().GetElementType()))
+                    {
+                        for (int i = 0; i < array.Length; i++)
+                        {
+                            array.SetValue(array.GetValue(i) ?? Make(array.GetType().GetElementType(), f.Name, owner, tree, path, depth), i); // each element deserialized
+                        }
                     }
                     if (!IsSerialized(f) || !IsEmpty(current))
                     {

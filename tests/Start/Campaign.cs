@@ -31,11 +31,18 @@ namespace Tests.Start
 
         static void MissionScene()
         {
+            Level<SurvivalMission>(mission => mission.MoneyReward = Reward);
+        }
+
+        /* A level's scene: a road, the mission (set before it wakes) in group A with its end zone 80 m past its start, and a
+           camera of group A. */
+        public static void Level<T>(Action<T> set) where T : RRMission
+        {
             RoadData road = Riders.Road(40);
-            GameObject go = new GameObject("Survival");
+            GameObject go = new GameObject(typeof(T).Name);
             go.SetActive(false);
-            SurvivalMission mission = SceneLoader.Add<SurvivalMission>(go);
-            mission.MoneyReward = Reward;
+            T mission = SceneLoader.Add<T>(go);
+            set(mission);
             mission.startPoint.Set(road, mission);
             mission.startPoint.Set(5, 0, mission);
             mission.endPoint.Set(road, mission);

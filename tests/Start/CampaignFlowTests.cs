@@ -113,6 +113,22 @@ namespace Tests.Start
             Assert.Equal(xp - cost, player.stats.currentXP);
         }
 
+        [Fact]
+        public void InALevelEscapePausesAndEscapeAgainResumesTheRideForGood()
+        {
+            StartCampaign();
+            Assert.True(Until(() => GUIMenu.CurrentMenu is MissionDetailsMenu, 60 * 20));
+            Press(KeyCode.Return);
+            Press(KeyCode.Escape); // the keyboard player's pause key, taken on its release
+            Assert.True(RROverseer.IsGamePaused);
+            Assert.Same(GUIManager.PauseMenu, GUIMenu.CurrentMenu);
+
+            Press(KeyCode.Escape); // the menus' back
+            Until(() => false, 60);
+            Assert.False(RROverseer.IsGamePaused);
+            Assert.True(RROverseer.IsGameplayModeActive);
+        }
+
         /* The game started as the host starts it, its levels the fixture's, and the campaign started from its first level
            by keyboard player 1 with the garage's bike and rider. */
         private RROverseer StartCampaign()

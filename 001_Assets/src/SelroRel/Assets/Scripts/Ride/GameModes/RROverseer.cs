@@ -516,7 +516,7 @@ public class RROverseer : Manager<RROverseer>
 
     /// <summary>
     /// Pauses or resumes the game: time scales to 0 or back to 1 over the transition (real time), and pausing during
-    /// gameplay mode switches to GUI mode until the game is resumed.
+    /// gameplay mode switches to GUI mode until the game is resumed and the transition has passed.
     /// </summary>
     public void SetPauseState(bool isPaused, RRPlayer playerWhoPaused = null, float transitionDuration = DefaultPauseTransitionDuration)
     {
@@ -534,10 +534,10 @@ public class RROverseer : Manager<RROverseer>
         else
         {
             bool resumeGameplay = switchedToGUIModeForPause || (OnlineMultiplayerController.onlineModeOn && !RRSceneExtensions.GetCurrent().IsMenu());
-            switchedToGUIModeForPause = false;
-            if (resumeGameplay && IsGUIModeActive)
+            switchedToGUIModeForPause = resumeGameplay && IsGUIModeActive;
+            if (switchedToGUIModeForPause)
             {
-                SwitchFromGUIModeToGameplayMode();
+                StartCoroutine(SwitchToGameplayModeAfterResume(transitionDuration));
             }
         }
 
@@ -550,6 +550,21 @@ public class RROverseer : Manager<RROverseer>
         timeScale.Value = Time.timeScale;
         timeScale.Duration = transitionDuration;
         timeScale.Target = isPaused ? 0f : 1f;
+    }
+
+    // The key that resumed is released in GUI mode, not taken as a new pause. A pause or the gameplay's teardown since keeps GUI mode.
+    private IEnumerator SwitchToGameplayModeAfterResume(float transitionDuration)
+    {
+        float resumedAt = Time.realtimeSinceStartup;
+        while (Time.realtimeSinceStartup < resumedAt + transitionDuration)
+        {
+            yield return null;
+        }
+        if (switchedToGUIModeForPause && !IsGamePaused)
+        {
+            switchedToGUIModeForPause = false;
+            SwitchFromGUIModeToGameplayMode();
+        }
     }
 
     public void SwitchFromGameplayModeToGuiMode()
