@@ -70,11 +70,17 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour mb in targets)
             {
-                if (mb.hasStarted && mb.isActiveAndEnabled)
+                if (mb.hasStarted && mb.isActiveAndEnabled && !IsDestroyDue(mb))
                 {
                     mb.SendMessageToSelf(message);
                 }
             }
+        }
+
+        /* Destroyed in this frame (as by Destroy(this) in Start): gone at the frame's end, and sent no more messages before it. */
+        private static bool IsDestroyDue(MonoBehaviour mb)
+        {
+            return pendingDestroys.Exists(pending => pending.Value <= Time.time && (ReferenceEquals(pending.Key, mb) || ReferenceEquals(pending.Key, mb.gameObject)));
         }
 
         private static void EndOfFrame()

@@ -18,6 +18,9 @@ namespace Tests.Start
             WebServerSetting.PointAtThisMachine();
             StartScene.Build();
             StartTests.Step(60 * 15);
+            List<string> exceptions = new List<string>();
+            Application.LogCallback log = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            Application.logMessageReceived += log;
             StartTests.Press(KeyCode.DownArrow);
             StartTests.Press(KeyCode.DownArrow);
             StartTests.Press(KeyCode.Return); // quick race
@@ -49,6 +52,9 @@ namespace Tests.Start
             Action<string> hostScenes = SceneManager.sceneBuilder;
             SceneManager.sceneBuilder = name => { hostScenes(name); if (name == RRScene.DevilsBridge.GetName()) RaceScene(); };
             StartTests.Step(60 * 15);
+            List<string> exceptions = new List<string>();
+            Application.LogCallback log = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            Application.logMessageReceived += log;
             StartTests.Press(KeyCode.DownArrow);
             StartTests.Press(KeyCode.DownArrow);
             StartTests.Press(KeyCode.Return); // quick race
@@ -66,10 +72,6 @@ namespace Tests.Start
             }
             Input.SetKey(KeyCode.W, false);
             Assert.Equal(RRMission.MissionStatus.Won, race.currentMissionStatus);
-
-            List<string> exceptions = new List<string>();
-            Application.LogCallback log = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
-            Application.logMessageReceived += log;
             StartTests.Step(60 * 5); // the results follow the win
             Application.logMessageReceived -= log;
             Assert.IsType<QuickRaceResultsMenu>(GUIMenu.CurrentMenu);
