@@ -540,8 +540,8 @@ namespace Host
                     root.AddComponent<Animator>();
                     root.AddComponent<RiderAnimScript>();
                     root.AddComponent<RagdollController>();
+                    AddRiderParts(root);
                 }));
-                SceneLoader.Add<HPColliderScript>(rider.RiderPrefab.mainBodyCollider.gameObject); // hits on his body take his health
                 SetField(rider, "lockCondition", lockCondition);
                 SetField(rider.RiderPrefab, "riderName", Term(lockCondition == null ? "Garage/Rider/Starter" : "Garage/Rider/Locked"));
                 ((System.Collections.Generic.List<GarageRider>)GetField(garage, "selectableRiders")).Add(rider);
@@ -583,8 +583,8 @@ namespace Host
                     root.AddComponent<Animator>();
                     root.AddComponent<RiderAnimScript>();
                     root.AddComponent<RagdollController>();
+                    AddRiderParts(root);
                 });
-                SceneLoader.Add<HPColliderScript>(prefab.mainBodyCollider.gameObject);
                 SetField(rider, "riderPrefab", prefab);
                 SetField(rider, "lockCondition", SceneLoader.Asset<LockPlayerLevel>());
             }
@@ -622,9 +622,11 @@ namespace Host
             {
                 GameObject combat = Child(root, "Combat");
                 combat.AddComponent<WeaponSelector>();
-                combat.AddComponent<MeleeCombatScript>();
+                MeleeCombatScript melee = combat.AddComponent<MeleeCombatScript>();
                 combat.AddComponent<GeneralCombatController>();
-                combat.AddComponent<DontHurtYourselfScript>();
+                root.AddComponent<RRActorUnchangingElements>().myCombatObject = combat;
+                melee.kickLeftCollider = KickCollider(combat, -1);
+                melee.kickRightCollider = KickCollider(combat, 1);
                 RRBike bike = root.AddComponent<RRBike>();
                 root.AddComponent<Rigidbody>().mass = 200f;
                 BoxCollider body = root.AddComponent<BoxCollider>();
@@ -648,6 +650,7 @@ namespace Host
                 bikeOnBike.gameObject.AddComponent<BikeOnBikeColliderScript>().bikeOnBikeCollider = bikeOnBike;
                 bike.crashedBikePhysicsModel = Child(root, "CrashedBike").AddComponent<Rigidbody>();
                 bike.crashedBikePhysicsModel.isKinematic = true;
+                combat.AddComponent<DontHurtYourselfScript>().selfColliders = new Collider[] { body, null, null, null, null, null, null, null }; // the bike's body, and room for the rider's parts the actor adds
             });
             elements.HUDcanvasPrefab = SceneLoader.Prefab<Canvas>("HUD", root => root.AddComponent<RRHUD>());
             RRHUD hud = elements.HUDcanvasPrefab.GetComponent<RRHUD>();
@@ -659,7 +662,19 @@ namespace Host
             elements.supplementalPostMissionHUDcanvasPrefab = SceneLoader.Prefab<Canvas>("Post mission HUD", root => root.AddComponent<RRPostMissionHUD>());
             SetField(general, "actorUnchangingElementsPrefab", elements);
 
-            SwingableMeleeWeapon pipe = SceneLoader.Prefab<SwingableMeleeWeapon>("Pipe", null);
+            SwingableMeleeWeapon pipe = SceneLoader.Prefab<SwingableMeleeWeapon>("Pipe", root =>
+            {
+                SwingableMeleeWeapon weapon = root.AddComponent<SwingableMeleeWeapon>();
+                root.AddComponent<TAGSubstanceMetalBlunt>();
+                weapon.WeaponBaseAttackDamagePts = weapon.WeaponBaseAttackDamagePtsOnline = 25f;
+                weapon.WeaponBaseAttackDamagePtsForAI = 10f;
+                weapon.weaponDamageType = WeaponBase.WeaponDamageType.Blunt;
+                weapon.weaponRange = 2f;
+                weapon.leftSideMeleeCollider = WeaponCollider<MeleeColliderScript>(weapon, "Attack left", new Vector3(-1.2f, 1.2f, 0.3f), new Vector3(1.8f, 1.2f, 1.6f));
+                weapon.rightSideMeleeCollider = WeaponCollider<MeleeColliderScript>(weapon, "Attack right", new Vector3(1.2f, 1.2f, 0.3f), new Vector3(1.8f, 1.2f, 1.6f));
+                weapon.leftSideDeflectCollider = WeaponCollider<DeflectCollider>(weapon, "Deflect left", new Vector3(-0.8f, 1.3f, 0.3f), new Vector3(0.8f, 1.4f, 1.2f));
+                weapon.rightSideDeflectCollider = WeaponCollider<DeflectCollider>(weapon, "Deflect right", new Vector3(0.8f, 1.3f, 0.3f), new Vector3(0.8f, 1.4f, 1.2f));
+            });
             pipe.WeaponName = "Pipe";
             pipe.PhysicalWeapon.AddComponent<Rigidbody>();
             RRActor actor = SceneLoader.Prefab<RRActor>("Player actor", root =>
@@ -671,6 +686,7 @@ namespace Host
             actor.motorcycleVariantsPrefabs = new[] { garage.SelectableBikes[0].BikePrefab };
             actor.helmetVariantsPrefabs = new Helmet[0];
             actor.participantName = "Biker";
+            actor.allegiance = RRParticipant.Allegiance.PlayerTeamPrimary;
             actor.startingWeapons = new WeaponBase[] { pipe };
             SetField(actor, "HealthTrackerScript", SceneLoader.Prefab<PlayerHealthTracker>("Player health", null));
             SetField(general, "playerActorPrefab", actor);
@@ -684,6 +700,71 @@ namespace Host
             }
             SetField(general, "playerCameraLayers", new[] { 28, 29, 30, 31 });
             Reload(general);
+        }
+
+        /* A kick's collider: a trigger at its side of the bike (-1 left, 1 right), the rider's shoe. */
+        private static MeshCollider KickCollider(GameObject combat, int side)
+        {
+            GameObject kick = Child(combat, side < 0 ? "Kick left" : "Kick right");
+            kick.transform.localPosition = new Vector3(side * 1f, 0.7f, 0.2f);
+            kick.transform.localScale = new Vector3(1.3f, 0.8f, 1.2f);
+            MeshCollider collider = kick.AddComponent<MeshCollider>();
+            collider.isTrigger = true;
+            collider.convex = true;
+            kick.AddComponent<TAGSubstanceShoe>();
+            kick.AddComponent<KickObjectScript>();
+            return collider;
+        }
+
+        /* A melee weapon's attack (T: MeleeColliderScript) or deflect (T: DeflectCollider) collider at one side of the bike: a trigger of the weapon's substance. */
+        private static BoxCollider WeaponCollider<T>(MeleeWeaponBase weapon, string name, Vector3 center, Vector3 size) where T : Component
+        {
+            BoxCollider collider = Trigger(weapon.gameObject, name, center, size);
+            GameObject part = collider.gameObject;
+            part.AddComponent<TAGSubstanceMetalBlunt>();
+            Component script = part.AddComponent<T>();
+            if (script is MeleeColliderScript attack)
+            {
+                attack.myParentWeaponScript = weapon;
+            }
+            else
+            {
+                ((DeflectCollider)script).myParentWeapon = weapon;
+            }
+            return collider;
+        }
+
+        /* A rider's hit boxes and hands, as each rider model holds them: the torso (cloth) and the head (skull), each taking
+           hits, the body area another rider grabs him by, and a grab hand at each side. */
+        private static void AddRiderParts(GameObject root)
+        {
+            RRRiderAttributes rider = root.AddComponent<RRRiderAttributes>();
+            rider.mainBodyCollider = Trigger(root, "Body", new Vector3(0f, 1.15f, 0f), new Vector3(0.5f, 0.7f, 0.4f));
+            rider.mainBodyCollider.gameObject.AddComponent<TAGSubstanceClothing>();
+            rider.mainBodyCollider.gameObject.AddComponent<TAGRiderPart>();
+            rider.mainHeadCollider = Trigger(root, "Head", new Vector3(0f, 1.7f, 0f), new Vector3(0.3f, 0.3f, 0.3f));
+            rider.mainHeadCollider.gameObject.AddComponent<TAGSubstanceSkull>();
+            rider.mainHeadCollider.gameObject.AddComponent<TAGRiderHeadArea>();
+            foreach (Collider hitBox in new[] { rider.mainBodyCollider, rider.mainHeadCollider })
+            {
+                hitBox.gameObject.AddComponent<HPColliderScript>();
+            }
+            Trigger(root, "Body area", new Vector3(0f, 1f, 0f), new Vector3(0.6f, 1.6f, 1f)).gameObject.AddComponent<TAGRiderBodyArea>();
+            rider.LeftGrabCollider = Trigger(root, "Left grab", new Vector3(-0.9f, 1.1f, 0.2f), new Vector3(1.2f, 0.8f, 1f));
+            rider.RightGrabCollider = Trigger(root, "Right grab", new Vector3(0.9f, 1.1f, 0.2f), new Vector3(1.2f, 0.8f, 1f));
+            foreach (Collider hand in new[] { rider.LeftGrabCollider, rider.RightGrabCollider })
+            {
+                hand.gameObject.AddComponent<GrabHandCollider>();
+            }
+        }
+
+        private static BoxCollider Trigger(GameObject parent, string name, Vector3 center, Vector3 size)
+        {
+            BoxCollider collider = Child(parent, name).AddComponent<BoxCollider>();
+            collider.isTrigger = true;
+            collider.center = center;
+            collider.size = size;
+            return collider;
         }
 
         /* One rifle, free to pick online, that the rifle and shotgun groups hold. */
