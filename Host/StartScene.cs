@@ -652,6 +652,10 @@ namespace Host
                 bike.crashedBikePhysicsModel.isKinematic = true;
                 combat.AddComponent<DontHurtYourselfScript>().selfColliders = new Collider[] { body, null, null, null, null, null, null, null }; // the bike's body, and room for the rider's parts the actor adds
             });
+            BoxCollider meleeRange = elements.myMeleeCombatScript.meleeRangeDetectionScript.gameObject.AddComponent<BoxCollider>(); // the bikes an AI rider can swing at
+            meleeRange.isTrigger = true;
+            meleeRange.center = new Vector3(0f, 1f, 0f);
+            meleeRange.size = new Vector3(6f, 2f, 4f);
             elements.HUDcanvasPrefab = SceneLoader.Prefab<Canvas>("HUD", root => root.AddComponent<RRHUD>());
             RRHUD hud = elements.HUDcanvasPrefab.GetComponent<RRHUD>();
             hud.weaponLevelSprites = new Sprite[3];
@@ -706,8 +710,8 @@ namespace Host
         private static MeshCollider KickCollider(GameObject combat, int side)
         {
             GameObject kick = Child(combat, side < 0 ? "Kick left" : "Kick right");
-            kick.transform.localPosition = new Vector3(side * 1f, 0.7f, 0.2f);
-            kick.transform.localScale = new Vector3(1.3f, 0.8f, 1.2f);
+            kick.transform.localPosition = new Vector3(side * 1.2f, 0.7f, 0.2f);
+            kick.transform.localScale = new Vector3(1.8f, 0.8f, 1.2f);
             MeshCollider collider = kick.AddComponent<MeshCollider>();
             collider.isTrigger = true;
             collider.convex = true;
@@ -749,9 +753,9 @@ namespace Host
             {
                 hitBox.gameObject.AddComponent<HPColliderScript>();
             }
-            Trigger(root, "Body area", new Vector3(0f, 1f, 0f), new Vector3(0.6f, 1.6f, 1f)).gameObject.AddComponent<TAGRiderBodyArea>();
-            rider.LeftGrabCollider = Trigger(root, "Left grab", new Vector3(-0.9f, 1.1f, 0.2f), new Vector3(1.2f, 0.8f, 1f));
-            rider.RightGrabCollider = Trigger(root, "Right grab", new Vector3(0.9f, 1.1f, 0.2f), new Vector3(1.2f, 0.8f, 1f));
+            Trigger(root, "Body area", new Vector3(0f, 1f, 0f), new Vector3(0.8f, 1.6f, 1f)).gameObject.AddComponent<TAGRiderBodyArea>();
+            rider.LeftGrabCollider = Trigger(root, "Left grab", new Vector3(-1.2f, 1.1f, 0.2f), new Vector3(1.8f, 0.8f, 1f));
+            rider.RightGrabCollider = Trigger(root, "Right grab", new Vector3(1.2f, 1.1f, 0.2f), new Vector3(1.8f, 0.8f, 1f));
             foreach (Collider hand in new[] { rider.LeftGrabCollider, rider.RightGrabCollider })
             {
                 hand.gameObject.AddComponent<GrabHandCollider>();
@@ -767,12 +771,17 @@ namespace Host
             return collider;
         }
 
-        /* One rifle, free to pick online, that the rifle and shotgun groups hold. */
+        /* One rifle (30 rounds, its shots hitting what stands on the Default layer), free to pick online, that the rifle and shotgun groups hold. */
         private static void AddStarterWeapon(RROverseer overseer)
         {
             RayTraceProjectileWeapon rifle = SceneLoader.Prefab<RayTraceProjectileWeapon>("Rifle", root => root.AddComponent<PlayerRaytraceGunWeaponCombatController>());
             rifle.PhysicalWeapon.AddComponent<Rigidbody>(); // what it drops to the ground as
             rifle.WeaponName = "Rifle";
+            rifle.weaponDamageType = WeaponBase.WeaponDamageType.Bullets;
+            rifle.hudInventoryLocation = WeaponBase.WeaponHUDInventoryLocation.SLOT_TWO;
+            PlayerRaytraceGunWeaponCombatController trigger = rifle.GetComponent<PlayerRaytraceGunWeaponCombatController>();
+            trigger.StartingRounds = 30;
+            SetField(trigger, typeof(PlayerRayTraceProjectileWeaponCombatController), "ShootableLayers", (LayerMask)1); // the Default layer, the riders' and the road's
             overseer.GeneralData.rifleWeaponGroup.weaponsInGroup = new WeaponBase[] { rifle };
             overseer.GeneralData.shotgunWeaponGroup.weaponsInGroup = new WeaponBase[] { rifle };
             OnlineWeapon online = new OnlineWeapon();

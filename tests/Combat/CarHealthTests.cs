@@ -15,7 +15,7 @@ namespace Tests.Combat
             go.SetActive(false);
             RRAdvancedCar car = Host.SceneLoader.Add<RRAdvancedCar>(go);
             AdvancedCarHealthTracker health = go.AddComponent<AdvancedCarHealthTracker>();
-            Set(health, "maxHP", 50f);
+            Set(health, "maxHP", 25f);
             GameObject body = new GameObject("Body");
             body.transform.SetParent(go.transform, false);
             body.AddComponent<BoxCollider>();
@@ -29,9 +29,8 @@ namespace Tests.Combat
             AdvancedCarHealthTracker.AdvancedCarDied_Event += onDied;
             try
             {
-                GiveMeleeWeapon(player, 60f, WeaponBase.WeaponDamageType.Blunt);
-                SwingHits(player, body.GetComponent<Collider>());
-                Assert.Equal(20f, health.CurrentHealth, 3);
+                SwingHits(player, body.GetComponent<Collider>()); // the pipe: 25, blunt
+                Assert.Equal(12.5f, health.CurrentHealth, 3);
                 Assert.Empty(deaths);
 
                 SwingHits(player, body.GetComponent<Collider>());
@@ -40,7 +39,7 @@ namespace Tests.Combat
 
                 health.SimpleCarRemovedFromTrack();
                 Assert.True(health.isAlive);
-                Assert.Equal(50f, health.CurrentHealth);
+                Assert.Equal(25f, health.CurrentHealth);
                 Assert.Null(health.playerWhoWillGetCreditForKill);
             }
             finally { AdvancedCarHealthTracker.AdvancedCarDied_Event -= onDied; }

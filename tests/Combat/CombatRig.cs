@@ -153,25 +153,5 @@ namespace Tests.Combat
                 if (hp.name == "Body") return hp.GetComponent<Collider>();
             return null;
         }
-
-        /* A sword (or other swingable weapon) in the actor's hands. */
-        protected static SwingableMeleeWeapon GiveMeleeWeapon(RRActor actor, float damage, WeaponBase.WeaponDamageType type = WeaponBase.WeaponDamageType.Blunt)
-        {
-            GameObject go = new GameObject("Weapon");
-            go.SetActive(false);
-            go.transform.SetParent(actor.UnchangingElements.transform, false);
-            GameObject physical = new GameObject("Physical");
-            physical.transform.SetParent(go.transform, false);
-            SwingableMeleeWeapon weapon = go.AddComponent<SwingableMeleeWeapon>();
-            weapon.PhysicalWeapon = physical;
-            SceneLoader.Fill(weapon);
-            weapon.WeaponBaseAttackDamagePts = damage;
-            weapon.WeaponBaseAttackDamagePtsForAI = damage;
-            weapon.weaponDamageType = type;
-            weapon.associatedActor = actor;
-            actor.UnchangingElements.myWeaponSelectScript.currentWeaponSelected = weapon;
-            actor.UnchangingElements.myMeleeCombatScript.AssignCurrentMeleeWeapon(weapon);
-            return weapon;
-        }
     }
 }

@@ -18,34 +18,32 @@ namespace Tests.Combat
         {
             RRActor enemy = MakeActor<ActorHealthTracker>("Enemy", powershield: true);
             ActorHealthTracker health = (ActorHealthTracker)enemy.HealthTracker;
-            GiveMeleeWeapon(player, 60f);
 
-            SwingHits(player, BodyOf(enemy));
-            Assert.Equal(40f, health.CurrentPowershieldHP, 3);
+            SwingHits(player, BodyOf(enemy)); // the pipe: 25
+            Assert.Equal(75f, health.CurrentPowershieldHP, 3);
             Assert.Equal(100f, health.CurrentHealth, 3);
 
             health.DamageDealtAttempt(10f, null);
             Assert.Equal(90f, health.CurrentHealth, 3);
-            Assert.Equal(40f, health.CurrentPowershieldHP, 3);
+            Assert.Equal(75f, health.CurrentPowershieldHP, 3);
 
-            SwingHits(player, BodyOf(enemy));
+            for (int i = 0; i < 3; i++) SwingHits(player, BodyOf(enemy));
             Assert.Equal(0f, health.CurrentPowershieldHP);
             Assert.False(enemy.actorStats.hasPowerShield);
             SwingHits(player, BodyOf(enemy));
-            Assert.Equal(30f, health.CurrentHealth, 3);
+            Assert.Equal(65f, health.CurrentHealth, 3);
         }
 
         [Fact]
         public void KillCreditRunsOutSoALaterDeathHasNoKiller()
         {
             RRActor enemy = MakeActor<ActorHealthTracker>("Enemy");
-            GiveMeleeWeapon(player, 60f);
             SwingHits(player, BodyOf(enemy));
             Assert.Same(player.AssociatedPlayer, enemy.HealthTracker.playerWhoWillGetCreditForKill);
             for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f);
             Assert.Null(enemy.HealthTracker.playerWhoWillGetCreditForKill);
 
-            enemy.HealthTracker.DamageDealtAttempt(50f, null);
+            enemy.HealthTracker.DamageDealtAttempt(75f, null);
             Assert.False(enemy.HealthTracker.isAlive);
             Assert.Equal((enemy, (RRActor)null), Assert.Single(actorDeaths));
             Assert.False(enemy.HealthTracker.DidPlayerActorHaveCreditForOurDeath());
@@ -56,7 +54,6 @@ namespace Tests.Combat
         public void CritSwingMultipliesDamageAndEmptiesTheMeter()
         {
             RRActor enemy = MakeActor<ActorHealthTracker>("Enemy");
-            GiveMeleeWeapon(player, 20f, WeaponBase.WeaponDamageType.Sharp);
             player.actorStats.currentCritDamageMultiplier = 3f;
             GeneralCombatController combat = player.UnchangingElements.myGeneralCombatScript;
             combat.AddToCriticalAttackPoints(100f);
@@ -65,12 +62,12 @@ namespace Tests.Combat
             Set(melee, "currentMeleeWeaponCritAttackState", MeleeCombatScript.CriticalAttackState.CRIT_ATTACK_ACTIVE); // the swing's button held
 
             SwingHits(player, BodyOf(enemy));
-            Assert.Equal(40f, enemy.HealthTracker.CurrentHealth, 3);
+            Assert.Equal(25f, enemy.HealthTracker.CurrentHealth, 3);
             Assert.Equal(MeleeCombatScript.CriticalAttackState.CRIT_ATTACK_OVER, melee.CurrentMeleeWeaponCritAttackState);
             Assert.False(combat.CriticalAttackMeterFull);
 
             SwingHits(player, BodyOf(enemy));
-            Assert.Equal(20f, enemy.HealthTracker.CurrentHealth, 3);
+            Assert.Equal(0f, enemy.HealthTracker.CurrentHealth, 3);
         }
 
         [Fact]

@@ -4,26 +4,29 @@ using Xunit;
 
 namespace Tests.Combat
 {
-    /* The keyboard player of tests/Riding on its road, with a target of this folder, or a practice target of the level, ahead. */
+    /* The keyboard player of tests/Riding on its road, with a target of this folder, or a practice target of the level, ahead,
+       and the start scene's rifle that a kill drops. */
     public class PlayerGunTests : CombatTest
     {
         [Fact]
-        public void TheFireKeyShootsTheTargetAheadAndUsesARound()
+        public void ADroppedRifleShootsTheTargetAheadAndUsesARound()
         {
+            MakeScene();
             RRPlayer player = Player(new Vector3(2f, 0f, 300f));
             RRActor target = MakeActor<ActorHealthTracker>("Target");
             target.transform.position = new Vector3(2f, 1f, 360f); // beyond the camera, which sits ahead of the bike here
             ((BoxCollider)BodyOf(target)).size = new Vector3(6f, 6f, 2f);
 
-            PlayerRaytraceGunWeaponCombatController trigger = FirePistol(player);
+            PlayerRaytraceGunWeaponCombatController trigger = FireDroppedRifle(player);
 
-            Assert.Equal(85f, target.HealthTracker.CurrentHealth, 3);
-            Assert.Equal(4, typeof(PlayerCombatController).GetProperty("RemainingRounds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(trigger));
+            Assert.Equal(90f, target.HealthTracker.CurrentHealth, 3);
+            Assert.Equal(29, typeof(PlayerCombatController).GetProperty("RemainingRounds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(trigger));
         }
 
         [Fact]
         public void AShotPracticeTargetGivesTheShooterNitroAndShowsItsBillboard()
         {
+            MakeScene();
             RRPlayer player = Player(new Vector3(2f, 0f, 300f));
             GameObject go = new GameObject("Practice target");
             go.SetActive(false);
@@ -33,28 +36,23 @@ namespace Tests.Combat
             go.SetActive(true);
             target.TargetHitBillboard.SetActive(false);
 
-            FirePistol(player);
+            FireDroppedRifle(player);
 
             Assert.True(target.DidTargetHit);
             Assert.True(target.TargetHitBillboard.activeSelf);
             Assert.Equal(20f, player.stats.CurrentNitro, 3);
         }
 
-        /* A pistol of 15 damage and 5 rounds drawn, then the fire key held for three frames, with no nitro before it. */
-        static PlayerRaytraceGunWeaponCombatController FirePistol(RRPlayer player)
+        /* The rifle that an enemy's kill drops, drawn, then the fire key held for three frames, with no nitro before it. */
+        static PlayerRaytraceGunWeaponCombatController FireDroppedRifle(RRPlayer player)
         {
-            RayTraceProjectileWeapon prefab = WeaponPrefab<RayTraceProjectileWeapon>("Pistol");
-            prefab.RayTraceBulletDamage = 15f;
-            prefab.weaponDamageType = WeaponBase.WeaponDamageType.Bullets;
-            prefab.WeaponTip = prefab.PhysicalWeapon.transform;
-            prefab.hudInventoryLocation = WeaponBase.WeaponHUDInventoryLocation.SLOT_TWO;
-            PlayerRaytraceGunWeaponCombatController trigger = Host.SceneLoader.Add<PlayerRaytraceGunWeaponCombatController>(prefab.gameObject);
-            trigger.StartingRounds = 5;
-            Set(trigger, "ShootableLayers", (LayerMask)(-1));
+            RRActor enemy = MakeActor<ActorHealthTracker>("Enemy");
+            enemy.HealthTracker.ClaimCreditForKill(player.actor, 1f, MeleeCombatScript.KillType.Weapon);
+            enemy.HealthTracker.DamageDealtAttempt(100f, null);
+            for (int i = 0; i < 3; i++) EngineLoop.Frame(1f / 60f);
             WeaponSelector selector = player.actor.UnchangingElements.myWeaponSelectScript;
-            selector.AcquireNewWeapon(prefab, false);
             selector.AttemptWeaponSelectionChange(2);
-            trigger = selector.currentWeaponSelected.GetComponent<PlayerRaytraceGunWeaponCombatController>();
+            PlayerRaytraceGunWeaponCombatController trigger = selector.currentWeaponSelected.GetComponent<PlayerRaytraceGunWeaponCombatController>();
             for (int i = 0; i < 40; i++) EngineLoop.Frame(1f / 60f); // a gun just drawn can't fire yet
             player.stats.CurrentNitro = 0f;
 

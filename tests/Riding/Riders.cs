@@ -196,20 +196,16 @@ namespace Tests.Riding
             type.GetProperty(property, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, value);
         }
 
+        /* A level's biker wears the start scene's rider model and bike and starts with its pipe. */
         static void Parts(RRActor actor)
         {
-            RRRiderAttributes rider = Prefab<RRRiderAttributes>("Rider");
-            rider.gameObject.AddComponent<Animator>();
-            SceneLoader.Add<RiderAnimScript>(rider.gameObject);
-            SceneLoader.Add<RagdollController>(rider.gameObject);
-            actor.riderVariantsPrefabs = new[] { rider };
-            actor.motorcycleVariantsPrefabs = new[] { Prefab<RRBikeAttributes>("Bike") };
+            GarageDataContainer garage = RROverseer.Instance.GarageData;
+            actor.riderVariantsPrefabs = new[] { garage.SelectableRiders[0].RiderPrefab };
+            actor.motorcycleVariantsPrefabs = new[] { garage.SelectableBikes[0].BikePrefab };
             actor.helmetVariantsPrefabs = new Helmet[0];
             actor.participantName = "Biker";
             Set(actor, "HealthTrackerScript", Prefab<ActorHealthTracker>("Health"));
-            SwingableMeleeWeapon pipe = Prefab<SwingableMeleeWeapon>("Pipe");
-            pipe.PhysicalWeapon.AddComponent<Rigidbody>();
-            actor.startingWeapons = new WeaponBase[] { pipe };
+            actor.startingWeapons = RROverseer.Instance.GeneralData.PlayerActorPrefab.startingWeapons;
         }
     }
 }

@@ -384,7 +384,7 @@ public class MeleeAndHeadturnRangeDetectionScript : MonoBehaviour
                 }
                 else
                 {
-                    if (transform.InverseTransformPoint(currentTargetToAttack_transform.position).x > 0f)
+                    if (transform.InverseTransformPoint(currentTargetToAttack_transform.position).x < 0f)
                     {
                         inputController.AIInputWriter.AttackLeft.PressAndRelease();
                     }
