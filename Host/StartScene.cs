@@ -12,6 +12,9 @@ namespace Host
 {
     public static class StartScene
     {
+        /* Unity's layer of the triggers that shots and other raycasts pass through. */
+        private const int IgnoreRaycastLayer = 2;
+
         public static RROverseer Build()
         {
             SceneManager.scenesInBuild.Clear();
@@ -612,10 +615,11 @@ namespace Host
             SetField(ai, "stayNearPlayerSlowDownSpeed", 20f);
         }
 
-        /* The actor prefabs: the unchanging elements every actor is made with (combat, bike body with its wheels, trails and
-           crashed bike, the HUDs a player gets, its vote popup hidden) and the player actor that all players are made from
-           (stats, health, a pipe to start with, on the garage's first bike and rider); the indicator above an actor with
-           one part seen by each of four players, and a camera layer for each. */
+        /* The actor prefabs: the unchanging elements every actor is made with (combat with its kicks and the colliders an actor
+           never hurts himself with, bike body with its wheels, trails and crashed bike, an AI rider's melee range, the HUDs a
+           player gets, its vote popup hidden, the taunts' own audio source) and the player actor that all players are made from
+           (his team, stats, health, a pipe to start with, on the garage's first bike and rider); the indicator above an actor
+           with one part seen by each of four players, and a camera layer for each; the jump jets' thruster lights. */
         private static void AddPlayerActor(GeneralDataContainer general, GarageDataContainer garage)
         {
             RRActorUnchangingElements elements = SceneLoader.Prefab<RRActorUnchangingElements>("UnchangingElements", root =>
@@ -646,6 +650,7 @@ namespace Host
                 }
                 BoxCollider bikeOnBike = Child(root, "BikeOnBike").AddComponent<BoxCollider>();
                 bikeOnBike.isTrigger = true;
+                bikeOnBike.gameObject.layer = IgnoreRaycastLayer;
                 bikeOnBike.size = new Vector3(1f, 1.5f, 2.2f);
                 bikeOnBike.gameObject.AddComponent<BikeOnBikeColliderScript>().bikeOnBikeCollider = bikeOnBike;
                 bike.crashedBikePhysicsModel = Child(root, "CrashedBike").AddComponent<Rigidbody>();
@@ -656,6 +661,7 @@ namespace Host
             meleeRange.isTrigger = true;
             meleeRange.center = new Vector3(0f, 1f, 0f);
             meleeRange.size = new Vector3(6f, 2f, 4f);
+            meleeRange.gameObject.layer = IgnoreRaycastLayer;
             elements.HUDcanvasPrefab = SceneLoader.Prefab<Canvas>("HUD", root => root.AddComponent<RRHUD>());
             RRHUD hud = elements.HUDcanvasPrefab.GetComponent<RRHUD>();
             hud.weaponLevelSprites = new Sprite[3];
@@ -664,6 +670,7 @@ namespace Host
             hud.UI_EnemyIconOnMissionProgressBarPrefab = SceneLoader.Prefab<UnityEngine.UI.Image>("Progress bar icon", root => root.AddComponent<DEBUGHudEnemyIconActorReference>());
             hud.redTeamAllyPrefab = hud.redTeamEnemyPrefab = hud.blueTeamAllyPrefab = hud.blueTeamEnemyPrefab = hud.UI_EnemyIconOnMissionProgressBarPrefab;
             elements.supplementalPostMissionHUDcanvasPrefab = SceneLoader.Prefab<Canvas>("Post mission HUD", root => root.AddComponent<RRPostMissionHUD>());
+            elements.TauntSystemAudioSource = Child(elements.gameObject, "Taunts").AddComponent<AudioSource>(); // the voice's own source, not the bike's
             SetField(general, "actorUnchangingElementsPrefab", elements);
 
             SwingableMeleeWeapon pipe = SceneLoader.Prefab<SwingableMeleeWeapon>("Pipe", root =>
@@ -703,6 +710,12 @@ namespace Host
                 ((System.Collections.Generic.List<Transform>)GetField(indicator, "indicatorsSeenByEachPlayer")).Add(seen.transform);
             }
             SetField(general, "playerCameraLayers", new[] { 28, 29, 30, 31 });
+            foreach (string effect in new[] { "BigThrusterEffect", "SmallThrusterEffect" }) // each jump jet thruster effect with its light, which fades
+            {
+                Light light = Child(((ParticleSystem)GetField(general.JumpJetsPrefab, effect)).gameObject, "Light").AddComponent<Light>();
+                light.gameObject.AddComponent<LightFadeScript>();
+                light.transform.parent.gameObject.AddComponent<ParticleSystemLightScript>().associatedLight = light;
+            }
             Reload(general);
         }
 
@@ -753,12 +766,15 @@ namespace Host
             {
                 hitBox.gameObject.AddComponent<HPColliderScript>();
             }
-            Trigger(root, "Body area", new Vector3(0f, 1f, 0f), new Vector3(0.8f, 1.6f, 1f)).gameObject.AddComponent<TAGRiderBodyArea>();
+            Collider bodyArea = Trigger(root, "Body area", new Vector3(0f, 1f, 0f), new Vector3(0.8f, 1.6f, 1f));
+            bodyArea.gameObject.AddComponent<TAGRiderBodyArea>();
+            bodyArea.gameObject.layer = IgnoreRaycastLayer;
             rider.LeftGrabCollider = Trigger(root, "Left grab", new Vector3(-1.2f, 1.1f, 0.2f), new Vector3(1.8f, 0.8f, 1f));
             rider.RightGrabCollider = Trigger(root, "Right grab", new Vector3(1.2f, 1.1f, 0.2f), new Vector3(1.8f, 0.8f, 1f));
             foreach (Collider hand in new[] { rider.LeftGrabCollider, rider.RightGrabCollider })
             {
                 hand.gameObject.AddComponent<GrabHandCollider>();
+                hand.gameObject.layer = IgnoreRaycastLayer;
             }
         }
 
@@ -780,7 +796,7 @@ namespace Host
             rifle.weaponDamageType = WeaponBase.WeaponDamageType.Bullets;
             rifle.hudInventoryLocation = WeaponBase.WeaponHUDInventoryLocation.SLOT_TWO;
             PlayerRaytraceGunWeaponCombatController trigger = rifle.GetComponent<PlayerRaytraceGunWeaponCombatController>();
-            trigger.StartingRounds = 30;
+            trigger.StartingRounds = trigger.startingRoundsOnline = 30;
             SetField(trigger, typeof(PlayerRayTraceProjectileWeaponCombatController), "ShootableLayers", (LayerMask)1); // the Default layer, the riders' and the road's
             overseer.GeneralData.rifleWeaponGroup.weaponsInGroup = new WeaponBase[] { rifle };
             overseer.GeneralData.shotgunWeaponGroup.weaponsInGroup = new WeaponBase[] { rifle };
@@ -830,7 +846,7 @@ namespace Host
             Reload(overseer.StoryData);
 
             ActorTauntSet deathScreams = new ActorTauntSet(ActorTauntSet.TriggerType.ActorDied);
-            deathScreams.AddTaunt(new Taunt(new AudioClip("Death scream", 1f), TauntDataContainer.MaxFrequency));
+            deathScreams.AddTaunt(new Taunt(new AudioClip("Death scream", 2f), TauntDataContainer.MaxFrequency));
             ActorVoice rider = new ActorVoice(1, "Rider");
             rider.AddTauntSet(deathScreams);
             ((System.Collections.Generic.List<ActorVoice>)GetField(overseer.TauntData, "actorVoices")).AddRange(new[] { new ActorVoice(0, "Player"), rider });

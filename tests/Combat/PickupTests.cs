@@ -56,5 +56,21 @@ namespace Tests.Combat
             RideThrough(healthAt);
             Assert.Equal(75f, player.health.CurrentHealth, 3);
         }
+
+        [Fact]
+        public void JumpJetsPickedUpLiftTheBike()
+        {
+            Vector3 at = new Vector3(0f, 0f, 10f);
+            MakePickup(ResourcePickup.PickupType.JUMPJET, 100, at);
+            RideThrough(at);
+            Assert.NotNull(player.actor.jumpJets);
+            for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f); // a second after the last jump (at the clock's start)
+
+            Input.SetKey(KeyCode.E, true); // JumpJets' default keyboard binding
+            for (int i = 0; i < 30; i++) EngineLoop.Frame(1f / 60f);
+            Input.SetKey(KeyCode.E, false);
+
+            Assert.True(player.actor.Bike.Rigidbody.position.y > 2f, "at " + player.actor.Bike.Rigidbody.position);
+        }
     }
 }

@@ -1,46 +1,40 @@
+using Tests.Riding;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Missions
 {
-    public class TauntTests : MissionTest
+    /* The keyboard player of tests/Riding on its road, with bikers of the level near and far. */
+    public class TauntTests : Tests.Combat.CombatTest
     {
-        private const int VoiceID = 1; // the start scene's rider voice
+        private const int VoiceID = 1; // the start scene's rider voice, which the level gives its bikers
 
-        /* An AI rider near the player, with its voice, taunt audio source and health, as its prefab holds them. */
+        /* A biker of the level (tests/Riding), riding, with the rider voice. */
         private static RRActor Rider(Vector3 position)
         {
-            GameObject go = new GameObject("rider");
-            go.transform.position = position;
-            RRActor actor = go.AddComponent<RRActor>();
-            actor.actorStats = go.AddComponent<ActorStats>();
-            actor.actorStats.currentMaxHealth = 100f;
-            RRActorUnchangingElements elements = Child(actor).AddComponent<RRActorUnchangingElements>();
-            elements.actor = actor;
-            elements.TauntSystemAudioSource = elements.gameObject.AddComponent<AudioSource>();
-            RRRiderAttributes rider = go.AddComponent<RRRiderAttributes>();
-            rider.VoiceID = VoiceID;
-            Set(actor, "<UnchangingElements>k__BackingField", elements);
-            Set(actor, "<RiderAttributes>k__BackingField", rider);
-            go.AddComponent<ActorHealthTracker>().RRInitializeHealthTracker(actor);
+            RRActor actor = Riders.Actor(position);
+            actor.RRInitializeParticipant();
+            actor.RRInitializeParticipantForScene();
+            actor.RRActuateParticipant();
+            actor.RiderAttributes.VoiceID = VoiceID;
             return actor;
         }
 
         [Fact]
-        public void A_rider_dying_near_the_player_plays_its_death_taunt()
+        public void A_rider_knocked_off_dying_near_the_player_screams_on()
         {
-            TauntDataContainer taunts = Overseer().TauntData;
-            Player();
-            RRActor far = Rider(new Vector3(0f, 0f, 80f));
-            RRActor near = Rider(new Vector3(0f, 0f, 10f));
+            Player(new Vector3(2f, 0f, 300f));
+            RRActor far = Rider(new Vector3(-2f, 0f, 380f));
+            RRActor near = Rider(new Vector3(-2f, 0f, 305f));
 
-            far.GetComponent<ActorHealthTracker>().DamageDealtAttempt(1000f, null);
-            near.GetComponent<ActorHealthTracker>().DamageDealtAttempt(1000f, null);
-            Run(0.1f);
+            far.HealthTracker.DamageDealtAttempt(1000f, null);
+            near.HealthTracker.DamageDealtAttempt(1000f, null);
+            for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f);
 
             AudioSource source = near.UnchangingElements.TauntSystemAudioSource;
+            Assert.True(near.Bike.IsKnockedOffBike);
             Assert.True(source.isPlaying);
-            Assert.Same(taunts.ActorVoices[VoiceID].TauntSetsDict[ActorTauntSet.TriggerType.ActorDied].Taunts[0].Clip, source.clip);
+            Assert.Same(RROverseer.Instance.TauntData.ActorVoices[VoiceID].TauntSetsDict[ActorTauntSet.TriggerType.ActorDied].Taunts[0].Clip, source.clip);
             Assert.False(far.UnchangingElements.TauntSystemAudioSource.isPlaying);
         }
     }
