@@ -14,17 +14,7 @@ namespace Tests.Start
         [Fact]
         public void TheQuickRacesLevelSelectListsTheLevelsAndLoadsTheChosenOne()
         {
-            EngineTest.NewWorld();
-            WebServerSetting.PointAtThisMachine();
-            StartScene.Build();
-            StartTests.Step(60 * 15);
-            List<string> exceptions = new List<string>();
-            Application.LogCallback log = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
-            Application.logMessageReceived += log;
-            StartTests.Press(KeyCode.DownArrow);
-            StartTests.Press(KeyCode.DownArrow);
-            StartTests.Press(KeyCode.Return); // quick race
-            StartTests.Step(60 * 10);
+            ChooseQuickRace();
             for (int i = 0; i < 4; i++)
             {
                 StartTests.Press(KeyCode.Return); // keyboard player 1 joins, takes the bike and the rider: ready
@@ -46,19 +36,12 @@ namespace Tests.Start
         [Fact]
         public void AQuickRaceWonAgainstTwoAIRacersShowsAResultsEntryForEachWithItsPlaceAndTime()
         {
-            EngineTest.NewWorld();
-            WebServerSetting.PointAtThisMachine();
-            StartScene.Build();
+            ChooseQuickRace();
             Action<string> hostScenes = SceneManager.sceneBuilder;
             SceneManager.sceneBuilder = name => { hostScenes(name); if (name == RRScene.DevilsBridge.GetName()) RaceScene(); };
-            StartTests.Step(60 * 15);
             List<string> exceptions = new List<string>();
             Application.LogCallback log = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
             Application.logMessageReceived += log;
-            StartTests.Press(KeyCode.DownArrow);
-            StartTests.Press(KeyCode.DownArrow);
-            StartTests.Press(KeyCode.Return); // quick race
-            StartTests.Step(60 * 10);
             for (int i = 0; i < 5; i++)
             {
                 StartTests.Press(KeyCode.Return); // keyboard player 1 joins, takes the bike and the rider, is ready, and picks the first level
@@ -82,6 +65,19 @@ namespace Tests.Start
             Assert.Matches(@"^\w+ \| 1st \| \d\d:\d\d\.\d\d \| P1", entries[0]); // the player, first
             Assert.Matches(@"^Biker \| 2nd \| \d\d:\d\d\.\d\d$", entries[1]);
             Assert.Matches(@"^Biker \| 3rd \| \d\d:\d\d\.\d\d$", entries[2]);
+        }
+
+        /* The game started as the host starts it, and the quick race chosen from the main menu. */
+        static void ChooseQuickRace()
+        {
+            EngineTest.NewWorld();
+            WebServerSetting.PointAtThisMachine();
+            StartScene.Build();
+            StartTests.Step(60 * 15);
+            StartTests.Press(KeyCode.DownArrow);
+            StartTests.Press(KeyCode.DownArrow);
+            StartTests.Press(KeyCode.Return); // quick race
+            StartTests.Step(60 * 10);
         }
 
         /* The first level's scene: its quick race (ID 1), where the players start at speed, with two AI racers 20 m behind
