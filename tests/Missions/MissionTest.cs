@@ -113,14 +113,6 @@ namespace Tests.Missions
             return overseer;
         }
 
-        /* The actor's unchanging elements live on a child of it. */
-        protected static GameObject Child(Component parent)
-        {
-            GameObject child = new GameObject("unchanging elements");
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
-
         /* Adds a component to a new object of the scene, filled by the loader, then awake. */
         protected static T SceneObject<T>() where T : Component
         {
