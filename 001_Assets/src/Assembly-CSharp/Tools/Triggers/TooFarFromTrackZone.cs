@@ -36,6 +36,7 @@ public class TooFarFromTrackZone : TriggerZone {
         if (player != null && player.actor != null) {
             yield return new WaitForSeconds(timeToWaitBeforeRespawnOnTrack);
             if (OnlineMultiplayerController.onlineModeOn && OnlineMultiplayerController.Instance.currentMode == OnlineMultiplayerController.CurrentMode.START_OF_RACE) {
+                zoneTriggered[player.playerIndex] = false;
                 yield break;
             }
             if (player.actor.IsParticipantRRActuated && !PauseMenu.PutMeBackOnTheTrackHasBeenClicked) {
