@@ -17,6 +17,8 @@ public class StoryMissionDialogueManager
     private List<StorySegment> highPriorityMissionSpecificSegements { get; set; }
     private List<StorySegment> lowPriorityOtherSegments { get; set; }
 
+    private HashSet<StoryDialogueSet> visitedDialogueSets = new HashSet<StoryDialogueSet>();
+
     public StoryMissionDialogueManager(StoryDialogueSet dialogueSet, RRMission mission)
     {
         PDAssert.IsTrue(
@@ -221,6 +223,10 @@ public class StoryMissionDialogueManager
         {
             foreach (var otherDialogueSet in dialogueSet.OtherDialogueSets)
             {
+                if (!visitedDialogueSets.Add(otherDialogueSet))
+                {
+                    continue;
+                }
                 otherSegments.AddRange(otherDialogueSet.Segments);
                 var otherSegmentsFromOther = GetAllOtherSegements(otherDialogueSet);
                 if (otherSegmentsFromOther.Count > 0)
