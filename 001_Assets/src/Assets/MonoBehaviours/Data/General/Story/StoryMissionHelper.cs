@@ -164,7 +164,7 @@ public class StoryMissionHelper : MonoBehaviour
                     currentSubtitleIndex = i;
                 }
 
-                if (activeSubtitleIndex != currentSubtitleIndex)
+                if (currentSubtitleIndex >= 0 && activeSubtitleIndex != currentSubtitleIndex)
                 {
                     if (time < subtitles[currentSubtitleIndex].EndTime || subtitles[currentSubtitleIndex].EndTime == 0f)
                     {
