@@ -1004,8 +1004,6 @@ public class MeleeCombatScript : MonoBehaviour {
                         }
 
                         GeneralCombatController.AddToCriticalAttackPoints(CritAttackPointsEarnedForWeaponAttack);
-
-                        if (OutgoingAttackLanded_Event != null) OutgoingAttackLanded_Event(AssociatedActor);
                     }
 
                 }
