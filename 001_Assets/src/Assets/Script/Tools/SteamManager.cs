@@ -33,6 +33,9 @@ public class SteamManager : Manager<SteamManager>, IAchievementUXHandler
     private CSteamID lobbyThatYouHaveJustJoined;
     private CallResult<LobbyEnter_t> OnLobbyEnterCallResult;
     private Callback<GameLobbyJoinRequested_t> m_GameLobbyJoinRequested;
+    private Callback<UserStatsReceived_t> m_UserStatsReceived;
+    private Callback<UserStatsStored_t> m_UserStatsStored;
+    private Callback<UserAchievementStored_t> m_UserAchievementStored;
     private EChatRoomEnterResponse m_LobbyEnterResponse;
 
     //Public strings that get utilized when joining a game.
@@ -306,9 +309,9 @@ public class SteamManager : Manager<SteamManager>, IAchievementUXHandler
 
         gameID = new CGameID(SteamUtils.GetAppID());
         PDLogger.Log("GAME ID" + gameID);
-        Callback<UserStatsReceived_t>.Create(OnUserStatsReceived);//required to get stats and req for achievements
-        Callback<UserStatsStored_t>.Create(OnUserStatsStored);//required to store stats and achievements
-        Callback<UserAchievementStored_t>.Create(OnAchievementStored);//not required for earning achievements
+        m_UserStatsReceived = Callback<UserStatsReceived_t>.Create(OnUserStatsReceived);//required to get stats and req for achievements
+        m_UserStatsStored = Callback<UserStatsStored_t>.Create(OnUserStatsStored);//required to store stats and achievements
+        m_UserAchievementStored = Callback<UserAchievementStored_t>.Create(OnAchievementStored);//not required for earning achievements
         areStatsRequested = false;
         areStatsValid = false;
 
@@ -406,10 +409,6 @@ public class SteamManager : Manager<SteamManager>, IAchievementUXHandler
 
                 // This function should only return false if we weren't logged in, and we already checked that.
                 // But handle it being false again anyway, just ask again later.
-                UserStatsReceived_t callback = new UserStatsReceived_t();
-                callback.m_eResult = EResult.k_EResultOK;
-                callback.m_nGameID = (ulong)gameID;
-                OnUserStatsReceived(callback);
             }
         }
 
