@@ -963,7 +963,7 @@ public class RRCamera : MonoBehaviour
 				return compareTo;
 			}
 
-			return Comparer<object>.Default.Compare(this, other);
+			return camera.GetInstanceID().CompareTo(other.camera.GetInstanceID());
 		}
 	}
 
