@@ -33,6 +33,8 @@ public class TransitionIntoView : MonoBehaviour
 
     private static Coroutine activeTransition = null;
 
+    private static TransitionIntoView activeTransitionOwner = null;
+
     private static List<System.Action> onComplete = new List<System.Action>();
 
     void OnDisable()
@@ -52,7 +54,7 @@ public class TransitionIntoView : MonoBehaviour
     {
         if (activeTransition != null)
         {
-            StopCoroutine(activeTransition);
+            activeTransitionOwner.StopCoroutine(activeTransition);
             activeTransition = null;
 
             ExecuteOnCompleteCallbacks();
@@ -88,6 +90,7 @@ public class TransitionIntoView : MonoBehaviour
 
         if (gameObject.activeInHierarchy)
         {
+            activeTransitionOwner = this;
             activeTransition = StartCoroutine(TransitionCoroutine(duration, forceCameraMove));
         }
     }
