@@ -143,6 +143,8 @@ public class ResultsGUI : MonoBehaviour {
         foreach (KeyValuePair<UnityEngine.Networking.NetworkInstanceId, RRActor> kv in OnlineMultiplayerController.Instance.dictionaryOfPlayersAndTheirNetworkInstanceIDs)
         {
             MultiplayerActorController actor = kv.Value.myMultiplayerActorControllerScript;
+            if (actor == null)
+                continue;
             if (actor.myTeam == OnlineMultiplayerController.MultiplayerTeam.BLUE_TEAM)
             {
                 blueTeamPlayers.Add(actor);
