@@ -94,6 +94,9 @@ public class RoadPosition : IComparable<RoadPosition>
 	            if (prevNodeIndex > 0) {
 					nextNodeIndex--;
 					prevNodeIndex--;
+					prevRoadNode = roadNodes[prevNodeIndex];
+					nextRoadNode = roadNodes[nextNodeIndex];
+					SetNodes(nextNodeIndex, prevNodeIndex);
 					RoadDirection = nextRoadNode.position - prevRoadNode.position;
 	            }
 	        }
