@@ -245,7 +245,7 @@ public class RRPlayer{
 		postMissionHUD = postMissionHUDinstance.GetComponent<RRPostMissionHUD>();
 		postMissionHUD.AssociatedActor = actor;
 
-		if(RRGameMode.Current.UseSkillTree) {
+		if(RRGameMode.Current == null || RRGameMode.Current.UseSkillTree) {
 			if(!RiderNamesWithNoSkills.Contains(riderPrefab.playerProfile)) {
 				var skillTreeItems = Manager<RROverseer>.Instance.SkillTreeData.SkillTreeItems;
 				for(int i = 0; i < skillTreeItems.Count; i++) {
@@ -558,7 +558,9 @@ public class RRPlayer{
 
 		actor.RRTeardownParticipantForScene();
 		cameraPivot.RRDeactuateCamPivot();
-		rrCamera.RRTeardown();
+		if(rrCamera != null) {
+			rrCamera.RRTeardown();
+		}
 		rrHUD.RRTeardownHUDForScene();
 
 		IsRRInitializedForScene = false;
