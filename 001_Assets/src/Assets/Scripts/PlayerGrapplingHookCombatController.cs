@@ -211,6 +211,7 @@ public class PlayerGrapplingHookCombatController : PlayerRayTraceProjectileWeapo
             if (!associatedPlayer.actor.Bike.IsKnockedOffBike && RemainingRounds > 0)
             {
                 momentOfLastShotAttempt = Time.time;
+                currentGrapplingHookState = GrapplingHookState.RELOADING;
                 projectileWeapon.MuzzleFlashPrefab.Play();
                 riderAnimScript.GunRecoil(projectileWeapon.RecoilAnimationPercent);
 
@@ -530,6 +531,7 @@ public class PlayerGrapplingHookCombatController : PlayerRayTraceProjectileWeapo
             this.multiplayerGrappleToNonRider = false;
             this.rigidbodyOfThingCurrentlyTetheredTo = null;
             this.thingCurrentlyTetheredTo = null;
+            this.bikeCurrentlyTetheredTo = null;
         }
     }
 
