@@ -73,7 +73,7 @@ public class RiderAnimScript : MonoBehaviour
 		Animator.SetBool(AnimHash.BikeStopped, Mathf.Abs(BikeSpeed) < 1f);
 	}
 
-	void LateUpdate()
+	void OnAnimatorIK(int layerIndex)
 	{
 		if (headRotationTarget != null)
 		{
