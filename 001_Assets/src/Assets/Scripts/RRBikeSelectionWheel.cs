@@ -437,7 +437,10 @@ public class RRBikeSelectionWheel : MonoBehaviour
 
 		for (int i = 0; i < selectableRiders.Length; i++)
 		{
-			SetRiderVisible(selectableRiders[i], false);
+			if (i != SelectedRiderIndex)
+			{
+				SetRiderVisible(selectableRiders[i], false);
+			}
 		}
 		SetBikesVisible(true);
 
