@@ -14,7 +14,7 @@ public class RainZone : MonoBehaviour {
             RRPlayer player = bike.AssociatedActor.AssociatedPlayer;
             RRCamera playerCam = player.rrCamera;
             if (playerCam.Settings.usingRain) {
-                if (bike.AssociatedActor.CurrentForwardSpeed > 0) zoneCount[player.playerIndex]++;
+                zoneCount[player.playerIndex]++;
                 if (playerCam.RainParticleSys != null) playerCam.RainParticleSys.SetActive(false);
                 myRain.gameObject.SetActive(true);
             }
