@@ -258,6 +258,8 @@ public class DEBUGtrailerCar : MonoBehaviour {
 
 	public void ResetWaypointPath(){
 		indexOfCurrentWayPoint = 0;
-		currentWaypointToDriveTowards = wayPointsToFollow[indexOfCurrentWayPoint];
+		if (wayPointsToFollow != null){
+			currentWaypointToDriveTowards = wayPointsToFollow[indexOfCurrentWayPoint];
+		}
 	}
 }
