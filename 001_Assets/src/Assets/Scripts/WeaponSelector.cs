@@ -607,7 +607,7 @@ public class WeaponSelector : MonoBehaviour
 
     void GetSelectWeaponInGroupChangeInputs ()
     {
-        if (associatedActor.ActorController.SelectWeaponInGroup != null && associatedActor.ActorController.SelectWeaponInGroup.Pressed)
+        if (currentWeaponSelected != null && associatedActor.ActorController.SelectWeaponInGroup != null && associatedActor.ActorController.SelectWeaponInGroup.Pressed)
         {
             AttemptWeaponSelectionChange(((int)currentWeaponSelected.hudInventoryLocation));
         }
@@ -625,7 +625,7 @@ public class WeaponSelector : MonoBehaviour
         {
             if(allWeaponsInInventory[i] == null)
             {
-                return true;
+                continue;
             }
 
             //fail if at least one different weapon position is found
@@ -726,7 +726,7 @@ public class WeaponSelector : MonoBehaviour
             {
                 if(weapon is SwingableMeleeWeapon || weapon.GetComponent<PlayerC4CombatController>())
                 {
-                    ChangeCurrentWeaponSelected(i, allWeaponsInInventory[i]);
+                    ChangeCurrentWeaponSelected((int)weapon.hudInventoryLocation, allWeaponsInInventory[i]);
                     return;
                 }
             }
@@ -1765,8 +1765,12 @@ public class WeaponSelector : MonoBehaviour
 
         }
 
+        int disarmedWeaponIndex = Array.IndexOf(allWeaponsInInventory, currentWeaponSelected);
         currentWeaponSelected = null;
-        allWeaponsInInventory[IDofWeaponListCurrentlySelected] = null;
+        if (disarmedWeaponIndex >= 0)
+        {
+            allWeaponsInInventory[disarmedWeaponIndex] = null;
+        }
     }
 
 
