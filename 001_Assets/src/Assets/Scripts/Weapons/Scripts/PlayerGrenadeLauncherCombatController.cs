@@ -260,9 +260,9 @@ public class PlayerGrenadeLauncherCombatController : PlayerProjectileWeaponComba
 		horizontalGrenadeVelocity.y = 0;
 			
 		float horizontalDistTraveledInLatencyTime = horizontalGrenadeVelocity.magnitude *  totalLatency;
-		double verticalDistTraveledInLatencyTime    = (grenadeVelocity.y * totalLatency)  -  .5 * Physics.gravity.y * totalLatency * totalLatency; //d = v0 * t  -  .5 a t^2
+		double verticalDistTraveledInLatencyTime    = (grenadeVelocity.y * totalLatency)  +  .5 * Physics.gravity.y * totalLatency * totalLatency; //d = v0 * t  +  .5 a t^2
 			
-		float newYComponentOfVelocity = grenadeVelocity.y - Physics.gravity.y * totalLatency;
+		float newYComponentOfVelocity = grenadeVelocity.y + Physics.gravity.y * totalLatency;
 
 
 		Vector3 afterLatencyPosition =  newPosition + horizontalDistTraveledInLatencyTime * horizontalGrenadeVelocity.normalized + (float)(verticalDistTraveledInLatencyTime) * Vector3.up; //the grenade position is the original input position + all the changes we calculate
