@@ -281,7 +281,6 @@ public static partial class SavedDataManager
             {
                 if (!PlayerProfiles.ContainsKey(playerSave.profileIndex))
                 {
-#if UNITY_EDITOR || UNITY_STANDALONE 
                     PDLogger.LogWarning("Player save found for a profile that doesn't exist: " + saveFiles[i] + ". Adding new profile.");
 
                     // Create a new profile for the save to fit into
@@ -289,7 +288,6 @@ public static partial class SavedDataManager
                     newData.settings.profileIndex = playerSave.profileIndex;
 
                     PlayerProfiles[playerSave.profileIndex] = newData;
-#endif
 
                 }
 
@@ -342,6 +340,9 @@ public static partial class SavedDataManager
             PlayerProfiles[0].settings.InitializeBindings();
 
         ArePlayerProfilesLoaded = true;
+
+        if (CurrentProfileSettings.GameplayKeybindings_Keyboard == null)
+            CurrentProfileSettings.InitializeBindings();
 
         if (string.IsNullOrEmpty(CurrentProfileSettings.GameplayKeybindings_Keyboard.FirstOrDefault(binding => binding.action == "OpenScoreMenu").input))
         {
@@ -474,6 +475,7 @@ public static partial class SavedDataManager
             if (PlayerProfiles.Count == 0)
             {
                 var playerData = new PlayerData();
+                playerData.settings.profileIndex = 0;
                 playerData.settings.InitializeBindings();
                 playerData.saves.Add(new PlayerSave(0, 0));
 
@@ -530,6 +532,9 @@ public static partial class SavedDataManager
 
         // Delete all of the profile saves
         yield return MonoBehaviourProxy.Execute(DeleteProfileSaves(profileIndex));
+
+        if (PlayerProfiles != null && PlayerProfiles.ContainsKey(profileIndex) && PlayerProfiles[profileIndex].saves.Count == 0)
+            PlayerProfiles[profileIndex].saves.Add(new PlayerSave(profileIndex, 0));
     }
 
     public static void DeleteProfileAsync(int profileIndex)
@@ -545,6 +550,7 @@ public static partial class SavedDataManager
         {
             PlayerSave newSave = new PlayerSave(profileIndex, 0);
             PlayerProfiles[profileIndex].saves.Add(newSave);
+            PlayerProfiles[profileIndex].CurrentSaveIndex = 0;
         }
 
         // Safety if they force close on consoles before a delayed PlayerPref write would occur
