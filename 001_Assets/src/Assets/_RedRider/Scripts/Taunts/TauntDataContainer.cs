@@ -321,7 +321,10 @@ public class TauntDataContainer : ScriptableObject
 		{
 			return true;
 		}
-		BradaNo.Tools.Logging.PDLogger.LogWarningFormat( actor, "Actor '{0}' has invalid voiceID {1}.", actor.name, actor.RiderAttributes.VoiceID );
+		if( actor != null )
+		{
+			BradaNo.Tools.Logging.PDLogger.LogWarningFormat( actor, "Actor '{0}' has invalid voiceID {1}.", actor.name, actor.RiderAttributes.VoiceID );
+		}
 		return false;
 	}
 	
@@ -377,14 +380,20 @@ public class TauntDataContainer : ScriptableObject
 			{
 				RRActor friend = friendlyActors[UnityEngine.Random.Range( 0, friendlyActors.Count )];
 
-				ChooseActorClip( actorVoiceDict[friend.RiderAttributes.VoiceID].TauntSetsDict[ActorTauntSet.TriggerType.FriendDied], friend );
+				if( ValidateActorVoice( friend ) )
+				{
+					ChooseActorClip( actorVoiceDict[friend.RiderAttributes.VoiceID].TauntSetsDict[ActorTauntSet.TriggerType.FriendDied], friend );
+				}
 			}
 
 			if( enemyActors.Count > 0 )
 			{
 				RRActor enemy = enemyActors[UnityEngine.Random.Range( 0, enemyActors.Count )];
 
-				ChooseActorClip( actorVoiceDict[enemy.RiderAttributes.VoiceID].TauntSetsDict[ActorTauntSet.TriggerType.EnemyDied], enemy );
+				if( ValidateActorVoice( enemy ) )
+				{
+					ChooseActorClip( actorVoiceDict[enemy.RiderAttributes.VoiceID].TauntSetsDict[ActorTauntSet.TriggerType.EnemyDied], enemy );
+				}
 			}
 
 			ChooseActorClip( actorVoiceDict[actorWhoDied.RiderAttributes.VoiceID].TauntSetsDict[ActorTauntSet.TriggerType.ActorDied], actorWhoDied );
@@ -473,13 +482,19 @@ public class TauntDataContainer : ScriptableObject
 			int numFriendlies = Mathf.Min( numActorsToTrigger, friendlyActors.Count );
 			for( int iRnd = 0; iRnd < numFriendlies; iRnd++ )
 			{
-				ChooseActorClip( actorVoiceDict[friendlyActors[iRnd].RiderAttributes.VoiceID].TauntSetsDict[trigger], friendlyActors[iRnd] );
+				if( ValidateActorVoice( friendlyActors[iRnd] ) )
+				{
+					ChooseActorClip( actorVoiceDict[friendlyActors[iRnd].RiderAttributes.VoiceID].TauntSetsDict[trigger], friendlyActors[iRnd] );
+				}
 			}
 
 			int numEnemies = Mathf.Min( numActorsToTrigger, enemyActors.Count );
 			for( int iRnd = 0; iRnd < numEnemies; iRnd++ )
 			{
-				ChooseActorClip( actorVoiceDict[enemyActors[iRnd].RiderAttributes.VoiceID].TauntSetsDict[trigger], enemyActors[iRnd] );
+				if( ValidateActorVoice( enemyActors[iRnd] ) )
+				{
+					ChooseActorClip( actorVoiceDict[enemyActors[iRnd].RiderAttributes.VoiceID].TauntSetsDict[trigger], enemyActors[iRnd] );
+				}
 			}
 			
 			friendlyActors.Clear();
@@ -712,6 +727,7 @@ public class TauntDataContainer : ScriptableObject
 			}
 		}
 		tauntCoroutines.Clear();
+		currentlyPlayingTaunts.Clear();
 	}
 
 	IEnumerator PlayTaunt( ActiveTaunt activeTaunt )
