@@ -724,7 +724,7 @@ public class RRTrafficManager : RRSceneManagerBase<RRTrafficManager>
         if (isTrafficCrazy && UnityEngine.Random.value < 0.25f) {
             carRigidBody.AddRelativeTorque(UnityEngine.Random.onUnitSphere, ForceMode.VelocityChange);
 
-            RoadNode nearbyNode = roadData.nodes[spawnInFrontNodeIndex - 58];
+            RoadNode nearbyNode = roadData.nodes[Mathf.Clamp(spawnInFrontNodeIndex - 58, 0, roadData.nodes.Length - 1)];
             Vector3 driveDir = nearbyNode.position - spawnPlacement.worldPlacement.position;
             driveDir.y = 0;
             driveDir = driveDir.normalized;
