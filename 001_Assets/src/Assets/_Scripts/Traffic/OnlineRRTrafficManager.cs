@@ -213,7 +213,7 @@ public class OnlineRRTrafficManager : RRNetworkBehaviour
 			carAI.actualDistanceFromRoadCenter = laneWorldOffset;
 			carAI.whichLaneAmISupposedToBeIn = currentLane;
 
-			if(laneWorldOffset > roadData.leftLaneOffsets.Length)
+			if(currentLane > roadData.leftLaneOffsets.Length)
 			{
 				carAI.driveCourseBackwards = false;
 				carAI.shouldDriveOnRightSideOfRoad = true;
