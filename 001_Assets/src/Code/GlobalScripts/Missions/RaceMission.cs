@@ -393,6 +393,7 @@ public class RaceMission : RRMission
                 {
                     PDLogger.LogWarningFormat(players[playerIt].actor, "Player got too close to end of track! Automatically ending the race!\nPlayer {0}: '{1}'", playerIt, players[playerIt].actor.name);
                     EndRace();
+                    break;
                 }
             }
 
@@ -435,6 +436,8 @@ public class RaceMission : RRMission
                 if (participantStates[stateIt].participant.HealthTracker.isAlive)
                 {
                     EndZoneReached(participantStates[stateIt].participant);
+                    if (HasMissionBeenCompleted)
+                        return;
                     break;
                 }
             }
