@@ -384,7 +384,7 @@ public partial class RRBike : MonoBehaviour {
             if (!IsRRBikeRRInitialized)
                 return;
 
-            StopCoroutine(WaitAndAttemptRespawn());
+            StopAllCoroutines();
 
             if (!OnlineMultiplayerController.onlineModeOn) {
                 if (AssociatedActor.IsPlayer) {
