@@ -111,7 +111,7 @@ public class GUIInteractable : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if (!RROverseer.IsApplicationQuitting)
+		if (IsInitialized && !RROverseer.IsApplicationQuitting)
 		{
 			UpdateInteractiveState();
 		}
