@@ -77,9 +77,9 @@ public class ComponentCopier : MonoBehaviour
 					PropertyInfo[] properties = type.GetProperties();
 					foreach (var property in properties)
 					{
-						if (property.GetSetMethod() != null && componentsBeingCopied[z] is Animator)
+						if (property.GetSetMethod() != null && property.CanRead && property.GetIndexParameters().Length == 0 && property.DeclaringType != typeof(Component) && property.DeclaringType != typeof(UnityEngine.Object))
 						{
-							(componentsBeingCopied[z] as Animator).StartPlayback();
+							property.SetValue(currentComponentBeingCopied, property.GetValue(componentsBeingCopied[z], null), null);
 						}
 					}
 				}
