@@ -120,6 +120,7 @@ public class MakeGroupNonKinematicOnCollide : MonoBehaviour {
                     {
                         nonTriggerColliders[j].enabled = false;
                     }
+                    GetComponent<Collider>().enabled = true;
                     rigidbodiesToEnable[i].isKinematic = true;
                 }
             }
