@@ -80,7 +80,7 @@ public class MultiIndicator : MonoBehaviour
         transform.localScale *= initialScaleMultiplier;
         this.player = player;
 
-        if (RRDebug.DisableHUDElements) { for (int i = 0; i < players.Count; i++) { indicatorRenderers[i].gameObject.SetActive(false); } }
+        if (RRDebug.DisableHUDElements) { for (int i = 0; i < indicatorRenderers.Length; i++) { indicatorRenderers[i].gameObject.SetActive(false); } }
 
         //Assign ourselves to our scene's DynamicObjectContainer, because we don't need to snoop on our parent's motion
         transform.SetParent(Manager<RRSceneManager>.Instance.DynamicObjectContainer.transform);
@@ -182,7 +182,7 @@ public class MultiIndicator : MonoBehaviour
 
         //Handle position, scale, and rotation for each indicator seperately based on where each indicator is relative to the camera its viewed by.
         var localPlayers = RRGameMode.Current.Players;
-        for (int i = 0; i < localPlayers.Count; i++)
+        for (int i = 0; i < localPlayers.Count && i < indicatorsSeenByEachPlayer.Count; i++)
         {
             indicatorsSeenByEachPlayer[i].localScale = IndicatorStandardScale; //default the scale to our standard indicator scale
 
