@@ -201,7 +201,7 @@ public class MultiplayerCarSync : MonoBehaviour
             }
             perpendicularRightVector = Vector3.Cross(nodes[newNode].position - nodes[newNode - 1].position, Vector3.up).normalized;
             centerOfRoadWhereCarLaneIs -= perpendicularRightVector * carAIScript.laneDistanceFromRoadCenter;
-            driveHeading = nodes[newNode].position - nodes[newNode - 1].position;
+            driveHeading = nodes[newNode - 1].position - nodes[newNode].position;
         }
         else
         {
