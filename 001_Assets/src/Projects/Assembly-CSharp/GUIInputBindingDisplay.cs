@@ -102,7 +102,7 @@ public class GUIInputBindingDisplay : MonoBehaviour, IResetable
 
         float width = binding1BackgroundSprite.width;
         float binding1Offset = binding1BackgroundSprite.transform.localPosition.x;
-        float binding2Offset = binding2BackgroundSprite.transform.localPosition.x;
+        float binding2Offset = binding2BackgroundSprite != null ? binding2BackgroundSprite.transform.localPosition.x : 0f;
         switch (widget.pivot)
         {
             case UIWidget.Pivot.Left:
@@ -139,7 +139,10 @@ public class GUIInputBindingDisplay : MonoBehaviour, IResetable
                 break;
         }
         binding1BackgroundSprite.transform.SetLocalX(Mathf.RoundToInt(binding1Offset));
-        binding2BackgroundSprite.transform.SetLocalX(Mathf.RoundToInt(binding2Offset));
+        if (binding2BackgroundSprite != null)
+        {
+            binding2BackgroundSprite.transform.SetLocalX(Mathf.RoundToInt(binding2Offset));
+        }
     }
 
     /// <summary>
