@@ -231,7 +231,8 @@ public partial class RRBike : MonoBehaviour
 		{
 			minCrashInFrontRaytraceDistance = -0.8f;
 		}
-		float rayDist = Mathf.Max(minCrashInFrontRaytraceDistance, x * Time.fixedDeltaTime);
+		float rayDist = Mathf.Max(Mathf.Abs(minCrashInFrontRaytraceDistance), Mathf.Abs(x) * Time.fixedDeltaTime);
+		Vector3 rayDir = (x < 0f) ? -bikeTransformRight : bikeTransformRight;
 		Vector3 position = Rigidbody.position;
 		Vector3 position2 = Rigidbody.position + bikeTransformForward * num * 0.5f;
 		Vector3 position3 = Rigidbody.position - bikeTransformForward * num * 0.5f;
@@ -244,7 +245,7 @@ public partial class RRBike : MonoBehaviour
 		for (int i = 0; i < array.Length; i++)
 		{
 			Vector3 origin = array[i];
-			if (!Physics.Raycast(origin, bikeTransformRight, out crashRayCastHitData, rayDist, crashInFrontRayTraceMask))
+			if (!Physics.Raycast(origin, rayDir, out crashRayCastHitData, rayDist, crashInFrontRayTraceMask))
 			{
 				continue;
 			}
@@ -523,7 +524,7 @@ public partial class RRBike : MonoBehaviour
 		}
 		UnifiedCrashMethod();
 		crashedBikePhysicsModel.AddForce(Vector3.up * 24f, ForceMode.Impulse);
-		Vector3 directionFromExplosionCenter = (explosionCenterPoint - crashedBikePhysicsModel.position).normalized;
+		Vector3 directionFromExplosionCenter = (crashedBikePhysicsModel.position - explosionCenterPoint).normalized;
 		crashedBikePhysicsModel.AddForce(directionFromExplosionCenter * 24f * 0.5f, ForceMode.Impulse);
 		crashedBikePhysicsModel.AddTorque(bikeTransformRight * Random.Range(2f, HitByExplosionSpinTorque), ForceMode.Impulse);
 		ActorController.SetRumble(0.2f, 1f);
