@@ -264,9 +264,9 @@ public class DestroyMeshOnImpact : MonoBehaviour
 					continue;
 				}
 				
-				if(oldestDestroyedMesh.destroyMeshOnImpactScript != null)
+				if(oldestDestroyedMesh.destroyMeshOnImpactScript != null && oldestDestroyedMesh.returnCoroutine != null)
 				{
-					oldestDestroyedMesh.destroyMeshOnImpactScript.StopAllCoroutines();
+					oldestDestroyedMesh.destroyMeshOnImpactScript.StopCoroutine(oldestDestroyedMesh.returnCoroutine);
 				}
 				
 				// reset the oldest piece
@@ -306,7 +306,7 @@ public class DestroyMeshOnImpact : MonoBehaviour
 			activeDestroyedMeshes.Add(destroyedMeshContainer);
 			
 			// start us timing before we return this piece to active circulation if necessary (we have a maximum pool size)
-			StartCoroutine(ReturnDestroyedMeshToPoolCoroutine(destroyedMeshContainer));
+			destroyedMeshContainer.returnCoroutine = StartCoroutine(ReturnDestroyedMeshToPoolCoroutine(destroyedMeshContainer));
 		}
 	}
 	
@@ -363,6 +363,7 @@ public class DestroyMeshOnImpact : MonoBehaviour
 		public float timer;
 		
 		public DestroyMeshOnImpact destroyMeshOnImpactScript;
+		public Coroutine returnCoroutine;
 		
 		public ActiveDestroyedMesh(Mesh originalMesh, DestroyedMesh destroyedMesh, float timer, DestroyMeshOnImpact thisScript)
 		{
