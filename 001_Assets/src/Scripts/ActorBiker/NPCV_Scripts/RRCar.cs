@@ -355,6 +355,7 @@ public class RRCar : MonoBehaviour {
 
             {
                 WheelHit hit;
+                amITouchingTheGround = true;
                 for (int i = 0; i < allWheelColliders.Length; i++)
                 {
                     WheelCollider col = allWheelColliders[i];
@@ -362,11 +363,10 @@ public class RRCar : MonoBehaviour {
                     if (!col.GetGroundHit(out hit))
                     {
                         amITouchingTheGround = false;
-                        return;
+                        break;
                     }
                 }
             }
-            amITouchingTheGround = true;
 
             float z = transform.localEulerAngles.z;
             if (z > 90 && z < 270)
