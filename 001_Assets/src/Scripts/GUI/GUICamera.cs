@@ -211,6 +211,8 @@ public class GUICamera : MonoBehaviour
             // effects should be forcibly disabled (we don't want to wait for the next few seconds).
             DisableFreezing();
             DisableBlurring();
+            CurrentState = State.Unblurred;
+            CurrentBlurFactor = 0;
             return;
         }
 
