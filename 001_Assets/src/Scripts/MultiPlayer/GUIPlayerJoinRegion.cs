@@ -744,7 +744,7 @@ public class GUIPlayerJoinRegion : MonoBehaviour
 
     static void OnExitReady(ReadyState s, SharedState shared, State newState)
     {
-        if (newState == State.None)
+        if (newState != State.RiderSelect)
         {
             s.readyAnimator.GoToState(GUIAnimator.State.Hide, immediate: true);
 
