@@ -211,6 +211,7 @@ public class TutorialsScript : Manager<TutorialsScript>
     void MissionEndingHandler(bool didWin)
     {
         StopAllCoroutines();
+        aTutorialIsCurrentlyShowing = false;
     }
 
     void GameModeEndingHandler()
