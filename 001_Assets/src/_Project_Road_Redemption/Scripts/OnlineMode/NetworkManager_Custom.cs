@@ -181,7 +181,7 @@ public class NetworkManager_Custom : NetworkManager
                 comingFromInvite = true;
             }
 
-            if (comingFromInvite || MainMenuFindServerPopup.recievedSteamInvite)
+            if ((comingFromInvite || MainMenuFindServerPopup.recievedSteamInvite) && commandLineArguments.Length > 2)
             {
                 MainMenuFindServerPopup.recievedSteamInvite = false;
 
