@@ -219,7 +219,7 @@ public partial class RRBike : MonoBehaviour
 
         int nMaxMagnets = 1;
 
-        if (this.AIBikeController.AIbikesMagnetingMe.Count >= nMaxMagnets)
+        if (onlineAIController.AIbikesMagnetingMe.Count >= nMaxMagnets)
         {
             return;
         }
