@@ -93,6 +93,12 @@ public class OnlineWeaponSelectMenu : GUIPopup
             availableWeaponSelectors++;
         }
 
+        if (rider.RiderPrefab.onlineStartingWeapons.heavyBlunt && availableWeaponSelectors < maxWeaponSelectors)
+        {
+            weaponSelectors[availableWeaponSelectors].Initialize(RROverseer.Instance.GeneralData.heavyBluntWeaponGroup, true);
+            availableWeaponSelectors++;
+        }
+
         if (rider.RiderPrefab.onlineStartingWeapons.sharp && availableWeaponSelectors < maxWeaponSelectors)
         {
             weaponSelectors[availableWeaponSelectors].Initialize(RROverseer.Instance.GeneralData.sharpWeaponGroup, true);
