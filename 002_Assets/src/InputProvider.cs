@@ -120,6 +120,7 @@ namespace BradaNo.Tools.Input {
             }
 
             /* Then bind everything we can find */
+            Dictionary<int, IAxis[]> bound2DAxes = new Dictionary<int, IAxis[]>();
             for (int i = 0; i < bindings.Length; i++) {
                 InputBinding config = bindings[i];
                 if (!config.IsValid) {
@@ -189,6 +190,14 @@ namespace BradaNo.Tools.Input {
                         PDLogger.LogErrorFormat("Failed to create axis from binding\n{0}", config);
                         continue;
                     }
+                    IAxis[] previousAxes;
+                    if (bound2DAxes.TryGetValue(foundIndex, out previousAxes)) {
+                        /* Dupe exists */
+                        positiveAxis = new CombinedAxis(positiveAxis, previousAxes[0]);
+                        negativeAxis = new CombinedAxis(negativeAxis, previousAxes[1]);
+                        axes2D.Remove((Axis2D)description.Get(InputActions));
+                    }
+                    bound2DAxes[foundIndex] = new IAxis[] { positiveAxis, negativeAxis };
                     Axis2D axis2D = new Axis2D(positiveAxis, negativeAxis);
                     description.Set(InputActions, axis2D);
 
