@@ -65,6 +65,8 @@ namespace BradaNo.Tools.Input.OSX {
             }
             if (useDeadZone) {
                 ApplyDeadZone();
+            } else {
+                RawValue = 0.5f * (RawValue + 1);
             }
             Value = Sensitivity * RawValue;
 
