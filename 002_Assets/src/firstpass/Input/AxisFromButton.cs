@@ -84,7 +84,7 @@ namespace BradaNo.Tools.Input {
                 float timeDelta = currentTime - lastSmoothingUpdateMoment;
                 lastSmoothingUpdateMoment = currentTime;
 
-                if (!(noSmoothingOnRelease && resultNoSmoothing < 1)) {
+                if (!(noSmoothingOnRelease && resultNoSmoothing == 0)) {
                     //  while doing smoothing during ascending, when user presses the second button,
                     // we reset duration. E.g. user presses and holds the right button, the value
                     // slowly goes up, but then he presses the left button too. This causes value
