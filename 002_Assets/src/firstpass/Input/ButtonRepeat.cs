@@ -29,6 +29,7 @@ namespace BradaNo.Tools.Input {
 
             Pressed = button.Pressed;
             Released = button.Released;
+            IsDown = button.IsDown;
 
             if (button.IsDown) {
                 if (Time.unscaledTime >= timeOfLastPress + repeatDelay) {
