@@ -54,7 +54,7 @@ namespace BradaNo.Tools.Building {
                 }
             }
 
-            snapPoint = this.transform.TransformPoint(new Vector3(0, bottomY, 0));
+            snapPoint = this.transform.TransformPoint(new Vector3(0, this.transform.InverseTransformPoint(childMeshFilters[0].transform.TransformPoint(new Vector3(0, bottomY, 0))).y, 0));
             return true;
         }
 
