@@ -58,6 +58,18 @@ namespace Tests.Missions
         }
 
         [Fact]
+        public void A_race_ended_by_the_leading_player_nearing_the_road_end_ranks_each_racer_once()
+        {
+            RaceMission race = Race();
+            RoadNode[] nodes = RRSceneManager.Instance.mainRoad.nodes;
+            player.actor.Bike.transform.position = nodes[nodes.Length - 20].position;
+            Run(1f);
+
+            Assert.True(race.HasMissionBeenCompleted);
+            Assert.Equal(racers.Length + 1, race.Results.Count);
+        }
+
+        [Fact]
         public void A_quick_race_keeps_its_best_time_and_position_and_earns_its_trophy()
         {
             LockEarnQuickRaceTrophyCount silverLock = ScriptableObject.CreateInstance<LockEarnQuickRaceTrophyCount>();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -21,6 +22,27 @@ namespace Tests.Missions
             {
                 typeof(RROverseer).GetProperty("IsGameplayModeActive").SetValue(null, false);
             }
+        }
+
+        [Fact]
+        public void A_dialogue_plays_without_errors_until_its_first_subtitle_starts()
+        {
+            Random.InitState(1);
+            SceneManager();
+            typeof(RROverseer).GetProperty("IsGameplayModeActive").SetValue(null, true);
+            Text subtitle = Player().rrHUD.UI_storySubtitle;
+            StorySegment segment = RROverseer.Instance.StoryData.GetDialogueSet(Host.StartScene.FirstLevelDialogueSetID).Segments[0];
+            Set(segment, "subtitles", new List<StorySubtitle> { new StorySubtitle(1, 1f, 0f) });
+            segment.OnEnable();
+            List<string> exceptions = new List<string>();
+            Application.LogCallback log = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            Application.logMessageReceived += log;
+            Start(Mission<SurvivalMission>(("dialogueSetID", Host.StartScene.FirstLevelDialogueSetID)));
+            Run(2f);
+            Application.logMessageReceived -= log;
+
+            Assert.Empty(exceptions);
+            Assert.Equal("The bridge is theirs. Take it back.", subtitle.text);
         }
 
         private static void PlayMissionBeginning(Text subtitle)
