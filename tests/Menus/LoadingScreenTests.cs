@@ -26,5 +26,21 @@ namespace Tests.Menus
             Assert.Null(GUIMenu.CurrentMenu);
             Assert.False(screen.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void ASceneChangeGoesThroughAfterTheBlurWasStoppedBehindAFadeToBlack()
+        {
+            RROverseer overseer = StartGame();
+            GUIManager.LoadingScreen.Show(LoadingScreen.HintType.FadeToBlack);
+            Frames(60);
+            GUIManager.GUICamera.StopBlurringGameView();
+            bool loaded = false;
+
+            overseer.GoToSceneSync("Empty", LoadingScreen.HintType.Campaign, false, () => loaded = true);
+            Frames(120);
+
+            Assert.True(loaded);
+            Assert.Null(GUIMenu.CurrentMenu);
+        }
     }
 }

@@ -56,5 +56,34 @@ namespace Tests.Menus
             Assert.Equal(1f, SavedDataManager.Settings.musicVolume);
             Assert.Equal(4, SavedDataManager.Settings.qualityLevelMacro);
         }
+
+        [Fact]
+        public void ASaveWhoseProfileSettingsAreLostIsLoadedIntoAFreshProfile()
+        {
+            LoadSaves();
+            SavedDataManager.CurrentProfileSave.maxHealthUpRank = 3;
+            Run(SavedDataManager.SavePlayerData());
+            File.Delete(Path.Combine(SaveFolder.Game, "Saves", "0.settings"));
+
+            LoadSaves();
+
+            Assert.NotNull(SavedDataManager.CurrentProfileSave);
+            Assert.Equal(3, SavedDataManager.CurrentProfileSave.maxHealthUpRank);
+        }
+
+        [Fact]
+        public void ResettingAProfileWithTwoSavesLeavesOneFreshCurrentSave()
+        {
+            LoadSaves();
+            Run(SavedDataManager.SavePlayerData());
+            string save = File.ReadAllText(Path.Combine(SaveFolder.Game, "Saves", "0_0.save"));
+            File.WriteAllText(Path.Combine(SaveFolder.Game, "Saves", "0_1.save"), save.Replace("<saveIndex>0</saveIndex>", "<saveIndex>1</saveIndex>"));
+            LoadSaves();
+            SavedDataManager.CurrentProfileSave.maxHealthUpRank = 3;
+
+            Run(SavedDataManager.ResetProfileSaves(0));
+
+            Assert.Equal(0, SavedDataManager.CurrentProfileSave.maxHealthUpRank);
+        }
     }
 }
