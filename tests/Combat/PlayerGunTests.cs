@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -41,6 +42,23 @@ namespace Tests.Combat
             Assert.True(target.DidTargetHit);
             Assert.True(target.TargetHitBillboard.activeSelf);
             Assert.Equal(20f, player.stats.CurrentNitro, 3);
+        }
+
+        [Fact]
+        public void SelectingInTheGroupWithNoWeaponLeftThrowsNothing()
+        {
+            MakeScene();
+            RRPlayer player = Player(new Vector3(2f, 0f, 300f));
+            player.actor.UnchangingElements.myWeaponSelectScript.DropAllWeapons();
+            List<string> exceptions = new List<string>();
+            Application.LogCallback log = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            Application.logMessageReceived += log;
+            Input.SetKey(KeyCode.X, true); // SelectWeaponInGroup's default keyboard binding
+            EngineLoop.Frame(1f / 60f);
+            Application.logMessageReceived -= log;
+
+            Assert.Null(player.actor.UnchangingElements.myWeaponSelectScript.currentWeaponSelected);
+            Assert.Empty(exceptions);
         }
 
         /* The rifle that an enemy's kill drops, drawn, then the fire key held for three frames, with no nitro before it. */

@@ -37,5 +37,22 @@ namespace Tests.Missions
             Assert.Same(RROverseer.Instance.TauntData.ActorVoices[VoiceID].TauntSetsDict[ActorTauntSet.TriggerType.ActorDied].Taunts[0].Clip, source.clip);
             Assert.False(far.UnchangingElements.TauntSystemAudioSource.isPlaying);
         }
+
+        [Fact]
+        public void A_scream_cut_off_by_the_scene_teardown_is_screamed_again_by_the_next_rider_dying_near_the_player()
+        {
+            Player(new Vector3(2f, 0f, 300f));
+            Set(RROverseer.Instance, "IsRRInitializedForScene", true); // as the overseer's scene start leaves it
+            Rider(new Vector3(-2f, 0f, 305f)).HealthTracker.DamageDealtAttempt(1000f, null);
+            for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f);
+            RROverseer.Instance.RRTeardownForScene();
+            for (int i = 0; i < 120; i++) EngineLoop.Frame(1f / 60f); // past the end of the first scream
+
+            RRActor next = Rider(new Vector3(-2f, 0f, 310f));
+            next.HealthTracker.DamageDealtAttempt(1000f, null);
+            for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f);
+
+            Assert.True(next.UnchangingElements.TauntSystemAudioSource.isPlaying);
+        }
     }
 }
