@@ -140,8 +140,8 @@ namespace UnityEngine
             {
                 return LerpUnclamped(a, b, t);
             }
-            float theta = (float)Math.Acos(dot), sin = (float)Math.Sin(theta);
-            float wa = (float)Math.Sin((1f - t) * theta) / sin, wb = (float)Math.Sin(t * theta) / sin;
+            float theta = Mathf.Acos(dot), sin = Mathf.Sin(theta);
+            float wa = Mathf.Sin((1f - t) * theta) / sin, wb = Mathf.Sin(t * theta) / sin;
             return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
         }
 

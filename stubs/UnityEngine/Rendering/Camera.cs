@@ -81,7 +81,7 @@ namespace UnityEngine
         /* Half the view's height at distance 1 (perspective) or the half height itself (orthographic). */
         private float HalfHeight(float distance)
         {
-            return orthographic ? OrthographicSize : distance * (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return orthographic ? OrthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
         }
 
         public Vector3 WorldToViewportPoint(Vector3 position)
