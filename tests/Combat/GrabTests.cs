@@ -20,11 +20,11 @@ namespace Tests.Combat
             RRPlayer player = Riders.Player(new Vector3(1f, 0f, 300f));
             MeleeCombatScript melee = player.actor.UnchangingElements.myMeleeCombatScript;
             typeof(RRMission).GetProperty("IsMissionActuated").SetValue(null, true);
-            for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f); // a grab follows the last one (at the clock's start) by 0.7 s
+            for (int i = 0; i < 60; i++) EngineLoop.Frame(Host.Program.FrameTime); // a grab follows the last one (at the clock's start) by 0.7 s
 
             Input.SetKey(KeyCode.F, true); // Grab's default keyboard binding
-            EngineLoop.Frame(1f / 60f);
-            EngineLoop.Frame(1f / 60f);
+            EngineLoop.Frame(Host.Program.FrameTime);
+            EngineLoop.Frame(Host.Program.FrameTime);
             Input.SetKey(KeyCode.F, false);
 
             Assert.Equal(MeleeCombatScript.GrabMoveState.OTHER_RIDER_GRABBED, melee.CurrentGrabMoveState);

@@ -33,10 +33,10 @@ namespace Tests.Combat
             ai.StartupAIWeapon();
             selector.DetectZoneForAIProjectileWeapons.potentialTargets.Add(target);
 
-            for (int i = 0; i < 6; i++) EngineLoop.Frame(1f / 60f);
+            for (int i = 0; i < 6; i++) EngineLoop.Frame(Host.Program.FrameTime);
             Assert.Equal(85f, target.HealthTracker.CurrentHealth, 3);
             Assert.Equal(100f, shooter.HealthTracker.CurrentHealth, 3);
-            for (int i = 0; i < 30; i++) EngineLoop.Frame(1f / 60f);
+            for (int i = 0; i < 30; i++) EngineLoop.Frame(Host.Program.FrameTime);
             Assert.Equal(70f, target.HealthTracker.CurrentHealth, 3);
         }
     }

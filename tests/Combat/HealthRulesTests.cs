@@ -40,7 +40,7 @@ namespace Tests.Combat
             RRActor enemy = MakeActor<ActorHealthTracker>("Enemy");
             SwingHits(player, BodyOf(enemy));
             Assert.Same(player.AssociatedPlayer, enemy.HealthTracker.playerWhoWillGetCreditForKill);
-            for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f);
+            for (int i = 0; i < 60; i++) EngineLoop.Frame(Host.Program.FrameTime);
             Assert.Null(enemy.HealthTracker.playerWhoWillGetCreditForKill);
 
             enemy.HealthTracker.DamageDealtAttempt(75f, null);

@@ -15,7 +15,7 @@ namespace Tests.Combat
 
             enemy.HealthTracker.ClaimCreditForKill(player, 1f, MeleeCombatScript.KillType.Weapon);
             enemy.HealthTracker.DamageDealtAttempt(100f, null);
-            for (int i = 0; i < 3; i++) EngineLoop.Frame(1f / 60f);
+            for (int i = 0; i < 3; i++) EngineLoop.Frame(Host.Program.FrameTime);
 
             WeaponBase[] inventory = player.UnchangingElements.myWeaponSelectScript.allWeaponsInInventory;
             Assert.Contains(inventory, w => w != null && w.WeaponName == dropped.weaponsInGroup[0].WeaponName);

@@ -26,7 +26,7 @@ namespace Tests.Combat
 
         static void Frames(int count)
         {
-            for (int i = 0; i < count; i++) EngineLoop.Frame(1f / 60f);
+            for (int i = 0; i < count; i++) EngineLoop.Frame(Host.Program.FrameTime);
         }
 
         static void Press(KeyCode key)

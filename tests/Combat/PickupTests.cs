@@ -33,9 +33,9 @@ namespace Tests.Combat
         void RideThrough(Vector3 at)
         {
             player.actor.Bike.transform.position = at;
-            for (int i = 0; i < 3; i++) EngineLoop.Frame(1f / 60f);
+            for (int i = 0; i < 3; i++) EngineLoop.Frame(Host.Program.FrameTime);
             player.actor.Bike.transform.position = new Vector3(0f, 0f, -50f);
-            for (int i = 0; i < 3; i++) EngineLoop.Frame(1f / 60f);
+            for (int i = 0; i < 3; i++) EngineLoop.Frame(Host.Program.FrameTime);
         }
 
         [Fact]
@@ -64,10 +64,10 @@ namespace Tests.Combat
             MakePickup(ResourcePickup.PickupType.JUMPJET, 100, at);
             RideThrough(at);
             Assert.NotNull(player.actor.jumpJets);
-            for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f); // a second after the last jump (at the clock's start)
+            for (int i = 0; i < 60; i++) EngineLoop.Frame(Host.Program.FrameTime); // a second after the last jump (at the clock's start)
 
             Input.SetKey(KeyCode.E, true); // JumpJets' default keyboard binding
-            for (int i = 0; i < 30; i++) EngineLoop.Frame(1f / 60f);
+            for (int i = 0; i < 30; i++) EngineLoop.Frame(Host.Program.FrameTime);
             Input.SetKey(KeyCode.E, false);
 
             Assert.True(player.actor.Bike.Rigidbody.position.y > 2f, "at " + player.actor.Bike.Rigidbody.position);

@@ -54,7 +54,7 @@ namespace Tests.Combat
             Application.LogCallback log = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
             Application.logMessageReceived += log;
             Input.SetKey(KeyCode.X, true); // SelectWeaponInGroup's default keyboard binding
-            EngineLoop.Frame(1f / 60f);
+            EngineLoop.Frame(Host.Program.FrameTime);
             Application.logMessageReceived -= log;
 
             Assert.Null(player.actor.UnchangingElements.myWeaponSelectScript.currentWeaponSelected);
@@ -67,15 +67,15 @@ namespace Tests.Combat
             RRActor enemy = MakeActor<ActorHealthTracker>("Enemy");
             enemy.HealthTracker.ClaimCreditForKill(player.actor, 1f, MeleeCombatScript.KillType.Weapon);
             enemy.HealthTracker.DamageDealtAttempt(100f, null);
-            for (int i = 0; i < 3; i++) EngineLoop.Frame(1f / 60f);
+            for (int i = 0; i < 3; i++) EngineLoop.Frame(Host.Program.FrameTime);
             WeaponSelector selector = player.actor.UnchangingElements.myWeaponSelectScript;
             selector.AttemptWeaponSelectionChange(2);
             PlayerRaytraceGunWeaponCombatController trigger = selector.currentWeaponSelected.GetComponent<PlayerRaytraceGunWeaponCombatController>();
-            for (int i = 0; i < 40; i++) EngineLoop.Frame(1f / 60f); // a gun just drawn can't fire yet
+            for (int i = 0; i < 40; i++) EngineLoop.Frame(Host.Program.FrameTime); // a gun just drawn can't fire yet
             player.stats.CurrentNitro = 0f;
 
             Input.SetKey(KeyCode.Mouse0, true); // Fire's default keyboard binding
-            for (int i = 0; i < 3; i++) EngineLoop.Frame(1f / 60f);
+            for (int i = 0; i < 3; i++) EngineLoop.Frame(Host.Program.FrameTime);
             return trigger;
         }
     }

@@ -52,13 +52,13 @@ namespace Tests.Menus
                 MethodInfo setKey = unity.GetType("UnityEngine.Input").GetMethod("SetKey");
                 object backQuote = System.Enum.Parse(unity.GetType("UnityEngine.KeyCode"), "BackQuote");
                 System.Func<string> drawn = () => string.Join(" | ", ((System.Array)gui.GetProperty("LastPass").GetValue(null)).Cast<object>());
-                System.Action<int> frames = count => { for (int i = 0; i < count; i++) frame.Invoke(null, new object[] { 1f / 60f }); };
+                System.Action<int> frames = count => { for (int i = 0; i < count; i++) frame.Invoke(null, new object[] { Host.Program.FrameTime }); };
                 frames(2);
                 Assert.Equal("", drawn());
 
-                setKey.Invoke(null, new[] { backQuote, (object)true });
+                setKey.Invoke(null, new[] { backQuote, true });
                 frames(1);
-                setKey.Invoke(null, new[] { backQuote, (object)false });
+                setKey.Invoke(null, new[] { backQuote, false });
                 frames(1);
                 Assert.Contains("Button \"General\" | Button \"Debug Options\"", drawn());
 

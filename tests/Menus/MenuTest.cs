@@ -21,7 +21,7 @@ namespace Tests.Menus
             MonoBehaviourProxy.Execute(Wrap(routine, () => done = true));
             for (int i = 0; i < 100 && !done; i++)
             {
-                EngineLoop.Frame(1f / 60f);
+                EngineLoop.Frame(Host.Program.FrameTime);
             }
             Assert.True(done, "coroutine did not finish");
         }
@@ -90,7 +90,7 @@ namespace Tests.Menus
         {
             for (int i = 0; i < n; i++)
             {
-                EngineLoop.Frame(1f / 60f);
+                EngineLoop.Frame(Host.Program.FrameTime);
             }
         }
     }

@@ -142,9 +142,9 @@ namespace Tests.Missions
 
         protected static void Run(float seconds)
         {
-            for (float t = 0f; t < seconds; t += 1f / 60f)
+            for (float t = 0f; t < seconds; t += Host.Program.FrameTime)
             {
-                EngineLoop.Frame(1f / 60f);
+                EngineLoop.Frame(Host.Program.FrameTime);
             }
         }
     }

@@ -29,7 +29,7 @@ namespace Tests.Missions
 
             far.HealthTracker.DamageDealtAttempt(1000f, null);
             near.HealthTracker.DamageDealtAttempt(1000f, null);
-            for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f);
+            for (int i = 0; i < 60; i++) EngineLoop.Frame(Host.Program.FrameTime);
 
             AudioSource source = near.UnchangingElements.TauntSystemAudioSource;
             Assert.True(near.Bike.IsKnockedOffBike);
@@ -44,13 +44,13 @@ namespace Tests.Missions
             Player(new Vector3(2f, 0f, 300f));
             Set(RROverseer.Instance, "IsRRInitializedForScene", true); // as the overseer's scene start leaves it
             Rider(new Vector3(-2f, 0f, 305f)).HealthTracker.DamageDealtAttempt(1000f, null);
-            for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f);
+            for (int i = 0; i < 60; i++) EngineLoop.Frame(Host.Program.FrameTime);
             RROverseer.Instance.RRTeardownForScene();
-            for (int i = 0; i < 120; i++) EngineLoop.Frame(1f / 60f); // past the end of the first scream
+            for (int i = 0; i < 120; i++) EngineLoop.Frame(Host.Program.FrameTime); // past the end of the first scream
 
             RRActor next = Rider(new Vector3(-2f, 0f, 310f));
             next.HealthTracker.DamageDealtAttempt(1000f, null);
-            for (int i = 0; i < 60; i++) EngineLoop.Frame(1f / 60f);
+            for (int i = 0; i < 60; i++) EngineLoop.Frame(Host.Program.FrameTime);
 
             Assert.True(next.UnchangingElements.TauntSystemAudioSource.isPlaying);
         }

@@ -148,7 +148,7 @@ namespace Tests.Online
         {
             for (int i = 0; i < count; i++)
             {
-                EngineLoop.Frame(1f / 60f);
+                EngineLoop.Frame(Host.Program.FrameTime);
             }
         }
     }

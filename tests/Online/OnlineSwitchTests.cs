@@ -64,7 +64,7 @@ namespace Tests.Online
         [Fact]
         public void OnlineButtonStaysOnWhenTheServerCannotBeReached()
         {
-            Environment.SetEnvironmentVariable("RR_WEB_SERVER", "http://127.0.0.1:" + WebServerFixture.FreePort());
+            Environment.SetEnvironmentVariable(Host.WebServerSetting.Name, "http://127.0.0.1:" + WebServerFixture.FreePort());
 
             Assert.True(AskServer().IsClickable);
         }

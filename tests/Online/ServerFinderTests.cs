@@ -46,7 +46,7 @@ namespace Tests.Online
             Assert.Null(Find(9).ConnectionInfo);
             Assert.Contains("9 free seats", Find(9).Error);
 
-            Environment.SetEnvironmentVariable("RR_WEB_SERVER", "http://127.0.0.1:" + WebServerFixture.FreePort());
+            Environment.SetEnvironmentVariable(Host.WebServerSetting.Name, "http://127.0.0.1:" + WebServerFixture.FreePort());
             FindServerResult unreachable = Find(1);
             Assert.Null(unreachable.ConnectionInfo);
             Assert.Contains("Could not reach", unreachable.Error);

@@ -12,12 +12,12 @@ namespace Tests.Online
     {
         public readonly string DataFolder = Directory.CreateTempSubdirectory("rr-web").FullName;
         private readonly StandInServer server;
-        private readonly string previousAddress = Environment.GetEnvironmentVariable("RR_WEB_SERVER");
+        private readonly string previousAddress = Environment.GetEnvironmentVariable(Host.WebServerSetting.Name);
 
         public WebServerFixture()
         {
             server = new StandInServer(FreePort(), DataFolder);
-            Environment.SetEnvironmentVariable("RR_WEB_SERVER", server.Address.TrimEnd('/'));
+            Environment.SetEnvironmentVariable(Host.WebServerSetting.Name, server.Address.TrimEnd('/'));
         }
 
         public void Write(string file, string text)
@@ -40,14 +40,14 @@ namespace Tests.Online
             DateTime end = DateTime.UtcNow.AddSeconds(5);
             while (!condition() && DateTime.UtcNow < end)
             {
-                EngineLoop.Frame(1f / 60f);
+                EngineLoop.Frame(Host.Program.FrameTime);
                 System.Threading.Thread.Sleep(5);
             }
         }
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("RR_WEB_SERVER", previousAddress);
+            Environment.SetEnvironmentVariable(Host.WebServerSetting.Name, previousAddress);
             server.Dispose();
         }
     }

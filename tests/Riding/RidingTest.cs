@@ -21,7 +21,7 @@ namespace Tests.Riding
             sceneManager = RRSceneManager.Instance;
         }
 
-        protected static void Frames(int count, float dt = 1f / 60f)
+        protected static void Frames(int count, float dt = Host.Program.FrameTime)
         {
             for (int i = 0; i < count; i++)
             {

@@ -149,7 +149,7 @@ namespace Tests.Start
 
         private void Frame()
         {
-            EngineLoop.Frame(1f / 60f);
+            EngineLoop.Frame(Host.Program.FrameTime);
             if (RRGameMode.Current is RRGameMode_CampaignNormal campaign)
             {
                 string now = typeof(RRGameMode_CampaignNormal).GetField("currentFlowPosition", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(campaign)

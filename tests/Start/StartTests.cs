@@ -34,7 +34,7 @@ namespace Tests.Start
         {
             for (int i = 0; i < frames; i++)
             {
-                EngineLoop.Frame(1f / 60f);
+                EngineLoop.Frame(Host.Program.FrameTime);
             }
         }
 

@@ -96,7 +96,7 @@ namespace Tests.Toolkit
         {
             for (int i = 0; i < frames; i++)
             {
-                EngineLoop.Frame(1f / 60f);
+                EngineLoop.Frame(Host.Program.FrameTime);
                 provider.UpdateInputProvider();
             }
         }
