@@ -149,14 +149,14 @@ public class RebindingMenu : GUIMenu
 				var joystickData = joystickBindingSet[entry.Key];
 
 
-				// only the first row can modify its positive binding
-				bool canModifyPosBinding = listIndex == 0;
+				// only the first row starts selected
+				bool startsSelected = listIndex == 0;
 
 				// if this row is in the gameplay tab
 				bool isOpenedInGameplayTab = displayedBindingSet != guiBindingSet;
 
-				// can the negative binding be modified?
-				bool canModifyNegBinding = displayedBindingSet != guiBindingSet;
+				// can a binding be a double tap?
+				bool allowDoubleTap = displayedBindingSet != guiBindingSet;
 
 
 				string bindingName = bindingData.description.displayName;
@@ -172,7 +172,7 @@ public class RebindingMenu : GUIMenu
 				string bindingKey = entry.Key;
 				var listItem = listItemPool.GetFree();
 				listItem.name = string.Format("{0:D2} - {1}", listIndex, bindingName);
-				listItem.Initialize(bindingName, displayInfo, joystickDisplayInfo, false, canModifyPosBinding, isOpenedInGameplayTab, canModifyNegBinding, (InputBinding newBinding) =>
+				listItem.Initialize(bindingName, displayInfo, joystickDisplayInfo, false, startsSelected, isOpenedInGameplayTab, allowDoubleTap, (InputBinding newBinding) =>
 				{
 					UpdateBinding(bindingKey, newBinding, false, bindingSet);
 				});
@@ -188,7 +188,7 @@ public class RebindingMenu : GUIMenu
 
 					listItem = listItemPool.GetFree();
 					listItem.name = string.Format("{0:D2} - {1}", listIndex, bindingName);
-					listItem.Initialize(bindingName, displayInfo, joystickDisplayInfo, false, false, isOpenedInGameplayTab, canModifyNegBinding, (InputBinding newBinding) =>
+					listItem.Initialize(bindingName, displayInfo, joystickDisplayInfo, false, false, isOpenedInGameplayTab, allowDoubleTap, (InputBinding newBinding) =>
 						{
 							UpdateBinding(bindingKey, newBinding, true, bindingSet);
 						});
