@@ -50,12 +50,8 @@ namespace Tests.Combat
             MakeScene();
             RRPlayer player = Player(new Vector3(2f, 0f, 300f));
             player.actor.UnchangingElements.myWeaponSelectScript.DropAllWeapons();
-            List<string> exceptions = new List<string>();
-            Application.LogCallback log = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
-            Application.logMessageReceived += log;
             Input.SetKey(KeyCode.X, true); // SelectWeaponInGroup's default keyboard binding
-            EngineLoop.Frame(Host.Program.FrameTime);
-            Application.logMessageReceived -= log;
+            List<string> exceptions = Tests.Toolkit.EngineTest.ExceptionsLoggedDuring(() => EngineLoop.Frame(Host.Program.FrameTime));
 
             Assert.Null(player.actor.UnchangingElements.myWeaponSelectScript.currentWeaponSelected);
             Assert.Empty(exceptions);

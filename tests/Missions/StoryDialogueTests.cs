@@ -10,39 +10,41 @@ namespace Tests.Missions
         [Fact]
         public void A_mission_beginning_plays_its_dialogue_with_its_subtitles_in_time()
         {
-            Random.InitState(1);
-            SceneManager();
-            typeof(RROverseer).GetProperty("IsGameplayModeActive").SetValue(null, true);
-            Text subtitle = Player().rrHUD.UI_storySubtitle;
-            try
-            {
-                PlayMissionBeginning(subtitle);
-            }
-            finally
-            {
-                typeof(RROverseer).GetProperty("IsGameplayModeActive").SetValue(null, false);
-            }
+            InGameplay(PlayMissionBeginning);
         }
 
         [Fact]
         public void A_dialogue_plays_without_errors_until_its_first_subtitle_starts()
         {
+            InGameplay(subtitle =>
+            {
+                StorySegment segment = RROverseer.Instance.StoryData.GetDialogueSet(Host.StartScene.FirstLevelDialogueSetID).Segments[0];
+                Set(segment, "subtitles", new List<StorySubtitle> { new StorySubtitle(1, 1f, 0f) });
+                segment.OnEnable();
+                List<string> exceptions = Tests.Toolkit.EngineTest.ExceptionsLoggedDuring(() =>
+                {
+                    Start(Mission<SurvivalMission>(("dialogueSetID", Host.StartScene.FirstLevelDialogueSetID)));
+                    Run(2f);
+                });
+
+                Assert.Empty(exceptions);
+                Assert.Equal("The bridge is theirs. Take it back.", subtitle.text);
+            });
+        }
+
+        private static void InGameplay(System.Action<Text> play)
+        {
             Random.InitState(1);
             SceneManager();
             typeof(RROverseer).GetProperty("IsGameplayModeActive").SetValue(null, true);
-            Text subtitle = Player().rrHUD.UI_storySubtitle;
-            StorySegment segment = RROverseer.Instance.StoryData.GetDialogueSet(Host.StartScene.FirstLevelDialogueSetID).Segments[0];
-            Set(segment, "subtitles", new List<StorySubtitle> { new StorySubtitle(1, 1f, 0f) });
-            segment.OnEnable();
-            List<string> exceptions = new List<string>();
-            Application.LogCallback log = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
-            Application.logMessageReceived += log;
-            Start(Mission<SurvivalMission>(("dialogueSetID", Host.StartScene.FirstLevelDialogueSetID)));
-            Run(2f);
-            Application.logMessageReceived -= log;
-
-            Assert.Empty(exceptions);
-            Assert.Equal("The bridge is theirs. Take it back.", subtitle.text);
+            try
+            {
+                play(Player().rrHUD.UI_storySubtitle);
+            }
+            finally
+            {
+                typeof(RROverseer).GetProperty("IsGameplayModeActive").SetValue(null, false);
+            }
         }
 
         private static void PlayMissionBeginning(Text subtitle)

@@ -39,24 +39,23 @@ namespace Tests.Start
             ChooseQuickRace();
             Action<string> hostScenes = SceneManager.sceneBuilder;
             SceneManager.sceneBuilder = name => { hostScenes(name); if (name == RRScene.DevilsBridge.GetName()) RaceScene(); };
-            List<string> exceptions = new List<string>();
-            Application.LogCallback log = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
-            Application.logMessageReceived += log;
-            for (int i = 0; i < 5; i++)
-            {
-                StartTests.Press(KeyCode.Return); // keyboard player 1 joins, takes the bike and the rider, is ready, and picks the first level
-            }
-            Input.SetKey(KeyCode.W, true); // through the level's load and the countdown, ride to the finish line
             RRMission race = null;
-            for (int i = 0; i < 60 * 20 && (race == null || !race.HasMissionBeenCompleted); i++)
+            List<string> exceptions = EngineTest.ExceptionsLoggedDuring(() =>
             {
-                StartTests.Step(1);
-                race = RRGameMode.Current.CurrentMission;
-            }
-            Input.SetKey(KeyCode.W, false);
-            Assert.Equal(RRMission.MissionStatus.Won, race.currentMissionStatus);
-            StartTests.Step(60 * 5); // the results follow the win
-            Application.logMessageReceived -= log;
+                for (int i = 0; i < 5; i++)
+                {
+                    StartTests.Press(KeyCode.Return); // keyboard player 1 joins, takes the bike and the rider, is ready, and picks the first level
+                }
+                Input.SetKey(KeyCode.W, true); // through the level's load and the countdown, ride to the finish line
+                for (int i = 0; i < 60 * 20 && (race == null || !race.HasMissionBeenCompleted); i++)
+                {
+                    StartTests.Step(1);
+                    race = RRGameMode.Current.CurrentMission;
+                }
+                Input.SetKey(KeyCode.W, false);
+                Assert.Equal(RRMission.MissionStatus.Won, race.currentMissionStatus);
+                StartTests.Step(60 * 5); // the results follow the win
+            });
             Assert.IsType<QuickRaceResultsMenu>(GUIMenu.CurrentMenu);
             Assert.Empty(exceptions);
             string[] entries = Array.ConvertAll(GUIMenu.CurrentMenu.GetComponentsInChildren<GUIQuickRaceResultsEntry>(),

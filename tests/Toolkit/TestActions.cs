@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Reflection;
 using BradaNo.Tools.Input;
@@ -82,6 +83,23 @@ namespace Tests.Toolkit
                 asset.GetType().GetMethod("OnDisable", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(asset, null);
             foreach (string cache in new[] { "assets", "prefabs" })
                 ((IDictionary)typeof(Host.SceneLoader).GetField(cache, Statics).GetValue(null)).Clear();
+        }
+
+        /* The exceptions that the game logs while the action runs. */
+        public static List<string> ExceptionsLoggedDuring(Action run)
+        {
+            List<string> exceptions = new List<string>();
+            Application.LogCallback log = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            Application.logMessageReceived += log;
+            try
+            {
+                run();
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+            }
+            return exceptions;
         }
 
         static void SetStatic(Type type, string name, object value)
