@@ -77,5 +77,46 @@ namespace Tests.Riding
             Assert.InRange(player.actor.VehicleTransform.position.x, -6f, 6f);
             Assert.InRange(player.actor.VehicleTransform.position.z, 300f, 400f);
         }
+
+        [Fact]
+        public void RidesOffTheTrackAndIsPutBackOnIt()
+        {
+            Assert.True(mission.RRInitializeMission());
+            Assert.True(mission.RRActuateMission());
+            RideOffTheTrack();
+            Frames(60);
+            Assert.True(player.actor.VehicleTransform.position.x > 10f);
+
+            Frames(180);
+
+            Assert.InRange(player.actor.VehicleTransform.position.x, -6f, 6f);
+        }
+
+        [Fact]
+        public void IsPutBackOnTheTrackAfterAZoneWaitingForHimWasDestroyed()
+        {
+            Assert.True(mission.RRInitializeMission());
+            Assert.True(mission.RRActuateMission());
+            Object.Destroy(RideOffTheTrack(), 1f);
+            Frames(240);
+            RideOffTheTrack();
+
+            Frames(240);
+
+            Assert.InRange(player.actor.VehicleTransform.position.x, -6f, 6f);
+        }
+
+        /* The bike set down beside the road, inside a level's too-far-from-track zone. */
+        GameObject RideOffTheTrack()
+        {
+            GameObject zone = new GameObject("TooFarFromTrack");
+            zone.transform.position = new Vector3(15f, 0f, player.actor.VehicleTransform.position.z);
+            BoxCollider box = zone.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(10f, 10f, 40f);
+            zone.AddComponent<TooFarFromTrackZone>();
+            player.actor.VehicleTransform.position = zone.transform.position;
+            return zone;
+        }
     }
 }

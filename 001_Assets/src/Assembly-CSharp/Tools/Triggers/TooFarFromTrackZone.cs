@@ -3,6 +3,7 @@ using UnityEngine;
 
 public class TooFarFromTrackZone : TriggerZone {
     static bool[] zoneTriggered = new bool[4];
+    private bool[] playerWaitingHere = new bool[4];
     private Vector3 entryLocation;
 
     [SerializeField]
@@ -29,12 +30,14 @@ public class TooFarFromTrackZone : TriggerZone {
             entryLocation = GetComponent<Collider>().ClosestPointOnBounds(other.transform.position);
             StartCoroutine(ReturnToTrack(actorUnchangingElements.myBikeScript.ActorController.AssociatedActor.AssociatedPlayer));
             zoneTriggered[player.playerIndex] = true;
+            playerWaitingHere[player.playerIndex] = true;
         }
     }
 
     IEnumerator ReturnToTrack(RRPlayer player) {
         if (player != null && player.actor != null) {
             yield return new WaitForSeconds(timeToWaitBeforeRespawnOnTrack);
+            playerWaitingHere[player.playerIndex] = false;
             if (OnlineMultiplayerController.onlineModeOn && OnlineMultiplayerController.Instance.currentMode == OnlineMultiplayerController.CurrentMode.START_OF_RACE) {
                 zoneTriggered[player.playerIndex] = false;
                 yield break;
@@ -46,6 +49,14 @@ public class TooFarFromTrackZone : TriggerZone {
             else {
                 PauseMenu.PutMeBackOnTheTrackHasBeenClicked = false;
                 zoneTriggered[player.playerIndex] = false;
+            }
+        }
+    }
+
+    void OnDestroy() {
+        for (int i = 0; i < playerWaitingHere.Length; i++) {
+            if (playerWaitingHere[i]) {
+                zoneTriggered[i] = false;
             }
         }
     }

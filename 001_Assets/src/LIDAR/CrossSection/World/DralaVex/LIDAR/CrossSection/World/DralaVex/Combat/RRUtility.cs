@@ -407,11 +407,11 @@ public static class RRUtility
 
         if (Application.isPlaying)
         {
-            UnityEngine.Object.DestroyImmediate(uObject);
+            UnityEngine.Object.Destroy(uObject);
         }
         else
         {
-            UnityEngine.Object.Destroy(uObject);
+            UnityEngine.Object.DestroyImmediate(uObject);
         }
     }
 
