@@ -106,6 +106,21 @@ namespace Tests.Riding
             Assert.InRange(player.actor.VehicleTransform.position.x, -6f, 6f);
         }
 
+        [Fact]
+        public void IsPutBackOnTheTrackByAZoneAfterThePauseMenuPutHimBack()
+        {
+            Assert.True(mission.RRInitializeMission());
+            Assert.True(mission.RRActuateMission());
+            // What the pause menu's put-me-back-on-the-track button leaves when no zone waits for the player.
+            PauseMenu.PutMeBackOnTheTrackHasBeenClicked = true;
+            Frames(60);
+            RideOffTheTrack();
+
+            Frames(240);
+
+            Assert.InRange(player.actor.VehicleTransform.position.x, -6f, 6f);
+        }
+
         /* The bike set down beside the road, inside a level's too-far-from-track zone. */
         GameObject RideOffTheTrack()
         {

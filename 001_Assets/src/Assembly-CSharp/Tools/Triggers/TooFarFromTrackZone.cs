@@ -28,6 +28,7 @@ public class TooFarFromTrackZone : TriggerZone {
             }
             player.rrHUD.DisplayTooFarFromTrackMessage();
             entryLocation = GetComponent<Collider>().ClosestPointOnBounds(other.transform.position);
+            PauseMenu.PutMeBackOnTheTrackHasBeenClicked = false;
             StartCoroutine(ReturnToTrack(actorUnchangingElements.myBikeScript.ActorController.AssociatedActor.AssociatedPlayer));
             zoneTriggered[player.playerIndex] = true;
             playerWaitingHere[player.playerIndex] = true;

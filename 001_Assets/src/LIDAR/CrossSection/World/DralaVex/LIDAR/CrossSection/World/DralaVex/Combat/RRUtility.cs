@@ -146,7 +146,7 @@ public static class RRUtility
 
         //Setup forced placed item chances
 
-        if (chanceToForcePlaceItem_NormalizationFactor > 0)
+        if (forcedPlaceChances.Count > 0)
         {
             int forcedChances_Counter = 0;
             for (int itter = 0; itter < itemList.Count; itter++)
