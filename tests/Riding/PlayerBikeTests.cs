@@ -93,27 +93,15 @@ namespace Tests.Riding
         }
 
         [Fact]
-        public void IsPutBackOnTheTrackAfterAZoneWaitingForHimWasDestroyed()
+        public void IsPutBackOnTheTrackByTheNextZoneWhateverAnEarlierReturnLeft()
         {
             Assert.True(mission.RRInitializeMission());
             Assert.True(mission.RRActuateMission());
+            // A zone gone while it waits for him (the level left).
             Object.Destroy(RideOffTheTrack(), 1f);
             Frames(240);
-            RideOffTheTrack();
-
-            Frames(240);
-
-            Assert.InRange(player.actor.VehicleTransform.position.x, -6f, 6f);
-        }
-
-        [Fact]
-        public void IsPutBackOnTheTrackByAZoneAfterThePauseMenuPutHimBack()
-        {
-            Assert.True(mission.RRInitializeMission());
-            Assert.True(mission.RRActuateMission());
-            // What the pause menu's put-me-back-on-the-track button leaves when no zone waits for the player.
+            // What the pause menu's put-me-back-on-the-track button leaves when no zone waits for him.
             PauseMenu.PutMeBackOnTheTrackHasBeenClicked = true;
-            Frames(60);
             RideOffTheTrack();
 
             Frames(240);
