@@ -38,6 +38,9 @@ namespace Tests.Menus
             go.SetActive(true);
             controller.SetInputSource(InputSource.MouseAndKeyboard);
             controller.RRInitializeController(null);
+            // Torn down and set up again before the gameplay starts, as a pooled actor is.
+            controller.RRTeardownController();
+            controller.RRInitializeController(null);
             overseer.SwitchFromGUIModeToGameplayMode();
             overseer.RRActuateForGameplay();
             controller.RRActuateController();

@@ -15,6 +15,9 @@ namespace Tests.Menus
             SavedDataManager.Settings.musicVolume = 0.25f;
             SavedDataManager.CurrentProfileSettings.language = "Spanish";
             SavedDataManager.CurrentProfileSave.maxHealthUpRank = 3;
+            SavedDataManager.CurrentProfileSave.missionsPlayedSinceType[RRMission.TypeOfMission.Survival] = 2;
+            SavedDataManager.CurrentProfileSave.quickRaceResults[5] = new RaceResult(null, 1, 62.5f);
+            SavedDataManager.CurrentProfileSave.quickRaceResults[7] = new RaceResult(null, 3, 70f);
             Run(SavedDataManager.SaveSettings());
             Run(SavedDataManager.SavePlayerData());
             Assert.Contains("<musicVolume>0.25</musicVolume>", File.ReadAllText(Path.Combine(SaveFolder.Game, "GameSettings.xml")));
@@ -27,6 +30,10 @@ namespace Tests.Menus
             Assert.Equal(0, SavedDataManager.CurrentProfileIndex);
             Assert.Equal("Spanish", SavedDataManager.CurrentProfileSettings.language);
             Assert.Equal(3, SavedDataManager.CurrentProfileSave.maxHealthUpRank);
+            Assert.Equal(2, SavedDataManager.CurrentProfileSave.missionsPlayedSinceType[RRMission.TypeOfMission.Survival]);
+            Assert.Equal(new[] { 5, 7 }, SavedDataManager.CurrentProfileSave.quickRaceResults.Keys.OrderBy(id => id));
+            Assert.Equal(62.5f, SavedDataManager.CurrentProfileSave.quickRaceResults[5].finishTime);
+            Assert.Equal(3, SavedDataManager.CurrentProfileSave.quickRaceResults[7].finishPosition);
         }
 
         [Fact]

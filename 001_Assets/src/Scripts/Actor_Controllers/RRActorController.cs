@@ -168,6 +168,7 @@ public class RRActorController : MonoBehaviour
         inputProvider = null;
 
         AssociatedActor = null;
+        suspendInputCounter = 0;
         
         SavedDataManager.PlayerSettings.GameplayKeybindings_KeyboardChanged -= KeyboardMapChangedHandler;
 

@@ -848,7 +848,7 @@ public static partial class SavedDataManager
         public int[] missionsPlayedProxy;
 
         [Obsolete("This should not be used in code. It only exists to aid in serialization.")]
-        public KeyValuePair<RRMission.TypeOfMission, int>[] missionsPlayedSinceTypeProxy;
+        public SerialiazableKeyValuePair<RRMission.TypeOfMission, int>[] missionsPlayedSinceTypeProxy;
 
         public struct RaceResultProxy
         {
@@ -866,7 +866,7 @@ public static partial class SavedDataManager
         public Dictionary<int, RaceResult> quickRaceResults;
 
         [Obsolete("This should not be used in code. It only exists to aid in serialization.")]
-        public KeyValuePair<int, RaceResultProxy>[] quickRaceResultsProxy;
+        public SerialiazableKeyValuePair<int, RaceResultProxy>[] quickRaceResultsProxy;
 
         // Level 1 Upgrades
         public int maxHealthUpRank;
@@ -998,13 +998,13 @@ public static partial class SavedDataManager
         {
             storySegmentsEncounteredProxy = storySegmentsEncountered.ToArray();
             missionsPlayedProxy = missionsPlayed.ToArray();
-            missionsPlayedSinceTypeProxy = missionsPlayedSinceType.ToArray();
+            missionsPlayedSinceTypeProxy = missionsPlayedSinceType.Select(pair => new SerialiazableKeyValuePair<RRMission.TypeOfMission, int>(pair.Key, pair.Value)).ToArray();
 
-            quickRaceResultsProxy = new KeyValuePair<int, RaceResultProxy>[quickRaceResults.Count];
+            quickRaceResultsProxy = new SerialiazableKeyValuePair<int, RaceResultProxy>[quickRaceResults.Count];
             int index = 0;
             foreach (var keyValue in quickRaceResults)
             {
-                quickRaceResultsProxy[index++] = new KeyValuePair<int, RaceResultProxy>(
+                quickRaceResultsProxy[index++] = new SerialiazableKeyValuePair<int, RaceResultProxy>(
                     keyValue.Key, new RaceResultProxy(keyValue.Value.finishPosition, keyValue.Value.finishTime)
                 );
             }
@@ -1023,7 +1023,7 @@ public static partial class SavedDataManager
                 missionsPlayedSinceType = new Dictionary<RRMission.TypeOfMission, int>(+missionsPlayedSinceTypeProxy.Length);
                 for (int i = 0; i < missionsPlayedSinceTypeProxy.Length; ++i)
                 {
-                    missionsPlayedSinceType[missionsPlayedSinceTypeProxy[i].Key] = missionsPlayedSinceTypeProxy[i].Value;
+                    missionsPlayedSinceType[missionsPlayedSinceTypeProxy[i].key] = missionsPlayedSinceTypeProxy[i].value;
                 }
             }
 
@@ -1032,8 +1032,8 @@ public static partial class SavedDataManager
                 quickRaceResults = new Dictionary<int, RaceResult>(quickRaceResultsProxy.Length);
                 for (int i = 0; i < quickRaceResultsProxy.Length; ++i)
                 {
-                    quickRaceResults[quickRaceResultsProxy[i].Key] = new RaceResult(
-                        null, quickRaceResultsProxy[i].Value.finishPosition, quickRaceResultsProxy[i].Value.finishTime
+                    quickRaceResults[quickRaceResultsProxy[i].key] = new RaceResult(
+                        null, quickRaceResultsProxy[i].value.finishPosition, quickRaceResultsProxy[i].value.finishTime
                     );
                 }
             }

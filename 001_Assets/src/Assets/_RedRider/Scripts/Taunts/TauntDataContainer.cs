@@ -533,7 +533,10 @@ public class TauntDataContainer : ScriptableObject
 		{
 			return true;
 		}
-		BradaNo.Tools.Logging.PDLogger.LogWarningFormat( car, "Car '{0}' has invalid voiceID {1}.", car.name, car.VoiceID );
+		if( car != null )
+		{
+			BradaNo.Tools.Logging.PDLogger.LogWarningFormat( car, "Car '{0}' has invalid voiceID {1}.", car.name, car.VoiceID );
+		}
 		return false;
 	}
 

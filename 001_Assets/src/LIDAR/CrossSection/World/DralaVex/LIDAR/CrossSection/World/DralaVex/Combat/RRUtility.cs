@@ -263,6 +263,10 @@ public static class RRUtility
         ReadOnlyCollection<RRPlayer> players;
         if (OnlineMultiplayerController.onlineModeOn)
         {
+            if (OnlineMultiplayerController.Instance.localActorOnThisComputer.AssociatedPlayer == null)
+            {
+                return false;
+            }
             List<RRPlayer> pulsma = new List<RRPlayer>(1);
             pulsma.Add(OnlineMultiplayerController.Instance.localActorOnThisComputer.AssociatedPlayer);
             players = pulsma.AsReadOnly();
@@ -507,6 +511,10 @@ public static class RRUtility
 [Serializable]
 public class SerialiazableKeyValuePair<TKey,TValue>
 {
+    public SerialiazableKeyValuePair()
+    {
+    }
+
     public SerialiazableKeyValuePair(TKey key, TValue value)
     {
         this.key = key;
