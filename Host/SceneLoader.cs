@@ -73,7 +73,8 @@ namespace Host
             Component prefab;
             if (!prefabs.TryGetValue(type, out prefab) || prefab == null)
             {
-                prefab = PrefabRoot(type.Name).AddComponent(type);
+                GameObject root = PrefabRoot(type.Name);
+                prefab = type == typeof(Transform) ? root.transform : root.AddComponent(type);
                 prefabs[type] = prefab;
                 Fill(prefab);
             }

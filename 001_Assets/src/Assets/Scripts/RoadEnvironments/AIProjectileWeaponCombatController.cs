@@ -57,7 +57,7 @@ public class AIProjectileWeaponCombatController : AICombatControllerBase
         if (Time.time < momentAllowedToFire || Time.time < momentOfLastShot + projectileWeapon.minTimeBetweenShots)
             return;
 
-        targetFinderZone.potentialTargets.RemoveAll(target => target == null || !target.HealthTracker.isAlive);
+        targetFinderZone.potentialTargets.RemoveAll(potentialTarget => potentialTarget == null || !potentialTarget.HealthTracker.isAlive);
         if (targetFinderZone.potentialTargets.Count == 0)
             return;
 
